@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Wish
+{
+	/// <summary>
+	/// Has no members of its own.
+	/// </summary>
+	public class Barn : Decoration {
+	}
+}

@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Wish
+{
+    /// <summary>
+    /// Scene references the crafting table drives; craftingQueueImages limits how many queue groups
+    /// are shown.
+    /// </summary>
+    public class CraftingUI : MonoBehaviour
+    {
+        public Transform notificationContainer;
+        public Slider worldProgressSlider;
+        public Slider screenProgressSlider;
+        public Transform craftingPane;
+        public Button cancelButton;
+        public Button closeButton;
+        public List<ItemImage> craftingQueueImages;
+    }
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Wish {
+    /// <summary>
+    /// Contains no members.
+    /// </summary>
+    public class EnemySpawnManager : MonoBehaviour
+    {
+    }
+}

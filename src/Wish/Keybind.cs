@@ -1,0 +1,16 @@
+using UnityEngine;
+using UnityEngine.UI;
+using TMPro;
+
+namespace Wish
+{
+    public class Keybind : MonoBehaviour
+    {
+        /// <summary>
+        /// Holds inspector references only and has no behaviour.
+        /// </summary>
+        public Button rebindButton;
+        public TextMeshProUGUI keybindTMP;
+
+    }
+}

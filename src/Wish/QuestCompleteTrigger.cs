@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace Wish {
+    /// <summary>
+    /// Carries no behaviour of its own.
+    /// </summary>
+    public class QuestCompleteTrigger : MonoBehaviour {
+        
+    }
+}

@@ -1,0 +1,52 @@
+using System;
+using ZeroFormatter;
+using ZeroFormatter.Formatters;
+using ZeroFormatter.Internal;
+using ZeroFormatter.Segments;
+
+namespace ZeroFormatter.DynamicObjectSegments.Wish
+{
+	public class FoodItemFormatter<TTypeResolver> : Formatter<TTypeResolver, global::Wish.FoodItem>
+		where TTypeResolver : ITypeResolver, new()
+	{
+		public override int? GetLength()
+		{
+			return null;
+		}
+
+		public override int Serialize(ref byte[] bytes, int offset, global::Wish.FoodItem value)
+		{
+			var objSegment = value as IZeroFormatterSegment;
+			if (objSegment != null)
+			{
+				return objSegment.Serialize(ref bytes, offset);
+			}
+
+			if (value == null)
+			{
+				BinaryUtil.WriteInt32(ref bytes, offset, -1);
+				return 4;
+			}
+			var startOffset = offset;
+			// Three slots: id, Quality, Leftovers at indexes 0 to 2.
+			offset += 8 + (4 * 3); // byteSize + lastIndex + index offsets
+
+			offset += ObjectSegmentHelper.SerializeFromFormatter<TTypeResolver, int>(ref bytes, startOffset, offset, 0, value.id);
+			offset += ObjectSegmentHelper.SerializeFromFormatter<TTypeResolver, global::Wish.ItemQuality>(ref bytes, startOffset, offset, 1, value.Quality);
+			offset += ObjectSegmentHelper.SerializeFromFormatter<TTypeResolver, bool>(ref bytes, startOffset, offset, 2, value.Leftovers);
+			return ObjectSegmentHelper.WriteSize(ref bytes, startOffset, offset, 2);
+		}
+
+		public override global::Wish.FoodItem Deserialize(ref byte[] bytes, int offset, DirtyTracker tracker, out int byteSize)
+		{
+			byteSize = BinaryUtil.ReadInt32(ref bytes, offset);
+			if (byteSize == -1)
+			{
+				byteSize = 4;
+				return null;
+			}
+
+			return new FoodItemObjectSegment<TTypeResolver>(tracker, new ArraySegment<byte>(bytes, offset, byteSize));
+		}
+	}
+}
