@@ -202,7 +202,7 @@ namespace Wish
 
 			// After the clip's length the override is dropped and animation returns to 0, letting
 			// movement resume.
-			DOVirtual.DelayedCall(clip.length, (() =>
+			DOVirtual.DelayedCall(clip.Duration, (() =>
 			{
 				OverrideFacingDirection = false;
 				animation = 0;
@@ -225,7 +225,7 @@ namespace Wish
 			animation = animationState;
 			PushAIState(AIState.Still);
 
-			DOVirtual.DelayedCall(clip.length, (() =>
+			DOVirtual.DelayedCall(clip.Duration, (() =>
 			{
 				OverrideFacingDirection = false;
 				animation = prevAnimationState;
@@ -358,7 +358,7 @@ namespace Wish
 					Graphics.gameObject.SetActive(true);
 				
 				// Pets and animals freeze during scene transitions. The dead never move.
-				if (_dead || GameManager.SceneTransitioning && this is Pet or Animal)
+				if (_dead || GameManager.SceneTransitioning && this is global::Wish.Pet or Animal)
 				{
 					targetVelocity = Vector2.zero;
 					_rigidBody.velocity = Vector2.zero;
@@ -532,7 +532,7 @@ namespace Wish
 			_meshGenerator.shader = Resources.Load<Material>("Materials/MainMaterial_Fade");
 			_meshGenerator.GenerateMesh();
 			
-			float deathTime = _deathAnimation? _deathAnimation.length : .65f;
+			float deathTime = _deathAnimation? _deathAnimation.Duration : .65f;
 
 			Color col = Color.white;
 			// Fades alpha to 0 over the death time. In the last 35% of that time the sprite also
@@ -1233,7 +1233,7 @@ namespace Wish
 			// state stays until changed.
 			if (_extraAnimation)
 			{
-				DOVirtual.DelayedCall(_extraAnimation.length, (() =>
+				DOVirtual.DelayedCall(_extraAnimation.Duration, (() =>
 				{
 					animation = 0;
 				}));
@@ -1255,7 +1255,7 @@ namespace Wish
 			{
 				// The heart is placed above the AI, split equally between y and z by dividing the
 				// height by √2, and destroyed when its animation ends.
-				Object.Destroy(Object.Instantiate(SingletonBehaviour<Prefabs>.Instance.Heart, graphics.transform.position + new Vector3(0, Height / Mathf.Sqrt(2) + yOffset, -Height / Mathf.Sqrt(2) - 0.25f - yOffset), Quaternion.identity, graphics), SingletonBehaviour<Prefabs>.Instance.HeartAnimation.length);
+				Object.Destroy(Object.Instantiate(SingletonBehaviour<Prefabs>.Instance.Heart, graphics.transform.position + new Vector3(0, Height / Mathf.Sqrt(2) + yOffset, -Height / Mathf.Sqrt(2) - 0.25f - yOffset), Quaternion.identity, graphics), SingletonBehaviour<Prefabs>.Instance.HeartAnimation.Duration);
 			}
 		}
 

@@ -31,7 +31,7 @@ public class BeachIntroCutscene1_Start : Cutscene {
 
 	public override void Complete() {
 		base.Complete();
-		UIHandler.Instance.ShowAllUI(state: false);
+		UIHandler.Instance.ShowAllUI(fast: false);
 	}
 
 	protected override IEnumerator SceneRoutine() {

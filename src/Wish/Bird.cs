@@ -37,7 +37,7 @@ namespace Wish
 
             // Triggers landing halfway through the clip before the 3 second approach ends, so it
             // lands as the move finishes.
-            DOVirtual.DelayedCall(3 - _landAnimation.length / 2, () =>
+            DOVirtual.DelayedCall(3 - _landAnimation.Duration / 2, () =>
             {
                 _animator.SetInteger("Animation", 0);
                 _animator.SetTrigger("Land");

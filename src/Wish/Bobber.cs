@@ -56,7 +56,7 @@ namespace Wish
         /// <summary>
         /// True sets animation 0 (bobbing), false sets 1.
         /// </summary>
-        public void Bobbing(bool bobbing)
+        public void Bobbing(bool bobbing = true)
         {
             _animator.SetInteger("Animation", bobbing ? 0 : 1);
         }

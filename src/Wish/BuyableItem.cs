@@ -13,6 +13,6 @@ namespace Wish
         public TextMeshProUGUI itemNameTMP;
         public TextMeshProUGUI priceTMP;
         public TextMeshProUGUI amountTMP;
-        public Button buyButton;
+        public UnityEngine.UI.Button buyButton;
     }
 }

@@ -30,8 +30,8 @@ namespace Wish
         [SerializeField] bool _infinite;
         [SerializeField] GameObject canvas;
         [SerializeField] GameObject panel;
-        [SerializeField] List<Button> buttons;
-        [SerializeField] Button previousButton;
+        [SerializeField] List<UnityEngine.UI.Button> buttons;
+        [SerializeField] UnityEngine.UI.Button previousButton;
         [SerializeField] ScenePortalSpot nextScenePortal;
         [SerializeField] ScenePortalSpot prevScenePortal;
         [SerializeField] TextMeshProUGUI currentFloorTMP;
@@ -91,7 +91,7 @@ namespace Wish
         /// </summary>
         public void Interact(int interactType) {
             for(int i = 0; i < buttons.Count; i++) {
-                Button button = buttons[i];
+                UnityEngine.UI.Button button = buttons[i];
                 if (SceneSettingsManager.Instance.GetCurrentSceneSettings?.mapType == MapType.Mine && currentRoom == i + 1) {
                     button.interactable = false;
                 } else {

@@ -27,7 +27,7 @@ namespace Wish
         [SerializeField] private GameObject colorsText;
         [SerializeField] private TextMeshProUGUI currentLayerText;
         [SerializeField] public TextMeshProUGUI currentClothingTMP;
-        [SerializeField] private List<Button> layerButtons;
+        [SerializeField] private List<UnityEngine.UI.Button> layerButtons;
         [SerializeField] private Sprite activeClothingLayerImageSprite;
         [SerializeField] private Sprite unactiveClothingLayerImageSprite;
         [SerializeField] private Image maleImage;

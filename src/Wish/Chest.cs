@@ -75,7 +75,7 @@ namespace Wish
 		public override void SetMeta(DecorationPositionData decorationData)
 		{
 			base.SetMeta(decorationData);
-			DeserializeMeta(decorationData.meta, ref data);
+			DeserializeMeta(decorationData.meta, out data);
 			// A chest loaded from a save always starts unclaimed.
 			data.inUse = false;
 			sellingInventory.LoadInventory(data.items);
@@ -83,7 +83,7 @@ namespace Wish
 		public override void SendNewMeta(byte[] newMeta) { GameManager.onDecorationMetaUpdated?.Invoke(Position, sceneID, newMeta); }
 		public override void ReceiveNewMeta(byte[] newMeta)
 		{
-			DeserializeMeta(newMeta, ref data);
+			DeserializeMeta(newMeta, out data);
 			sellingInventory.LoadInventory(data.items);
 			// This runs when another player's claim arrives while this player also holds the
 			// chest; the local session is closed without saving or broadcasting.

@@ -159,7 +159,7 @@ namespace Wish
 
             // If the meta fails to deserialize, both lists are replaced with empty ones so later
             // code can iterate them without null checks.
-            if (!DeserializeMeta(decorationData.meta, ref craftingData))
+            if (!DeserializeMeta(decorationData.meta, out craftingData))
             {
                 craftingData.items = new List<ItemCraftInfo>();
                 craftingData.completeItems = new List<ItemAmount>();
@@ -189,7 +189,7 @@ namespace Wish
 
         public override void ReceiveNewMeta(byte[] newMeta)
         {
-            if (!DeserializeMeta(newMeta, ref craftingData))
+            if (!DeserializeMeta(newMeta, out craftingData))
             {
                 craftingData.items = new List<ItemCraftInfo>();
                 craftingData.completeItems = new List<ItemAmount>();

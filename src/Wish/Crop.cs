@@ -30,7 +30,7 @@ namespace Wish {
 
             // DeserializeMeta returning false means there was no saved meta. The stage, planting
             // day and watering state then start from the tile.
-            if (!Decoration.DeserializeMeta(decorationData.meta, ref data)) {  // first time
+            if (!Decoration.DeserializeMeta(decorationData.meta, out data)) {  // first time
                 data.dayPlanted = DayCycle.Day;
                 data.stage = 0;
                 bool wasWatered = data.watered;
@@ -86,7 +86,7 @@ namespace Wish {
 
         public override void UpdateMetaOvernight(ref DecorationPositionData decorationData) {
 
-            if (!DeserializeMeta(decorationData.meta, ref data)) {  // first time
+            if (!DeserializeMeta(decorationData.meta, out data)) {  // first time
                 data.dayPlanted = DayCycle.Day;
                 data.stage = 0;
             }

@@ -6,7 +6,7 @@ namespace Wish {
         /// Example: damage 20, defense 40 and reduction 0.25 give (20 - 5) * 100/120 * 0.75 =
         /// 9.375.
         /// </summary>
-        public static float CalculateFinalDamage(float damage, float defense, float damageReduction) {
+        public static float CalculateFinalDamage(float damage, float defense, float damageReduction = 0f) {
             // 𝙳𝚊𝚖𝚊𝚐𝚎 −  (defense / 8)  𝚡 [100 / (100 + { defense /2 })]  𝚡  [1 - damageReduction]
             float result = damage;
             result -= defense / 8f;

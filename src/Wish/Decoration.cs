@@ -393,6 +393,17 @@ namespace Wish
         /// True only when non-empty bytes deserialize to a non-null value. Otherwise data is new
         /// T() and the result is false. Exceptions are logged, not rethrown.
         /// </summary>
+        /// <summary>
+        /// The layer a decoration stands on, kept in the z of its position; saved decorations are
+        /// placed back layer by layer.
+        /// </summary>
+        public enum DecorationLayer : sbyte
+        {
+            Background = -1,
+            Middleground = 0,
+            Foreground = 1
+        }
+
         public static bool DeserializeMeta<T>(byte[] meta, out T data) where T : new()
         {
             if (meta != null && meta.Length != 0)

@@ -80,7 +80,7 @@ namespace Wish
         {
             base.SetMeta(decorationData);
 
-            if (!DeserializeMeta<FenceData>(meta, ref data))
+            if (!DeserializeMeta<FenceData>(meta, out data))
             {
                 data = new FenceData();
             }

@@ -51,7 +51,7 @@ namespace Wish
         {
             base.SetMeta(decorationData);
 
-            if (!DeserializeMeta<FenceGateData>(meta, ref data))
+            if (!DeserializeMeta<FenceGateData>(meta, out data))
             {
                 data = new FenceGateData();
             }
@@ -84,7 +84,7 @@ namespace Wish
         /// </summary>
         public override void ReceiveNewMeta(byte[] newMeta)
         {
-            DeserializeMeta<FenceGateData>(newMeta, ref data);
+            DeserializeMeta<FenceGateData>(newMeta, out data);
 
             if (data.open)
                 Open();

@@ -72,7 +72,7 @@ namespace Wish
                 // Returning -1 while not fishing tells the base Tool that there is no attack
                 // animation length to wait on during the charge.
                 if (!_fishing) return -1;
-                return _attackAnimation.length / AttackSpeed();
+                return _attackAnimation.Duration / AttackSpeed();
             }
         }
 
@@ -278,7 +278,7 @@ namespace Wish
             switch (result.state)
             {
                 case 0: // start casting
-                    Attack(mousePosition, forceAction: true);
+                    Attack(mousePosition, ignoreCanAttack: true);
                     StartCast();
                     break;
                 case 1: // cast
@@ -293,7 +293,7 @@ namespace Wish
                     break;
                 // State 3 is reel in.
                 case 3:
-                    Attack(mousePosition, forceAction: true);
+                    Attack(mousePosition, ignoreCanAttack: true);
                     ReelInFish();
                     break;
             }

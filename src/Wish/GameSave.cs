@@ -748,7 +748,7 @@ namespace Wish
             return value;
         }
 
-        public void SetProgressBoolWorld(string progressID, bool value, bool fromLocal = true)
+        public void SetProgressBoolWorld(string progressID, bool value = true, bool fromLocal = true)
         {
             // Before a world exists the write is queued and replayed once the world has loaded.
             // The local event fires only when the write is actually applied.

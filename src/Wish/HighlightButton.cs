@@ -12,7 +12,7 @@ namespace Wish {
             // The highlight starts hidden and appears only while the pointer is over the button.
             image.enabled = false;
             // Needs a Button on the same object; the click sound plays at half volume.
-            GetComponent<Button>().onClick.AddListener(() => AudioManager.Instance.PlayAudio(clickAudio, 0.5f));
+            GetComponent<UnityEngine.UI.Button>().onClick.AddListener(() => AudioManager.Instance.PlayAudio(clickAudio, 0.5f));
         }
 
         private void OnDisable() {

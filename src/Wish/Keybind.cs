@@ -9,7 +9,7 @@ namespace Wish
         /// <summary>
         /// Holds inspector references only and has no behaviour.
         /// </summary>
-        public Button rebindButton;
+        public UnityEngine.UI.Button rebindButton;
         public TextMeshProUGUI keybindTMP;
 
     }

@@ -49,8 +49,8 @@ namespace Wish
         public ForgeSteamworksNETExample.SteamworksMultiplayerMenu steamMenu;
         public MultiplayerMenu nativeMenu;
 
-        public Button confirmCharacterButton;
-        public Button backCharacterButton;
+        public UnityEngine.UI.Button confirmCharacterButton;
+        public UnityEngine.UI.Button backCharacterButton;
 
         public PlayerSettings settings;
 

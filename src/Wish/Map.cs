@@ -36,7 +36,7 @@ namespace Wish {
         [SerializeField] private Transform expandedMapHolder;
         private Transform originalParent;
 
-        [SerializeField] private Button expandButton;
+        [SerializeField] private UnityEngine.UI.Button expandButton;
 
         private void OnEnable()
         {

@@ -210,7 +210,7 @@ namespace Wish
                 uint playerID = args.GetNext<uint>();
                 if(SingletonBehaviour<NetworkGameManager>.Instance.players.TryGetValue(playerID, out Player player))
                 {
-                    if (args.Info.SendingPlayer == networkObject.Owner && player && player != Wish.Player.Instance)
+                    if (args.Info.SendingPlayer == networkObject.Owner && player && player != global::Wish.Player.Instance)
                     {
                         SingletonBehaviour<CharacterClothingStyles>.Instance.SetCharacterStyles(player.AnimationLayers, args.GetNext<string>());
                         player.PlayerInventory.EquipArmor(player.AnimationLayers, ArmorType.Hat, args.GetNext<ushort>());
@@ -823,14 +823,14 @@ namespace Wish
             {
                 networkObject.SendRpc(RpcLoadedWorld, Receivers.Others, SingletonBehaviour<GameSave>.Instance.CurrentSave.characterData.characterName);
                 networkObject.SendRpc(RpcSetRace, Receivers.Others, SingletonBehaviour<GameSave>.Instance.CurrentSave.characterData.race);
-                networkObject.SendRpc(RpcUpdateUseItem, Receivers.Others, (ushort)Wish.Player.Instance.Item);
+                networkObject.SendRpc(RpcUpdateUseItem, Receivers.Others, (ushort)global::Wish.Player.Instance.Item);
                 SendUpdateSceneID(ScenePortalManager.ActiveSceneIndex);
-                SendSpawnPet(Wish.Player.Instance.PlayerPet ? Wish.Player.Instance.PlayerPet.petItem : new PetItem(-1));
-                SendUpdateUseItem((ushort)Wish.Player.Instance.Item);
-                SendUpdateUseSpell1((ushort)Wish.Player.Instance.Spell1Item);
-                SendUpdateUseSpell2((ushort)Wish.Player.Instance.Spell2Item);
+                SendSpawnPet(global::Wish.Player.Instance.PlayerPet ? global::Wish.Player.Instance.PlayerPet.petItem : new PetItem(-1));
+                SendUpdateUseItem((ushort)global::Wish.Player.Instance.Item);
+                SendUpdateUseSpell1((ushort)global::Wish.Player.Instance.Spell1Item);
+                SendUpdateUseSpell2((ushort)global::Wish.Player.Instance.Spell2Item);
                 networkObject.SendRpc(RpcSendPlayerStyleData, Receivers.Others, networkObject.NetworkId, SingletonBehaviour<GameSave>.Instance.CurrentSave.characterData.StyleDataAsString(), Player.PlayerInventory.GetArmorID(ArmorType.Hat), Player.PlayerInventory.GetArmorID(ArmorType.Chest), Player.PlayerInventory.GetArmorID(ArmorType.Pants), Player.PlayerInventory.GetArmorID(ArmorType.Gloves), Player.PlayerInventory.GetArmorID(ArmorType.Back));
-                foreach (var skillNodeCategory in Wish.Player.Instance.GetComponentInChildren<Skills>()._professionNodeDictionary.Values)
+                foreach (var skillNodeCategory in global::Wish.Player.Instance.GetComponentInChildren<Skills>()._professionNodeDictionary.Values)
                 {
                     foreach (var skillNode in skillNodeCategory)
                     {
@@ -863,13 +863,13 @@ namespace Wish
         {
             Debug.Log("Player connected, now sending info...");
             SendSetRace(SingletonBehaviour<GameSave>.Instance.CurrentSave.characterData.race);
-            SendUpdateUseItem((ushort)Wish.Player.Instance.Item);
-            SendUpdateUseSpell1((ushort)Wish.Player.Instance.Spell1Item);
-            SendUpdateUseSpell2((ushort)Wish.Player.Instance.Spell2Item);
+            SendUpdateUseItem((ushort)global::Wish.Player.Instance.Item);
+            SendUpdateUseSpell1((ushort)global::Wish.Player.Instance.Spell1Item);
+            SendUpdateUseSpell2((ushort)global::Wish.Player.Instance.Spell2Item);
             networkObject.SendRpc(RpcUpdateSceneID, Receivers.Others, ScenePortalManager.ActiveSceneIndex);
             SendPlayerDataToAll();
-            SendSpawnPet(Wish.Player.Instance.PlayerPet ? Wish.Player.Instance.PlayerPet.petItem : new PetItem(-1));
-            foreach (var skillNodeCategory in Wish.Player.Instance.GetComponentInChildren<Skills>()._professionNodeDictionary.Values)
+            SendSpawnPet(global::Wish.Player.Instance.PlayerPet ? global::Wish.Player.Instance.PlayerPet.petItem : new PetItem(-1));
+            foreach (var skillNodeCategory in global::Wish.Player.Instance.GetComponentInChildren<Skills>()._professionNodeDictionary.Values)
             {
                 foreach (var skillNode in skillNodeCategory)
                 {

@@ -88,7 +88,7 @@ namespace Wish
                 Destroy(_decorationPreview);
             }
             if (!player.IsOwner) return;
-            Wish.Player.Instance.RemovePauseObject("placeable");
+            global::Wish.Player.Instance.RemovePauseObject("placeable");
         }
         public override void Use1()
         {
@@ -105,7 +105,7 @@ namespace Wish
         private void PlaceDecoration()
         {
             // The held item is cast to PetItem; any other item type throws here.
-            CreateNewPet((PetItem)Wish.Player.Instance.CurrentItem, true);
+            CreateNewPet((PetItem)global::Wish.Player.Instance.CurrentItem, true);
         }
         private void MakeDecorationPreview()
         {
@@ -164,7 +164,7 @@ SceneSettingsManager.Instance.GetCurrentSceneSettings?.mapType == MapType.House)
             SpawnPet(animalItem.petData, true, fromLocal);
             // One item is removed from the selected slot after spawning, then the data is added to
             // the world save.
-            Wish.Player.Instance.Inventory.RemoveItemAt(Wish.Player.Instance.ItemIndex, 1);
+            global::Wish.Player.Instance.Inventory.RemoveItemAt(global::Wish.Player.Instance.ItemIndex, 1);
 
             GameSave.Instance.CurrentWorld.pets.Add(animalItem.petData);
         }

@@ -22,7 +22,7 @@ namespace Wish
         {
             base.SetMeta(decorationData);
             // Meta that cannot be read falls back to player 0 with a tier 1 house.
-            if (!DeserializeMeta<HouseData>(decorationData.meta, ref data)) 
+            if (!DeserializeMeta<HouseData>(decorationData.meta, out data)) 
             {
                 data.playerNumber = 0;
                 data.tier = 1;
@@ -75,7 +75,7 @@ namespace Wish
 
         public override void ReceiveNewMeta(byte[] newMeta)
         {
-            DeserializeMeta(newMeta, ref data);
+            DeserializeMeta(newMeta, out data);
             Build();
         }
 

@@ -6,8 +6,8 @@ using UnityEngine.UI;
 
 namespace Wish {
     public class PlayerInfoPanel : PlayerInfoPanelBehavior {
-        [SerializeField] Button _readyButton;
-        [SerializeField] Button _editButton;
+        [SerializeField] UnityEngine.UI.Button _readyButton;
+        [SerializeField] UnityEngine.UI.Button _editButton;
 
         [SerializeField] PlayerAnimationLayersMainMenu playerAnimations;
 

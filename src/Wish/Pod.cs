@@ -49,7 +49,7 @@ namespace Wish
                 gameObject.SetActive(false);
                 _podAndDog.transform.position = transform.position + new Vector3(-0.9f, 0, 0);
                 _podAndDog.transform.DOBlendableLocalMoveBy(new Vector3(1.2f, 0f, 0f), 1.25f).SetEase(Ease.OutQuad);
-                DOVirtual.DelayedCall(_podAndDogAnimation.length, () =>
+                DOVirtual.DelayedCall(_podAndDogAnimation.Duration, () =>
                 {
                     _podAndDog.SetActive(false);
                     _dog.gameObject.SetActive(true);
@@ -57,12 +57,12 @@ namespace Wish
                 });
                 // Timings are fractions of the combined clip: 5/62 and 17/62 of its length. A 3.1
                 // s clip gives 0.25 s and 0.85 s.
-                DOVirtual.DelayedCall(_podAndDogAnimation.length * 5 / 62, () =>
+                DOVirtual.DelayedCall(_podAndDogAnimation.Duration * 5 / 62, () =>
                 {
                     // Needs at least five entries in _paths.
                     _dog.SetTarget(_paths[4].location + new Vector2(0.75f, 0), 0, 0.8f);
                 });
-                DOVirtual.DelayedCall(_podAndDogAnimation.length * 17 / 62, () =>
+                DOVirtual.DelayedCall(_podAndDogAnimation.Duration * 17 / 62, () =>
                 {
                     _dog.gameObject.SetActive(false);
                 });

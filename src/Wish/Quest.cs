@@ -148,7 +148,7 @@ namespace Wish
             return 0;
         }
 
-        public void SetProgress(string progressCheck, float value)
+        public void SetProgress(string progressCheck, float value = 1f)
         {
             progress[progressCheck] = BitConverter.GetBytes(value);
             // Written into the save entry as a separate byte array; this throws if the save has no

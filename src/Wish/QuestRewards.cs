@@ -21,7 +21,7 @@ namespace Wish
         [SerializeField] private GameObject rewards;
         [SerializeField] private List<ItemImage> choiceRewards;
         [SerializeField] private List<ItemImage> guaranteedRewards;
-        [SerializeField] private Button acceptButton;
+        [SerializeField] private UnityEngine.UI.Button acceptButton;
         private ItemImage selectedImage;
         private UnityAction onAcceptRewards;
         private List<ItemInfo> questChoiceRewards;

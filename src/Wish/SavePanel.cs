@@ -14,8 +14,8 @@ namespace Wish
         public Image playerImage;
         public TextMeshProUGUI playerNameText;
         public TextMeshProUGUI dayYearText;
-        public Button deleteButton;
-        public Button selectButton;
+        public UnityEngine.UI.Button deleteButton;
+        public UnityEngine.UI.Button selectButton;
         public TextMeshProUGUI timeOfDayText;
         public TextMeshProUGUI coinText;
         public TextMeshProUGUI wishCountText;

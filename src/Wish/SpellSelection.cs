@@ -44,7 +44,7 @@ namespace Wish
                 Destroy(spellSelection.gameObject);
             }
             spellsLearned = 0;
-            if (Wish.PlaySettingsManager.PlaySettings.unlockAllSpells)
+            if (global::Wish.PlaySettingsManager.PlaySettings.unlockAllSpells)
             {
                 SetupSpellSelection(305, true);
                 SetupSpellSelection(304, true);

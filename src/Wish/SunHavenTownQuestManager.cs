@@ -29,7 +29,7 @@ public class SunHavenTownQuestManager : MonoBehaviour, IInitializeOnSceneLoad {
 	public void Initialize() {
 		// The hour handlers only fire on an hour change, so Lucia's window is checked once at load
 		// with the current hour and minute 0.
-		SpawnLucia(SingletonBehaviour<Wish.DayCycle>.Instance.Time.Hour, 0);
+		SpawnLucia(SingletonBehaviour<global::Wish.DayCycle>.Instance.Time.Hour, 0);
 		SpawnRozaForSunDragonsProtection4();
 		SpawnRozaForSunDragonsProtection6();
 		SpawnRozaForSunDragonsProtection8();
@@ -41,7 +41,7 @@ public class SunHavenTownQuestManager : MonoBehaviour, IInitializeOnSceneLoad {
 		// Nathaniel is only considered while neither the event square quest has been seen nor
 		// traveling merchants are unlocked.
 		if (!Player.Instance.QuestList.HasQuestOrCompletedQuest("PrepareTheEventSquareQuest") && !SingletonBehaviour<GameSave>.Instance.GetProgressBoolWorld("UnlockTravelingMerchants")) {
-			SpawnNathaniel(SingletonBehaviour<Wish.DayCycle>.Instance.Time.Hour);
+			SpawnNathaniel(SingletonBehaviour<global::Wish.DayCycle>.Instance.Time.Hour);
 		}
 		// The guard is hidden once merchants are unlocked, whatever the quest state.
 		if (SingletonBehaviour<GameSave>.Instance.GetProgressBoolWorld("UnlockTravelingMerchants")) {

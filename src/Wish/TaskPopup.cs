@@ -16,7 +16,7 @@ namespace Wish
         [SerializeField] private TextMeshProUGUI questDecriptionTMP;
         [SerializeField] private Image npcImage;
         [SerializeField] private TextMeshProUGUI questReceiverTMP;
-        [SerializeField] private Button button;
+        [SerializeField] private UnityEngine.UI.Button button;
         [SerializeField] private List<ItemImage> itemIcons;
         [SerializeField] private Transform rewardsTMP;
         

@@ -85,7 +85,7 @@ namespace Wish {
 				// 0.3 right of where Pod stopped.
 				_podAndDog.transform.position = _pod.transform.position + new Vector3(-0.9f,0f);
 				_podAndDog.transform.DOBlendableLocalMoveBy(new Vector3(1.2f,0f), 1.25f).SetEase(Ease.OutQuad);
-				DOVirtual.DelayedCall(_podAndDogAnimation.length, () => 
+				DOVirtual.DelayedCall(_podAndDogAnimation.Duration, () => 
 				{
 					_podAndDog.SetActive(false);
 					_dog.gameObject.SetActive(true);
@@ -95,11 +95,11 @@ namespace Wish {
 				// The delays are fractions of the clip length: for a 6.2 second clip the dog is
 				// retargeted at 0.5 s and hidden at 1.8 s, well before the clip ends and the real
 				// dog reappears.
-				DOVirtual.DelayedCall(_podAndDogAnimation.length*5f/62f, () => 
+				DOVirtual.DelayedCall(_podAndDogAnimation.Duration*5f/62f, () => 
 				{
 					_dog.SetTarget(_paths[4].location + new Vector2(0.75f,0f), 0f);
 				});
-				DOVirtual.DelayedCall(_podAndDogAnimation.length*18f/62f, () => 
+				DOVirtual.DelayedCall(_podAndDogAnimation.Duration*18f/62f, () => 
 				{
 					_dog.gameObject.SetActive(false);					
 				});

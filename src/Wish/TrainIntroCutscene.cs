@@ -145,7 +145,7 @@ namespace Wish
                         nathanielPath[0].sceneToLoadString);
                 nathaniel.FacingDirection = Direction.West;
                 Player.Instance.facingDirection = Direction.East;
-            }, fade: true, overrideFadeTime: 1f);
+            }, fadeInOut: true, fadeMultiplier: 1f);
 
             // The second wait gives the scene fade time to finish before the welcome dialogue
             // begins.
@@ -283,7 +283,7 @@ namespace Wish
                         }
 
                         Player.Instance.facingDirection = Direction.West;
-                    }, fade: true, overrideFadeTime: 1f);
+                    }, fadeInOut: true, fadeMultiplier: 1f);
 
             yield return WaitForContinue();
 

@@ -49,7 +49,7 @@ namespace Wish
         public override void SetMeta(DecorationPositionData decorationData)
         {
             base.SetMeta(decorationData);
-            if (!DeserializeMeta(decorationData.meta, ref data)) 
+            if (!DeserializeMeta(decorationData.meta, out data)) 
             {
                 data = new TreasureChestData
                 {
@@ -68,7 +68,7 @@ namespace Wish
 
         public override void ReceiveNewMeta(byte[] newMeta)
         {
-            if (!DeserializeMeta(newMeta, ref data))
+            if (!DeserializeMeta(newMeta, out data))
             {
                 data = new TreasureChestData()
                 {

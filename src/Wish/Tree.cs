@@ -65,7 +65,7 @@ namespace Wish
             base.SetMeta(decorationData);
             // No usable saved meta means a new tree: it stands, with a 4% chance of a mushroom and
             // 2% of a cobweb.
-            if (!DeserializeMeta<TreeSaveData>(decorationData.meta, ref data))
+            if (!DeserializeMeta<TreeSaveData>(decorationData.meta, out data))
             {
                 data.fallen = false;
                 data.mushroom = data.mushroom || Utilities.Chance(0.04f);
@@ -97,7 +97,7 @@ namespace Wish
         /// </summary>
         public override void UpdateMetaOvernight(ref DecorationPositionData decorationData)
         {
-            if (!DeserializeMeta<TreeSaveData>(decorationData.meta, ref data))
+            if (!DeserializeMeta<TreeSaveData>(decorationData.meta, out data))
             {
                 data.fallen = false;
                 data.mushroom = data.mushroom || Utilities.Chance(0.04f);
@@ -132,7 +132,7 @@ namespace Wish
         {
             // Unreadable meta from another player clears both forageables so nothing is left
             // pickable by error.
-            if (!DeserializeMeta<TreeSaveData>(newMeta, ref data))
+            if (!DeserializeMeta<TreeSaveData>(newMeta, out data))
             {
                 data.cobweb = false;
                 data.mushroom = false;

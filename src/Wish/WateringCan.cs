@@ -31,7 +31,7 @@ namespace Wish
         public static UnityAction onWateringCanEmpty;
         public static UnityAction onFillUpWateringCan;
 
-        private Wish.QuestCrop currentCrop;
+        private global::Wish.QuestCrop currentCrop;
 
         void Start()
         {

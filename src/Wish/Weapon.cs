@@ -32,7 +32,7 @@ namespace Wish {
         /// <summary>
         /// Example: a 0.5s clip at attack speed 1.5 lasts about 0.33s.
         /// </summary>
-        protected virtual float AttackAnimationDuration => (_useAnimation ? _attackAnimation.length : _animationLength) / AttackSpeed();
+        protected virtual float AttackAnimationDuration => (_useAnimation ? _attackAnimation.Duration : _animationLength) / AttackSpeed();
 
         public WeaponHold WeaponHold => _weaponHold;
         public SwingAnimation SwingAnimation => _swingAnimation;

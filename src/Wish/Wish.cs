@@ -59,7 +59,7 @@ namespace Wish
 
             // The jar animation must be longer than 0.75s, or the wait is zero or negative and the
             // star launches at once.
-            yield return new WaitForSeconds(_wishJarAnimation.length - 0.75f); // timing for when to shoot the star out of the wish bottle
+            yield return new WaitForSeconds(_wishJarAnimation.Duration - 0.75f); // timing for when to shoot the star out of the wish bottle
             CompletedWish = true;
 
             GameObject wishStar = Instantiate(_wishStarPrefab, transform.position + new Vector3(0f, -0.25f, -0.2f), Quaternion.identity);

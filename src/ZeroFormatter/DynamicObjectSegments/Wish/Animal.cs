@@ -15,7 +15,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         /// <summary>
         /// Holds the name string. Its own changes are tracked through the shared tracker, and it is
@@ -80,7 +80,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         }
         
         
-        public AnimalPositionDataObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
+        public AnimalPositionDataObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
         {
             byte[] bytes = originalBytes.Array;
             __originalBytes = originalBytes;
@@ -143,7 +143,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         /// <summary>
         /// Not a lazy field: it is built from slot 1 in the constructor and written back whole in
@@ -174,7 +174,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         }
         
         
-        public AnimalItemObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
+        public AnimalItemObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
         {
             byte[] bytes = originalBytes.Array;
             __originalBytes = originalBytes;

@@ -17,7 +17,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         /// copying, so that buffer must stay unchanged while this object is in use.
         /// </summary>
         readonly System.ArraySegment<byte> __originalBytes;
-        readonly ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly ZeroFormatter.DirtyTracker __tracker;
         /// <summary>
         /// Highest member index present in the stored record, taken from its header. A record
         /// written with fewer members has a smaller value here.
@@ -281,7 +281,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         /// Only the header is parsed here. Each cache segment records where its bytes lie, and
         /// nothing but the pet is decoded before first access.
         /// </summary>
-        public CharacterDataObjectSegment(ZeroFormatter.Segments.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
+        public CharacterDataObjectSegment(ZeroFormatter.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
         {
             var originalBytesArray = originalBytes.Array;
             __originalBytes = originalBytes;

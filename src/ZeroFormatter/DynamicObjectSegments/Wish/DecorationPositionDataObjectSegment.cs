@@ -16,7 +16,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         /// unchanged.
         /// </summary>
         readonly System.ArraySegment<byte> __originalBytes;
-        readonly ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         readonly byte[] __extraFixedBytes;
 
@@ -106,7 +106,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         }
 
 
-        public DecorationPositionDataObjectSegment(ZeroFormatter.Segments.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
+        public DecorationPositionDataObjectSegment(ZeroFormatter.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
         {
             var originalBytesArray = originalBytes.Array;
             __originalBytes = originalBytes;

@@ -15,7 +15,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         
         readonly byte[] __extraFixedBytes;
@@ -44,7 +44,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         }
         
         
-        public FishItemObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
+        public FishItemObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
         {
             byte[] bytes = originalBytes.Array;
             __originalBytes = originalBytes;

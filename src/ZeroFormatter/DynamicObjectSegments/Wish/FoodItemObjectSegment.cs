@@ -15,7 +15,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         
         readonly byte[] __extraFixedBytes;
@@ -49,7 +49,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         /// The segment starts with a 4-byte size, and the stored last property index follows at
         /// offset 4.
         /// </summary>
-        public FoodItemObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
+        public FoodItemObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
         {
             byte[] bytes = originalBytes.Array;
             __originalBytes = originalBytes;

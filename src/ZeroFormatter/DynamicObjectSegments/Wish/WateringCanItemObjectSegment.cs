@@ -15,7 +15,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         
         readonly byte[] __extraFixedBytes;
@@ -38,7 +38,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         }
         
         
-        public WateringCanItemObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
+        public WateringCanItemObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, System.ArraySegment<byte> originalBytes)
         {
             byte[] bytes = originalBytes.Array;
             __originalBytes = originalBytes;

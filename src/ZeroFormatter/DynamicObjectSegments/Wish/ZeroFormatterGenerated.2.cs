@@ -11,7 +11,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly global::System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         /// <summary>
         /// One entry per field index giving its fixed size in bytes.
@@ -36,7 +36,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
             }
         }
 
-        public FenceDataObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
+        public FenceDataObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
         {
             var bytes = originalBytes.Array;
             __originalBytes = originalBytes;
@@ -102,7 +102,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly global::System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         static readonly int[] __elementSizes = new int[]{4, 1};
         readonly byte[] __extraFixedBytes;
@@ -133,7 +133,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
             }
         }
 
-        public FenceGateDataObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
+        public FenceGateDataObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
         {
             var bytes = originalBytes.Array;
             __originalBytes = originalBytes;
@@ -181,7 +181,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly global::System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         static readonly int[] __elementSizes = new int[]{1};
         readonly byte[] __extraFixedBytes;
@@ -199,7 +199,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
             }
         }
 
-        public ForageableSaveDataObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
+        public ForageableSaveDataObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
         {
             var bytes = originalBytes.Array;
             __originalBytes = originalBytes;
@@ -243,7 +243,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly global::System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         static readonly int[] __elementSizes = new int[]{4, 4};
         readonly byte[] __extraFixedBytes;
@@ -274,7 +274,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
             }
         }
 
-        public HouseDataObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
+        public HouseDataObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
         {
             var bytes = originalBytes.Array;
             __originalBytes = originalBytes;
@@ -319,7 +319,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly global::System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         static readonly int[] __elementSizes = new int[]{1};
         readonly byte[] __extraFixedBytes;
@@ -337,7 +337,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
             }
         }
 
-        public TreasureChestDataObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
+        public TreasureChestDataObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
         {
             var bytes = originalBytes.Array;
             __originalBytes = originalBytes;
@@ -380,7 +380,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly global::System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         static readonly int[] __elementSizes = new int[]{4, 4};
         readonly byte[] __extraFixedBytes;
@@ -411,7 +411,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
             }
         }
 
-        public ButtonDataObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
+        public ButtonDataObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
         {
             var bytes = originalBytes.Array;
             __originalBytes = originalBytes;
@@ -453,7 +453,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly global::System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         /// <summary>
         /// A size of 0 marks index 1 as a variable-length slot, which is the nodes dictionary.
@@ -506,7 +506,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
             }
         }
 
-        public ProfessionObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
+        public ProfessionObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
         {
             var bytes = originalBytes.Array;
             __originalBytes = originalBytes;
@@ -562,7 +562,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly global::System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         /// <summary>
         /// Index 0 has size 0 because Item is not fixed length.
@@ -597,7 +597,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
             }
         }
 
-        public InventoryItemDataObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
+        public InventoryItemDataObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
         {
             var bytes = originalBytes.Array;
             __originalBytes = originalBytes;
@@ -643,7 +643,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly global::System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         /// <summary>
         /// Index 1 has size 0 and no member in this class. Only indexes 0 and 2 are read, set and
@@ -678,7 +678,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
             }
         }
 
-        public ArmorItemObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
+        public ArmorItemObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
         {
             var bytes = originalBytes.Array;
             __originalBytes = originalBytes;
@@ -727,7 +727,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
         where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
     {
         readonly global::System.ArraySegment<byte> __originalBytes;
-        readonly global::ZeroFormatter.Segments.DirtyTracker __tracker;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
         readonly int __binaryLastIndex;
         static readonly int[] __elementSizes = new int[]{4};
         readonly byte[] __extraFixedBytes;
@@ -745,7 +745,7 @@ namespace ZeroFormatter.DynamicObjectSegments.Wish
             }
         }
 
-        public NormalItemObjectSegment(global::ZeroFormatter.Segments.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
+        public NormalItemObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
         {
             var bytes = originalBytes.Array;
             __originalBytes = originalBytes;

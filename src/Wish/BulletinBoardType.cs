@@ -1,0 +1,10 @@
+namespace Wish
+{
+	public enum BulletinBoardType
+	{
+		SunHaven,
+		Nelvari,
+		Withergate,
+		Barracks,
+	}
+}

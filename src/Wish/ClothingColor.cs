@@ -1,0 +1,22 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Wish
+{
+	public enum ClothingColor
+	{
+		Black,
+		Blue,
+		Brown,
+		Darkpink,
+		Gray,
+		Green,
+		Lightpink,
+		Orange,
+		Purple,
+		Red,
+		White,
+		Yellow,
+	}
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Wish
+{
+	public enum ClothingLayer
+	{
+		Tail,
+		Legs,
+		Body,
+		Back,
+		Hat,
+		Face,
+		Hair,
+		Eyes,
+		Chest,
+		FrontGloves,
+		Pants,
+		Head,
+		Mouth,
+		Ears,
+		FrontArms,
+		BackArms,
+		BackGloves,
+		FrontSleeves,
+		Overlay,
+	}
+}

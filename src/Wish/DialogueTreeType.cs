@@ -1,0 +1,9 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+public enum DialogueTreeType
+{
+	DoubleTree,
+	Single,
+	SingleWithResponse,
+}

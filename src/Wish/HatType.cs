@@ -1,0 +1,14 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Wish
+{
+	public enum HatType
+	{
+		Default,
+		Hat,
+		Helmet,
+		Horns,
+	}
+}

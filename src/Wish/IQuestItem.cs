@@ -1,0 +1,18 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Tilemaps;
+using TMPro;
+
+namespace Wish
+{
+	public partial interface IQuestItem
+	{
+		GameObject GameObject { get; }
+		QuestAsset Quest { get; }
+		void LoadQuest(Quest questToLoad);
+	}
+}

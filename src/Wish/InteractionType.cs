@@ -1,0 +1,13 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Wish
+{
+	public enum InteractionType
+	{
+		Both,
+		MouseOnly,
+		None,
+	}
+}

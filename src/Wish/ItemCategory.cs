@@ -1,0 +1,12 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Wish
+{
+	public enum ItemCategory
+	{
+		Quest,
+		Craftable,
+	}
+}

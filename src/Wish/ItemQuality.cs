@@ -1,0 +1,15 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Wish
+{
+	public enum ItemQuality
+	{
+		Normal,
+		Rare,
+		Epic,
+		Legendary,
+		None,
+	}
+}

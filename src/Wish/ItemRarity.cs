@@ -1,0 +1,15 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Wish
+{
+	public enum ItemRarity
+	{
+		Common,
+		Uncommon,
+		Rare,
+		Epic,
+		Legendary,
+	}
+}

@@ -1,0 +1,17 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.Tilemaps;
+using TMPro;
+
+namespace Wish
+{
+	public partial class Popup : MonoBehaviour
+	{
+		public virtual string text { get; set; }
+		public virtual string description { get; set; }
+	}
+}

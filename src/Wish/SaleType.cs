@@ -1,0 +1,6 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+public enum SaleType
+{
+}

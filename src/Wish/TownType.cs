@@ -1,0 +1,9 @@
+namespace Wish
+{
+	public enum TownType
+	{
+		SunHaven,
+		Nelvari,
+		Withergate,
+	}
+}

@@ -1,0 +1,86 @@
+using System;
+using System.Collections.Generic;
+using ZeroFormatter;
+using ZeroFormatter.Formatters;
+using ZeroFormatter.Internal;
+
+namespace ZeroFormatter
+{
+    namespace DynamicObjectSegments.Wish
+    {
+        /// <summary>
+        /// FarmType is written as its Int32 value in four bytes, so member numbers form part of the
+        /// wire and save format.
+        /// </summary>
+        public class FarmTypeFormatter<TTypeResolver> : Formatter<TTypeResolver, global::Wish.FarmType>
+            where TTypeResolver : ZeroFormatter.Formatters.ITypeResolver, new()
+        {
+            public override int? GetLength()
+            {
+                return 4;
+            }
+
+            public override int Serialize(ref byte[] bytes, int offset, global::Wish.FarmType value)
+            {
+                return BinaryUtil.WriteInt32(ref bytes, offset, (Int32)value);
+            }
+
+            public override global::Wish.FarmType Deserialize(ref byte[] bytes, int offset, DirtyTracker tracker, out int byteSize)
+            {
+                byteSize = 4;
+                // The cast does not reject undefined integers.
+                return (global::Wish.FarmType)BinaryUtil.ReadInt32(ref bytes, offset);
+            }
+        }
+
+        public class FarmTypeEqualityComparer : System.Collections.Generic.IEqualityComparer<global::Wish.FarmType>
+        {
+            public bool Equals(global::Wish.FarmType x, global::Wish.FarmType y) => x == y;
+            /// <summary>
+            /// The hash is the raw integer value, consistent with Equals.
+            /// </summary>
+            public int GetHashCode(global::Wish.FarmType x) => (Int32)x;
+        }
+
+        /// <summary>
+        /// Flag byte at offset, Int32 value at offset + 1, total five bytes in every case.
+        /// </summary>
+        public class NullableFarmTypeFormatter<TTypeResolver> : Formatter<TTypeResolver, global::System.Nullable<global::Wish.FarmType>>
+            where TTypeResolver : ZeroFormatter.Formatters.ITypeResolver, new()
+        {
+            public override int? GetLength()
+            {
+                return 5;
+            }
+
+            public override int Serialize(ref byte[] bytes, int offset, global::System.Nullable<global::Wish.FarmType> value)
+            {
+                BinaryUtil.WriteBoolean(ref bytes, offset, value.HasValue);
+                if (value.HasValue)
+                {
+                    BinaryUtil.WriteInt32(ref bytes, offset + 1, (Int32)value.Value);
+                }
+                else
+                {
+                    // Capacity is reserved for the missing value so null records keep the fixed
+                    // width.
+                    BinaryUtil.EnsureCapacity(ref bytes, offset, (offset + 5));
+                }
+
+                return 5;
+            }
+
+            public override global::System.Nullable<global::Wish.FarmType> Deserialize(ref byte[] bytes, int offset, DirtyTracker tracker, out int byteSize)
+            {
+                byteSize = 5;
+                // A false flag returns null while byteSize still covers all five bytes.
+                if (BinaryUtil.ReadBoolean(ref bytes, offset) == false)
+                {
+                    return null;
+                }
+
+                return (global::Wish.FarmType)BinaryUtil.ReadInt32(ref bytes, offset + 1);
+            }
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for Forge networking: FieldChangedEvent (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace BeardedManStudios.Forge.Networking
+{
+	public delegate void FieldChangedEvent(string field, object value, ulong timestep);
+}

@@ -1,0 +1,12 @@
+// Stand-in for Forge networking: GeneratedInterpolAttribute (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace BeardedManStudios.Forge.Networking
+{
+	public partial class GeneratedInterpolAttribute : Attribute
+	{
+		public GeneratedInterpolAttribute(string jsonData) { }
+	}
+}

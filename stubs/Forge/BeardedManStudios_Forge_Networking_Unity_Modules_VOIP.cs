@@ -1,0 +1,14 @@
+// Stand-in for Forge networking: VOIP (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace BeardedManStudios.Forge.Networking.Unity.Modules
+{
+	public partial class VOIP
+	{
+		public enum Quality
+		{
+		}
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for Forge networking: JSONBinaryTag (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace BeardedManStudios.SimpleJSON
+{
+	public enum JSONBinaryTag
+	{
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for Odin Inspector (Sirenix): GUIColorAttribute (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Sirenix.OdinInspector
+{
+	public partial class GUIColorAttribute : Attribute
+	{
+		public GUIColorAttribute(string getColor) { }
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for Odin Inspector (Sirenix): OnValueChangedAttribute (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Sirenix.OdinInspector
+{
+	public partial class OnValueChangedAttribute : Attribute
+	{
+		public OnValueChangedAttribute(string action) { }
+	}
+}

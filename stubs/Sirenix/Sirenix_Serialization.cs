@@ -1,0 +1,2 @@
+// Stand-in for Odin Inspector: a namespace the game imports.
+namespace Sirenix.Serialization { internal static class NamespaceMarker { } }

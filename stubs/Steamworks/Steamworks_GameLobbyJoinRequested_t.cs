@@ -1,0 +1,12 @@
+// Stand-in for Steamworks.NET: GameLobbyJoinRequested_t (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace Steamworks
+{
+	public partial struct GameLobbyJoinRequested_t
+	{
+		public CSteamID m_steamIDLobby;
+	}
+}

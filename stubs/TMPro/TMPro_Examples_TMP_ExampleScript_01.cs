@@ -1,0 +1,14 @@
+// Stand-in for TextMeshPro: TMP_ExampleScript_01 (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace TMPro.Examples
+{
+	public partial class TMP_ExampleScript_01 : MonoBehaviour
+	{
+		public enum objectType
+		{
+		}
+	}
+}

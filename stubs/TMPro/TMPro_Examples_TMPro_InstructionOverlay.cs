@@ -1,0 +1,14 @@
+// Stand-in for TextMeshPro: TMPro_InstructionOverlay (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace TMPro.Examples
+{
+	public partial class TMPro_InstructionOverlay : MonoBehaviour
+	{
+		public enum FpsCounterAnchorPositions
+		{
+		}
+	}
+}

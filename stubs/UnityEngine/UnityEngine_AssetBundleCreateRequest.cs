@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine: AssetBundleCreateRequest (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class AssetBundleCreateRequest : AsyncOperation
+	{
+		public virtual AssetBundle assetBundle { get; set; }
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine: AssetBundleRequest (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class AssetBundleRequest : AsyncOperation
+	{
+		public virtual Object[] allAssets { get; set; }
+	}
+}

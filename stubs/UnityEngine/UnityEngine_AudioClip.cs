@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine: AudioClip (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class AudioClip : Object
+	{
+		public virtual float length { get; set; }
+	}
+}

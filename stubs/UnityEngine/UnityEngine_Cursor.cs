@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine: Cursor (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static partial class Cursor
+	{
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { throw new System.NotImplementedException(); }
+	}
+}

@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine: IPointerExitHandler (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine.EventSystems
+{
+	public partial interface IPointerExitHandler : IEventSystemHandler
+	{
+		void OnPointerExit(PointerEventData eventData);
+	}
+}

@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine: FullScreenMode (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum FullScreenMode
+	{
+	}
+}

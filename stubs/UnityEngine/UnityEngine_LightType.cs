@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine: LightType (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public enum LightType
+	{
+		Spot,
+	}
+}

@@ -1,0 +1,13 @@
+// Stand-in for the Unity engine: ShadowCastingMode (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine.Rendering
+{
+	public enum ShadowCastingMode
+	{
+		On,
+		Off,
+	}
+}

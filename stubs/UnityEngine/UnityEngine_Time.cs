@@ -1,0 +1,17 @@
+// Stand-in for the Unity engine: Time (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static partial class Time
+	{
+		public static float time { get; set; }
+		public static float deltaTime { get; set; }
+		public static float fixedDeltaTime { get; set; }
+		public static float timeSinceLevelLoad { get; set; }
+		public static float timeScale { get; set; }
+		public static int frameCount { get; set; }
+	}
+}

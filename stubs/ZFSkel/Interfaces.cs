@@ -1,0 +1,1 @@
+namespace ZeroFormatter.Interfaces { internal static class NamespaceMarker { } }

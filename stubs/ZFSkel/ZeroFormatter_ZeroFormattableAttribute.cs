@@ -1,0 +1,11 @@
+// Stand-in for ZeroFormatter: ZeroFormattableAttribute (skeleton; members the game calls).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+
+namespace ZeroFormatter
+{
+	public partial class ZeroFormattableAttribute : Attribute
+	{
+	}
+}
