@@ -1,1 +1,0 @@
-namespace ZeroFormatter.Interfaces { internal static class NamespaceMarker { } }
