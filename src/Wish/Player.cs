@@ -58,6 +58,7 @@ namespace Wish
 		private float _jumpTime;
 		private float _jumpDuration;
 		private Coroutine _pathRoutine;
+		private float _pathSpeed;
 		private float _zoom = 3f;
 		private Vector3 _cameraResetFrom;
 		private float _cameraResetDuration;
@@ -103,7 +104,7 @@ namespace Wish
 		public Direction northSouthFacingDirection { get; private set; } = Direction.South;
 		public bool overrideFacingDirection { get; set; }
 		public Vector2 input { get; set; }
-		public Vector2 Velocity => _rigidbody ? _rigidbody.velocity : Vector2.zero;
+		public Vector2 Velocity => _pathRoutine != null ? input * _pathSpeed : _rigidbody ? _rigidbody.velocity : Vector2.zero;
 		public Vector2Int Position => new Vector2Int((int)Math.Floor(transform.position.x), (int)Math.Floor(transform.position.y));
 		public Vector2 ExactPosition => transform.position;
 		public Vector3 GraphicsPosition => Graphics ? Graphics.position : transform.position;
@@ -439,6 +440,7 @@ namespace Wish
 		public void SetFullPath(List<PathDescription> path, float pathMoveSpeed, UnityAction onComplete = null)
 		{
 			StopPath();
+			_pathSpeed = pathMoveSpeed;
 			_pathRoutine = StartCoroutine(PathRoutine(path, pathMoveSpeed, onComplete));
 		}
 
@@ -528,8 +530,9 @@ namespace Wish
 		/// </summary>
 		public void Pause()
 		{
-			StopPath();
-			CancelPlayerAnimation();
+			input = Vector2.zero;
+			if (_rigidbody)
+				_rigidbody.velocity = Vector2.zero;
 		}
 
 		public void PausePlayerWithDialogue(string key, string dialogue, UnityAction onComplete = null)
@@ -683,14 +686,14 @@ namespace Wish
 
 		public void AddEXP(ProfessionType profession, float exp)
 		{
-			float bonus = GetStat(StatType.BonusExperience) + profession switch
+			float flat = profession switch
 			{
 				ProfessionType.Farming => GetStat(StatType.BonusFarmingEXP),
 				ProfessionType.Combat => GetStat(StatType.BonusCombatEXP),
 				ProfessionType.Mining => GetStat(StatType.BonusMiningEXP),
 				_ => 0,
 			};
-			GameSave.CurrentCharacter.AddExp(profession, exp * (1 + bonus));
+			GameSave.CurrentCharacter.AddExp(profession, (exp + flat) * (1 + GetStat(StatType.BonusExperience)));
 		}
 
 		public int MaxLevel()
