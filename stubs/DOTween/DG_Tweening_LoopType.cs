@@ -1,12 +1,9 @@
-// Stand-in for DOTween: LoopType (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for DOTween: LoopType (Restart is the default).
 namespace DG.Tweening
 {
 	public enum LoopType
 	{
+		Restart,
 		Yoyo,
 	}
 }

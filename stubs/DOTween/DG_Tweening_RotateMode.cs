@@ -1,8 +1,4 @@
-// Stand-in for DOTween: RotateMode (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for DOTween: RotateMode (Fast takes the shortest way, FastBeyond360 turns the full amount).
 namespace DG.Tweening
 {
 	public enum RotateMode

@@ -1,12 +1,9 @@
-// Stand-in for DOTween: UpdateType (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for DOTween: UpdateType (Normal is the default; Late runs with Normal, Fixed on the physics step).
 namespace DG.Tweening
 {
 	public enum UpdateType
 	{
+		Normal,
 		Late,
 		Fixed,
 	}
