@@ -1,4 +1,4 @@
-// Stand-in for a small outside library: particleAttractorLinear (skeleton; members the game calls).
+// Stand-in for a small outside library: particleAttractorLinear: the members the game uses.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,12 +1,8 @@
-// Stand-in for Quantum Console (QFSW): QuantumConsoleProcessor (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Quantum Console (QFSW): QuantumConsoleProcessor, the console's command table (kept by no command here).
 namespace QFSW.QC
 {
 	public static partial class QuantumConsoleProcessor
 	{
-		public static void ClearCommandTable() { throw new System.NotImplementedException(); }
+		public static void ClearCommandTable() { }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Odin Inspector (Sirenix): PropertySpaceAttribute (skeleton; members the game calls).
+// Stand-in for Odin Inspector (Sirenix): PropertySpaceAttribute: the members the game uses.
 using System;
 using System.Collections;
 using System.Collections.Generic;

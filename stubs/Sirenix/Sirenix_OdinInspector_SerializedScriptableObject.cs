@@ -1,4 +1,4 @@
-// Stand-in for Odin Inspector (Sirenix): SerializedScriptableObject (skeleton; members the game calls).
+// Stand-in for Odin Inspector (Sirenix): SerializedScriptableObject: the members the game uses.
 using System;
 using System.Collections;
 using System.Collections.Generic;

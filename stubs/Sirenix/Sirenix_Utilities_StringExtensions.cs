@@ -1,12 +1,8 @@
-// Stand-in for Odin Inspector (Sirenix): StringExtensions_Placeholder (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Odin Inspector (Sirenix): StringExtensions, the string helpers the game calls.
 namespace Sirenix.Utilities
 {
-	public static partial class StringExtensions_Placeholder
+	public static partial class StringExtensions
 	{
-		public static bool IsNullOrWhitespace(this string str) { throw new System.NotImplementedException(); }
+		public static bool IsNullOrWhitespace(this string str) => string.IsNullOrWhiteSpace(str);
 	}
 }

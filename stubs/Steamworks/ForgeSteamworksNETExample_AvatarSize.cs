@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET: AvatarSize (skeleton; members the game calls).
+// Stand-in for Steamworks.NET: AvatarSize: the members the game uses.
 using System;
 using System.Collections;
 using System.Collections.Generic;

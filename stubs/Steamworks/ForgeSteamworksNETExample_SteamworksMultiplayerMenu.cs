@@ -1,15 +1,23 @@
-// Stand-in for Steamworks.NET: SteamworksMultiplayerMenu (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Forge Steamworks.NET example: SteamworksMultiplayerMenu, the Steam lobby menu; with no Steam client it connects to nothing.
 namespace ForgeSteamworksNETExample
 {
 	public partial class SteamworksMultiplayerMenu : MonoBehaviour
 	{
 		public static CSteamID selectedLobby;
-		public virtual void SetSelectedLobby(CSteamID steamId) { throw new System.NotImplementedException(); }
-		public virtual void ConnectToServer() { throw new System.NotImplementedException(); }
-		public virtual void HostServer() { throw new System.NotImplementedException(); }
+
+		public virtual void SetSelectedLobby(CSteamID steamId)
+		{
+			selectedLobby = steamId;
+		}
+
+		public virtual void ConnectToServer()
+		{
+			Debug.LogError("Steam is not running: cannot join lobby " + selectedLobby);
+		}
+
+		public virtual void HostServer()
+		{
+			Debug.LogError("Steam is not running: cannot host a lobby");
+		}
 	}
 }

@@ -1,8 +1,5 @@
-// Stand-in for Steamworks.NET: SteamManager (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
+// Stand-in for Steamworks.NET: SteamManager; Steam is never initialised here.
 public partial class SteamManager : MonoBehaviour
 {
-	public static bool Initialized { get; set; }
+	public static bool Initialized => false;
 }

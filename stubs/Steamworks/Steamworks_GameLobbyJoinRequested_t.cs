@@ -1,4 +1,4 @@
-// Stand-in for Steamworks.NET: GameLobbyJoinRequested_t (skeleton; members the game calls).
+// Stand-in for Steamworks.NET: GameLobbyJoinRequested_t: the members the game uses.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,12 +1,8 @@
-// Stand-in for Steamworks.NET: SteamAPI (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Steamworks.NET: SteamAPI; no Steam client runs here, so it never starts.
 namespace Steamworks
 {
 	public static partial class SteamAPI
 	{
-		public static bool Init() { throw new System.NotImplementedException(); }
+		public static bool Init() => false;
 	}
 }

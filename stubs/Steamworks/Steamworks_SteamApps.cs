@@ -1,12 +1,19 @@
-// Stand-in for Steamworks.NET: SteamApps (skeleton; members the game calls).
-using System;
-using System.Collections;
+// Stand-in for Steamworks.NET: SteamApps; no add-on is installed unless a test says so.
 using System.Collections.Generic;
 
 namespace Steamworks
 {
 	public static partial class SteamApps
 	{
-		public static bool BIsDlcInstalled(AppId_t appID) { throw new System.NotImplementedException(); }
+		static readonly HashSet<AppId_t> installedDlc = new HashSet<AppId_t>();
+
+		public static bool BIsDlcInstalled(AppId_t appID) => installedDlc.Contains(appID);
+
+		/// <summary>Test hook: marks an add-on as installed or not.</summary>
+		public static void SetDlcInstalledForTest(AppId_t appID, bool installed)
+		{
+			if (installed) installedDlc.Add(appID);
+			else installedDlc.Remove(appID);
+		}
 	}
 }

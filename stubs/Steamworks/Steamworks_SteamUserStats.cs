@@ -1,12 +1,8 @@
-// Stand-in for Steamworks.NET: SteamUserStats (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Steamworks.NET: SteamUserStats; with no Steam client the request fails.
 namespace Steamworks
 {
 	public static partial class SteamUserStats
 	{
-		public static bool RequestCurrentStats() { throw new System.NotImplementedException(); }
+		public static bool RequestCurrentStats() => false;
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro: CameraController (skeleton; members the game calls).
+// Stand-in for TextMeshPro: CameraController: the members the game uses.
 using System;
 using System.Collections;
 using System.Collections.Generic;

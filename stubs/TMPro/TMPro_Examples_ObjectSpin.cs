@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro: ObjectSpin (skeleton; members the game calls).
+// Stand-in for TextMeshPro: ObjectSpin: the members the game uses.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro: TMP_ExampleScript_01 (skeleton; members the game calls).
+// Stand-in for TextMeshPro: TMP_ExampleScript_01: the members the game uses.
 using System;
 using System.Collections;
 using System.Collections.Generic;

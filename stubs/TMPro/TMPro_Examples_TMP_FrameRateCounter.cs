@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro: TMP_FrameRateCounter (skeleton; members the game calls).
+// Stand-in for TextMeshPro: TMP_FrameRateCounter: the members the game uses.
 using System;
 using System.Collections;
 using System.Collections.Generic;

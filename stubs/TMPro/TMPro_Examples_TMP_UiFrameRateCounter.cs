@@ -1,4 +1,4 @@
-// Stand-in for TextMeshPro: TMP_UiFrameRateCounter (skeleton; members the game calls).
+// Stand-in for TextMeshPro: TMP_UiFrameRateCounter: the members the game uses.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,8 +1,4 @@
-// Stand-in for TextMeshPro: TextMeshProUGUI (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for TextMeshPro: TextMeshProUGUI, the UI text component.
 namespace TMPro
 {
 	public partial class TextMeshProUGUI : TMP_Text
