@@ -1,28 +1,56 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
+using ZeroFormatter;
 
 namespace Wish
 {
-	public partial class Item
+	/// <summary>
+	/// An item as held in an inventory or a save; its fixed data comes from ItemDatabase by ID().
+	/// </summary>
+	[ZeroFormattable]
+	public abstract class Item
 	{
-		public const string GOLD_ICON = "";
-		public const string TICKET_ICON = "";
-		public const string ORB_ICON = "";
-		public static float QualitySellPriceMultiplier(ItemQuality quality) { throw new System.NotImplementedException(); }
-		public virtual ItemType Type { get; set; }
-		public virtual int ID() { throw new System.NotImplementedException(); }
-		public virtual void GetToolTip(Tooltip tooltip, int amount, bool shop = false) { throw new System.NotImplementedException(); }
-		public virtual void Equip() { throw new System.NotImplementedException(); }
-		public virtual void SetupItemIconExtra(Transform extra) { throw new System.NotImplementedException(); }
-		public virtual void UpdateItem() { throw new System.NotImplementedException(); }
-		public virtual int SellPrice(int amount) { throw new System.NotImplementedException(); }
-		public virtual int TicketSellPrice(int amount) { throw new System.NotImplementedException(); }
-		public virtual int OrbSellPrice(int amount) { throw new System.NotImplementedException(); }
+		public const string GOLD_ICON = "<sprite name=\"gold\">";
+		public const string TICKET_ICON = "<sprite name=\"ticket\">";
+		public const string ORB_ICON = "<sprite name=\"orb\">";
+
+		public abstract ItemType Type { get; }
+
+		public static float QualitySellPriceMultiplier(ItemQuality quality)
+		{
+			switch (quality)
+			{
+				case ItemQuality.Rare:
+					return 1.25f;
+				case ItemQuality.Epic:
+					return 1.5f;
+				case ItemQuality.Legendary:
+					return 2f;
+				default:
+					return 1f;
+			}
+		}
+
+		public abstract int ID();
+		public abstract void GetToolTip(Tooltip tooltip, int amount, bool shop = false);
+		public abstract void Equip();
+		public abstract void SetupItemIconExtra(Transform extra);
+		public abstract void UpdateItem();
+		public abstract int SellPrice(int amount);
+		public abstract int TicketSellPrice(int amount);
+		public abstract int OrbSellPrice(int amount);
+
+		/// <summary>
+		/// Items of one kind and id are the same item, so they stack; subclasses with more state
+		/// compare that too.
+		/// </summary>
+		public override bool Equals(object obj)
+		{
+			return obj is Item other && other.Type == Type && other.ID() == ID();
+		}
+
+		public override int GetHashCode()
+		{
+			return ((int)Type * 397) ^ ID();
+		}
 	}
 }

@@ -1,19 +1,48 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class Slot : MonoBehaviour
+	/// <summary>
+	/// One cell of an inventory panel. Its ItemIcon, when it holds an item, is a child of it.
+	/// Gear slots take only armor of their type, one at a time, and are never filled by AddItem.
+	/// </summary>
+	public class Slot : MonoBehaviour
 	{
-		public virtual Inventory inventory { get; set; }
-		public virtual int slotNumber { get; set; }
-		public virtual int GetAddAmount(int amount, int amountToAdd) { throw new System.NotImplementedException(); }
-		public virtual bool CanSwapIcons(ItemIcon droppedItem) { throw new System.NotImplementedException(); }
+		public Inventory inventory;
+		public int slotNumber;
+		[SerializeField] private bool _armorSlot;
+		[SerializeField] private ArmorType _armorType;
+		[SerializeField] private bool _excludeFromAutoFill;
+
+		internal bool AutoFill => !_armorSlot && !_excludeFromAutoFill;
+
+		private void Awake()
+		{
+			if (!inventory)
+				inventory = GetComponentInParent<Inventory>();
+		}
+
+		/// <summary>
+		/// How many of amountToAdd this slot takes on top of the amount it already holds.
+		/// </summary>
+		public int GetAddAmount(int amount, int amountToAdd)
+		{
+			if (_armorSlot)
+				return Mathf.Clamp(1 - amount, 0, amountToAdd);
+			return amountToAdd;
+		}
+
+		internal bool Accepts(Item item)
+		{
+			if (!_armorSlot || item == null || item.ID() == 0)
+				return true;
+			ArmorData data = ItemDatabase.GetItemData<ArmorData>(item);
+			return data && data.armorType == _armorType;
+		}
+
+		public bool CanSwapIcons(ItemIcon droppedItem)
+		{
+			return droppedItem && Accepts(droppedItem.item) && (!_armorSlot || droppedItem.amount <= 1);
+		}
 	}
 }
