@@ -1,16 +1,14 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class Portal : MonoBehaviour
+	/// <summary>
+	/// A door within a scene: ScenePortalManager.Teleport moves the player to its target tile.
+	/// </summary>
+	public class Portal : MonoBehaviour
 	{
-		public virtual Vector2Int location { get; set; }
+		[SerializeField] private Vector2Int _location;
+
+		public Vector2Int location => _location;
 	}
 }

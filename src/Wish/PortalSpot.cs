@@ -1,15 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class PortalSpot : MonoBehaviour
+	/// <summary>
+	/// Marks where a scene portal stands; the prefab is held by Prefabs.
+	/// </summary>
+	public class PortalSpot : MonoBehaviour
 	{
 	}
 }

@@ -1,15 +1,11 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class Projectile : MonoBehaviour
+	/// <summary>
+	/// A shot fired by ProjectileManager: its Rigidbody2D carries it and its DamageSource hits.
+	/// </summary>
+	public class Projectile : MonoBehaviour
 	{
 	}
 }

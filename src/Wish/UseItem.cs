@@ -1,31 +1,81 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class UseItem : MonoBehaviour
+	/// <summary>
+	/// The held item of a player: the player calls the use hooks on input, and other players'
+	/// copies replay uses through ReceiveUseEvent.
+	/// </summary>
+	public class UseItem : MonoBehaviour
 	{
-		public virtual Player player { get; set; }
-		public virtual Player Player { get; set; }
-		public virtual bool Using { get; set; }
-		public virtual bool HasConsume { get; set; }
-		public virtual bool HasConsumeInActionBar { get; set; }
-		public virtual void SetPlayer(Player player) { throw new System.NotImplementedException(); }
-		public virtual void SetItemData(ItemData itemData) { throw new System.NotImplementedException(); }
-		public virtual void Use1() { throw new System.NotImplementedException(); }
-		public virtual void UseDown1() { throw new System.NotImplementedException(); }
-		public virtual void UseUp1() { throw new System.NotImplementedException(); }
-		public virtual void UseDown2() { throw new System.NotImplementedException(); }
-		public virtual void Consume(int slot) { throw new System.NotImplementedException(); }
-		public virtual void ReceiveUseEvent(Vector2 mousePosition, byte[] meta) { throw new System.NotImplementedException(); }
-		public virtual Vector2 GetOffset() { throw new System.NotImplementedException(); }
-		public virtual Vector2 GetOffset(Vector3 position) { throw new System.NotImplementedException(); }
-		public static bool DeserializeMeta<T>(byte[] meta, out T data) { throw new System.NotImplementedException(); }
+		protected Player player;
+		private ItemData _useItemData;
+
+		public Player Player => player;
+		public virtual bool Using => false;
+		public virtual bool HasConsume => false;
+		public virtual bool HasConsumeInActionBar => false;
+
+		public virtual void SetPlayer(Player player)
+		{
+			this.player = player;
+		}
+
+		public virtual void SetItemData(ItemData itemData)
+		{
+			_useItemData = itemData;
+		}
+
+		public virtual void Use1() { }
+
+		public virtual void UseDown1() { }
+
+		public virtual void UseUp1() { }
+
+		public virtual void UseDown2() { }
+
+		/// <summary>
+		/// Consumes the item in the given inventory slot; only consumables do anything.
+		/// </summary>
+		public virtual void Consume(int slot) { }
+
+		public virtual void ReceiveUseEvent(Vector2 mousePosition, byte[] meta) { }
+
+		/// <summary>
+		/// From the player's drawn position to the cursor, in world units.
+		/// </summary>
+		public Vector2 GetOffset()
+		{
+			return player ? GetOffset(player.ExactGraphicsPosition) : GetOffset(transform.position);
+		}
+
+		public Vector2 GetOffset(Vector3 position)
+		{
+			return Utilities.MousePositionFloat() - (Vector2)position;
+		}
+
+		/// <summary>
+		/// True only when non-empty bytes deserialize to a non-null value; otherwise data is new T().
+		/// </summary>
+		public static bool DeserializeMeta<T>(byte[] meta, out T data) where T : new()
+		{
+			if (meta != null && meta.Length != 0)
+			{
+				try
+				{
+					data = ZeroFormatter.ZeroFormatterSerializer.Deserialize<T>(meta);
+				}
+				catch (Exception e)
+				{
+					Debug.Log(e);
+					data = new T();
+					return false;
+				}
+				return data != null;
+			}
+			data = new T();
+			return false;
+		}
 	}
 }
