@@ -1,25 +1,34 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
 using TMPro;
+using UnityEngine;
 using UnityEngine.UI;
 
 namespace Wish
 {
-	public partial class QuestPanel : MonoBehaviour
+	/// <summary>
+	/// One entry of the quest log: name, description, progress, the NPC to turn in to, and the
+	/// abandon and tracking buttons that QuestList wires.
+	/// </summary>
+	public class QuestPanel : MonoBehaviour
 	{
-		public virtual TextMeshProUGUI questNameTMP { get; set; }
-		public virtual TextMeshProUGUI questDescription { get; set; }
-		public virtual TextMeshProUGUI questProgress { get; set; }
-		public virtual TextMeshProUGUI npcName { get; set; }
-		public virtual GameObject npcPortrait { get; set; }
-		public virtual Image npcImage { get; set; }
-		public virtual UnityEngine.UI.Button abandonButton { get; set; }
-		public virtual UnityEngine.UI.Button trackingButton { get; set; }
-		public virtual void SetTracking(bool tracking) { throw new System.NotImplementedException(); }
+		public TextMeshProUGUI questNameTMP;
+		public TextMeshProUGUI questDescription;
+		public TextMeshProUGUI questProgress;
+		public TextMeshProUGUI npcName;
+		public GameObject npcPortrait;
+		public Image npcImage;
+		public UnityEngine.UI.Button abandonButton;
+		public UnityEngine.UI.Button trackingButton;
+
+		[SerializeField] private Image _trackingImage;
+		[SerializeField] private Sprite _trackedSprite;
+		[SerializeField] private Sprite _untrackedSprite;
+
+		public void SetTracking(bool tracking)
+		{
+			if (_trackingImage)
+			{
+				_trackingImage.sprite = tracking ? _trackedSprite : _untrackedSprite;
+			}
+		}
 	}
 }

@@ -1,18 +1,15 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class Response
+	/// <summary>
+	/// One choice of a dialogue node: its text, computed when shown, the action it runs, and whether
+	/// it can be picked.
+	/// </summary>
+	public class Response
 	{
 		public StringFunction responseText;
 		public UnityAction action;
-		public virtual bool enabled { get; set; }
+		public bool enabled { get; set; } = true;
 	}
 }
