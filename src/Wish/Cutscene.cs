@@ -9,7 +9,7 @@ namespace Wish
 	/// Base of the scripted cutscenes: Begin runs SceneRoutine with the player paused, Complete
 	/// records the progress id so the cutscene does not run again.
 	/// </summary>
-	public class Cutscene : MonoBehaviour
+	public class Cutscene : MonoBehaviour, IInitializeOnSceneLoad
 	{
 		[SerializeField] protected Progress _cutsceneProgress;
 
@@ -24,11 +24,9 @@ namespace Wish
 		public Progress Progress => _cutsceneProgress;
 		public virtual int Order => 0;
 
-		protected virtual void Start()
-		{
-			Initialize();
-		}
-
+		/// <summary>
+		/// Called by ScenePortalManager once the scene has loaded.
+		/// </summary>
 		public virtual void Initialize()
 		{
 			_continue = false;
@@ -38,7 +36,10 @@ namespace Wish
 		{
 			Active = true;
 			_continue = false;
-			Player.Instance.AddPauseObject(PauseKey);
+			if (Player.Instance)
+			{
+				Player.Instance.AddPauseObject(PauseKey);
+			}
 			if (_routine != null)
 			{
 				StopCoroutine(_routine);
