@@ -1,11 +1,7 @@
-// Stand-in for Forge networking: IServer (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Forge networking: IServer, marks the networker that hosts the session.
 namespace BeardedManStudios.Forge.Networking
 {
-	public partial interface IServer
+	public interface IServer
 	{
 	}
 }

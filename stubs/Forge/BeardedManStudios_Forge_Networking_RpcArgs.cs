@@ -1,13 +1,19 @@
-// Stand-in for Forge networking: RpcArgs (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Forge networking: RpcArgs, the arguments of a received RPC, read in order.
 namespace BeardedManStudios.Forge.Networking
 {
 	public partial class RpcArgs
 	{
-		public virtual T GetNext<T>() { throw new System.NotImplementedException(); }
-		public virtual RPCInfo Info { get; set; }
+		private readonly object[] args;
+		private int next;
+
+		internal RpcArgs(object[] args, RPCInfo info)
+		{
+			this.args = args;
+			Info = info;
+		}
+
+		public RPCInfo Info { get; private set; }
+
+		public T GetNext<T>() { return (T)args[next++]; }
 	}
 }

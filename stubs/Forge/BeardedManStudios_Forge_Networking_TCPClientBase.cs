@@ -1,13 +1,12 @@
-// Stand-in for Forge networking: TCPClientBase (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Forge networking: TCPClientBase, a peer joining an in-process session (no socket).
 namespace BeardedManStudios.Forge.Networking
 {
 	public abstract partial class TCPClientBase : NetWorker
 	{
-		protected virtual void Initialize(string host, ushort port, bool pendCreates = true) { throw new System.NotImplementedException(); }
-		public virtual void SetPort(ushort port) { throw new System.NotImplementedException(); }
+		public void Connect(string host, ushort port = UDPServer.DEFAULT_PORT) { Initialize(host, port); }
+
+		protected virtual void Initialize(string host, ushort port, bool pendCreates = true) { Join(host, port); }
+
+		public void SetPort(ushort port) { Port = port; }
 	}
 }

@@ -1,12 +1,14 @@
-// Stand-in for Forge networking: BMSLogger (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Forge networking: BMSLogger, the library's log window object (set when one exists in the scene).
 namespace BeardedManStudios.Forge.Networking.Unity
 {
 	public partial class BMSLogger : MonoBehaviour
 	{
-		public static BMSLogger Instance { get; set; }
+		public static BMSLogger Instance { get; private set; }
+
+		private void Awake()
+		{
+			if (Instance == null)
+				Instance = this;
+		}
 	}
 }

@@ -1,11 +1,8 @@
-// Stand-in for Forge networking: InterpolateVector3 (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Forge networking: InterpolateVector3.
 namespace BeardedManStudios.Forge.Networking.Unity
 {
 	public partial class InterpolateVector3 : Interpolated<Vector3>
 	{
+		protected override Vector3 Lerp(Vector3 from, Vector3 to, float t) { return Vector3.Lerp(from, to, t); }
 	}
 }

@@ -1,14 +1,9 @@
-// Stand-in for Forge networking: UnityObjectMapper (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Forge networking: UnityObjectMapper, the mapper the generated network objects use.
 namespace BeardedManStudios.Forge.Networking.Unity
 {
-	public partial class UnityObjectMapper
+	public partial class UnityObjectMapper : ObjectMapper
 	{
-		public static UnityObjectMapper Instance { get; set; }
-		public virtual void MapBytes(BMSByte bytes, object value) { throw new System.NotImplementedException(); }
-		public virtual T Map<T>(BMSByte stream) { throw new System.NotImplementedException(); }
+		private static UnityObjectMapper instance;
+		public static new UnityObjectMapper Instance { get { return instance ?? (instance = new UnityObjectMapper()); } }
 	}
 }

@@ -1,12 +1,15 @@
-// Stand-in for Forge networking: Vector (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for Forge networking: Vector, the library's plain position triple.
 namespace BeardedManStudios
 {
 	public partial struct Vector
 	{
-		public Vector(float x, float y, float z) { }
+		public float x, y, z;
+
+		public Vector(float x, float y, float z)
+		{
+			this.x = x;
+			this.y = y;
+			this.z = z;
+		}
 	}
 }
