@@ -57,7 +57,17 @@ namespace BeardedManStudios.Forge.Networking
 
 		public abstract int UniqueIdentity { get; }
 		public bool IsOwner { get; private set; }
-		public INetworkBehavior AttachedBehavior { get; set; }
+		private INetworkBehavior attachedBehavior;
+		public INetworkBehavior AttachedBehavior
+		{
+			get { return attachedBehavior; }
+			set
+			{
+				attachedBehavior = value;
+				if (value is NetworkBehavior behavior)
+					behavior.Attached = this;
+			}
+		}
 		public uint NetworkId { get; private set; }
 		public int CreateCode { get; private set; }
 		public byte[] Metadata { get; private set; }
