@@ -1,11 +1,11 @@
-// Stand-in for the Unity engine: Ray (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: Ray.
 namespace UnityEngine
 {
 	public partial struct Ray
 	{
+		public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+		public Vector3 origin { get; set; }
+		public Vector3 direction { get; set; }
+		public Vector3 GetPoint(float distance) { return origin + direction * distance; }
 	}
 }

@@ -1,13 +1,10 @@
-// Stand-in for the Unity engine: RaycastHit (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: RaycastHit (3D query result).
 namespace UnityEngine
 {
 	public partial struct RaycastHit
 	{
-		public Collider collider { get; set; }
-		public Vector3 point { get; set; }
+		public Collider collider { get; internal set; }
+		public Vector3 point { get; internal set; }
+		public float distance { get; internal set; }
 	}
 }

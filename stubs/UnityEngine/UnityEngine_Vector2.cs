@@ -1,35 +1,56 @@
-// Stand-in for the Unity engine: Vector2 (skeleton; members the game calls).
+// Stand-in for the Unity engine: Vector2, with Unity's math.
 using System;
-using System.Collections;
-using System.Collections.Generic;
+using System.Globalization;
 
 namespace UnityEngine
 {
-	public partial struct Vector2
+	public partial struct Vector2 : IEquatable<Vector2>
 	{
 		public float x;
 		public float y;
-		public Vector2(float x, float y) { }
-		public static Vector2 zero { get; set; }
-		public static Vector2 one { get; set; }
-		public static Vector2 up { get; set; }
-		public static Vector2 down { get; set; }
-		public static Vector2 left { get; set; }
-		public static Vector2 right { get; set; }
-		public float magnitude { get; set; }
-		public float sqrMagnitude { get; set; }
-		public Vector2 normalized { get { throw new System.NotImplementedException(); } }
-		public static float Distance(Vector2 a, Vector2 b) { throw new System.NotImplementedException(); }
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { throw new System.NotImplementedException(); }
-		public static Vector2 operator +(Vector2 a, Vector2 b) { throw new System.NotImplementedException(); }
-		public static Vector2 operator -(Vector2 a, Vector2 b) { throw new System.NotImplementedException(); }
-		public static Vector2 operator -(Vector2 a) { throw new System.NotImplementedException(); }
-		public static Vector2 operator *(Vector2 a, float d) { throw new System.NotImplementedException(); }
-		public static Vector2 operator /(Vector2 a, float d) { throw new System.NotImplementedException(); }
-		public static bool operator ==(Vector2 lhs, Vector2 rhs) { throw new System.NotImplementedException(); }
-		public static bool operator !=(Vector2 lhs, Vector2 rhs) { throw new System.NotImplementedException(); }
-		public static implicit operator Vector2(Vector3 v) { throw new System.NotImplementedException(); }
-		public static implicit operator Vector3(Vector2 v) { throw new System.NotImplementedException(); }
-		public string ToString(string format) { throw new System.NotImplementedException(); }
+		public Vector2(float x, float y) { this.x = x; this.y = y; }
+		public static Vector2 zero => new Vector2(0f, 0f);
+		public static Vector2 one => new Vector2(1f, 1f);
+		public static Vector2 up => new Vector2(0f, 1f);
+		public static Vector2 down => new Vector2(0f, -1f);
+		public static Vector2 left => new Vector2(-1f, 0f);
+		public static Vector2 right => new Vector2(1f, 0f);
+		public float magnitude => (float)Math.Sqrt(x * x + y * y);
+		public float sqrMagnitude => x * x + y * y;
+		public Vector2 normalized
+		{
+			get
+			{
+				float m = magnitude;
+				return m > 1E-05f ? this / m : zero;
+			}
+		}
+		public static float Distance(Vector2 a, Vector2 b) { return (a - b).magnitude; }
+		public static float Dot(Vector2 a, Vector2 b) { return a.x * b.x + a.y * b.y; }
+		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return new Vector2(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t); }
+		public static Vector2 MoveTowards(Vector2 current, Vector2 target, float maxDistanceDelta)
+		{
+			Vector2 d = target - current;
+			float m = d.magnitude;
+			return m <= maxDistanceDelta || m == 0f ? target : current + d / m * maxDistanceDelta;
+		}
+		public static Vector2 operator +(Vector2 a, Vector2 b) { return new Vector2(a.x + b.x, a.y + b.y); }
+		public static Vector2 operator -(Vector2 a, Vector2 b) { return new Vector2(a.x - b.x, a.y - b.y); }
+		public static Vector2 operator -(Vector2 a) { return new Vector2(-a.x, -a.y); }
+		public static Vector2 operator *(Vector2 a, float d) { return new Vector2(a.x * d, a.y * d); }
+		public static Vector2 operator *(float d, Vector2 a) { return new Vector2(a.x * d, a.y * d); }
+		public static Vector2 operator /(Vector2 a, float d) { return new Vector2(a.x / d, a.y / d); }
+		public static bool operator ==(Vector2 lhs, Vector2 rhs) { return (lhs - rhs).sqrMagnitude < 9.99999944E-11f; }
+		public static bool operator !=(Vector2 lhs, Vector2 rhs) { return !(lhs == rhs); }
+		public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
+		public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0f); }
+		public bool Equals(Vector2 other) { return x.Equals(other.x) && y.Equals(other.y); }
+		public override bool Equals(object other) { return other is Vector2 v && Equals(v); }
+		public override int GetHashCode() { return HashCode.Combine(x, y); }
+		public override string ToString() { return ToString("F2"); }
+		public string ToString(string format)
+		{
+			return "(" + x.ToString(format, CultureInfo.InvariantCulture) + ", " + y.ToString(format, CultureInfo.InvariantCulture) + ")";
+		}
 	}
 }

@@ -1,14 +1,12 @@
-// Stand-in for the Unity engine: Vector4 (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: Vector4 (the members the game calls).
 namespace UnityEngine
 {
 	public partial struct Vector4
 	{
 		public float x;
+		public float y;
 		public float z;
-		public Vector4(float x, float y, float z, float w) { }
+		public float w;
+		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 	}
 }
