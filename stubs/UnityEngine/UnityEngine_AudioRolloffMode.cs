@@ -1,12 +1,10 @@
-// Stand-in for the Unity engine: AudioRolloffMode (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: AudioRolloffMode.
 namespace UnityEngine
 {
 	public enum AudioRolloffMode
 	{
+		Logarithmic,
 		Linear,
+		Custom,
 	}
 }

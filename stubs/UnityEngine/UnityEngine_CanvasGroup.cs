@@ -1,14 +1,10 @@
-// Stand-in for the Unity engine: CanvasGroup (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: CanvasGroup (keeps its values).
 namespace UnityEngine
 {
 	public partial class CanvasGroup : Behaviour
 	{
-		public virtual float alpha { get; set; }
-		public virtual bool blocksRaycasts { get; set; }
-		public virtual bool interactable { get; set; }
+		public virtual float alpha { get; set; } = 1f;
+		public virtual bool blocksRaycasts { get; set; } = true;
+		public virtual bool interactable { get; set; } = true;
 	}
 }

@@ -1,12 +1,9 @@
-// Stand-in for the Unity engine: DepthTextureMode (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: DepthTextureMode.
 namespace UnityEngine
 {
 	public enum DepthTextureMode
 	{
-		Depth,
+		None = 0,
+		Depth = 1,
 	}
 }

@@ -1,12 +1,10 @@
-// Stand-in for the Unity engine: FilterMode (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: FilterMode.
 namespace UnityEngine
 {
 	public enum FilterMode
 	{
 		Point,
+		Bilinear,
+		Trilinear,
 	}
 }

@@ -1,12 +1,8 @@
-// Stand-in for the Unity engine: Gizmos (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: Gizmos (editor drawing; nothing to draw here).
 namespace UnityEngine
 {
 	public static partial class Gizmos
 	{
-		public static void DrawIcon(Vector3 center, string name) { throw new System.NotImplementedException(); }
+		public static void DrawIcon(Vector3 center, string name) { }
 	}
 }

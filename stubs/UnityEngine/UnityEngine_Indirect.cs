@@ -2,7 +2,7 @@
 namespace UnityEngine
 {
 	public class YieldInstruction { }
-	public class Collider : Component { public virtual Bounds bounds { get; set; } public virtual bool enabled { get; set; } = true; }
+	public class Collider : Component { public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero); public virtual bool enabled { get; set; } = true; }
 	public enum LightShadowResolution { FromQualitySettings, Low, Medium, High, VeryHigh }
 }
 namespace UnityEngine.EventSystems { public class UIBehaviour : UnityEngine.MonoBehaviour { } }

@@ -1,19 +1,15 @@
-// Stand-in for the Unity engine: Light (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: Light (keeps its settings; lights nothing).
 namespace UnityEngine
 {
 	public partial class Light : Behaviour
 	{
-		public virtual float intensity { get; set; }
-		public virtual Color color { get; set; }
-		public virtual float range { get; set; }
-		public virtual float shadowStrength { get; set; }
-		public virtual LightShadows shadows { get; set; }
+		public virtual float intensity { get; set; } = 1f;
+		public virtual Color color { get; set; } = Color.white;
+		public virtual float range { get; set; } = 10f;
+		public virtual float shadowStrength { get; set; } = 1f;
+		public virtual LightShadows shadows { get; set; } = LightShadows.None;
 		public virtual LightShadowResolution shadowResolution { get; set; }
-		public virtual float shadowNormalBias { get; set; }
-		public virtual LightType type { get; set; }
+		public virtual float shadowNormalBias { get; set; } = 0.4f;
+		public virtual LightType type { get; set; } = LightType.Point;
 	}
 }

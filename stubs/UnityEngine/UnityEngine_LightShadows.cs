@@ -1,13 +1,10 @@
-// Stand-in for the Unity engine: LightShadows (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: LightShadows.
 namespace UnityEngine
 {
 	public enum LightShadows
 	{
-		Soft,
 		None,
+		Hard,
+		Soft,
 	}
 }

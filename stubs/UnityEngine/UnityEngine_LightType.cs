@@ -1,12 +1,10 @@
-// Stand-in for the Unity engine: LightType (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: LightType.
 namespace UnityEngine
 {
 	public enum LightType
 	{
 		Spot,
+		Directional,
+		Point,
 	}
 }

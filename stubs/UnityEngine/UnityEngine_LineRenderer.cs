@@ -1,13 +1,20 @@
-// Stand-in for the Unity engine: LineRenderer (skeleton; members the game calls).
+// Stand-in for the Unity engine: LineRenderer (keeps its points; draws nothing).
 using System;
-using System.Collections;
-using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public partial class LineRenderer : Renderer
 	{
-		public virtual int positionCount { get; set; }
-		public virtual void SetPositions(Vector3[] positions) { throw new System.NotImplementedException(); }
+		private Vector3[] _positions = new Vector3[2];
+		public virtual int positionCount
+		{
+			get => _positions.Length;
+			set => Array.Resize(ref _positions, Math.Max(0, value));
+		}
+		public virtual void SetPositions(Vector3[] positions)
+		{
+			Array.Copy(positions, _positions, Math.Min(positions.Length, _positions.Length));
+		}
+		public virtual Vector3 GetPosition(int index) { return _positions[index]; }
 	}
 }

@@ -1,13 +1,17 @@
-// Stand-in for the Unity engine: MeshFilter (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: MeshFilter (the mesh a renderer would draw).
 namespace UnityEngine
 {
 	public partial class MeshFilter : Component
 	{
-		public virtual Mesh mesh { get; set; }
+		public virtual Mesh mesh
+		{
+			get
+			{
+				if (sharedMesh == null) sharedMesh = new Mesh();
+				return sharedMesh;
+			}
+			set => sharedMesh = value;
+		}
 		public virtual Mesh sharedMesh { get; set; }
 	}
 }

@@ -1,14 +1,21 @@
-// Stand-in for the Unity engine: Rigidbody2D (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: Rigidbody2D (moves its transform by its velocity each physics step; no gravity, no solid contacts).
 namespace UnityEngine
 {
 	public partial class Rigidbody2D : Component
 	{
+		private Vector2 _force;
 		public virtual Vector2 velocity { get; set; }
-		public virtual Vector2 position { get; set; }
-		public virtual void AddForce(Vector2 force) { throw new System.NotImplementedException(); }
+		public virtual float mass { get; set; } = 1f;
+		public virtual Vector2 position => transform.position;
+		public virtual void AddForce(Vector2 force) { _force += force; }
+
+		internal void Simulate(float dt)
+		{
+			if (!gameObject.activeInHierarchy) return;
+			velocity += _force / mass * dt;
+			_force = Vector2.zero;
+			if (velocity.x != 0f || velocity.y != 0f)
+				transform.position += (Vector3)(velocity * dt);
+		}
 	}
 }

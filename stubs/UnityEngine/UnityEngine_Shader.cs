@@ -1,12 +1,12 @@
-// Stand-in for the Unity engine: Shader (skeleton; members the game calls).
-using System;
-using System.Collections;
+// Stand-in for the Unity engine: Shader (global values kept and read back).
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
 	public partial class Shader : Object
 	{
-		public static void SetGlobalFloat(string name, float value) { throw new System.NotImplementedException(); }
+		private static readonly Dictionary<string, float> GlobalFloats = new Dictionary<string, float>();
+		public static void SetGlobalFloat(string name, float value) { GlobalFloats[name] = value; }
+		public static float GetGlobalFloat(string name) { return GlobalFloats.TryGetValue(name, out float f) ? f : 0f; }
 	}
 }
