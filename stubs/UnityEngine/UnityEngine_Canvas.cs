@@ -1,12 +1,9 @@
-// Stand-in for the Unity engine: Canvas (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: Canvas (keeps its sorting; draws nothing).
 namespace UnityEngine
 {
 	public partial class Canvas : Behaviour
 	{
 		public virtual int sortingOrder { get; set; }
+		public virtual bool overrideSorting { get; set; }
 	}
 }

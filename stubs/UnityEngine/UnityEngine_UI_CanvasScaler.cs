@@ -1,12 +1,8 @@
-// Stand-in for the Unity engine: CanvasScaler (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: CanvasScaler (keeps its scale factor).
 namespace UnityEngine.UI
 {
 	public partial class CanvasScaler : UIBehaviour
 	{
-		public virtual float scaleFactor { get; set; }
+		public virtual float scaleFactor { get; set; } = 1f;
 	}
 }

@@ -1,12 +1,9 @@
-// Stand-in for the Unity engine: Graphic (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: Graphic (keeps its colour; draws nothing).
 namespace UnityEngine.UI
 {
 	public partial class Graphic : UIBehaviour
 	{
-		public virtual Color color { get; set; }
+		public virtual Color color { get; set; } = Color.white;
+		public virtual bool raycastTarget { get; set; } = true;
 	}
 }

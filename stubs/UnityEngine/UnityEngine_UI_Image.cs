@@ -1,15 +1,16 @@
-// Stand-in for the Unity engine: Image (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: Image (keeps its sprite and fill; draws nothing).
 namespace UnityEngine.UI
 {
 	public partial class Image : MaskableGraphic
 	{
+		private float _fillAmount = 1f;
 		public virtual Sprite sprite { get; set; }
-		public virtual float fillAmount { get; set; }
+		public virtual float fillAmount { get => _fillAmount; set => _fillAmount = Mathf.Clamp01(value); }
 		public virtual bool preserveAspect { get; set; }
-		public virtual void SetNativeSize() { throw new System.NotImplementedException(); }
+		/// <summary>Sizes the RectTransform to the sprite's pixel size.</summary>
+		public virtual void SetNativeSize()
+		{
+			if (sprite != null && transform is RectTransform rt) rt.sizeDelta = sprite.rect.size;
+		}
 	}
 }
