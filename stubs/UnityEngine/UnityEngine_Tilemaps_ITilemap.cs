@@ -1,11 +1,10 @@
-// Stand-in for the Unity engine: ITilemap (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: ITilemap (the tilemap as a tile sees it while giving its data).
 namespace UnityEngine.Tilemaps
 {
 	public partial class ITilemap
 	{
+		internal ITilemap(Tilemap tilemap) { this.tilemap = tilemap; }
+		internal Tilemap tilemap { get; }
+		public TileBase GetTile(Vector3Int position) { return tilemap.GetTile<TileBase>(position); }
 	}
 }

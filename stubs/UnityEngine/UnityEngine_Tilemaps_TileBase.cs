@@ -1,12 +1,8 @@
-// Stand-in for the Unity engine: TileBase (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: TileBase (a tile asset; the tilemap asks it for its data when a cell is refreshed).
 namespace UnityEngine.Tilemaps
 {
 	public abstract partial class TileBase : ScriptableObject
 	{
-		public virtual void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData) { throw new System.NotImplementedException(); }
+		public virtual void GetTileData(Vector3Int position, ITilemap tilemap, ref TileData tileData) { }
 	}
 }

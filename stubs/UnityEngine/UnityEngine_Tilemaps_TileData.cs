@@ -1,8 +1,4 @@
-// Stand-in for the Unity engine: TileData (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: TileData (what a tile tells the tilemap when a cell is refreshed).
 namespace UnityEngine.Tilemaps
 {
 	public partial struct TileData

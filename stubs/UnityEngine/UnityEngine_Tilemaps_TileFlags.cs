@@ -1,12 +1,11 @@
-// Stand-in for the Unity engine: TileFlags (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: TileFlags (a locked colour or transform ignores SetColor / SetTransformMatrix).
 namespace UnityEngine.Tilemaps
 {
+	[System.Flags]
 	public enum TileFlags
 	{
-		None,
+		None = 0,
+		LockColor = 1,
+		LockTransform = 2,
 	}
 }
