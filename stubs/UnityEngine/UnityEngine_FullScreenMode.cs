@@ -1,11 +1,11 @@
-// Stand-in for the Unity engine: FullScreenMode (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: FullScreenMode.
 namespace UnityEngine
 {
 	public enum FullScreenMode
 	{
+		ExclusiveFullScreen,
+		FullScreenWindow,
+		MaximizedWindow,
+		Windowed,
 	}
 }

@@ -1,12 +1,11 @@
-// Stand-in for the Unity engine: HideFlags (skeleton; members the game calls).
-using System;
-using System.Collections;
-using System.Collections.Generic;
-
+// Stand-in for the Unity engine: HideFlags.
 namespace UnityEngine
 {
+	[System.Flags]
 	public enum HideFlags
 	{
-		HideInInspector,
+		None = 0,
+		HideInHierarchy = 1,
+		HideInInspector = 2,
 	}
 }
