@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: AssetBundleCreateRequest (skeleton; members the game calls).
+// Stand-in for the Unity engine: AssetBundleCreateRequest.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +7,6 @@ namespace UnityEngine
 {
 	public partial class AssetBundleCreateRequest : AsyncOperation
 	{
-		public virtual AssetBundle assetBundle { get; set; }
+		public virtual AssetBundle assetBundle { get; internal set; }
 	}
 }

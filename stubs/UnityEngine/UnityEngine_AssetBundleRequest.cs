@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: AssetBundleRequest (skeleton; members the game calls).
+// Stand-in for the Unity engine: AssetBundleRequest.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +7,6 @@ namespace UnityEngine
 {
 	public partial class AssetBundleRequest : AsyncOperation
 	{
-		public virtual Object[] allAssets { get; set; }
+		public virtual Object[] allAssets { get; internal set; }
 	}
 }

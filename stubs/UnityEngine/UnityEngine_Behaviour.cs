@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Behaviour (skeleton; members the game calls).
+// Stand-in for the Unity engine: Behaviour, a component that can be enabled and disabled.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,7 +7,18 @@ namespace UnityEngine
 {
 	public partial class Behaviour : Component
 	{
-		public virtual bool enabled { get; set; }
-		public virtual bool isActiveAndEnabled { get; set; }
+		internal bool enabledFlag = true;
+
+		public virtual bool enabled
+		{
+			get { return enabledFlag; }
+			set
+			{
+				if (enabledFlag == value) return;
+				enabledFlag = value;
+				if (this is MonoBehaviour mb && !destroyed && gameObject.activeInHierarchy) mb.EnabledChanged(value);
+			}
+		}
+		public virtual bool isActiveAndEnabled { get { return enabledFlag && !destroyed && gameObject.activeInHierarchy; } }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Cursor (skeleton; members the game calls).
+// Stand-in for the Unity engine: Cursor (nothing is drawn).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +7,6 @@ namespace UnityEngine
 {
 	public static partial class Cursor
 	{
-		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { throw new System.NotImplementedException(); }
+		public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Debug (skeleton; members the game calls).
+// Stand-in for the Unity engine: Debug, writing to the console and to StandIn.LogWritten.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,8 +7,11 @@ namespace UnityEngine
 {
 	public static partial class Debug
 	{
-		public static void Log(object message) { throw new System.NotImplementedException(); }
-		public static void LogError(object message) { throw new System.NotImplementedException(); }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { throw new System.NotImplementedException(); }
+		public static void Log(object message) { StandIn.Write(Text(message)); }
+		public static void LogWarning(object message) { StandIn.Write("Warning: " + Text(message)); }
+		public static void LogError(object message) { StandIn.Write("Error: " + Text(message)); }
+		public static void LogException(Exception exception) { StandIn.Write("Exception: " + exception); }
+		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
+		static string Text(object message) { return message == null ? "Null" : message.ToString(); }
 	}
 }

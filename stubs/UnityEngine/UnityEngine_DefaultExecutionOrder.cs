@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: DefaultExecutionOrder (skeleton; members the game calls).
+// Stand-in for the Unity engine: DefaultExecutionOrder (lower orders get their messages first).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +7,7 @@ namespace UnityEngine
 {
 	public partial class DefaultExecutionOrder : Attribute
 	{
-		public DefaultExecutionOrder(int order) { }
+		public DefaultExecutionOrder(int order) { this.order = order; }
+		public int order { get; }
 	}
 }

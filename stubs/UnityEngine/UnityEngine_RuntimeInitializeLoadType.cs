@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: RuntimeInitializeLoadType (skeleton; members the game calls).
+// Stand-in for the Unity engine: RuntimeInitializeLoadType.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +7,7 @@ namespace UnityEngine
 {
 	public enum RuntimeInitializeLoadType
 	{
+		AfterSceneLoad,
 		BeforeSceneLoad,
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: LoadSceneMode (skeleton; members the game calls).
+// Stand-in for the Unity engine: LoadSceneMode.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +7,7 @@ namespace UnityEngine.SceneManagement
 {
 	public enum LoadSceneMode
 	{
+		Single,
 		Additive,
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Scene (skeleton; members the game calls).
+// Stand-in for the Unity engine: Scene, a handle on a scene of the build (loaded or not).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,8 +7,12 @@ namespace UnityEngine.SceneManagement
 {
 	public partial struct Scene
 	{
-		public string name { get; set; }
-		public int buildIndex { get; set; }
-		public GameObject[] GetRootGameObjects() { throw new System.NotImplementedException(); }
+		internal readonly StandIn.SceneData data;
+		internal Scene(StandIn.SceneData data) { this.data = data; }
+
+		public string name { get { return data?.name; } }
+		public int buildIndex { get { return data == null ? -1 : data.buildIndex; } }
+		public bool isLoaded { get { return data != null && data.loaded; } }
+		public GameObject[] GetRootGameObjects() { return data == null ? new GameObject[0] : StandIn.RootsOf(data); }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: TextAsset (skeleton; members the game calls).
+// Stand-in for the Unity engine: TextAsset, a text file read by Resources or an asset bundle.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +7,6 @@ namespace UnityEngine
 {
 	public partial class TextAsset : Object
 	{
-		public virtual string text { get; set; }
+		public virtual string text { get; internal set; }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW (skeleton; members the game calls).
+// Stand-in for the Unity engine: WWW. Nothing is fetched; a request is done at once with a blank texture.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -8,7 +8,7 @@ namespace UnityEngine
 	public partial class WWW
 	{
 		public WWW(string url) { }
-		public virtual bool isDone { get; set; }
-		public virtual Texture2D texture { get; set; }
+		public virtual bool isDone { get { return true; } }
+		public virtual Texture2D texture { get; } = (Texture2D)AssetFolder.Placeholder(typeof(Texture2D), "texture");
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WaitForSeconds (skeleton; members the game calls).
+// Stand-in for the Unity engine: WaitForSeconds (scaled game time).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,6 +7,7 @@ namespace UnityEngine
 {
 	public sealed partial class WaitForSeconds : YieldInstruction
 	{
-		public WaitForSeconds(float seconds) { }
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 }
