@@ -53,6 +53,7 @@ namespace UnityEngine
 				Object copy = (Object)original.MemberwiseClone();
 				copy.instanceId = ++nextInstanceId;
 				copy.name = original.name + "(Clone)";
+				RemapFields(copy, new Dictionary<Object, Object>());
 				return (T)copy;
 			}
 			var map = new Dictionary<Object, Object>(ReferenceEqualityComparer.Instance);
@@ -94,7 +95,7 @@ namespace UnityEngine
 		static void RemapFields(Object target, Dictionary<Object, Object> map)
 		{
 			if (target is GameObject || target is Transform) return;
-			for (Type type = target.GetType(); type != null && type != typeof(Component); type = type.BaseType)
+			for (Type type = target.GetType(); type != typeof(Component) && type != typeof(Object); type = type.BaseType)
 			{
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{

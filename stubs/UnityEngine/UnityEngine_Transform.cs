@@ -13,7 +13,17 @@ namespace UnityEngine
 		Quaternion localRot = Quaternion.identity;
 		Vector3 localScl = Vector3.one;
 
-		internal void CopyLocal(Transform source) { localPos = source.localPos; localRot = source.localRot; localScl = source.localScl; }
+		/// <summary>Copies the local values, and a subclass's own fields (e.g. a RectTransform's size) when the types match.</summary>
+		internal void CopyLocal(Transform source)
+		{
+			localPos = source.localPos;
+			localRot = source.localRot;
+			localScl = source.localScl;
+			if (source.GetType() != GetType()) return;
+			for (Type t = GetType(); t != typeof(Transform); t = t.BaseType)
+				foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+					f.SetValue(this, f.GetValue(source));
+		}
 
 		/// <summary>Takes the place of the object's previous transform (AddComponent of a RectTransform).</summary>
 		internal void TakeOver(Transform old)
