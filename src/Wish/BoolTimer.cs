@@ -1,19 +1,35 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class BoolTimer : MonoBehaviour
+	/// <summary>
+	/// A bool that takes another value for a time and then goes back to its resting value.
+	/// </summary>
+	public class BoolTimer : MonoBehaviour
 	{
-		public virtual bool Value { get; set; }
-		public virtual BoolTimer Constructor(bool startValue) { throw new System.NotImplementedException(); }
-		public virtual void UpdateValue(float time) { throw new System.NotImplementedException(); }
-		public virtual void UpdateValue(float time, bool value) { throw new System.NotImplementedException(); }
+		private bool _restingValue;
+		private bool _timedValue;
+		private float _until = float.MinValue;
+
+		public bool Value => Time.time < _until ? _timedValue : _restingValue;
+
+		public BoolTimer Constructor(bool startValue)
+		{
+			_restingValue = startValue;
+			_until = float.MinValue;
+			return this;
+		}
+
+		// Flips the resting value for the given time.
+		public void UpdateValue(float time)
+		{
+			UpdateValue(time, !_restingValue);
+		}
+
+		public void UpdateValue(float time, bool value)
+		{
+			_timedValue = value;
+			_until = Time.time + time;
+		}
 	}
 }
