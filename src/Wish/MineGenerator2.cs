@@ -1,18 +1,45 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class MineGenerator2 : MonoBehaviour
+	/// <summary>
+	/// The mine floor of the loaded mine scene: its tier decides which unlock flags its lock and
+	/// gate read.
+	/// </summary>
+	public class MineGenerator2 : MonoBehaviour
 	{
-		public static MineGenerator2 Instance { get; set; }
-		public virtual int tier { get; set; }
-		public static void RemoveTempUnlocks() { throw new System.NotImplementedException(); }
+		// The highest mine tier whose temporary unlock is cleared each night.
+		private const int MaxTier = 20;
+
+		public static MineGenerator2 Instance { get; private set; }
+
+		[SerializeField] private int _tier = 1;
+
+		public int tier
+		{
+			get => _tier;
+			set => _tier = value;
+		}
+
+		private void Awake()
+		{
+			Instance = this;
+		}
+
+		private void OnDestroy()
+		{
+			if (Instance == this) Instance = null;
+		}
+
+		// Temporary (one-day) unlocks of every tier end overnight.
+		public static void RemoveTempUnlocks()
+		{
+			if (GameSave.Instance == null) return;
+			for (int i = 0; i <= MaxTier; i++)
+			{
+				if (GameSave.Instance.GetProgressBoolWorld("minesUnlockTemp" + i))
+					GameSave.Instance.SetProgressBoolWorld("minesUnlockTemp" + i, false);
+			}
+		}
 	}
 }

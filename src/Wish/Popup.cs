@@ -1,17 +1,13 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class Popup : MonoBehaviour
+	/// <summary>
+	/// Text shown by the tooltip when the cursor is over this UI element.
+	/// </summary>
+	public class Popup : MonoBehaviour
 	{
-		public virtual string text { get; set; }
-		public virtual string description { get; set; }
+		public string text;
+		public string description;
 	}
 }

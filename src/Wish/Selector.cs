@@ -1,17 +1,21 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class Selector : MonoBehaviour
+	/// <summary>
+	/// The highlight frame that the UI moves onto the selected image.
+	/// </summary>
+	public class Selector : MonoBehaviour
 	{
-		public virtual void DisableSelector() { throw new System.NotImplementedException(); }
-		public virtual void SetSelectionOnImage(RectTransform image) { throw new System.NotImplementedException(); }
+		public void DisableSelector()
+		{
+			gameObject.SetActive(false);
+		}
+
+		public void SetSelectionOnImage(RectTransform image)
+		{
+			gameObject.SetActive(true);
+			transform.position = image.position;
+		}
 	}
 }

@@ -1,18 +1,31 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
 using TMPro;
+using UnityEngine;
 
 namespace Wish
 {
-	public partial class Tooltip : MonoBehaviour
+	/// <summary>
+	/// The item tooltip that follows the cursor; Size is the number of lines its text takes, which
+	/// callers use to offset it above the cursor.
+	/// </summary>
+	public class Tooltip : MonoBehaviour
 	{
-		public static Tooltip Instance { get; set; }
-		public virtual float Size { get; set; }
-		public virtual void SetText(string title, string description) { throw new System.NotImplementedException(); }
+		public static Tooltip Instance { get; private set; }
+
+		[SerializeField] private TextMeshProUGUI _title;
+		[SerializeField] private TextMeshProUGUI _description;
+
+		public float Size { get; private set; }
+
+		private void Awake()
+		{
+			Instance = this;
+		}
+
+		public void SetText(string title, string description)
+		{
+			if (_title) _title.text = title;
+			if (_description) _description.text = description;
+			Size = 1 + (description ?? "").Split('\n').Length;
+		}
 	}
 }

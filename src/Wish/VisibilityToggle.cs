@@ -1,17 +1,22 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
+using UnityEngine.UI;
 
 namespace Wish
 {
-	public partial class VisibilityToggle : MonoBehaviour
+	/// <summary>
+	/// The toggle beside an armor slot that chooses whether its vanity item shows.
+	/// </summary>
+	public class VisibilityToggle : MonoBehaviour
 	{
-		public virtual bool Visible { get; set; }
-		public virtual void Intialize() { throw new System.NotImplementedException(); }
+		[SerializeField] private Toggle _toggle;
+
+		public bool Visible { get; private set; }
+
+		public void Intialize()
+		{
+			if (!_toggle) return;
+			Visible = _toggle.isOn;
+			_toggle.onValueChanged?.AddListener(value => Visible = value);
+		}
 	}
 }
