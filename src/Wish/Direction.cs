@@ -3,17 +3,17 @@ using System.Collections;
 using System.Collections.Generic;
 public enum Direction
 {
-	Any,
 	North,
 	South,
 	East,
 	West,
-	Right,
-	Left,
-	MouseRight,
-	MouseLeft,
-	MouseUp,
-	MouseDown,
-	Up,
-	Down,
+	Any,
+	Up = North,
+	Down = South,
+	Right = East,
+	Left = West,
+	MouseUp = North,
+	MouseDown = South,
+	MouseRight = East,
+	MouseLeft = West,
 }

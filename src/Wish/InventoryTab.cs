@@ -6,10 +6,10 @@ namespace Wish
 {
 	public enum InventoryTab
 	{
-		Pause,
-		Inventory,
-		SkillTree,
-		QuestList,
-		Map,
+		Inventory = 0,
+		SkillTree = 1,
+		QuestList = 2,
+		Map = 3,
+		Pause = 6,
 	}
 }

@@ -6,10 +6,10 @@ namespace Wish
 {
 	public enum ItemQuality
 	{
+		None,
 		Normal,
 		Rare,
 		Epic,
 		Legendary,
-		None,
 	}
 }

@@ -6,9 +6,9 @@ namespace Wish
 {
 	public enum PlayerSpecies
 	{
-		Naga,
-		Lomi,
-		Feran,
-		Croaken,
+		Naga = 5,
+		Lomi = 7,
+		Feran = 8,
+		Croaken = 9,
 	}
 }

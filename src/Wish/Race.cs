@@ -7,11 +7,11 @@ namespace Wish
 	public enum Race
 	{
 		Human,
-		Naga,
+		Elf,
 		Angel,
 		Demon,
-		Elf,
 		Amari,
+		Naga,
 		Elemental,
 	}
 }
