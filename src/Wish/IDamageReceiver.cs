@@ -1,15 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial interface IDamageReceiver
+	public interface IDamageReceiver
 	{
 		DamageHit ReceiveDamage(DamageInfo damageInfo);
 		Vector3 HitPosition { get; }

@@ -1,15 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
-
 namespace Wish
 {
-	public partial interface IDisableOnSceneUnload
+	public interface IDisableOnSceneUnload
 	{
 		int Order { get; }
 		void Disable();

@@ -1,15 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
-
 namespace Wish
 {
-	public partial interface IInitializeOnSceneLoad
+	public interface IInitializeOnSceneLoad
 	{
 		int Order { get; }
 		void Initialize();

@@ -1,18 +1,13 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class LightSettings
+	[Serializable]
+	public class LightSettings
 	{
-		public virtual int hour { get; set; }
-		public virtual float globalLightIntensity { get; set; }
-		public virtual Color globalLightColor { get; set; }
+		public int hour;
+		public float globalLightIntensity;
+		public Color globalLightColor;
 	}
 }

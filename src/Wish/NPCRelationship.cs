@@ -1,17 +1,11 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class NPCRelationship
+	[Serializable]
+	public class NPCRelationship
 	{
-		public virtual string NPCname { get; set; }
-		public virtual float relationship { get; set; }
+		public string NPCname;
+		public float relationship;
 	}
 }

@@ -1,17 +1,11 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class StringLoot
+	[Serializable]
+	public class StringLoot
 	{
-		public virtual string drop { get; set; }
-		public virtual float dropChance { get; set; }
+		public string drop;
+		public float dropChance;
 	}
 }

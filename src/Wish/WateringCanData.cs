@@ -1,16 +1,10 @@
 using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class WateringCanData : ItemData
+	[Serializable]
+	public class WateringCanData : ItemData
 	{
-		public virtual int waterCapacity { get; set; }
+		public int waterCapacity;
 	}
 }

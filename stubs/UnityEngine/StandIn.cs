@@ -107,6 +107,7 @@ namespace UnityEngine
 			Time.Reset();
 			Input.Reset();
 			QuitRequested = false;
+			DG.Tweening.DOTween.Clear();
 		}
 
 		/// <summary>Every Debug message, as the console shows it.</summary>

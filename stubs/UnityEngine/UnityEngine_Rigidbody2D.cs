@@ -6,7 +6,7 @@ namespace UnityEngine
 		private Vector2 _force;
 		public virtual Vector2 velocity { get; set; }
 		public virtual float mass { get; set; } = 1f;
-		public virtual Vector2 position => transform.position;
+		public virtual Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
 		public virtual void AddForce(Vector2 force) { _force += force; }
 
 		internal void Simulate(float dt)
