@@ -34,7 +34,6 @@ namespace Host
 		{
 			StandIn.SetBuildScenes(BuildScenes);
 			StandIn.RunRuntimeInitializers(typeof(SharedManager).Assembly);
-			SceneManager.LoadScene(0);
 			new GameObject("SharedManager").AddComponent<SharedManager>();
 			var canvas = new GameObject("Canvas");
 			var loadingScreen = new GameObject("LoadingScreen");
