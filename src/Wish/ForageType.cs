@@ -2,6 +2,7 @@ namespace Wish
 {
 	public enum ForageType
 	{
+		None,
 		Ocean,
 		TreasureChest,
 		OceanTreasureChest,

@@ -2,6 +2,7 @@ namespace Wish
 {
 	public enum TreeType
 	{
+		None,
 		NelvariTree,
 		Oak,
 	}

@@ -2,5 +2,6 @@ namespace Wish
 {
 	public enum WaterType
 	{
+		None,
 	}
 }
