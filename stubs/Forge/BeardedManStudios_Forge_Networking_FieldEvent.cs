@@ -1,4 +1,4 @@
-// Stand-in for Forge networking: FieldEvent (skeleton; members the game calls).
+// Stand-in for Forge networking: FieldEvent, the members the game calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;

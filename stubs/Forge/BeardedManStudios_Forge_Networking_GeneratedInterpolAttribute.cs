@@ -1,4 +1,4 @@
-// Stand-in for Forge networking: GeneratedInterpolAttribute (skeleton; members the game calls).
+// Stand-in for Forge networking: GeneratedInterpolAttribute, the members the game calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;

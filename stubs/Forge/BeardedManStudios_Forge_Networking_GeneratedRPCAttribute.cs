@@ -1,4 +1,4 @@
-// Stand-in for Forge networking: GeneratedRPCAttribute (skeleton; members the game calls).
+// Stand-in for Forge networking: GeneratedRPCAttribute, the members the game calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;

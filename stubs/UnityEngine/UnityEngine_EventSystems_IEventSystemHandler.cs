@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: IEventSystemHandler (skeleton; members the game calls).
+// Stand-in for the Unity engine: IEventSystemHandler, the members the game calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;

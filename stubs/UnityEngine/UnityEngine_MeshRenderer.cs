@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: MeshRenderer (skeleton; members the game calls).
+// Stand-in for the Unity engine: MeshRenderer, the members the game calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;

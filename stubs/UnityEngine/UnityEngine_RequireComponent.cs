@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: RequireComponent (skeleton; members the game calls).
+// Stand-in for the Unity engine: RequireComponent, the members the game calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Resolution (skeleton; members the game calls).
+// Stand-in for the Unity engine: Resolution, the members the game calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
