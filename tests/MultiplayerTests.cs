@@ -1,0 +1,137 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using BeardedManStudios.Forge.Networking.Unity;
+using UnityEngine;
+using Xunit;
+
+namespace Wish.Tests
+{
+	public class MultiplayerTests : GameTest
+	{
+		readonly GameObject prefabs;
+
+		public MultiplayerTests()
+		{
+			prefabs = new GameObject("Prefabs");
+			prefabs.SetActive(false);
+			GameManager.Multiplayer = true;
+			GameManager.Host = true;
+			GameManager.SceneTransitioning = false;
+		}
+
+		public override void Dispose()
+		{
+			foreach (var manager in UnityEngine.Object.FindObjectsOfType<NetworkManager>())
+				manager.Disconnect();
+			GameManager.Multiplayer = false;
+			GameManager.SceneTransitioning = false;
+			base.Dispose();
+		}
+
+		/// <summary>Fills the inspector references a scene sets: engine objects, and the game's components named.</summary>
+		internal static T Wire<T>(T target, params Type[] gameTypes) where T : Component
+		{
+			for (Type type = target.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
+				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.GetValue(target) is UnityEngine.Object o && o) continue;
+					Type ft = f.FieldType;
+					var child = new GameObject(f.Name);
+					child.transform.SetParent(target.transform);
+					if (ft == typeof(GameObject)) f.SetValue(target, child);
+					else if (typeof(Component).IsAssignableFrom(ft) && !ft.IsAbstract && ((ft.Namespace ?? "").StartsWith("UnityEngine") || ft.Namespace == "TMPro"))
+						f.SetValue(target, Add(child, ft));
+					else if (gameTypes.Contains(ft))
+						f.SetValue(target, Wire(Add(child, ft), gameTypes));
+					else UnityEngine.Object.Destroy(child);
+				}
+			return target;
+		}
+
+		static Component Add(GameObject go, Type type) => (Component)typeof(GameObject).GetMethod("AddComponent", Type.EmptyTypes).MakeGenericMethod(type).Invoke(go, null);
+
+		/// <summary>A scene object whose references are set before it wakes.</summary>
+		static GameObject Inactive(string name)
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			return go;
+		}
+
+		static T Active<T>(T component) where T : Component
+		{
+			component.gameObject.SetActive(true);
+			return component;
+		}
+
+		GameObject Prefab(string name)
+		{
+			var go = new GameObject(name);
+			go.transform.SetParent(prefabs.transform);
+			return go;
+		}
+
+		static GameSave NewSave()
+		{
+			var save = new GameObject("GameSave").AddComponent<GameSave>();
+			var character = new CharacterData { characterName = "Ann" };
+			foreach (ClothingLayer layer in Enum.GetValues(typeof(ClothingLayer)))
+				character.StyleData[(byte)layer] = null;
+			save.AddNewCharacter(character);
+			return save;
+		}
+
+		// K1: host, join and the lobby; hand the world to a joiner
+		[Fact]
+		public void HostAndJoinerSeeBothPanelsAndReadyUpStartsTheGameOnce()
+		{
+			var save = NewSave();
+			new GameObject("Styles").AddComponent<CharacterClothingStyles>();
+			Active(Wire(Inactive("ScenePortalManager").AddComponent<ScenePortalManager>()));
+			var panelPrefab = Prefab("PlayerInfoPanel");
+			Wire(panelPrefab.AddComponent<PlayerInfoPanel>(), typeof(PlayerAnimationLayersMainMenu), typeof(AnimationIndex));
+			var managerPrefab = Prefab("NetworkManager");
+			managerPrefab.AddComponent<NetworkManager>().PlayerInfoPanelNetworkObject = new[] { panelPrefab };
+			var nativeMenu = new GameObject("NativeMenu").AddComponent<MultiplayerMenu>();
+			nativeMenu.networkManager = managerPrefab;
+			var menu = Inactive("MainMenu").AddComponent<MainMenuController>();
+			menu.nativeMenu = nativeMenu;
+			menu.mainMenuPlayerController = new GameObject("MenuPlayer").AddComponent<Player>();
+			Wire(menu, typeof(PlayerAnimationLayersMainMenu), typeof(AnimationIndex), typeof(PlayerSettings), typeof(Keybind));
+			Active(menu);
+			StandIn.RunFrames(2);
+
+			menu.Host();
+			menu.SelectCharacter();
+			NetworkManager host = NetworkManager.Instance;
+			Assert.True(host.IsServer);
+			var joinMenu = new GameObject("JoinMenu").AddComponent<MultiplayerMenu>();
+			joinMenu.networkManager = managerPrefab;
+			joinMenu.Connect();
+			NetworkManager client = UnityEngine.Object.FindObjectsOfType<NetworkManager>().Single(m => m != host);
+			Assert.True(client.Networker.IsConnected);
+
+			host.InstantiatePlayerInfoPanel();
+			client.InstantiatePlayerInfoPanel();
+			StandIn.RunFrames(3);
+			Assert.Equal(2, host.Networker.NetworkObjects.Count);
+			Assert.Equal(2, client.Networker.NetworkObjects.Count);
+
+			var lobby = new GameObject("Lobby").AddComponent<Lobby>();
+			var panels = UnityEngine.Object.FindObjectsOfType<PlayerInfoPanel>();
+			foreach (var panel in panels.Where(p => p.networkObject.Networker == host.Networker))
+				panel.transform.SetParent(lobby.transform);
+			StandIn.RunFrames(3);
+			Assert.True(menu.mainMenuPlayerController);
+
+			foreach (var panel in panels.Where(p => p.networkObject.IsOwner))
+				panel.ChangeReady();
+			StandIn.RunFrames(3);
+			Assert.False(menu.mainMenuPlayerController);
+			Assert.True(GameManager.SceneTransitioning);
+			Assert.True(save.GetProgressBoolCharacter("LuciaCutscene1"));
+			AssertNoExceptions();
+		}
+	}
+}
