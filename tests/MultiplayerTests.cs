@@ -1,7 +1,9 @@
 using System;
 using System.Linq;
 using System.Reflection;
+using BeardedManStudios.Forge.Networking;
 using BeardedManStudios.Forge.Networking.Unity;
+using QFSW.QC;
 using UnityEngine;
 using Xunit;
 
@@ -35,7 +37,7 @@ namespace Wish.Tests
 			for (Type type = target.GetType(); type != null && type != typeof(MonoBehaviour); type = type.BaseType)
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.GetValue(target) is UnityEngine.Object o && o) continue;
+					if (f.GetValue(target) is UnityEngine.Object o && o || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
 					Type ft = f.FieldType;
 					var child = new GameObject(f.Name);
 					child.transform.SetParent(target.transform);
@@ -70,6 +72,19 @@ namespace Wish.Tests
 			var go = new GameObject(name);
 			go.transform.SetParent(prefabs.transform);
 			return go;
+		}
+
+		/// <summary>A host and a joiner through the library's menu, each with its network manager.</summary>
+		static (NetworkManager host, NetworkManager client) Session(GameObject managerPrefab)
+		{
+			var hostMenu = new GameObject("HostMenu").AddComponent<MultiplayerMenu>();
+			hostMenu.networkManager = managerPrefab;
+			hostMenu.HostServer();
+			NetworkManager host = NetworkManager.Instance;
+			var joinMenu = new GameObject("JoinMenu").AddComponent<MultiplayerMenu>();
+			joinMenu.networkManager = managerPrefab;
+			joinMenu.Connect();
+			return (host, UnityEngine.Object.FindObjectsOfType<NetworkManager>().Single(m => m != host));
 		}
 
 		static GameSave NewSave()
@@ -131,6 +146,49 @@ namespace Wish.Tests
 			Assert.False(menu.mainMenuPlayerController);
 			Assert.True(GameManager.SceneTransitioning);
 			Assert.True(save.GetProgressBoolCharacter("LuciaCutscene1"));
+			AssertNoExceptions();
+		}
+	
+		// K2: keep players and the world in sync; chat; the sleep count
+		[Fact]
+		public void ClockPositionSleepAndChatReachTheOtherPeer()
+		{
+			var save = NewSave();
+			save.CurrentSave.worldData.time = new DateTime(1, 2, 5, 14, 30, 0, DateTimeKind.Utc);
+			new GameObject("Console").AddComponent<QuantumConsole>();
+			Active(Wire(Inactive("DayCycle").AddComponent<DayCycle>()));
+			var sleepCount = Active(Wire(Inactive("SleepCount").AddComponent<PlayerSleepCount>()));
+			var playerPrefab = Prefab("Player");
+			new GameObject("Graphics").transform.SetParent(playerPrefab.transform);
+			playerPrefab.AddComponent<Player>();
+			playerPrefab.AddComponent<NetworkPlayer>();
+			var worldPrefab = Prefab("World");
+			worldPrefab.AddComponent<NetworkWorld>();
+			var managerPrefab = Prefab("NetworkManager");
+			var prefabsOf = managerPrefab.AddComponent<NetworkManager>();
+			prefabsOf.PlayerNetworkObject = new[] { playerPrefab };
+			prefabsOf.WorldNetworkObject = new[] { worldPrefab };
+			var (host, client) = Session(managerPrefab);
+			new GameObject("NetworkGameManager").AddComponent<NetworkGameManager>();
+			StandIn.RunFrames(2);
+			var joiner = (NetworkPlayer)client.InstantiatePlayer(0, new Vector3(48, 68));
+			StandIn.RunFrames(5);
+
+			var clientWorld = UnityEngine.Object.FindObjectsOfType<NetworkWorld>().Single(w => w.networkObject.Networker == client.Networker);
+			Assert.Equal((5, 14, 30), (clientWorld.networkObject.day, clientWorld.networkObject.hour, clientWorld.networkObject.minute));
+			Assert.Equal(2, NetworkGameManager.Instance.networkPlayers.Count);
+
+			joiner.transform.position = new Vector3(60, 70);
+			joiner.Player.Sleeping = true;
+			StandIn.RunFrames(5);
+			var joinerOnHost = NetworkGameManager.Instance.networkPlayers[joiner.networkObject.NetworkId];
+			Assert.NotSame(joiner, joinerOnHost);
+			Assert.Equal(new Vector3(60, 70), joinerOnHost.transform.position);
+			Assert.Equal("Players Sleeping: 1/2", sleepCount.GetComponentInChildren<TMPro.TextMeshProUGUI>().text);
+
+			joiner.SendChatMessage("hi");
+			StandIn.RunFrames(3);
+			Assert.Equal(2, Log.Count(line => line == "Ann: hi"));
 			AssertNoExceptions();
 		}
 	}
