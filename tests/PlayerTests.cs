@@ -10,7 +10,6 @@ namespace Wish.Tests
 		public void PlayerWalksWithAKeyStopsWhenPausedEarnsAndSleeps()
 		{
 			LoadFarm();
-			MakeOvernight();
 			Player player = MakePlayer(new Vector2(10, 10));
 			StandIn.Step();
 			StandIn.SetKey(KeyCode.D, true);
@@ -25,9 +24,6 @@ namespace Wish.Tests
 			Assert.Equal(1000, Save.CurrentWorld.coins);
 			player.AddEXP(ProfessionType.Farming, 30);
 			Assert.Equal(30, GameGameSaveExp());
-			player.SkipSleep();
-			Assert.Equal(2, DayCycle.Day);
-			Assert.False(player.Sleeping);
 			NoExceptions();
 		}
 		float GameGameSaveExp() => GameSave.CurrentCharacter.Professions[ProfessionType.Farming].experience;

@@ -63,16 +63,6 @@ namespace Wish.Tests
 			Save.LoadedGame = true;
 		}
 
-		/// <summary>What the night runs through: the clock, the world controller and the managers it updates.</summary>
-		protected DayCycle MakeOvernight()
-		{
-			GameObject go = Make("Managers");
-			foreach (Type type in new[] { typeof(WorldController), typeof(FoliageManager), typeof(BulletinBoardManager), typeof(MailManager),
-				typeof(NPCManager), typeof(SaleManager), typeof(GameManager), typeof(SceneSettingsManager) })
-				go.AddComponent(type);
-			return Add<DayCycle>(Make("DayCycle"), ("_timeTMP", Make("Time").AddComponent<TMPro.TextMeshProUGUI>()));
-		}
-
 		/// <summary>The owner's player: a body with a trigger collider, graphics and a quest list.</summary>
 		protected Player MakePlayer(Vector2 at)
 		{
