@@ -7,7 +7,7 @@ namespace Wish.Tests
 	{
 		// issue 8: the Player class
 		[Fact]
-		public void PlayerWalksWithAKeyStopsWhenPausedEarnsAndSleeps()
+		public void PlayerWalksWithAKeyStopsWhenPausedAndEarnsCoinsAndExp()
 		{
 			LoadFarm();
 			Player player = MakePlayer(new Vector2(10, 10));
@@ -23,9 +23,9 @@ namespace Wish.Tests
 			player.AddMoney(200);
 			Assert.Equal(1000, Save.CurrentWorld.coins);
 			player.AddEXP(ProfessionType.Farming, 30);
-			Assert.Equal(30, GameGameSaveExp());
+			Assert.Equal(30, FarmingExp());
 			NoExceptions();
 		}
-		float GameGameSaveExp() => GameSave.CurrentCharacter.Professions[ProfessionType.Farming].experience;
+		float FarmingExp() => GameSave.CurrentCharacter.Professions[ProfessionType.Farming].experience;
 	}
 }
