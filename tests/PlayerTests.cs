@@ -9,23 +9,21 @@ namespace Wish.Tests
 		[Fact]
 		public void PlayerWalksWithAKeyStopsWhenPausedAndEarnsCoinsAndExp()
 		{
-			LoadFarm();
-			Player player = MakePlayer(new Vector2(10, 10));
-			StandIn.Step();
+			Player.transform.position = new Vector3(10, 10, 0);
 			StandIn.SetKey(KeyCode.D, true);
 			StandIn.RunFrames(30);
-			Assert.True(player.transform.position.x > 11f, "x=" + player.transform.position.x);
-			player.AddPauseObject("test");
-			float x = player.transform.position.x;
+			Assert.True(Player.transform.position.x > 11f, "x=" + Player.transform.position.x);
+			Player.AddPauseObject("test");
+			float x = Player.transform.position.x;
 			StandIn.RunFrames(30);
-			Assert.Equal(x, player.transform.position.x, 3);
-			player.RemovePauseObject("test");
-			player.AddMoney(200);
-			Assert.Equal(1000, Save.CurrentWorld.coins);
-			player.AddEXP(ProfessionType.Farming, 30);
-			Assert.Equal(30, FarmingExp());
-			NoExceptions();
+			Assert.Equal(x, Player.transform.position.x, 3);
+			Player.RemovePauseObject("test");
+			int coins = GameSave.Instance.CurrentWorld.coins;
+			Player.AddMoney(200);
+			Assert.Equal(coins + 200, GameSave.Instance.CurrentWorld.coins);
+			Player.AddEXP(ProfessionType.Farming, 30);
+			Assert.Equal(30, GameSave.CurrentCharacter.Professions[ProfessionType.Farming].experience);
+			AssertNoExceptions();
 		}
-		float FarmingExp() => GameSave.CurrentCharacter.Professions[ProfessionType.Farming].experience;
 	}
 }
