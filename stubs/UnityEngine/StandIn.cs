@@ -57,6 +57,7 @@ namespace UnityEngine
 				FixedStep?.Invoke();
 				ResumeCoroutines(true);
 			});
+			SendMouseMessages();
 			Broadcast("Update");
 			FrameUpdate?.Invoke();
 			ResumeCoroutines(false);
@@ -64,6 +65,27 @@ namespace UnityEngine
 			Broadcast("LateUpdate");
 			ProcessOperations();
 			ProcessDestroys();
+		}
+
+		static GameObject mouseOver;
+
+		/// <summary>OnMouseEnter/Over/Exit to the object whose 2D collider is under the cursor (main camera, or world = screen without one).</summary>
+		static void SendMouseMessages()
+		{
+			Camera camera = Camera.main;
+			Vector3 point = camera != null ? camera.ScreenToWorldPoint(Input.mousePosition) : Input.mousePosition;
+			RaycastHit2D[] hits = Physics2D.CircleCastAll(point, 0f, Vector2.zero);
+			GameObject over = hits.Length > 0 ? hits[0].collider.gameObject : null;
+			if (mouseOver != null && mouseOver != over)
+				foreach (MonoBehaviour mb in mouseOver.GetComponents<MonoBehaviour>()) if (mb.isActiveAndEnabled) Send(mb, "OnMouseExit");
+			if (over != null)
+				foreach (MonoBehaviour mb in over.GetComponents<MonoBehaviour>())
+				{
+					if (!mb.isActiveAndEnabled) continue;
+					if (over != mouseOver) Send(mb, "OnMouseEnter");
+					Send(mb, "OnMouseOver");
+				}
+			mouseOver = over;
 		}
 
 		public static void RunFrames(int count, float deltaTime = 1f / 60f)

@@ -123,6 +123,13 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(RemapValue(item, map));
 				return copy;
 			}
+			if (value is IDictionary dictionary && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(Dictionary<,>))
+			{
+				// Each clone gets its own dictionary, as each instance of a component has its own.
+				var copy = (IDictionary)Activator.CreateInstance(value.GetType());
+				foreach (DictionaryEntry entry in dictionary) copy[RemapValue(entry.Key, map)] = RemapValue(entry.Value, map);
+				return copy;
+			}
 			return value;
 		}
 
