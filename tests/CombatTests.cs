@@ -68,5 +68,73 @@ namespace Wish.Tests
 			Assert.Equal("Level 4 Combat!", banner.text);
 			Assert.Equal(12f, Player.GetComponentInChildren<SkillStats>().GetStat(StatType.AttackDamage));
 		}
+
+		/// <summary>A sword (0.5 s swing, frame rate 18) whose 5-10 hitbox reaches a unit around the player; a target dummy and the floating text at that position.</summary>
+		(Sword sword, TextMeshProUGUI lastText) SwordAndDummy(Vector3 dummyAt)
+		{
+			var texts = Child("FloatingTextManager", null);
+			texts.SetActive(false);
+			var floating = Make<FloatingText>("FloatingText", Holder);
+			var label = floating.gameObject.AddComponent<TextMeshProUGUI>();
+			Set(floating, "_damageText", label);
+			var manager = texts.AddComponent<FloatingTextManager>();
+			Set(manager, "_floatingTextPrefab", floating);
+			Set(manager, "_duration", 1f);
+			Set(manager, "_damageColors", System.Enum.GetValues(typeof(DamageType)).Cast<DamageType>().ToDictionary(t => t, t => Color.white));
+			Set(manager, "_critDamageColors", System.Enum.GetValues(typeof(DamageType)).Cast<DamageType>().ToDictionary(t => t, t => Color.red));
+			texts.SetActive(true);
+
+			var dummyObject = Child("TargetDummy", null);
+			dummyObject.SetActive(false);
+			dummyObject.transform.position = dummyAt;
+			dummyObject.AddComponent<BoxCollider2D>().size = Vector2.one;
+			Make<Animator>("Graphics", dummyObject.transform);
+			Set(dummyObject.AddComponent<TargetDummy>(), "_dummyParticles", Make<ParticleSystem>("Hit", Holder));
+			dummyObject.SetActive(true);
+
+			var swordObject = Child("SwordUseItem", Holder);
+			swordObject.AddComponent<SpriteRenderer>();
+			swordObject.AddComponent<Animator>();
+			var sword = swordObject.AddComponent<Sword>();
+			var hitbox = Child("Hitbox", swordObject.transform);
+			var trigger = hitbox.AddComponent<BoxCollider2D>();
+			trigger.isTrigger = true;
+			trigger.size = new Vector2(2f, 2f);
+			Set(sword, "_damageSources", new List<DamageSource> { hitbox.AddComponent<DamageSource>() });
+			Set(sword, "_attackAnimation", Clip(6, 12));
+			Set(sword, "_frameRate", 18f);
+			hitbox.SetActive(false);
+			ItemDatabase.GetItemData(3050).useItem = sword;
+			return (sword, label);
+		}
+
+		// H1: swing weapons and tools, resolve hits (target dummy)
+		[Fact]
+		public void ASwordSwingTakesTheSwingTimeAndHitsTheDummyForItsDamageRange()
+		{
+			SwordAndDummy(new Vector3(1f, 0f, 0f));
+			GameSave.CurrentCharacter.StatBonuses[StatType.Accuracy] = 0.5f;
+			Hold(3050);
+			var sword = Assert.IsType<Sword>(Player.UseItem);
+			var hitbox = sword.transform.Find("Hitbox").gameObject;
+			StandIn.SetMousePosition(new Vector3(3f, 0f, 0f));
+			StandIn.SetMouseButton(0, true);
+			StandIn.Step();
+			StandIn.SetMouseButton(0, false);
+			Assert.True(sword.Attacking);
+			Assert.Equal(Direction.MouseRight, Player.facingDirection);
+			float start = Time.time;
+			hitbox.SetActive(true); // the swing animation's hit frame enables the hitbox
+			StandIn.RunFrames(2);
+			hitbox.SetActive(false);
+			Assert.True(StandIn.RunUntil(() => !sword.Attacking, 2f));
+			Assert.InRange(Time.time - start, 0.30f, 0.36f);
+			NoExceptions();
+			Assert.Equal(1, GameSave.Instance.GetProgressIntCharacter("HitDummy"));
+			// Combat level 1 adds 3 attack damage: 1.03 times the rolled 7.5-10.
+			var shown = Object.FindObjectsOfType<FloatingText>().Select(t => int.Parse(t.GetComponent<TextMeshProUGUI>().text)).Single();
+			Assert.InRange(shown, 7, 10);
+			Assert.Equal(9.375f, DamageCalculator.CalculateFinalDamage(20, 40, 0.25f), 3);
+		}
 	}
 }
