@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -31,7 +32,23 @@ namespace Wish.Tests
 				booted = true;
 			}
 			StandIn.Reset();
+			ClearStaticHandlers();
 			Log.Clear();
+		}
+
+		/// <summary>
+		/// The game's static events outlive the objects that subscribed to them, as they outlive a
+		/// scene: each test starts, like a fresh start of the game, with no handler registered.
+		/// </summary>
+		static void ClearStaticHandlers()
+		{
+			foreach (Type type in typeof(Player).Assembly.GetTypes())
+			{
+				if (type.ContainsGenericParameters) continue;
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+					if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsLiteral && !field.IsInitOnly)
+						field.SetValue(null, null);
+			}
 		}
 
 		/// <summary>The exceptions the frame loop caught and logged, as the engine's console shows them.</summary>
