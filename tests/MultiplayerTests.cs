@@ -191,5 +191,82 @@ namespace Wish.Tests
 			Assert.Equal(2, Log.Count(line => line == "Ann: hi"));
 			AssertNoExceptions();
 		}
+
+		/// <summary>The managers a play scene holds for enemies and pickups, and a loaded area scene.</summary>
+		static void PlayScene()
+		{
+			StandIn.SetBuildScenes("Persistent", "Town");
+			UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Town", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+			StandIn.RunFrames(3);
+			var settings = Inactive("PlaySettings").AddComponent<PlaySettingsManager>();
+			typeof(PlaySettingsManager).GetField("_playSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, new PlaySettings { spawnFish = true });
+			Active(settings);
+			var scenes = new GameObject("SceneSettings").AddComponent<SceneSettingsManager>();
+			scenes.sceneIndexDictionary["Town"] = 1;
+			scenes.sceneDictionary[1] = new SceneSettings { sceneName = "Town" };
+			Active(Wire(Inactive("Prefabs").AddComponent<Prefabs>()));
+			Active(Wire(Inactive("Particles").AddComponent<ParticleManager>()));
+			Active(Wire(Inactive("Audio").AddComponent<AudioManager>()));
+			var floating = Active(Wire(Inactive("FloatingText").AddComponent<FloatingTextManager>(), typeof(FloatingText)));
+			var colors = (System.Collections.Generic.Dictionary<DamageType, Color>)typeof(FloatingTextManager).GetField("_damageColors", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(floating);
+			colors[DamageType.Player] = Color.white;
+		}
+
+		// K3: networked enemies, fish and pickups
+		[Fact]
+		public void SpawnedEnemyExistsOnBothPeersTakesHitsAndPassesOwnershipWhenItsOwnerLeaves()
+		{
+			NewSave();
+			PlayScene();
+			var portals = Active(Wire(Inactive("ScenePortalManager").AddComponent<ScenePortalManager>()));
+			var enemyPrefab = Prefab("Slime");
+			new GameObject("Graphics").transform.SetParent(enemyPrefab.transform);
+			enemyPrefab.AddComponent<Rigidbody2D>();
+			var canvas = new GameObject("Canvas");
+			canvas.transform.SetParent(enemyPrefab.transform);
+			Wire(canvas.AddComponent<EnemyCanvas>()).healthSlider.transform.SetParent(canvas.transform);
+			var slime = enemyPrefab.AddComponent<EnemyAI>();
+			slime.enemyName = "Slime";
+			typeof(AI).GetField("despawnOffScene", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(slime, true);
+			enemyPrefab.AddComponent<NetworkEnemy>();
+			var playerPrefab = Prefab("Player");
+			new GameObject("Graphics").transform.SetParent(playerPrefab.transform);
+			playerPrefab.AddComponent<Player>();
+			playerPrefab.AddComponent<NetworkPlayer>();
+			var managerPrefab = Prefab("NetworkManager");
+			var prefabsOf = managerPrefab.AddComponent<NetworkManager>();
+			prefabsOf.PlayerNetworkObject = new[] { playerPrefab };
+			prefabsOf.EnemyNetworkObject = new[] { enemyPrefab };
+			var worldPrefab = Prefab("World");
+			worldPrefab.AddComponent<NetworkWorld>();
+			prefabsOf.WorldNetworkObject = new[] { worldPrefab };
+			// Both peers share this process and so one EnemyManager: it wakes before the network
+			// exists, so it does not register (and dedupe) the other peer's copy as its own.
+			var enemies = Inactive("EnemyManager").AddComponent<EnemyManager>();
+			typeof(EnemyManager).GetField("enemies", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(enemies, new System.Collections.Generic.List<EnemyAI> { slime });
+			Active(enemies);
+			var (_, client) = Session(managerPrefab);
+			new GameObject("NetworkGameManager").AddComponent<NetworkGameManager>();
+			StandIn.RunFrames(2);
+			client.InstantiatePlayer(0, new Vector3(48, 68));
+			StandIn.RunFrames(5);
+
+			EnemyAI onHost = EnemyManager.Instance.SpawnEnemyOnServer("Slime", new Vector3(10, 10), 101);
+			StandIn.RunFrames(5);
+			var copies = UnityEngine.Object.FindObjectsOfType<NetworkEnemy>();
+			Assert.Equal(2, copies.Length);
+			EnemyAI onClient = copies.Select(c => c.GetComponent<EnemyAI>()).Single(e => e != onHost);
+			Assert.Equal(101, onClient.ID);
+
+			onClient.ReceiveDamage(new DamageInfo { damage = 12, damageType = DamageType.Player, level = 1 });
+			StandIn.RunFrames(30);
+			Assert.Equal(0.88f, onHost.GetComponentInChildren<UnityEngine.UI.Slider>().value, 2);
+
+			portals.UnloadScene();
+			StandIn.RunFrames(5);
+			Assert.False(onHost.IsOwner);
+			Assert.True(onClient.IsOwner);
+			AssertNoExceptions();
+		}
 	}
 }

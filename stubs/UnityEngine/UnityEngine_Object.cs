@@ -123,6 +123,13 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(RemapValue(item, map));
 				return copy;
 			}
+			if (value is IDictionary dictionary && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(Dictionary<,>))
+			{
+				// A clone has its own dictionary, as Unity gives each instance its own field values.
+				var copy = (IDictionary)Activator.CreateInstance(value.GetType());
+				foreach (DictionaryEntry entry in dictionary) copy[entry.Key] = RemapValue(entry.Value, map);
+				return copy;
+			}
 			return value;
 		}
 
