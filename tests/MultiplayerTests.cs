@@ -268,5 +268,54 @@ namespace Wish.Tests
 			Assert.True(onClient.IsOwner);
 			AssertNoExceptions();
 		}
+
+		// K3: networked enemies, fish and pickups (a dropped pickup goes to the first peer that asks)
+		[Fact]
+		public void DroppedPickupGoesToThePeerThatAskedFirst()
+		{
+			NewSave();
+			PlayScene();
+			Active(Wire(Inactive("GameManager").AddComponent<GameManager>()));
+			Active(Wire(Inactive("ScenePortalManager").AddComponent<ScenePortalManager>()));
+			var playerPrefab = Prefab("Player");
+			new GameObject("Graphics").transform.SetParent(playerPrefab.transform);
+			playerPrefab.AddComponent<Player>();
+			playerPrefab.AddComponent<NetworkPlayer>();
+			var worldPrefab = Prefab("World");
+			worldPrefab.AddComponent<NetworkWorld>();
+			var pickupPrefab = Prefab("Pickup");
+			Wire(pickupPrefab.AddComponent<Pickup>());
+			pickupPrefab.AddComponent<Rigidbody2D>();
+			pickupPrefab.AddComponent<BoxCollider2D>().isTrigger = true;
+			var managerPrefab = Prefab("NetworkManager");
+			var prefabsOf = managerPrefab.AddComponent<NetworkManager>();
+			prefabsOf.PlayerNetworkObject = new[] { playerPrefab };
+			prefabsOf.WorldNetworkObject = new[] { worldPrefab };
+			prefabsOf.PickupNetworkObject = new[] { pickupPrefab };
+			var (host, client) = Session(managerPrefab);
+			new GameObject("NetworkGameManager").AddComponent<NetworkGameManager>();
+			StandIn.RunFrames(2);
+			var joiner = (NetworkPlayer)client.InstantiatePlayer(0, new Vector3(48, 68));
+			StandIn.RunFrames(5);
+			var hosting = UnityEngine.Object.FindObjectsOfType<NetworkPlayer>().Single(p => p.networkObject.Networker == host.Networker && p.networkObject.IsOwner);
+			hosting.transform.position = new Vector3(0, 0);
+
+			Pickup.Spawn(new Vector3(20, 20), 3000);
+			StandIn.RunFrames(5);
+			var copies = UnityEngine.Object.FindObjectsOfType<Pickup>();
+			Assert.Equal(2, copies.Length);
+			// What Pickup.RequestGoToPlayer sends when a peer's player touches it: the joiner's request reaches the host first.
+			foreach (var (asker, by) in new[] { (client, joiner), (host, hosting) })
+			{
+				copies.Single(c => c.networkObject.Networker == asker.Networker).networkObject.SendRpc(7, BeardedManStudios.Forge.Networking.Receivers.Server, by.networkObject.NetworkId);
+				StandIn.RunFrames(1);
+			}
+			StandIn.RunFrames(20);
+			foreach (Pickup copy in copies)
+				Assert.True(Vector2.Distance(copy.transform.position, joiner.transform.position) < Vector2.Distance(new Vector2(20, 20), joiner.transform.position) - 1);
+			StandIn.RunFrames(60);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<Pickup>());
+			AssertNoExceptions();
+		}
 	}
 }
