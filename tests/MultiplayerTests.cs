@@ -191,5 +191,131 @@ namespace Wish.Tests
 			Assert.Equal(2, Log.Count(line => line == "Ann: hi"));
 			AssertNoExceptions();
 		}
+
+		/// <summary>The managers a play scene holds for enemies and pickups, and a loaded area scene.</summary>
+		static void PlayScene()
+		{
+			StandIn.SetBuildScenes("Persistent", "Town");
+			UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Town", UnityEngine.SceneManagement.LoadSceneMode.Additive);
+			StandIn.RunFrames(3);
+			var settings = Inactive("PlaySettings").AddComponent<PlaySettingsManager>();
+			typeof(PlaySettingsManager).GetField("_playSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, new PlaySettings { spawnFish = true });
+			Active(settings);
+			var scenes = new GameObject("SceneSettings").AddComponent<SceneSettingsManager>();
+			scenes.sceneIndexDictionary["Town"] = 1;
+			scenes.sceneDictionary[1] = new SceneSettings { sceneName = "Town" };
+			Active(Wire(Inactive("Prefabs").AddComponent<Prefabs>()));
+			Active(Wire(Inactive("Particles").AddComponent<ParticleManager>()));
+			Active(Wire(Inactive("Audio").AddComponent<AudioManager>()));
+			var floating = Active(Wire(Inactive("FloatingText").AddComponent<FloatingTextManager>(), typeof(FloatingText)));
+			var colors = (System.Collections.Generic.Dictionary<DamageType, Color>)typeof(FloatingTextManager).GetField("_damageColors", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(floating);
+			colors[DamageType.Player] = Color.white;
+		}
+
+		// K3: networked enemies, fish and pickups
+		[Fact]
+		public void SpawnedEnemyExistsOnBothPeersTakesHitsAndPassesOwnershipWhenItsOwnerLeaves()
+		{
+			NewSave();
+			PlayScene();
+			var portals = Active(Wire(Inactive("ScenePortalManager").AddComponent<ScenePortalManager>()));
+			var enemyPrefab = Prefab("Slime");
+			new GameObject("Graphics").transform.SetParent(enemyPrefab.transform);
+			enemyPrefab.AddComponent<Rigidbody2D>();
+			var canvas = new GameObject("Canvas");
+			canvas.transform.SetParent(enemyPrefab.transform);
+			Wire(canvas.AddComponent<EnemyCanvas>()).healthSlider.transform.SetParent(canvas.transform);
+			var slime = enemyPrefab.AddComponent<EnemyAI>();
+			slime.enemyName = "Slime";
+			typeof(AI).GetField("despawnOffScene", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(slime, true);
+			enemyPrefab.AddComponent<NetworkEnemy>();
+			var playerPrefab = Prefab("Player");
+			new GameObject("Graphics").transform.SetParent(playerPrefab.transform);
+			playerPrefab.AddComponent<Player>();
+			playerPrefab.AddComponent<NetworkPlayer>();
+			var managerPrefab = Prefab("NetworkManager");
+			var prefabsOf = managerPrefab.AddComponent<NetworkManager>();
+			prefabsOf.PlayerNetworkObject = new[] { playerPrefab };
+			prefabsOf.EnemyNetworkObject = new[] { enemyPrefab };
+			var worldPrefab = Prefab("World");
+			worldPrefab.AddComponent<NetworkWorld>();
+			prefabsOf.WorldNetworkObject = new[] { worldPrefab };
+			// Both peers share this process and so one EnemyManager: it wakes before the network
+			// exists, so it does not register (and dedupe) the other peer's copy as its own.
+			var enemies = Inactive("EnemyManager").AddComponent<EnemyManager>();
+			typeof(EnemyManager).GetField("enemies", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(enemies, new System.Collections.Generic.List<EnemyAI> { slime });
+			Active(enemies);
+			var (_, client) = Session(managerPrefab);
+			new GameObject("NetworkGameManager").AddComponent<NetworkGameManager>();
+			StandIn.RunFrames(2);
+			client.InstantiatePlayer(0, new Vector3(48, 68));
+			StandIn.RunFrames(5);
+
+			EnemyAI onHost = EnemyManager.Instance.SpawnEnemyOnServer("Slime", new Vector3(10, 10), 101);
+			StandIn.RunFrames(5);
+			var copies = UnityEngine.Object.FindObjectsOfType<NetworkEnemy>();
+			Assert.Equal(2, copies.Length);
+			EnemyAI onClient = copies.Select(c => c.GetComponent<EnemyAI>()).Single(e => e != onHost);
+			Assert.Equal(101, onClient.ID);
+
+			onClient.ReceiveDamage(new DamageInfo { damage = 12, damageType = DamageType.Player, level = 1 });
+			StandIn.RunFrames(30);
+			Assert.Equal(0.88f, onHost.GetComponentInChildren<UnityEngine.UI.Slider>().value, 2);
+
+			portals.UnloadScene();
+			StandIn.RunFrames(5);
+			Assert.False(onHost.IsOwner);
+			Assert.True(onClient.IsOwner);
+			AssertNoExceptions();
+		}
+
+		// K3: networked enemies, fish and pickups (a dropped pickup goes to the first peer that asks)
+		[Fact]
+		public void DroppedPickupGoesToThePeerThatAskedFirst()
+		{
+			NewSave();
+			PlayScene();
+			Active(Wire(Inactive("GameManager").AddComponent<GameManager>()));
+			Active(Wire(Inactive("ScenePortalManager").AddComponent<ScenePortalManager>()));
+			var playerPrefab = Prefab("Player");
+			new GameObject("Graphics").transform.SetParent(playerPrefab.transform);
+			playerPrefab.AddComponent<Player>();
+			playerPrefab.AddComponent<NetworkPlayer>();
+			var worldPrefab = Prefab("World");
+			worldPrefab.AddComponent<NetworkWorld>();
+			var pickupPrefab = Prefab("Pickup");
+			Wire(pickupPrefab.AddComponent<Pickup>());
+			pickupPrefab.AddComponent<Rigidbody2D>();
+			pickupPrefab.AddComponent<BoxCollider2D>().isTrigger = true;
+			var managerPrefab = Prefab("NetworkManager");
+			var prefabsOf = managerPrefab.AddComponent<NetworkManager>();
+			prefabsOf.PlayerNetworkObject = new[] { playerPrefab };
+			prefabsOf.WorldNetworkObject = new[] { worldPrefab };
+			prefabsOf.PickupNetworkObject = new[] { pickupPrefab };
+			var (host, client) = Session(managerPrefab);
+			new GameObject("NetworkGameManager").AddComponent<NetworkGameManager>();
+			StandIn.RunFrames(2);
+			var joiner = (NetworkPlayer)client.InstantiatePlayer(0, new Vector3(48, 68));
+			StandIn.RunFrames(5);
+			var hosting = UnityEngine.Object.FindObjectsOfType<NetworkPlayer>().Single(p => p.networkObject.Networker == host.Networker && p.networkObject.IsOwner);
+			hosting.transform.position = new Vector3(0, 0);
+
+			Pickup.Spawn(new Vector3(20, 20), 3000);
+			StandIn.RunFrames(5);
+			var copies = UnityEngine.Object.FindObjectsOfType<Pickup>();
+			Assert.Equal(2, copies.Length);
+			// What Pickup.RequestGoToPlayer sends when a peer's player touches it: the joiner's request reaches the host first.
+			foreach (var (asker, by) in new[] { (client, joiner), (host, hosting) })
+			{
+				copies.Single(c => c.networkObject.Networker == asker.Networker).networkObject.SendRpc(7, BeardedManStudios.Forge.Networking.Receivers.Server, by.networkObject.NetworkId);
+				StandIn.RunFrames(1);
+			}
+			StandIn.RunFrames(20);
+			foreach (Pickup copy in copies)
+				Assert.True(Vector2.Distance(copy.transform.position, joiner.transform.position) < Vector2.Distance(new Vector2(20, 20), joiner.transform.position) - 1);
+			StandIn.RunFrames(60);
+			Assert.Empty(UnityEngine.Object.FindObjectsOfType<Pickup>());
+			AssertNoExceptions();
+		}
 	}
 }
