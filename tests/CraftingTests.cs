@@ -1,0 +1,284 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Wish.Tests
+{
+	/// <summary>
+	/// A farm scene over the persistent one, a new character's save, the managers, and the local
+	/// player with its inventory, UI handler and dialogue box, as the game scenes hold them.
+	/// </summary>
+	public abstract class TownTest : GameTest
+	{
+		protected Player Player;
+		protected PlayerInventory Inv;
+		protected Transform Prefabs;
+		protected GameSave Save;
+
+		protected TownTest()
+		{
+			StandIn.SetBuildScenes("Persistent", "Farm");
+			SceneManager.LoadScene(0);
+			SceneManager.LoadSceneAsync("Farm", LoadSceneMode.Additive);
+			Assert.True(StandIn.RunUntil(() => SceneManager.sceneCount == 2, 5f));
+			var character = new CharacterData { characterName = "Tester" };
+			foreach (ProfessionType p in Enum.GetValues(typeof(ProfessionType)))
+				character.Professions[p] = new Profession();
+			Save = Make<GameSave>("GameSave");
+			Save.AddNewCharacter(character);
+			Make<GameManager>("GameManager");
+			Wired<DayCycle>("DayCycle");
+			Make<CharacterClothingStyles>("ClothingStyles");
+			Make<ClothingLoader>("ClothingLoader");
+			Make<AudioManager>("AudioManager");
+			Prefabs = Make<Transform>("Prefabs (inactive holder)");
+			Prefabs.gameObject.SetActive(false);
+			var pickup = Make<Transform>("Pickup", Prefabs).gameObject;
+			Make<BoxCollider2D>("Hitbox", pickup.transform);
+			pickup.AddComponent<Rigidbody2D>();
+			var trigger = pickup.AddComponent<BoxCollider2D>();
+			trigger.isTrigger = true;
+			Set(pickup.AddComponent<Pickup>(), "meshGenerator", Make<SpriteRenderer>("Sprite", pickup.transform));
+			Make<global::Wish.Prefabs>("PrefabList").Pickup = pickup;
+			Player = BuildPlayer();
+			CharacterClothingStyles.Instance.SetCharacterStyles(Player.AnimationLayers, Enumerable.Repeat("", 32).ToList());
+			Player.InitializeAsOwner(true);
+			Inv = Player.PlayerInventory;
+			StandIn.Step();
+		}
+
+		protected static T Make<T>(string name, Transform parent = null) where T : Component
+		{
+			var go = new GameObject(name);
+			if (parent) go.transform.SetParent(parent, false);
+			return go.GetComponent<T>() ?? go.AddComponent<T>();
+		}
+
+		/// <summary>A component whose UI references are filled before it wakes.</summary>
+		protected static T Wired<T>(string name, Transform parent = null) where T : Component
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			if (parent) go.transform.SetParent(parent, false);
+			T c = Wire(go.AddComponent<T>());
+			go.SetActive(true);
+			return c;
+		}
+
+		/// <summary>Sets a serialized field as the inspector would.</summary>
+		protected static void Set(object target, string field, object value)
+		{
+			for (Type t = target.GetType(); t != null; t = t.BaseType)
+			{
+				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (f == null) continue;
+				f.SetValue(target, value);
+				return;
+			}
+			throw new ArgumentException(field);
+		}
+
+		/// <summary>Every null UI reference field of the component gets a fresh child object.</summary>
+		protected static T Wire<T>(T c) where T : Component
+		{
+			for (Type t = c.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object o && o == null) || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
+					if (f.FieldType == typeof(GameObject)) f.SetValue(c, new GameObject(f.Name));
+					else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && !typeof(Entity).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(Player))
+					{
+						var holder = Make<Transform>(f.Name, c.transform).gameObject;
+						var child = (Component)typeof(GameObject).GetMethods().First(m => m.Name == "AddComponent" && m.IsGenericMethod)
+							.MakeGenericMethod(f.FieldType == typeof(Transform) ? typeof(RectTransform) : f.FieldType).Invoke(holder, null);
+						if (child is ItemImage image) Wire(image);
+						f.SetValue(c, child is RectTransform ? child.transform : child);
+					}
+					if (f.GetValue(c) is GameObject go && go.transform.parent == null) go.transform.SetParent(c.transform, false);
+				}
+			return c;
+		}
+
+		protected void NoExceptions() => Assert.False(Exceptions.Any(), string.Join("\n", Exceptions));
+
+		protected int Coins { get => Save.CurrentWorld.coins; set => Save.CurrentWorld.coins = value; }
+
+		/// <summary>The dialogue line on screen and its options, as the player reads them.</summary>
+		protected string Line => Talk.transform.Find("_bustTMP").GetComponent<TextMeshProUGUI>().text;
+		protected DialogueController Talk => DialogueController.Instance;
+
+		/// <summary>Points at the option whose text starts with the words and clicks it.</summary>
+		protected void Choose(string words)
+		{
+			StandIn.RunUntil(() => !Talk.Scrolling && Options().Any(), 10f);
+			var option = Options().First(o => o.GetComponent<TextMeshProUGUI>().text.Trim().StartsWith(words));
+			var trigger = option.GetComponent<EventTrigger>();
+			trigger.triggers[1].callback.Invoke(null);
+			trigger.triggers[0].callback.Invoke(null);
+			StandIn.RunFrames(30);
+		}
+
+		protected IEnumerable<GameObject> Options() => Talk.transform.Find("_bustTMP").Cast<Transform>().Select(t => t.gameObject).Where(g => g.activeSelf);
+
+		protected string WaitForLine()
+		{
+			StandIn.RunUntil(() => Talk.DialogueOnGoing && !Talk.Scrolling, 10f);
+			return Line;
+		}
+
+		static readonly ArmorType[] ArmorSlots = { ArmorType.Hat, ArmorType.Hat, ArmorType.Chest, ArmorType.Chest, ArmorType.Gloves, ArmorType.Gloves, ArmorType.Pants, ArmorType.Pants,
+			ArmorType.Back, ArmorType.Back, ArmorType.Keepsake, ArmorType.Amulet, ArmorType.Ring, ArmorType.Ring };
+
+		Player BuildPlayer()
+		{
+			var go = new GameObject("Player");
+			go.SetActive(false);
+			go.tag = "Player";
+			go.AddComponent<Rigidbody2D>();
+			go.AddComponent<BoxCollider2D>().size = Vector2.one;
+			Make<Transform>("Graphics", go.transform);
+			Set(Wire(Make<PlayerAnimationLayers>("Animation", go.transform)), "_player", go.AddComponent<Player>());
+			var inv = Make<PlayerInventory>("Inventory", go.transform);
+			var bar = Make<Transform>("ActionBar", inv.transform);
+			var panel = Make<Transform>("InventoryPanel", inv.transform);
+			var icons = new List<ActionBarIcon>();
+			for (int i = 0; i < 65; i++)
+			{
+				var slot = Make<Slot>("Slot" + i, i < 10 ? bar : panel);
+				if (i < 10)
+				{
+					var icon = slot.gameObject.AddComponent<ActionBarIcon>();
+					Set(icon, "_hotKey", Make<TextMeshProUGUI>("HotKey", slot.transform));
+					icons.Add(icon);
+				}
+				if (i >= 50 && i <= 63)
+				{
+					Set(slot, "_armorSlot", true);
+					Set(slot, "_armorType", ArmorSlots[i - 50]);
+				}
+				if (i == 64) Set(slot, "_excludeFromAutoFill", true);
+			}
+			Set(inv, "_actionBarPanel", bar);
+			Set(inv, "_inventoryPanel", panel);
+			Set(inv, "_actionBarIcons", icons);
+			Set(inv, "_actionBarHighlight", new GameObject("Highlight"));
+			Set(inv, "_inventoryMajorTabs", new List<Transform>());
+			var panels = new List<Transform>();
+			for (int i = 0; i < 7; i++) panels.Add(Make<Transform>("Panel" + i, inv.transform));
+			Set(inv, "_panels", panels);
+			foreach (string label in new[] { "_coinsTMP", "_orbsTMP", "_ticketsTMP", "_attackTMP", "_defTMP" })
+				Set(inv, label, Make<TextMeshProUGUI>(label, inv.transform));
+			foreach (string image in new[] { "spell1Image", "spell2Image" })
+			{
+				Set(inv, image, Wire(Make<ItemImage>(image, inv.transform)));
+			}
+			var toggles = new List<VisibilityToggle>();
+			for (int i = 0; i < 5; i++)
+			{
+				var toggle = Make<VisibilityToggle>("Visible" + i, inv.transform);
+				var control = toggle.gameObject.AddComponent<Toggle>();
+				control.isOn = true;
+				Set(toggle, "_toggle", control);
+				toggles.Add(toggle);
+			}
+			Set(inv, "visibilityToggles", toggles);
+
+			var ui = inv.gameObject;
+			var handler = ui.AddComponent<UIHandler>();
+			var settings = Make<PlayerSettings>("Settings", ui.transform);
+			Set(settings, "keybindsPrefab", Wire(Make<Keybind>("Keybind", Prefabs)));
+			Set(handler, "_settings", Wire(settings));
+			foreach (string name in new[] { "_cookingUI", "_inventoryUI", "_craftingTableUI", "_externalUI", "_wishBottle", "_overnightUI" })
+				Set(handler, name, Make<Transform>(name, ui.transform).gameObject);
+			Set(handler, "_actionBar", Make<RectTransform>("_actionBar", ui.transform));
+			var talk = Wire(Make<DialogueController>("Dialogue", ui.transform));
+			var option = Make<TextMeshProUGUI>("Option", Prefabs);
+			var trigger = option.gameObject.AddComponent<EventTrigger>();
+			for (int i = 0; i < 3; i++) trigger.triggers.Add(new EventTrigger.Entry());
+			Set(talk, "_optionPrefab", option.gameObject);
+
+			var player = go.GetComponent<Player>();
+			go.SetActive(true);
+			return player;
+		}
+	}
+
+	public class CraftingTests : TownTest
+	{
+		const int Wood = 3001, Plank = 3002, Workbench = 10200;
+
+		/// <summary>A workbench placed from its item, as the placing code does, with a 2 wood → 1 plank recipe.</summary>
+		CraftingTable PlaceWorkbench()
+		{
+			var go = new GameObject("Workbench");
+			go.transform.SetParent(Prefabs, false);
+			var table = go.AddComponent<CraftingTable>();
+			table.size = new Vector2Int(6, 6);
+			var ui = Wired<CraftingUI>("CraftingUI", go.transform);
+			ui.craftingQueueImages = Enumerable.Range(0, 3).Select(i => Wired<ItemImage>("Queue" + i, ui.transform)).ToList();
+			var recipe = ScriptableObject.CreateInstance<Recipe>();
+			recipe.input = new List<ItemInfo> { new ItemInfo { item = ItemDatabase.GetItemData(Wood), amount = 2 } };
+			recipe.output = new ItemInfo { item = ItemDatabase.GetItemData(Plank), amount = 1 };
+			recipe.characterProgressTokens = new List<Progress>();
+			recipe.worldProgressTokens = new List<Progress>();
+			Set(table, "ui", ui.gameObject);
+			Set(table, "craftingUI", ui);
+			Set(table, "_craftingRecipes", new List<Recipe> { recipe });
+			Set(table, "_craftingPanelPrefab", Wired<CraftingPanel>("Panel", Prefabs));
+			Set(table, "_notificationBubblePrefab", Wired<CraftingNotificationBubble>("Bubble", Prefabs));
+			var placeable = Make<Placeable>("WorkbenchItem", Prefabs);
+			placeable._decoration = table;
+			ItemDatabase.GetItemData(Workbench).useItem = placeable;
+			return (CraftingTable)GameManager.Instance.SetDecorationSubTile(new Vector3Int(12, 12, 0), Workbench);
+		}
+
+		static CraftingUI Screen => UIHandler.Instance.ExternalUI.GetComponentInChildren<CraftingUI>();
+		static CraftingPanel Panel => Screen.craftingPane.GetComponentInChildren<CraftingPanel>();
+
+		// E4: craft and cook
+		[Fact]
+		public void ThreeBatchesOfPlanksTakeSixWoodAndComeOutAtTheBench()
+		{
+			Inv.AddItem(Wood, 6);
+			CraftingTable table = PlaceWorkbench();
+			table.Interact(0);
+			StandIn.Step();
+			CraftingPanel panel = Panel;
+			Assert.Equal("15 min", panel.craftTimeTMP.text);
+			panel.More();
+			panel.More();
+			Assert.Equal(3, panel.Amount);
+			panel.Craft();
+			Assert.Equal(0, Inv.GetAmount(Wood));
+			StandIn.RunFrames(60 * 46);
+			Player.transform.position = new Vector3(40, 40);
+			table.Interact(0);
+			StandIn.RunFrames(120);
+			NoExceptions();
+			Assert.Equal(new[] { Plank, Plank, Plank }, UnityEngine.Object.FindObjectsOfType<Pickup>().Select(p => p.Item.ID()));
+		}
+	
+		[Fact]
+		public void CancellingRefundsTheWoodOfThePlanksNotYetMade()
+		{
+			Inv.AddItem(Wood, 6);
+			PlaceWorkbench().Interact(0);
+			StandIn.Step();
+			Panel.More();
+			Panel.More();
+			Panel.Craft();
+			StandIn.RunFrames(60 * 20);
+			Screen.cancelButton.onClick.Invoke();
+			StandIn.Step();
+			NoExceptions();
+			Assert.Equal(4, Inv.GetAmount(Wood));
+		}
+	}
+}
