@@ -37,6 +37,7 @@ namespace Wish.Tests
 			Wired<DayCycle>("DayCycle");
 			Make<CharacterClothingStyles>("ClothingStyles");
 			Make<ClothingLoader>("ClothingLoader");
+			Make<QFSW.QC.QuantumConsole>("Console");
 			Make<AudioManager>("AudioManager");
 			Prefabs = Make<Transform>("Prefabs (inactive holder)");
 			Prefabs.gameObject.SetActive(false);
@@ -46,7 +47,10 @@ namespace Wish.Tests
 			var trigger = pickup.AddComponent<BoxCollider2D>();
 			trigger.isTrigger = true;
 			Set(pickup.AddComponent<Pickup>(), "meshGenerator", Make<SpriteRenderer>("Sprite", pickup.transform));
-			Make<global::Wish.Prefabs>("PrefabList").Pickup = pickup;
+			var list = Make<global::Wish.Prefabs>("PrefabList");
+			list.Pickup = pickup;
+			foreach (FieldInfo f in list.GetType().GetFields().Where(f => f.FieldType == typeof(AudioClip)))
+				f.SetValue(list, new AudioClip());
 			Player = BuildPlayer();
 			CharacterClothingStyles.Instance.SetCharacterStyles(Player.AnimationLayers, Enumerable.Repeat("", 32).ToList());
 			Player.InitializeAsOwner(true);
@@ -92,16 +96,16 @@ namespace Wish.Tests
 				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
 					if (f.GetValue(c) != null && !(f.GetValue(c) is UnityEngine.Object o && o == null) || !f.IsPublic && f.GetCustomAttribute<SerializeField>() == null) continue;
-					if (f.FieldType == typeof(GameObject)) f.SetValue(c, new GameObject(f.Name));
+					if (f.FieldType == typeof(AudioClip)) f.SetValue(c, new AudioClip());
+					else if (f.FieldType == typeof(GameObject)) f.SetValue(c, Make<RectTransform>(f.Name, c.transform).gameObject);
 					else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract && !typeof(Entity).IsAssignableFrom(f.FieldType) && f.FieldType != typeof(Player))
 					{
-						var holder = Make<Transform>(f.Name, c.transform).gameObject;
+						var holder = Make<RectTransform>(f.Name, c.transform).gameObject;
 						var child = (Component)typeof(GameObject).GetMethods().First(m => m.Name == "AddComponent" && m.IsGenericMethod)
-							.MakeGenericMethod(f.FieldType == typeof(Transform) ? typeof(RectTransform) : f.FieldType).Invoke(holder, null);
+							.MakeGenericMethod(f.FieldType).Invoke(holder, null);
 						if (child is ItemImage image) Wire(image);
-						f.SetValue(c, child is RectTransform ? child.transform : child);
+						f.SetValue(c, child);
 					}
-					if (f.GetValue(c) is GameObject go && go.transform.parent == null) go.transform.SetParent(c.transform, false);
 				}
 			return c;
 		}
@@ -111,25 +115,35 @@ namespace Wish.Tests
 		protected int Coins { get => Save.CurrentWorld.coins; set => Save.CurrentWorld.coins = value; }
 
 		/// <summary>The dialogue line on screen and its options, as the player reads them.</summary>
-		protected string Line => Talk.transform.Find("_bustTMP").GetComponent<TextMeshProUGUI>().text;
+		protected string Line => System.Text.RegularExpressions.Regex.Replace(Talk.transform.Find("_bustTMP").GetComponent<TextMeshProUGUI>().text, "<alpha=#00 id = \"a\">(\\.\\.\\.)?$", "");
 		protected DialogueController Talk => DialogueController.Instance;
 
-		/// <summary>Points at the option whose text starts with the words and clicks it.</summary>
+		/// <summary>Moves the highlight to the option whose text starts with the words and presses Space.</summary>
 		protected void Choose(string words)
 		{
 			StandIn.RunUntil(() => !Talk.Scrolling && Options().Any(), 10f);
-			var option = Options().First(o => o.GetComponent<TextMeshProUGUI>().text.Trim().StartsWith(words));
-			var trigger = option.GetComponent<EventTrigger>();
-			trigger.triggers[1].callback.Invoke(null);
-			trigger.triggers[0].callback.Invoke(null);
-			StandIn.RunFrames(30);
+			List<string> texts = Options().Select(o => o.GetComponent<TextMeshProUGUI>().text).ToList();
+			int target = texts.FindIndex(t => t.TrimStart(' ', '>').StartsWith(words));
+			Assert.True(target >= 0, words + " is not among " + string.Join(" | ", texts));
+			for (int i = Math.Max(0, texts.FindIndex(t => t.StartsWith(" >"))); i != target; i += Math.Sign(target - i))
+				Press(target > i ? KeyCode.DownArrow : KeyCode.UpArrow);
+			Press(KeyCode.Space);
+			StandIn.RunFrames(60);
+		}
+
+		protected static void Press(KeyCode key)
+		{
+			StandIn.SetKey(key, true);
+			StandIn.Step();
+			StandIn.SetKey(key, false);
+			StandIn.Step();
 		}
 
 		protected IEnumerable<GameObject> Options() => Talk.transform.Find("_bustTMP").Cast<Transform>().Select(t => t.gameObject).Where(g => g.activeSelf);
 
 		protected string WaitForLine()
 		{
-			StandIn.RunUntil(() => Talk.DialogueOnGoing && !Talk.Scrolling, 10f);
+			StandIn.RunUntil(() => Talk.DialogueOnGoing && !Talk.Scrolling && Line != "", 10f);
 			return Line;
 		}
 
@@ -203,6 +217,7 @@ namespace Wish.Tests
 			var trigger = option.gameObject.AddComponent<EventTrigger>();
 			for (int i = 0; i < 3; i++) trigger.triggers.Add(new EventTrigger.Entry());
 			Set(talk, "_optionPrefab", option.gameObject);
+			Set(talk, "_dialogueScrollSpeed", 60f);
 
 			var player = go.GetComponent<Player>();
 			go.SetActive(true);

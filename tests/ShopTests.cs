@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+namespace Wish.Tests
+{
+	public class ShopTests : TownTest
+	{
+		const int Seeds = 12000;
+
+		/// <summary>The sale manager of the town, with one table of a single item for sale type 0.</summary>
+		static SaleManager Market(params ShopLoot[] loot)
+		{
+			var table = ScriptableObject.CreateInstance<MerchantTable>();
+			table.randomShopItems = new List<RandomShopTable> { new RandomShopTable { randomShopItemAmount = 1, shopItems = loot.ToList() } };
+			var go = new GameObject("SaleManager");
+			go.SetActive(false);
+			var sales = go.AddComponent<SaleManager>();
+			sales.saleTables = new Dictionary<SaleType, MerchantTable> { { default, table } };
+			sales.merchantTables = new List<MerchantTable> { table };
+			go.SetActive(true);
+			return sales;
+		}
+
+		static ShopLoot Loot(int id, int price, int amount, float chance = 1) => new ShopLoot
+		{
+			item = ItemDatabase.GetItemData(id), price = price, chance = chance, amount = new Vector2Int(amount, amount),
+			characterProgressIDs = new List<Progress>(), worldProgressIDs = new List<Progress>()
+		};
+
+		static T Stand<T>() where T : Component
+		{
+			var go = new GameObject(typeof(T).Name);
+			go.SetActive(false);
+			T stand = go.AddComponent<T>();
+			if (stand is SaleStand) Set(stand, "canvas", new GameObject("Canvas"));
+			go.SetActive(true);
+			return stand;
+		}
+
+		// F1: buy at stands (items, animals, pet unlocks)
+		[Fact]
+		public void BuyingFiveOfTwelveSeedsAtTwentyEachSpendsTheHundredCoins()
+		{
+			Market(Loot(Seeds, 20, 12));
+			var stand = Stand<SaleStand>();
+			stand.Initialize();
+			Coins = 100;
+			stand.Interact(0);
+			Assert.StartsWith("Should I buy", WaitForLine());
+			Choose("Buy 5");
+			NoExceptions();
+			Assert.Equal(0, Coins);
+			Assert.Equal(5, Inv.GetAmount(Seeds));
+			Assert.EndsWith("7 left.", WaitForLine());
+		}
+	
+		[Fact]
+		public void ACatBoughtOnceIsUnlockedAndNotSoldAgain()
+		{
+			var stand = Stand<PetStand>();
+			Set(stand, "petToBuy", "cat");
+			Set(stand, "price", 500);
+			Coins = 1000;
+			stand.Interact(0);
+			Assert.Equal("Would you like to buy this cat for 500 coins?", WaitForLine());
+			Choose("Yes.");
+			StandIn.RunUntil(() => !Talk.DialogueOnGoing, 5f);
+			Assert.True(Save.GetProgressBoolCharacter("petunlockcat"));
+			Assert.Equal(500, Coins);
+			stand.Interact(0);
+			Assert.Equal("You've already unlocked the cat!", WaitForLine());
+			NoExceptions();
+		}
+	}
+}
