@@ -38,6 +38,9 @@ namespace Wish.Tests
 			Make<CharacterClothingStyles>("ClothingStyles");
 			Make<ClothingLoader>("ClothingLoader");
 			Make<QFSW.QC.QuantumConsole>("Console");
+			var notice = Wired<Notification>("Notification", Prefabs);
+			notice.gameObject.AddComponent<CanvasGroup>();
+			Set(Make<NotificationStack>("Notifications"), "notificationPrefab", notice);
 			Make<AudioManager>("AudioManager");
 			Prefabs = Make<Transform>("Prefabs (inactive holder)");
 			Prefabs.gameObject.SetActive(false);

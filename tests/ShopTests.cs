@@ -73,5 +73,49 @@ namespace Wish.Tests
 			Assert.Equal("You've already unlocked the cat!", WaitForLine());
 			NoExceptions();
 		}
+	
+		/// <summary>A shop panel over the table, as the shop scene holds it, started by the frame loop.</summary>
+		Shop ShopPanel(MerchantTable table)
+		{
+			var go = new GameObject("Shop");
+			go.SetActive(false);
+			var shop = go.AddComponent<Shop>();
+			Set(shop, "merchantTable", table);
+			Set(shop, "_buyableItemPrefab", Wired<BuyableItem>("BuyableItem", Prefabs));
+			Set(shop, "_shopPanel", Make<RectTransform>("Panel", go.transform));
+			go.SetActive(true);
+			StandIn.Step();
+			return shop;
+		}
+
+		static BuyableItem[] Rows(Shop shop) => shop.GetComponentsInChildren<BuyableItem>();
+
+		// F2: shop panels and the daily stock rolls
+		[Fact]
+		public void AHoeAt250LeavesFiftyOfThreeHundredCoinsAndIsNotSoldForLess()
+		{
+			var table = Market(Loot(Seeds, 20, 1)).merchantTables[0];
+			table.startingItems.Add(new ShopItemInfo { item = ItemDatabase.GetItemData(3100), price = 250, characterProgressIDs = new List<Progress>(), worldProgressIDs = new List<Progress>() });
+			Coins = 300;
+			BuyableItem row = Rows(ShopPanel(table)).First(r => r.itemNameTMP.text == "Hoe");
+			row.buyButton.onClick.Invoke();
+			Assert.Equal(50, Coins);
+			row.buyButton.onClick.Invoke();
+			StandIn.Step();
+			NoExceptions();
+			Assert.Equal(50, Coins);
+			Assert.Equal(1, Inv.GetAmount(3100));
+		}
+
+		[Fact]
+		public void ARotatingListWithNothingInStockDoesNotHideTheListsAfterIt()
+		{
+			var sales = Market(Loot(Seeds, 20, 1));
+			var table = sales.merchantTables[0];
+			table.randomShopItems.Insert(0, new RandomShopTable { randomShopItemAmount = 0, shopItems = new List<ShopLoot>() });
+			sales.ResetShops();
+			Assert.Equal(new[] { "Wheat Seeds" }, Rows(ShopPanel(table)).Select(r => r.itemNameTMP.text));
+			NoExceptions();
+		}
 	}
 }

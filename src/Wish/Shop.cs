@@ -123,9 +123,8 @@ namespace Wish
             // Throws if SaleManager has no entry for this table.
             foreach (var list in SaleManager.Instance.merchantItems[merchantTable])
             {
-                // An empty or null list stops all remaining lists, not just this one.
                 if (list == null || list.Count <= 0)
-                    return;
+                    continue;
 
                 foreach (ShopLoot startingItem in list)
                 {

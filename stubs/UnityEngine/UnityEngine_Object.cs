@@ -110,6 +110,16 @@ namespace UnityEngine
 		static object RemapValue(object value, Dictionary<Object, Object> map)
 		{
 			if (value is Object o) return map.TryGetValue(o, out Object m) ? m : value;
+			// Serialized events and trigger entries are copied per clone, as Unity copies serialized data.
+			if (value is EventSystems.EventTrigger.Entry entry) return new EventSystems.EventTrigger.Entry { eventID = entry.eventID, callback = (Events.UnityEvent<EventSystems.BaseEventData>)RemapValue(entry.callback, map) };
+			if (value != null && value.GetType().Namespace == "UnityEngine.Events" && value.GetType().Name.StartsWith("UnityEvent"))
+			{
+				object copy = Activator.CreateInstance(value.GetType());
+				FieldInfo listeners = value.GetType().GetField("listeners", BindingFlags.Instance | BindingFlags.NonPublic);
+				((IList)listeners.GetValue(copy)).Clear();
+				foreach (object call in (IList)listeners.GetValue(value)) ((IList)listeners.GetValue(copy)).Add(call);
+				return copy;
+			}
 			if (value is Array array && array.Rank == 1)
 			{
 				var copy = (Array)array.Clone();
