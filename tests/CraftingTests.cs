@@ -52,6 +52,8 @@ namespace Wish.Tests
 			Set(pickup.AddComponent<Pickup>(), "meshGenerator", Make<SpriteRenderer>("Sprite", pickup.transform));
 			var list = Make<global::Wish.Prefabs>("PrefabList");
 			list.Pickup = pickup;
+			list.manaGainParticles = Make<ParticleSystem>("ManaGain", Prefabs);
+			Make<ParticleManager>("ParticleManager");
 			foreach (FieldInfo f in list.GetType().GetFields().Where(f => f.FieldType == typeof(AudioClip)))
 				f.SetValue(list, new AudioClip());
 			Player = BuildPlayer();
