@@ -23,7 +23,7 @@ namespace Wish.Tests
 			NoExceptions();
 			Assert.Equal(mana + 5, Player.MaxMana);
 			Assert.False(fountain.InteractionPoint.canInteract);
-			Assert.Equal(new[] { "+5 Mana" }, Object.FindObjectsOfType<Notification>().Select(n => n.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
+			Assert.Equal(new[] { "+5 Mana" }, NotificationStack.Instance.GetComponentsInChildren<Notification>().Select(n => n.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
 		}
 	}
 }
