@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -32,23 +33,45 @@ namespace Wish.Tests
 				booted = true;
 			}
 			StandIn.Reset();
-			ClearStaticHandlers();
+			RestoreBootState();
 			Log.Clear();
 		}
 
+		static readonly Dictionary<FieldInfo, object> bootState = new Dictionary<FieldInfo, object>();
+
 		/// <summary>
-		/// The game's static events outlive the objects that subscribed to them, as they outlive a
-		/// scene: each test starts, like a fresh start of the game, with no handler registered.
+		/// The game's static state (events, singletons, flags, caches) outlives the objects of a
+		/// test as it outlives a scene: each test starts as the game does after the boot, with the
+		/// static values the boot left and no event handler registered.
 		/// </summary>
-		static void ClearStaticHandlers()
+		static void RestoreBootState()
 		{
+			bool first = bootState.Count == 0;
 			foreach (Type type in typeof(Player).Assembly.GetTypes())
 			{
 				if (type.ContainsGenericParameters) continue;
-				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-					if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsLiteral && !field.IsInitOnly)
-						field.SetValue(null, null);
+				foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (field.IsLiteral) continue;
+					if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+					{
+						if (!field.IsInitOnly) field.SetValue(null, null);
+						continue;
+					}
+					object value = field.GetValue(null);
+					if (first) bootState[field] = Copy(value);
+					else if (value is IList list && bootState[field] is IList saved && value.GetType().IsGenericType) { list.Clear(); foreach (object item in saved) list.Add(item); }
+					else if (value is IDictionary map && bootState[field] is IDictionary savedMap) { map.Clear(); foreach (DictionaryEntry entry in savedMap) map.Add(entry.Key, entry.Value); }
+					else if (!field.IsInitOnly) field.SetValue(null, Copy(bootState[field]));
+				}
 			}
+		}
+
+		static object Copy(object value)
+		{
+			if (value is IList list && value.GetType().IsGenericType) { var copy = (IList)Activator.CreateInstance(value.GetType()); foreach (object item in list) copy.Add(item); return copy; }
+			if (value is IDictionary map && value.GetType().IsGenericType) { var copy = (IDictionary)Activator.CreateInstance(value.GetType()); foreach (DictionaryEntry entry in map) copy.Add(entry.Key, entry.Value); return copy; }
+			return value;
 		}
 
 		/// <summary>The exceptions the frame loop caught and logged, as the engine's console shows them.</summary>

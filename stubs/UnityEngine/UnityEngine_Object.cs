@@ -111,7 +111,7 @@ namespace UnityEngine
 		{
 			if (value is Object o) return map.TryGetValue(o, out Object m) ? m : value;
 			// Serialized events and trigger entries are copied per clone, as Unity copies serialized data.
-			if (value is EventSystems.EventTrigger.Entry entry) return new EventSystems.EventTrigger.Entry { eventID = entry.eventID, callback = (Events.UnityEvent<EventSystems.BaseEventData>)RemapValue(entry.callback, map) };
+			if (value is EventSystems.EventTrigger.Entry trigger) return new EventSystems.EventTrigger.Entry { eventID = trigger.eventID, callback = (Events.UnityEvent<EventSystems.BaseEventData>)RemapValue(trigger.callback, map) };
 			if (value != null && value.GetType().Namespace == "UnityEngine.Events" && value.GetType().Name.StartsWith("UnityEvent"))
 			{
 				object copy = Activator.CreateInstance(value.GetType());
