@@ -66,11 +66,10 @@ namespace Wish{
 		/// never see a missing entry for a button listed in DefaultKeybinds.
 		/// </summary>
 		public ButtonData GetKeyBind(Button button){
-			// A null table means settings never held bindings; this points keyBinds at the shared
-			// static defaults, not a copy, so a later write through keyBinds changes
-			// DefaultKeybinds for every instance.
+			// A null table means settings never held bindings; keyBinds starts as a copy of the
+			// defaults, so a later write through keyBinds leaves DefaultKeybinds as they are.
 			if(keyBinds == null){
-				keyBinds = DefaultKeybinds;
+				keyBinds = new Dictionary<Button,ButtonData>(DefaultKeybinds);
 			}
 			ButtonData data;
 			if(keyBinds.TryGetValue(button, out data)){

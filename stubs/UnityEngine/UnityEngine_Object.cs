@@ -123,6 +123,21 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(RemapValue(item, map));
 				return copy;
 			}
+			if (value != null && !value.GetType().IsValueType) return CopyEvent(value);
+			return value;
+		}
+
+		/// <summary>A UnityEvent is serialized with its object, so a clone gets its own event, holding the listeners the original had.</summary>
+		static object CopyEvent(object value)
+		{
+			for (Type type = value.GetType(); type != null; type = type.BaseType)
+			{
+				FieldInfo listeners = type.GetField("listeners", BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+				if (listeners == null || type.Namespace != "UnityEngine.Events") continue;
+				object copy = Activator.CreateInstance(value.GetType());
+				listeners.SetValue(copy, Activator.CreateInstance(listeners.FieldType, listeners.GetValue(value)));
+				return copy;
+			}
 			return value;
 		}
 
