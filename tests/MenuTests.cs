@@ -16,13 +16,13 @@ namespace Wish.Tests
 		/// A component as its scene or prefab holds it: built inactive, every unset object field
 		/// given its own object (a game component's own fields filled the same way), then enabled.
 		/// </summary>
-		static T Build<T>(GameObject go = null) where T : Component
+		static T Build<T>(GameObject go = null, int depth = 1) where T : Component
 		{
 			go = go ?? new GameObject(typeof(T).Name);
 			bool active = go.activeSelf;
 			go.SetActive(false);
 			var component = go.GetComponent<T>() ?? go.AddComponent<T>();
-			Wire(component, 1);
+			Wire(component, depth);
 			go.SetActive(active || go.transform.parent == null);
 			return component;
 		}
