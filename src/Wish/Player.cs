@@ -302,8 +302,10 @@ namespace Wish
 				return;
 			}
 
-			float x = (PlayerInput.GetButton(Button.Right) ? 1 : 0) - (PlayerInput.GetButton(Button.Left) ? 1 : 0);
-			float y = (PlayerInput.GetButton(Button.Up) ? 1 : 0) - (PlayerInput.GetButton(Button.Down) ? 1 : 0);
+			// The arrow keys move the player too, unless a dialogue has taken them for its choices.
+			bool arrows = PlayerInput.AllowArrowKeys;
+			float x = (PlayerInput.GetButton(Button.Right) || arrows && Input.GetKey(KeyCode.RightArrow) ? 1 : 0) - (PlayerInput.GetButton(Button.Left) || arrows && Input.GetKey(KeyCode.LeftArrow) ? 1 : 0);
+			float y = (PlayerInput.GetButton(Button.Up) || arrows && Input.GetKey(KeyCode.UpArrow) ? 1 : 0) - (PlayerInput.GetButton(Button.Down) || arrows && Input.GetKey(KeyCode.DownArrow) ? 1 : 0);
 			input = new Vector2(x, y).normalized;
 			if (!overrideFacingDirection && input != Vector2.zero)
 				facingDirection = DirectionOf(input);
