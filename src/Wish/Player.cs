@@ -303,7 +303,7 @@ namespace Wish
 			}
 
 			// The arrow keys move the player too, unless a dialogue has taken them for its choices.
-			bool arrows = PlayerInput.AllowArrowKeys;
+			bool arrows = PlayerInput.AllowArrowKeys && PlayerInput.AllowInput;
 			float x = (PlayerInput.GetButton(Button.Right) || arrows && Input.GetKey(KeyCode.RightArrow) ? 1 : 0) - (PlayerInput.GetButton(Button.Left) || arrows && Input.GetKey(KeyCode.LeftArrow) ? 1 : 0);
 			float y = (PlayerInput.GetButton(Button.Up) || arrows && Input.GetKey(KeyCode.UpArrow) ? 1 : 0) - (PlayerInput.GetButton(Button.Down) || arrows && Input.GetKey(KeyCode.DownArrow) ? 1 : 0);
 			input = new Vector2(x, y).normalized;
