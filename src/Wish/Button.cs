@@ -21,6 +21,7 @@ namespace Wish
 		Emote4,
 		Emote5,
 		Emote6,
+		Emote7,
 		Swing,
 		Continue,
 		Back,
@@ -34,7 +35,6 @@ namespace Wish
 		InventorySlot8,
 		InventorySlot9,
 		InventorySlot10,
-		Emote7,
 		Escape,
 		SwapActionbar,
 	}

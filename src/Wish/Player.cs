@@ -324,6 +324,10 @@ namespace Wish
 			if (_mainMenuPlayer)
 				return;
 
+			// The interact key acts on the nearest thing the player stands by.
+			if (PlayerInput.GetButtonDown(Button.Interact) && Interactions && Interactions.FirstInteractable != null)
+				Interactions.FirstInteractable.Interact(Interactions.GetInteractionType());
+
 			for (int i = 0; i < 7; i++)
 			{
 				if (PlayerInput.GetButtonDown(Button.Emote1 + i))
