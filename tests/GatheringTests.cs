@@ -52,7 +52,103 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
+
+		T MakeDecoration<T>(string name, Vector3Int position, System.Action<T> setUp) where T : Decoration
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			go.transform.position = new Vector3(position.x / 6f, position.y / 6f, 0f);
+			var graphics = Make<MeshGenerator>("Graphics", go.transform);
+			graphics.gameObject.AddComponent<MeshRenderer>();
+			var decoration = go.AddComponent<T>();
+			decoration.size = new Vector2Int(6, 6);
+			setUp(decoration);
+			go.SetActive(true);
+			decoration.Position = position;
+			decoration.SetMeta(new DecorationPositionData());
+			return decoration;
+		}
+
 		// D2: forage, fruit trees, treasure chests and dropped items
+		[Fact]
+		public void ShakingAFruitTreeDropsEachFruitForFiveEXP()
+		{
+			var tree = MakeDecoration<ForageTree>("Apple Tree", new Vector3Int(30, 0, 0), t =>
+			{
+				t.fruitItem = ItemDatabase.GetItemData(1000);
+				t.spots = Enumerable.Range(0, 3).Select(i => Make<SpriteRenderer>("Spot" + i, t.transform)).ToArray();
+				Set(t, "_treeHitParticle", Particle());
+			});
+			tree.SetMeta(new DecorationPositionData { meta = new byte[] { 1, 1, 1 } });
+			Assert.All(tree.spots, spot => Assert.NotNull(spot.sprite));
+			tree.Interact(0);
+			StandIn.RunFrames(120);
+			Assert.Equal(3, Object.FindObjectsOfType<Pickup>().Count(p => p.Item.ID() == 1000));
+			Assert.Equal(15f, GameSave.CurrentCharacter.Professions[ProfessionType.Exploration].experience);
+			Assert.All(tree.spots, spot => Assert.Null(spot.sprite));
+			Assert.Equal(new byte[3], tree.meta);
+			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void PickingForageGivesItsItemAndEXPAndClearsTheTile()
+		{
+			var forage = MakeDecoration<PickupDecoration>("Mushroom", new Vector3Int(24, 0, 0), d =>
+			{
+				Set(d, "itemData", ItemDatabase.GetItemData(2005));
+				Set(d, "foragingEXP", 3f);
+			});
+			Assert.True(GameManager.Instance.TryGetObjectSubTile<Decoration>(new Vector3Int(24, 0, 0), out _));
+			forage.Interact(0);
+			StandIn.Step();
+			Assert.Equal(1, Inv.GetAmount(2005));
+			Assert.Equal(3f, GameSave.CurrentCharacter.Professions[ProfessionType.Exploration].experience);
+			Assert.False(forage);
+			Assert.False(GameManager.Instance.TryGetObjectSubTile<Decoration>(new Vector3Int(24, 0, 0), out _));
+			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void ATreasureChestDropsTenItemsInTurnThenGoes()
+		{
+			var chest = MakeDecoration<TreasureChest>("Treasure", new Vector3Int(36, 0, 0), c =>
+			{
+				Make<Animator>("Animator", c.transform);
+				var drops = new RandomArray();
+				Set(drops, "items", new[] { ItemDatabase.GetItemData(3001) });
+				Set(drops, "chances", new[] { 1f });
+				Set(drops, "amounts", new[] { new Vector2Int(2, 2) });
+				Set(c, "drops", drops);
+			});
+			chest.Interact(0);
+			StandIn.RunFrames(5);
+			int early = Object.FindObjectsOfType<Pickup>().Length;
+			Assert.InRange(early, 1, 9);
+			StandIn.RunFrames(120);
+			var drops = Object.FindObjectsOfType<Pickup>();
+			Assert.Equal(10, drops.Length);
+			Assert.All(drops, p => Assert.Equal(3001, p.Item.ID()));
+			Assert.False(chest);
+			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void CoinOrbAndTicketPickupsAddToTheWorldTotals()
+		{
+			Pickup.Spawn(3f, 0f, 0f, 60000, 7);
+			Pickup.Spawn(3f, 0f, 0f, 60001, 4);
+			Pickup.Spawn(3f, 0f, 0f, 60002, 2);
+			StandIn.RunFrames(60);
+			Player.transform.position = new Vector3(3f, 0f, 0f);
+			var world = GameSave.Instance.CurrentWorld;
+			var before = (world.coins, world.orbs, world.tickets);
+			StandIn.RunFrames(180);
+			Assert.Equal((before.coins + 7, before.orbs + 4, before.tickets + 2), (world.coins, world.orbs, world.tickets));
+			Assert.Equal(0, Inv.GetAmount(60000));
+			Assert.Single(NotificationStack.Instance.GetComponentsInChildren<Notification>());
+			AssertNoExceptions();
+		}
+
 		[Fact]
 		public void ASpawnedPickupWalkedOverJoinsTheInventory()
 		{
