@@ -47,5 +47,70 @@ namespace Wish.Tests
 			Assert.Equal(0, Inv.GetAmount(1001));
 			AssertNoExceptions();
 		}
+
+		Inventory MakeInventory(string name, Transform parent, int slots)
+		{
+			var inventory = Make<Inventory>(name, parent);
+			for (int i = 0; i < slots; i++) Make<Slot>("Slot" + i, inventory.transform);
+			return inventory;
+		}
+
+		Chest MakeChest()
+		{
+			var go = new GameObject("Chest");
+			go.SetActive(false);
+			Make<MeshGenerator>("Graphics", go.transform);
+			var window = Make<Transform>("ChestUI", go.transform);
+			var chest = go.AddComponent<Chest>();
+			Set(chest, "ui", window.gameObject);
+			Set(chest, "playerInventory", MakeInventory("PlayerSide", window, 10));
+			Set(chest, "sellingInventory", MakeInventory("ChestSide", window, 10));
+			go.SetActive(true);
+			chest.SetMeta(new DecorationPositionData());
+			return chest;
+		}
+
+		// E3: store items in chests
+		[Fact]
+		public void StoneMovedIntoAChestIsSavedInItsMetaAndBroadcast()
+		{
+			MakeUI();
+			Make<Tooltip>("Tooltip");
+			var icon = Make<ItemIcon>("ItemIcon", Hold);
+			icon.gameObject.AddComponent<CanvasGroup>();
+			Set(icon, "_extra", Make<Transform>("Extra", icon.transform));
+			Prefabs.Instance.ItemIcon = MultiplayerTests.Wire(icon);
+			var chest = MakeChest();
+			var othersCopy = MakeChest();
+			var window = chest.transform.Find("ChestUI");
+			byte[] sent = null;
+			System.Action<Vector3Int, int, byte[]> broadcast = (position, scene, meta) => sent = meta;
+			GameManager.onDecorationMetaUpdated += broadcast;
+
+			Inv.AddItem(3044, 5, 0);
+			chest.Interact(0);
+			Assert.True(window.gameObject.activeInHierarchy);
+			othersCopy.ReceiveNewMeta(sent);
+			othersCopy.Interact(0);
+			Assert.Contains(NotificationStack.Instance.GetComponentsInChildren<Notification>(), n => ((TMPro.TextMeshProUGUI)Field(n, "notificationTextTMP")).text == "Someone is already using this.");
+			StandIn.SetKey(KeyCode.LeftShift, true);
+			StandIn.SetMouseButton(0, true);
+			StandIn.Step();
+			((Inventory)Field(chest, "playerInventory")).Items[0].slot.GetComponentInChildren<ItemIcon>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+			StandIn.SetKey(KeyCode.LeftShift, false);
+			StandIn.SetMouseButton(0, false);
+			Assert.False(chest.Breakable);
+			chest.EndInteract(0);
+			GameManager.onDecorationMetaUpdated -= broadcast;
+			StandIn.Step();
+
+			Assert.False(window.gameObject.activeInHierarchy);
+			Assert.Equal(0, Inv.GetAmount(3044));
+			Decoration.DeserializeMeta(sent, out ChestData data);
+			Assert.False(data.inUse);
+			var stored = data.items[0];
+			Assert.Equal((3044, 5), (stored.Item.ID(), stored.Amount));
+			AssertNoExceptions();
+		}
 	}
 }
