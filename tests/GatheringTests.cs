@@ -159,5 +159,101 @@ namespace Wish.Tests
 			AssertNoExceptions();
 			Assert.Equal(3, Inv.GetAmount(3001));
 		}
+
+		FishingRod RodPrefab()
+		{
+			var go = new GameObject("FishingRod");
+			go.transform.SetParent(Hold, false);
+			go.AddComponent<Animator>();
+			var bobber = Make<Bobber>("Bobber", go.transform);
+			bobber.gameObject.AddComponent<Animator>();
+			bobber.gameObject.AddComponent<Rigidbody2D>();
+			var hit = bobber.gameObject.AddComponent<BoxCollider2D>();
+			hit.isTrigger = true;
+			hit.size = Vector2.one * 0.25f;
+			var rod = go.AddComponent<FishingRod>();
+			Set(rod, "_bobber", bobber);
+			Set(rod, "_bobberCurve", new AnimationCurve());
+			Set(rod, "_bobberStart", Make<Transform>("BobberStart", go.transform));
+			Set(rod, "_lineRenderer", Make<LineRenderer>("Line", go.transform));
+			Set(rod, "_catenary", Make<CatenaryLineRenderer>("Catenary", go.transform));
+			Set(rod, "_powerSlider", Make<Slider>("Power", go.transform));
+			Set(rod, "_powerSliderFillImage", Make<Image>("Fill", go.transform));
+			Set(rod, "_sliderImages", new System.Collections.Generic.List<Image>());
+			var swing = ScriptableObject.CreateInstance<global::Wish.AnimationClip>();
+			Set(swing, "_frameRate", 12f);
+			Set(swing, "_frames", new System.Collections.Generic.List<Sprite>(new Sprite[6]));
+			Set(rod, "_attackAnimation", swing);
+			Set(rod, "_bobberHitWaterParticles", Particle());
+			Set(rod, "_waterDistortionParticles", Particle());
+			return rod;
+		}
+
+		Fish MakeFish(Vector3 position)
+		{
+			var go = new GameObject("Trout");
+			go.SetActive(false);
+			go.transform.position = position;
+			go.AddComponent<Rigidbody2D>();
+			var sight = go.AddComponent<BoxCollider2D>();
+			sight.isTrigger = true;
+			sight.size = Vector2.one * 3f;
+			var graphics = Make<MeshGenerator>("Graphics", go.transform).gameObject;
+			graphics.AddComponent<MeshRenderer>();
+			graphics.AddComponent<Animator>();
+			var fish = go.AddComponent<Fish>();
+			fish.fishData = ItemDatabase.GetItemData<FishData>(1500);
+			Set(fish, "_wanderBounds", 1f);
+			go.SetActive(true);
+			return fish;
+		}
+
+		// D3: fish
+		[Fact]
+		public void ACastBobberInWaterGetsABiteAndAClickCatchesTheFish()
+		{
+			MakeUI();
+			ItemDatabase.GetItemData(3300).useItem = RodPrefab();
+			var water = new GameObject("Water");
+			water.layer = LayerMask.NameToLayer("Water");
+			var pond = water.AddComponent<BoxCollider2D>();
+			pond.isTrigger = true;
+			pond.size = new Vector2(6f, 6f);
+			water.transform.position = new Vector3(6f, 0f, 0f);
+			water.AddComponent<Water>();
+			var tiles = Make<UnityEngine.Tilemaps.Tilemap>("Data");
+			for (int x = 0; x < 12; x++)
+				for (int y = 0; y < 4; y++)
+					tiles.SetTile(new Vector3Int(x, y, 0), new DataTile { waterType = WaterType.Water });
+			Set(GameManager.Instance, "_dataLayer", tiles);
+			Fish fish = MakeFish(new Vector3(4f, 0.5f, 0f));
+			Inv.AddItem(3300, 1, 0);
+			StandIn.Step();
+			var rod = (FishingRod)Player.UseItem;
+
+			StandIn.SetMousePosition(new Vector3(10f, 0f, 0f));
+			StandIn.SetMouseButton(0, true);
+			StandIn.RunFrames(120);
+			StandIn.SetMouseButton(0, false);
+			Assert.True(StandIn.RunUntil(() => rod.CurrentFish, 15f), "no bite");
+			StandIn.SetMouseButton(0, true);
+			StandIn.Step();
+			StandIn.SetMouseButton(0, false);
+			Assert.True(StandIn.RunUntil(() => !fish, 10f), "not caught");
+			StandIn.RunFrames(120);
+			string line = ((TMPro.TextMeshProUGUI)Field(DialogueController.Instance, "_bustTMP")).text;
+			Assert.StartsWith("You caught a Trout!", System.Text.RegularExpressions.Regex.Replace(line, "<.*?>", ""));
+			for (int i = 0; i < 2; i++)
+			{
+				StandIn.SetKey(KeyCode.Space, true);
+				StandIn.Step();
+				StandIn.SetKey(KeyCode.Space, false);
+				StandIn.RunUntil(() => !DialogueController.Instance.Scrolling, 5f);
+			}
+			Assert.True(StandIn.RunUntil(() => !DialogueController.Instance.DialogueOnGoing, 5f));
+			Assert.Contains(GameSave.CurrentCharacter.Professions[ProfessionType.Exploration].experience, new[] { 10f, 12.5f, 17.5f, 25f });
+			Assert.True(PlayerInput.AllowChangeActionBarItem);
+			AssertNoExceptions();
+		}
 	}
 }

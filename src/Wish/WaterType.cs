@@ -3,5 +3,6 @@ namespace Wish
 	public enum WaterType
 	{
 		None,
+		Water,
 	}
 }
