@@ -189,10 +189,11 @@ namespace Wish.Tests
 			return rod;
 		}
 
-		Fish MakeFish(Vector3 position)
+		Fish MakeFish(Vector3 position, Transform parent = null)
 		{
 			var go = new GameObject("Trout");
 			go.SetActive(false);
+			go.transform.SetParent(parent, false);
 			go.transform.position = position;
 			go.AddComponent<Rigidbody2D>();
 			var sight = go.AddComponent<BoxCollider2D>();
@@ -253,6 +254,29 @@ namespace Wish.Tests
 			Assert.True(StandIn.RunUntil(() => !DialogueController.Instance.DialogueOnGoing, 5f));
 			Assert.Contains(GameSave.CurrentCharacter.Professions[ProfessionType.Exploration].experience, new[] { 10f, 12.5f, 17.5f, 25f });
 			Assert.True(PlayerInput.AllowChangeActionBarItem);
+			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void FishSpawnersNeverHoldMoreThanFiveFish()
+		{
+			var settings = ScriptableObject.CreateInstance<PlaySettings>();
+			settings.spawnFish = true;
+			Set(Make<PlaySettingsManager>("PlaySettings"), "_playSettings", settings);
+			var manager = Make<FishSpawnManager>("FishSpawnManager");
+			Set(manager, "_fish", new System.Collections.Generic.List<Fish> { MakeFish(Vector3.zero, Hold) });
+			for (int i = 0; i < 7; i++)
+			{
+				var spawner = Make<FishSpawner>("Spawner" + i);
+				spawner.transform.position = new Vector3(20f + 3f * i, 0f, 0f);
+				spawner._fish = new RandomStringArray(new[] { "Trout" }, new[] { 1f });
+			}
+			StandIn.Step();
+			manager.Initialize();
+			System.Func<int> count = () => Object.FindObjectsOfType<Fish>().Count(f => f.gameObject.activeInHierarchy);
+			Assert.True(StandIn.RunUntil(() => count() == 5, 900f, 0.25f));
+			StandIn.RunFrames(200, 0.25f);
+			Assert.Equal(5, count());
 			AssertNoExceptions();
 		}
 	}

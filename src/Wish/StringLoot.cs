@@ -3,7 +3,7 @@ using System;
 namespace Wish
 {
 	[Serializable]
-	public class StringLoot
+	public struct StringLoot
 	{
 		public string drop;
 		public float dropChance;

@@ -123,6 +123,12 @@ namespace UnityEngine
 				foreach (object item in list) copy.Add(RemapValue(item, map));
 				return copy;
 			}
+			if (value is IDictionary dictionary && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(Dictionary<,>))
+			{
+				var copy = (IDictionary)Activator.CreateInstance(value.GetType(), value.GetType().GetProperty("Comparer").GetValue(value));
+				foreach (DictionaryEntry entry in dictionary) copy[RemapValue(entry.Key, map)] = RemapValue(entry.Value, map);
+				return copy;
+			}
 			return value;
 		}
 
