@@ -140,6 +140,11 @@ namespace UnityEngine
 				foreach (DictionaryEntry entry in dictionary) copy[RemapValue(entry.Key, map)] = RemapValue(entry.Value, map);
 				return copy;
 			}
+			if (value != null && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(HashSet<>))
+			{
+				// A set is never serialized: each instance has its own, as its field initializer made it.
+				return Activator.CreateInstance(value.GetType());
+			}
 			return value;
 		}
 
