@@ -44,6 +44,7 @@ namespace Wish.Tests
 			Save = new GameObject("GameSave").AddComponent<GameSave>();
 			Save.AddNewCharacter(new CharacterData { characterName = "Ann" });
 			Save.LoadedGame = true;
+			new GameObject("GameManager").AddComponent<GameManager>();
 
 			var audio = new GameObject("Audio");
 			audio.SetActive(false);
@@ -116,6 +117,28 @@ namespace Wish.Tests
 		}
 
 		protected readonly List<string> Chosen = new List<string>();
+
+		protected static TextAsset Text(string name, string text)
+		{
+			var asset = new TextAsset { name = name };
+			Set(asset, "text", text);
+			return asset;
+		}
+
+		/// <summary>A townsperson as its prefab holds it: graphics child, body, name and dialogue cycles.</summary>
+		protected static NPCAI Npc(string name, params TextAsset[] cycles)
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			new GameObject("Graphics").transform.SetParent(go.transform);
+			go.AddComponent<Rigidbody2D>();
+			go.AddComponent<BoxCollider2D>();
+			var npc = go.AddComponent<NPCAI>();
+			Set(npc, "_npcName", name);
+			Set(npc, "_dialogueCycles", new List<TextAsset>(cycles));
+			go.SetActive(true);
+			return npc;
+		}
 	}
 
 	public class NPCTests : WorldTest
@@ -136,6 +159,22 @@ namespace Wish.Tests
 
 			Assert.Equal(new[] { "B" }, Chosen);
 			Assert.False(Dialogue.DialogueOnGoing);
+			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void NpcTreeOpensAtChunkZeroAndOptionLeadsToItsResponse()
+		{
+			var npc = Npc("Anne", Text("AnneCycle1", "Dialogue::Hello\nOption1::Hi there\nResponse1::Hey XX!\nEnd"));
+			npc.Interact(0);
+			StandIn.RunFrames(60);
+			Assert.True(npc.dialogueTree.ContainsKey("00") && npc.dialogueTree.ContainsKey("01"));
+			Assert.StartsWith("Hello", DialogueText.text);
+
+			Press(KeyCode.Return);
+			StandIn.RunFrames(30);
+			Assert.StartsWith("Hey Ann!", DialogueText.text);
+			Assert.True(Save.GetProgressBoolCharacter("AnneCycle1"));
 			AssertNoExceptions();
 		}
 	}
