@@ -163,6 +163,16 @@ namespace Wish.Tests
 		}
 
 		[Fact]
+		public void UnclosedTagLineStillFinishes()
+		{
+			Dialogue.PushDialogue(Node("Oops <b", "OK"));
+			StandIn.RunFrames(90);
+			Press(KeyCode.Return);
+			Assert.Equal(new[] { "OK" }, Chosen);
+			AssertNoExceptions();
+		}
+
+		[Fact]
 		public void NpcTreeOpensAtChunkZeroAndOptionLeadsToItsResponse()
 		{
 			var npc = Npc("Anne", Text("AnneCycle1", "Dialogue::Hello\nOption1::Hi there\nResponse1::Hey XX!\nEnd"));

@@ -523,7 +523,7 @@ namespace Wish
                 var isTag = text[i].Equals('<');
                 while (isTag)
                 {
-                    if (i > textLength)
+                    if (i >= textLength)
                     {
                         break;
                     }
