@@ -45,6 +45,13 @@ namespace Wish.Tests
 			Save.AddNewCharacter(new CharacterData { characterName = "Ann" });
 			Save.LoadedGame = true;
 			new GameObject("GameManager").AddComponent<GameManager>();
+			var play = ScriptableObject.CreateInstance<PlaySettings>();
+			play.DayCycleSpeed = Speed.x1;
+			Set(new GameObject("PlaySettings").AddComponent<PlaySettingsManager>(), "_playSettings", play);
+			var clock = new GameObject("DayCycle");
+			clock.SetActive(false);
+			Set(clock.AddComponent<DayCycle>(), "_timeTMP", clock.AddComponent<TextMeshProUGUI>());
+			clock.SetActive(true);
 
 			var audio = new GameObject("Audio");
 			audio.SetActive(false);
@@ -116,6 +123,38 @@ namespace Wish.Tests
 			return node;
 		}
 
+		/// <summary>The NPC manager of the world scene, spawning its NPCs from prefabs kept under an inactive parent.</summary>
+		protected static NPCManager Manager(params NPCAI[] prefabs)
+		{
+			var go = new GameObject("NPCManager");
+			go.SetActive(false);
+			var manager = go.AddComponent<NPCManager>();
+			Set(manager, "_npcPrefabs", new List<NPCAI>(prefabs));
+			go.SetActive(true);
+			return manager;
+		}
+
+		Transform prefabs;
+		protected Transform Prefabs
+		{
+			get
+			{
+				if (!prefabs)
+				{
+					prefabs = new GameObject("Prefabs").transform;
+					prefabs.gameObject.SetActive(false);
+				}
+				return prefabs;
+			}
+		}
+
+		protected static T Asset<T>(string name) where T : ScriptableObject
+		{
+			var asset = ScriptableObject.CreateInstance<T>();
+			asset.name = name;
+			return asset;
+		}
+
 		protected readonly List<string> Chosen = new List<string>();
 
 		protected static TextAsset Text(string name, string text)
@@ -126,10 +165,14 @@ namespace Wish.Tests
 		}
 
 		/// <summary>A townsperson as its prefab holds it: graphics child, body, name and dialogue cycles.</summary>
-		protected static NPCAI Npc(string name, params TextAsset[] cycles)
+		protected NPCAI Npc(string name, params TextAsset[] cycles) => Npc(name, null, cycles);
+
+		/// <summary>With a parent, as a prefab: kept under that inactive object, it never wakes.</summary>
+		protected static NPCAI Npc(string name, Transform parent, params TextAsset[] cycles)
 		{
 			var go = new GameObject(name);
 			go.SetActive(false);
+			if (parent) go.transform.SetParent(parent);
 			new GameObject("Graphics").transform.SetParent(go.transform);
 			go.AddComponent<Rigidbody2D>();
 			go.AddComponent<BoxCollider2D>();
@@ -159,6 +202,35 @@ namespace Wish.Tests
 
 			Assert.Equal(new[] { "B" }, Chosen);
 			Assert.False(Dialogue.DialogueOnGoing);
+			AssertNoExceptions();
+		}
+
+		// I2: the NPC roster, daily routes and visitors at set hours
+		[Fact]
+		public void EvenDayPathStartsAtItsHalfHourAndEndsFacingItsWay()
+		{
+			Save.CurrentSave.worldData.time = new System.DateTime(1, 2, 2, 9, 0, 0, System.DateTimeKind.Utc);
+			var dayA = Asset<Progress>("DayA");
+			dayA.progressID = "DayA";
+			var route = Asset<NPCPath>("LynnDayA");
+			route.worldProgressTokens = new List<Progress> { dayA };
+			route.paths = new List<NPCPathDescription> {
+				new NPCPathDescription { hour = 6f, endFacingDirection = Direction.East, path = new List<PathDescription> { new PathDescription { location = new Vector2(1, 0) } } },
+				new NPCPathDescription { hour = 9.5f, endFacingDirection = Direction.West, path = new List<PathDescription> { new PathDescription { location = new Vector2(1, 0) }, new PathDescription { location = new Vector2(3, 0) } } } };
+			var prefab = Npc("Lynn", Prefabs);
+			Set(prefab, "_npcPaths", new List<NPCPath> { route });
+			var manager = Manager(prefab);
+			var lynn = manager.GetRealNPC("Lynn");
+
+			Assert.True(Save.GetProgressBoolWorld("DayA"));
+			Assert.False(Save.GetProgressBoolWorld("DayB"));
+			Assert.Same(route, lynn.NPCPath);
+			// At 9:00 the morning route is walked; the 9.5 one starts with the 9:30 tick.
+			Assert.True(StandIn.RunUntil(() => lynn.FacingDirection == Direction.East, 20f));
+			DayCycle.OnHourChange?.Invoke(9, 30);
+			Assert.Equal(AIState.Pathing, lynn.AIState);
+			Assert.True(StandIn.RunUntil(() => lynn.FacingDirection == Direction.West, 20f));
+			Assert.True(Vector2.Distance(lynn.transform.position, new Vector2(3, 0)) < 0.5f);
 			AssertNoExceptions();
 		}
 
