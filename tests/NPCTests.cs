@@ -45,6 +45,7 @@ namespace Wish.Tests
 			Save.AddNewCharacter(new CharacterData { characterName = "Ann" });
 			Save.LoadedGame = true;
 			new GameObject("GameManager").AddComponent<GameManager>();
+			new GameObject("Prefabs").AddComponent<Prefabs>();
 			var play = ScriptableObject.CreateInstance<PlaySettings>();
 			play.DayCycleSpeed = Speed.x1;
 			Set(new GameObject("PlaySettings").AddComponent<PlaySettingsManager>(), "_playSettings", play);
@@ -100,7 +101,7 @@ namespace Wish.Tests
 		}
 
 		/// <summary>Presses a key for one frame, then lets the box settle.</summary>
-		protected static void Press(KeyCode key, int framesAfter = 60)
+		protected static void Press(KeyCode key, int framesAfter = 90)
 		{
 			StandIn.SetKey(key, true);
 			StandIn.Step();
@@ -231,6 +232,33 @@ namespace Wish.Tests
 			Assert.Equal(AIState.Pathing, lynn.AIState);
 			Assert.True(StandIn.RunUntil(() => lynn.FacingDirection == Direction.West, 20f));
 			Assert.True(Vector2.Distance(lynn.transform.position, new Vector2(3, 0)) < 0.5f);
+			AssertNoExceptions();
+		}
+
+		// I3: relationships (gifts, hearts, dating, marriage, divorce)
+		[Fact]
+		public void DivorceAtBernardsEndsTheMarriageAndSetsSpouseTo40()
+		{
+			var lynn = Manager(Npc("Lynn", Prefabs)).GetRealNPC("Lynn");
+			Save.SetProgressStringCharacter("MarriedWith", "Lynn");
+			Save.SetProgressBoolCharacter("Married", true);
+			Save.SetProgressBoolCharacter("MarriedToLynn", true);
+			Save.CurrentSave.characterData.Relationships["Lynn"] = 90f;
+			var bernard = Npc("Bernard");
+			Set(bernard, "_shopKeeper", true);
+			Set(bernard, "_dialogueCycles", new List<TextAsset> { Text("BernardCycle1", "Dialogue::Welcome.\nEnd") });
+
+			bernard.Interact(0);
+			StandIn.RunFrames(90);
+			Press(KeyCode.Return); // What services do you provide?
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return); // I'd like to divorce my spouse.
+			Assert.StartsWith("Are you sure", DialogueText.text);
+			Press(KeyCode.Return); // I'm sure.
+
+			Assert.Equal(40f, Save.CurrentSave.characterData.Relationships["Lynn"]);
+			Assert.Equal("", Save.GetProgressStringCharacter("MarriedWith"));
+			Assert.False(Save.GetProgressBoolCharacter("Married") || Save.GetProgressBoolCharacter("MarriedToLynn"));
 			AssertNoExceptions();
 		}
 
