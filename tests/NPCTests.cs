@@ -287,5 +287,35 @@ namespace Wish.Tests
 			Assert.True(Save.GetProgressBoolCharacter("AnneCycle1"));
 			AssertNoExceptions();
 		}
+
+		// I6: mail delivered by MailManager and kept in the save
+		[Fact]
+		public void FriendshipMailWithItsItemSurvivesSaveAndReload()
+		{
+			var go = new GameObject("MailManager");
+			go.SetActive(false);
+			var mail = go.AddComponent<MailManager>();
+			var contentType = typeof(MailManager).GetNestedType("MailContent", BindingFlags.NonPublic);
+			var content = System.Activator.CreateInstance(contentType);
+			Set(content, "mailID", MailID.AnneMail10);
+			Set(content, "items", new List<ItemInfo> { new ItemInfo { item = ItemDatabase.GetItemData(10100), amount = 2 } });
+			var contents = (System.Collections.IList)System.Activator.CreateInstance(typeof(List<>).MakeGenericType(contentType));
+			contents.Add(content);
+			Set(mail, "_mailContents", contents);
+			go.SetActive(true);
+			Save.CurrentSave.characterData.Relationships["Anne"] = 12f;
+
+			MailManager.Instance.UpdateMailForDay();
+			Save.WriteCharacterToFile();
+			Save.LoadAllCharacters();
+			Save.LoadCharacter(0);
+
+			var letter = GameSave.CurrentCharacter.Mail[MailID.AnneMail10];
+			Assert.Equal(10100, letter.items[0].item.ID());
+			Assert.Equal(2, letter.items[0].amount);
+			Assert.True(GameSave.CurrentCharacter.Mail.ContainsKey(MailID.BernardWelcome));
+			Assert.False(GameSave.CurrentCharacter.Mail.ContainsKey(MailID.AnneMail40));
+			AssertNoExceptions();
+		}
 	}
 }
