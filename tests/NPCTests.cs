@@ -1,0 +1,321 @@
+using System.Collections.Generic;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Wish.Tests
+{
+	/// <summary>
+	/// The objects a world scene holds for talking: a save for "Ann", the audio manager, the UI
+	/// handler's action bar, and the owner player with its dialogue box as the prefab builds it.
+	/// </summary>
+	public abstract class WorldTest : GameTest
+	{
+		protected GameSave Save;
+		protected Player Player;
+		protected DialogueController Dialogue;
+		protected TextMeshProUGUI DialogueText;
+
+		protected static void Set(object target, string field, object value)
+		{
+			for (var t = target.GetType(); t != null; t = t.BaseType)
+			{
+				var f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (f != null) { f.SetValue(target, value); return; }
+				var p = t.GetProperty(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+				if (p != null) { p.SetValue(target, value); return; }
+			}
+			throw new System.MissingFieldException(target.GetType().Name, field);
+		}
+
+		protected static GameObject Ui(string name, Transform parent = null)
+		{
+			var go = new GameObject(name);
+			go.AddComponent<RectTransform>();
+			if (parent) go.transform.SetParent(parent);
+			return go;
+		}
+
+		protected WorldTest()
+		{
+			Save = new GameObject("GameSave").AddComponent<GameSave>();
+			Save.AddNewCharacter(new CharacterData { characterName = "Ann" });
+			Save.LoadedGame = true;
+			new GameObject("GameManager").AddComponent<GameManager>();
+			new GameObject("Prefabs").AddComponent<Prefabs>();
+			var play = ScriptableObject.CreateInstance<PlaySettings>();
+			play.DayCycleSpeed = Speed.x1;
+			Set(new GameObject("PlaySettings").AddComponent<PlaySettingsManager>(), "_playSettings", play);
+			var clock = new GameObject("DayCycle");
+			clock.SetActive(false);
+			Set(clock.AddComponent<DayCycle>(), "_timeTMP", clock.AddComponent<TextMeshProUGUI>());
+			clock.SetActive(true);
+
+			var audio = new GameObject("Audio");
+			audio.SetActive(false);
+			audio.AddComponent<AudioSource>();
+			audio.AddComponent<AudioManager>().MainMusic = audio.AddComponent<MainMusic>();
+			audio.SetActive(true);
+
+			var playerObject = new GameObject("Player");
+			playerObject.SetActive(false);
+			Player = playerObject.AddComponent<Player>();
+			var ui = Ui("UI");
+			UIHandler.Instance = ui.AddComponent<UIHandler>();
+			Set(UIHandler.Instance, "_actionBar", Ui("ActionBar", ui.transform).GetComponent<RectTransform>());
+			foreach (var window in new[] { "_cookingUI", "_inventoryUI", "_craftingTableUI", "_overnightUI" })
+			{
+				var w = Ui(window, ui.transform);
+				w.SetActive(false);
+				Set(UIHandler.Instance, window, w);
+			}
+			new GameObject("Console").AddComponent<QFSW.QC.QuantumConsole>();
+
+			var box = Ui("Dialogue", playerObject.transform);
+			box.SetActive(false);
+			Dialogue = box.AddComponent<DialogueController>();
+			var panel = Ui("Panel", box.transform);
+			Set(Dialogue, "_dialoguePanel", panel);
+			Set(Dialogue, "_dialogueScrollSpeed", 40f);
+			Set(Dialogue, "dialogueOptionSound", new AudioClip { length = 0.2f });
+			Set(Dialogue, "textScrollSound", new AudioClip { length = 0.2f });
+			Set(Dialogue, "_dialogueBox", Ui("Box", panel.transform).AddComponent<Image>());
+			Set(Dialogue, "_bust", Ui("Bust", panel.transform).AddComponent<Image>());
+			Set(Dialogue, "_bustEmoteImage", Ui("Emote", panel.transform).AddComponent<Image>());
+			Set(Dialogue, "_bustTMP", DialogueText = Ui("Text", panel.transform).AddComponent<TextMeshProUGUI>());
+			Set(Dialogue, "_nameTMP", Ui("Name", panel.transform).AddComponent<TextMeshProUGUI>());
+			Set(Dialogue, "_namePlate", Ui("NamePlate", panel.transform));
+			Set(Dialogue, "_npcEmotes", new Dictionary<string, List<Sprite>>());
+			var option = Ui("Option");
+			option.AddComponent<TextMeshProUGUI>();
+			var trigger = option.AddComponent<EventTrigger>();
+			foreach (var id in new[] { EventTriggerType.PointerClick, EventTriggerType.PointerEnter, EventTriggerType.PointerExit })
+				trigger.triggers.Add(new EventTrigger.Entry { eventID = id });
+			Set(Dialogue, "_optionPrefab", option);
+			box.SetActive(true);
+			playerObject.SetActive(true);
+			Player.InitializeAsOwner(true);
+		}
+
+		/// <summary>Presses a key for one frame, then lets the box settle.</summary>
+		protected static void Press(KeyCode key, int framesAfter = 90)
+		{
+			StandIn.SetKey(key, true);
+			StandIn.Step();
+			StandIn.SetKey(key, false);
+			StandIn.RunFrames(framesAfter);
+		}
+
+		protected DialogueNode Node(string text, params string[] options)
+		{
+			var node = new DialogueNode { dialogueText = new List<string> { text } };
+			if (options.Length > 0)
+			{
+				node.responses = new Dictionary<int, Response>();
+				for (int i = 0; i < options.Length; i++)
+				{
+					string option = options[i];
+					node.responses.Add(i, new Response { responseText = () => option, action = () => Chosen.Add(option) });
+				}
+			}
+			return node;
+		}
+
+		/// <summary>The NPC manager of the world scene, spawning its NPCs from prefabs kept under an inactive parent.</summary>
+		protected static NPCManager Manager(params NPCAI[] prefabs)
+		{
+			var go = new GameObject("NPCManager");
+			go.SetActive(false);
+			var manager = go.AddComponent<NPCManager>();
+			Set(manager, "_npcPrefabs", new List<NPCAI>(prefabs));
+			go.SetActive(true);
+			return manager;
+		}
+
+		Transform prefabs;
+		protected Transform Prefabs
+		{
+			get
+			{
+				if (!prefabs)
+				{
+					prefabs = new GameObject("Prefabs").transform;
+					prefabs.gameObject.SetActive(false);
+				}
+				return prefabs;
+			}
+		}
+
+		protected static T Asset<T>(string name) where T : ScriptableObject
+		{
+			var asset = ScriptableObject.CreateInstance<T>();
+			asset.name = name;
+			return asset;
+		}
+
+		protected readonly List<string> Chosen = new List<string>();
+
+		protected static TextAsset Text(string name, string text)
+		{
+			var asset = new TextAsset { name = name };
+			Set(asset, "text", text);
+			return asset;
+		}
+
+		/// <summary>A townsperson as its prefab holds it: graphics child, body, name and dialogue cycles.</summary>
+		protected NPCAI Npc(string name, params TextAsset[] cycles) => Npc(name, null, cycles);
+
+		/// <summary>With a parent, as a prefab: kept under that inactive object, it never wakes.</summary>
+		protected static NPCAI Npc(string name, Transform parent, params TextAsset[] cycles)
+		{
+			var go = new GameObject(name);
+			go.SetActive(false);
+			if (parent) go.transform.SetParent(parent);
+			new GameObject("Graphics").transform.SetParent(go.transform);
+			go.AddComponent<Rigidbody2D>();
+			go.AddComponent<BoxCollider2D>();
+			var npc = go.AddComponent<NPCAI>();
+			Set(npc, "_npcName", name);
+			Set(npc, "_dialogueCycles", new List<TextAsset>(cycles));
+			go.SetActive(true);
+			return npc;
+		}
+	}
+
+	public class NPCTests : WorldTest
+	{
+		// I1: talk (the dialogue box and NPC dialogue trees)
+		[Fact]
+		public void DialogueShowsNameAndPicksOptionWithArrowAndEnter()
+		{
+			Dialogue.PushDialogue(Node("Hi XX", "A", "B"));
+			Dialogue.PushDialogue(Node("ignored"));
+			StandIn.RunFrames(90);
+			// Shown in full: the hidden tail behind the zero-alpha tag is empty.
+			Assert.StartsWith("Hi Ann<alpha=#00", DialogueText.text);
+
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return);
+			StandIn.RunFrames(60);
+
+			Assert.Equal(new[] { "B" }, Chosen);
+			Assert.False(Dialogue.DialogueOnGoing);
+			AssertNoExceptions();
+		}
+
+		// I2: the NPC roster, daily routes and visitors at set hours
+		[Fact]
+		public void EvenDayPathStartsAtItsHalfHourAndEndsFacingItsWay()
+		{
+			Save.CurrentSave.worldData.time = new System.DateTime(1, 2, 2, 9, 0, 0, System.DateTimeKind.Utc);
+			var dayA = Asset<Progress>("DayA");
+			dayA.progressID = "DayA";
+			var route = Asset<NPCPath>("LynnDayA");
+			route.worldProgressTokens = new List<Progress> { dayA };
+			route.paths = new List<NPCPathDescription> {
+				new NPCPathDescription { hour = 6f, endFacingDirection = Direction.East, path = new List<PathDescription> { new PathDescription { location = new Vector2(1, 0) } } },
+				new NPCPathDescription { hour = 9.5f, endFacingDirection = Direction.West, path = new List<PathDescription> { new PathDescription { location = new Vector2(1, 0) }, new PathDescription { location = new Vector2(3, 0) } } } };
+			var prefab = Npc("Lynn", Prefabs);
+			Set(prefab, "_npcPaths", new List<NPCPath> { route });
+			var manager = Manager(prefab);
+			var lynn = manager.GetRealNPC("Lynn");
+
+			Assert.True(Save.GetProgressBoolWorld("DayA"));
+			Assert.False(Save.GetProgressBoolWorld("DayB"));
+			Assert.Same(route, lynn.NPCPath);
+			// At 9:00 the morning route is walked; the 9.5 one starts with the 9:30 tick.
+			Assert.True(StandIn.RunUntil(() => lynn.FacingDirection == Direction.East, 20f));
+			DayCycle.OnHourChange?.Invoke(9, 30);
+			Assert.Equal(AIState.Pathing, lynn.AIState);
+			Assert.True(StandIn.RunUntil(() => lynn.FacingDirection == Direction.West, 20f));
+			Assert.True(Vector2.Distance(lynn.transform.position, new Vector2(3, 0)) < 0.5f);
+			AssertNoExceptions();
+		}
+
+		// I3: relationships (gifts, hearts, dating, marriage, divorce)
+		[Fact]
+		public void DivorceAtBernardsEndsTheMarriageAndSetsSpouseTo40()
+		{
+			var lynn = Manager(Npc("Lynn", Prefabs)).GetRealNPC("Lynn");
+			Save.SetProgressStringCharacter("MarriedWith", "Lynn");
+			Save.SetProgressBoolCharacter("Married", true);
+			Save.SetProgressBoolCharacter("MarriedToLynn", true);
+			Save.CurrentSave.characterData.Relationships["Lynn"] = 90f;
+			var bernard = Npc("Bernard");
+			Set(bernard, "_shopKeeper", true);
+			Set(bernard, "_dialogueCycles", new List<TextAsset> { Text("BernardCycle1", "Dialogue::Welcome.\nEnd") });
+
+			bernard.Interact(0);
+			StandIn.RunFrames(90);
+			Press(KeyCode.Return); // What services do you provide?
+			Press(KeyCode.DownArrow);
+			Press(KeyCode.Return); // I'd like to divorce my spouse.
+			Assert.StartsWith("Are you sure", DialogueText.text);
+			Press(KeyCode.Return); // I'm sure.
+
+			Assert.Equal(40f, Save.CurrentSave.characterData.Relationships["Lynn"]);
+			Assert.Equal("", Save.GetProgressStringCharacter("MarriedWith"));
+			Assert.False(Save.GetProgressBoolCharacter("Married") || Save.GetProgressBoolCharacter("MarriedToLynn"));
+			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void UnclosedTagLineStillFinishes()
+		{
+			Dialogue.PushDialogue(Node("Oops <b", "OK"));
+			StandIn.RunFrames(90);
+			Press(KeyCode.Return);
+			Assert.Equal(new[] { "OK" }, Chosen);
+			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void NpcTreeOpensAtChunkZeroAndOptionLeadsToItsResponse()
+		{
+			var npc = Npc("Anne", Text("AnneCycle1", "Dialogue::Hello\nOption1::Hi there\nResponse1::Hey XX!\nEnd"));
+			npc.Interact(0);
+			StandIn.RunFrames(60);
+			Assert.True(npc.dialogueTree.ContainsKey("00") && npc.dialogueTree.ContainsKey("01"));
+			Assert.StartsWith("Hello", DialogueText.text);
+
+			Press(KeyCode.Return);
+			StandIn.RunFrames(30);
+			Assert.StartsWith("Hey Ann!", DialogueText.text);
+			Assert.True(Save.GetProgressBoolCharacter("AnneCycle1"));
+			AssertNoExceptions();
+		}
+
+		// I6: mail delivered by MailManager and kept in the save
+		[Fact]
+		public void FriendshipMailWithItsItemSurvivesSaveAndReload()
+		{
+			var go = new GameObject("MailManager");
+			go.SetActive(false);
+			var mail = go.AddComponent<MailManager>();
+			var contentType = typeof(MailManager).GetNestedType("MailContent", BindingFlags.NonPublic);
+			var content = System.Activator.CreateInstance(contentType);
+			Set(content, "mailID", MailID.AnneMail10);
+			Set(content, "items", new List<ItemInfo> { new ItemInfo { item = ItemDatabase.GetItemData(10100), amount = 2 } });
+			var contents = (System.Collections.IList)System.Activator.CreateInstance(typeof(List<>).MakeGenericType(contentType));
+			contents.Add(content);
+			Set(mail, "_mailContents", contents);
+			go.SetActive(true);
+			Save.CurrentSave.characterData.Relationships["Anne"] = 12f;
+
+			MailManager.Instance.UpdateMailForDay();
+			Save.WriteCharacterToFile();
+			Save.LoadAllCharacters();
+			Save.LoadCharacter(0);
+
+			var letter = GameSave.CurrentCharacter.Mail[MailID.AnneMail10];
+			Assert.Equal(10100, letter.items[0].item.ID());
+			Assert.Equal(2, letter.items[0].amount);
+			Assert.True(GameSave.CurrentCharacter.Mail.ContainsKey(MailID.BernardWelcome));
+			Assert.False(GameSave.CurrentCharacter.Mail.ContainsKey(MailID.AnneMail40));
+			AssertNoExceptions();
+		}
+	}
+}
