@@ -12,7 +12,7 @@ namespace Wish.Tests
 	/// The objects a world scene holds for talking: a save for "Ann", the audio manager, the UI
 	/// handler's action bar, and the owner player with its dialogue box as the prefab builds it.
 	/// </summary>
-	public abstract class WorldTest : GameTest
+	public abstract class TalkTest : GameTest
 	{
 		protected GameSave Save;
 		protected Player Player;
@@ -39,7 +39,7 @@ namespace Wish.Tests
 			return go;
 		}
 
-		protected WorldTest()
+		protected TalkTest()
 		{
 			Save = new GameObject("GameSave").AddComponent<GameSave>();
 			Save.AddNewCharacter(new CharacterData { characterName = "Ann" });
@@ -185,7 +185,7 @@ namespace Wish.Tests
 		}
 	}
 
-	public class NPCTests : WorldTest
+	public class NPCTests : TalkTest
 	{
 		// I1: talk (the dialogue box and NPC dialogue trees)
 		[Fact]
