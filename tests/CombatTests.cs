@@ -69,8 +69,8 @@ namespace Wish.Tests
 			Assert.Equal(12f, Player.GetComponentInChildren<SkillStats>().GetStat(StatType.AttackDamage));
 		}
 
-		/// <summary>A sword (0.5 s swing, frame rate 18) whose 5-10 hitbox reaches a unit around the player; a target dummy and the floating text at that position.</summary>
-		(Sword sword, TextMeshProUGUI lastText) SwordAndDummy(Vector3 dummyAt)
+		/// <summary>The floating damage text manager; returns its prefab's text.</summary>
+		TextMeshProUGUI FloatingTexts()
 		{
 			var texts = Child("FloatingTextManager", null);
 			texts.SetActive(false);
@@ -83,6 +83,13 @@ namespace Wish.Tests
 			Set(manager, "_damageColors", System.Enum.GetValues(typeof(DamageType)).Cast<DamageType>().ToDictionary(t => t, t => Color.white));
 			Set(manager, "_critDamageColors", System.Enum.GetValues(typeof(DamageType)).Cast<DamageType>().ToDictionary(t => t, t => Color.red));
 			texts.SetActive(true);
+			return label;
+		}
+
+		/// <summary>A sword (0.5 s swing, frame rate 18) whose 5-10 hitbox reaches a unit around the player; a target dummy and the floating text at that position.</summary>
+		(Sword sword, TextMeshProUGUI lastText) SwordAndDummy(Vector3 dummyAt)
+		{
+			var label = FloatingTexts();
 
 			var dummyObject = Child("TargetDummy", null);
 			dummyObject.SetActive(false);
@@ -136,5 +143,67 @@ namespace Wish.Tests
 			Assert.InRange(shown, 7, 10);
 			Assert.Equal(9.375f, DamageCalculator.CalculateFinalDamage(20, 40, 0.25f), 3);
 		}
-	}
+	
+		/// <summary>A slime prefab (power 5, an aggro range of 6 units, a health bar, dropping one item 1600) the enemy manager spawns from a one-spawner group at that position.</summary>
+		EnemyAI SlimeScene(Vector3 spawnAt)
+		{
+			var settings = Child("PlaySettings", null);
+			settings.SetActive(false);
+			var play = ScriptableObject.CreateInstance<PlaySettings>();
+			play.spawnEnemies = true;
+			Set(settings.AddComponent<PlaySettingsManager>(), "_playSettings", play);
+			settings.SetActive(true);
+			var slime = AIPrefab<EnemyAI>("Slime");
+			slime.enemyName = "Slime";
+			Set(slime, "_powerLevel", 5f);
+			var drops = new RandomArray();
+			Set(drops, "items", new[] { ItemDatabase.GetItemData(1600) });
+			Set(drops, "chances", new[] { 1f });
+			Set(slime, "_drops", new List<RandomArray> { drops });
+			var aggro = Make<AggroRange>("AggroRange", slime.transform);
+			var range = aggro.gameObject.AddComponent<BoxCollider2D>();
+			range.isTrigger = true;
+			range.size = new Vector2(6f, 6f);
+			var canvas = Make<EnemyCanvas>("Canvas", slime.transform);
+			canvas.level = Make<TextMeshProUGUI>("Level", canvas.transform);
+			canvas.name = Make<TextMeshProUGUI>("Name", canvas.transform);
+			Make<Slider>("Health", canvas.transform);
+			var manager = Child("EnemyManager", null);
+			manager.SetActive(false);
+			Set(manager.AddComponent<EnemyManager>(), "enemies", new List<EnemyAI> { slime });
+			manager.SetActive(true);
+			FloatingTexts();
+			var group = Make<EnemySpawnGroup>("SpawnGroup");
+			var spawner = Make<EnemySpawner>("Spawner", group.transform);
+			spawner.enemy = "Slime";
+			spawner.transform.position = spawnAt;
+			group.spawners = new List<EnemySpawner> { spawner };
+			EnemyManager.Instance.Initialize();
+			Assert.True(StandIn.RunUntil(() => Object.FindObjectsOfType<EnemyAI>().Any(e => e.gameObject.activeInHierarchy), 2f));
+			return Object.FindObjectsOfType<EnemyAI>().Single(e => e.gameObject.activeInHierarchy);
+		}
+
+		// H2: enemies (AI, fighting, death and loot, respawning)
+		[Fact]
+		public void AnEnemyChasesThePlayerTakesScaledDamageDiesWithLootAndExpAndRespawns()
+		{
+			EnemyAI slime = SlimeScene(new Vector3(2f, 0f, 0f));
+			Assert.True(StandIn.RunUntil(() => slime.AIState == AIState.Chase, 3f));
+			StandIn.RunFrames(200);
+			Assert.InRange(Vector2.Distance(slime.transform.position, Player.transform.position), 0.5f, 0.65f);
+
+			slime.ReceiveDamage(new DamageInfo { damage = 10, level = 2, damageType = DamageType.Player, sender = Player.transform });
+			StandIn.RunFrames(30);
+			Assert.Equal(0.92f, slime.GetComponentInChildren<Slider>().value, 3);
+
+			slime.ReceiveDamage(new DamageInfo { damage = 200, level = 2, damageType = DamageType.Player, sender = Player.transform });
+			float killedAt = Time.time;
+			Assert.Equal(25f, GameSave.CurrentCharacter.Professions[ProfessionType.Combat].experience);
+			Assert.Equal(1600, Assert.Single(Object.FindObjectsOfType<Pickup>()).Item.ID());
+			Assert.True(StandIn.RunUntil(() => !slime, 1f));
+			Assert.True(StandIn.RunUntil(() => Object.FindObjectsOfType<EnemyAI>().Any(e => e.gameObject.activeInHierarchy), 12f));
+			Assert.InRange(Time.time - killedAt, 7.5f, 9.5f);
+			NoExceptions();
+		}
+}
 }

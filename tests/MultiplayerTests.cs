@@ -199,7 +199,7 @@ namespace Wish.Tests
 			UnityEngine.SceneManagement.SceneManager.LoadSceneAsync("Town", UnityEngine.SceneManagement.LoadSceneMode.Additive);
 			StandIn.RunFrames(3);
 			var settings = Inactive("PlaySettings").AddComponent<PlaySettingsManager>();
-			typeof(PlaySettingsManager).GetField("_playSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, new PlaySettings { spawnFish = true });
+			typeof(PlaySettingsManager).GetField("_playSettings", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(settings, new PlaySettings { spawnFish = true, spawnEnemies = true });
 			Active(settings);
 			var scenes = new GameObject("SceneSettings").AddComponent<SceneSettingsManager>();
 			scenes.sceneIndexDictionary["Town"] = 1;

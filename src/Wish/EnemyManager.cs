@@ -60,7 +60,7 @@ namespace Wish {
         }
 
         public EnemyAI SpawnEnemyLocal(string fishName, Vector3 position, ushort spawnerID) {
-            if (!PlaySettingsManager.PlaySettings.spawnFish) return null;
+            if (!PlaySettingsManager.PlaySettings.spawnEnemies) return null;
             if (enemiesDictionary.TryGetValue(fishName, out EnemyAI foundEnemy)) {
                 EnemyAI newEnemy = Instantiate(foundEnemy, position, Quaternion.identity);
                 ParticleManager.Instance.InstantiateParticle(Prefabs.Instance.monsterSpawnParticles,
@@ -77,7 +77,7 @@ namespace Wish {
         }
 
         public EnemyAI SpawnEnemyOnServer(string fishName, Vector3 position, ushort spawnerID) {
-            if (!PlaySettingsManager.PlaySettings.spawnFish) return null;
+            if (!PlaySettingsManager.PlaySettings.spawnEnemies) return null;
             if (enemiesDictionary.TryGetValue(fishName, out EnemyAI foundEnemy)) {
                 EnemyBehavior monster = (EnemyBehavior) NetworkManager.Instance.InstantiateEnemy(
                     enemies.IndexOf(foundEnemy), position);

@@ -14,7 +14,7 @@ namespace Wish
 	/// The player character: the local owner reads input and moves, a remote copy only mirrors
 	/// what the network sets. The owner is the singleton Instance.
 	/// </summary>
-	public class Player : MonoBehaviour, IStatUser
+	public class Player : MonoBehaviour, IStatUser, IAggroGenerator
 	{
 		public static Player Instance { get; private set; }
 		public static UnityAction OnPlayerInitializedAsOwner;
@@ -153,6 +153,7 @@ namespace Wish
 		public bool Petting { get; private set; }
 		public bool Mounted => _mount && _mount.OnMount;
 		public bool InMineCart => MineCart;
+		public Transform Transform => transform;
 
 		#region Life cycle
 
