@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Wish.Tests
 {
@@ -203,6 +205,90 @@ namespace Wish.Tests
 			Assert.True(StandIn.RunUntil(() => !slime, 1f));
 			Assert.True(StandIn.RunUntil(() => Object.FindObjectsOfType<EnemyAI>().Any(e => e.gameObject.activeInHierarchy), 12f));
 			Assert.InRange(Time.time - killedAt, 7.5f, 9.5f);
+			NoExceptions();
+		}
+
+		/// <summary>The spell slot 1 dropdown on the inventory's spell image, the spell hint, and item 305 as a fire spell (16 flames, 0.05 s apart, 10 mana).</summary>
+		SpellSelection SpellsUI()
+		{
+			var settings = Child("PlaySettings", null);
+			settings.SetActive(false);
+			var play = ScriptableObject.CreateInstance<PlaySettings>();
+			play.unlockAllSpells = false;
+			Set(settings.AddComponent<PlaySettingsManager>(), "_playSettings", play);
+			settings.SetActive(true);
+			var hints = Child("HelpTooltips", null);
+			hints.SetActive(false);
+			var help = MultiplayerTests.Wire(hints.AddComponent<HelpTooltips>());
+			var tooltip = (Transform)typeof(HelpTooltips).GetField("tooltip", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(help);
+			tooltip.gameObject.AddComponent<RectTransform>();
+			tooltip.gameObject.AddComponent<TextSizer>();
+			Make<Image>("Arrow", hints.transform.Find("arrowPrefab"));
+			hints.SetActive(true);
+			var handler = Child("SpellHandler", null);
+			handler.SetActive(false);
+			MultiplayerTests.Wire(handler.AddComponent<SpellSelectionHandler>());
+			handler.SetActive(true);
+			var slotImage = MultiplayerTests.Wire(Inv.GetComponentsInChildren<ItemImage>().First(i => i.name == "spell1Image"));
+			var listing = MultiplayerTests.Wire(Make<ItemImage>("SpellListing", Holder));
+			listing.gameObject.AddComponent<CanvasGroup>();
+			var dropdown = Make<SpellSelection>("SpellSelection1", Inv.transform);
+			Set(dropdown, "spellImage", slotImage);
+			Set(dropdown, "spellSelectionPrefab", listing);
+
+			var fire = Child("FireSpell", Holder);
+			Make<SpriteRenderer>("Sprite", fire.transform);
+			var spell = fire.AddComponent<FireSpell>();
+			var flame = Child("Fire", Holder).AddComponent<Entity>();
+			Make<Light>("Light", Make<SpriteRenderer>("Graphics", flame.transform).transform);
+			Set(spell, "_fire", flame);
+			foreach (string sprites in new[] { "_midSectionFireSprites", "_midSectionFireDecay1Sprites", "_midSectionFireDecay2Sprites", "_midSectionFireDecay3Sprites", "_headFireSprites" })
+				Set(spell, sprites, new Sprite[1]);
+			Set(spell, "_fireParticles", Make<ParticleSystem>("FireParticles", Holder));
+			Set(spell, "manaCost", 10f);
+			Set(spell, "_useAnimation", false);
+			Set(spell, "_animationLength", 0.3f);
+			ItemDatabase.GetItemData(305).useItem = spell;
+			StandIn.Step();
+			return dropdown;
+		}
+
+		// H3: choose spells and cast the fire line
+		[Fact]
+		public void TheLearnedSpellIsChosenFromTheDropdownAndCastsALineOfFlamesThatBurnOut()
+		{
+			var dropdown = SpellsUI();
+			GameSave.CurrentCharacter.Professions[ProfessionType.Combat].SetNode("Combat1a", true);
+			StandIn.Step();
+			var hint = GameObject.Find("tooltip");
+			Assert.True(hint.activeSelf);
+			var slotImage = Inv.GetComponentsInChildren<ItemImage>().First(i => i.name == "spell1Image");
+			slotImage.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData());
+			StandIn.RunFrames(40);
+			var listings = dropdown.GetComponentsInChildren<ItemImage>();
+			Assert.Equal(6, listings.Length);
+			Assert.Equal(new[] { 1f, 0.4f, 0.4f, 0.4f, 0.4f, 0.4f }, listings.Select(l => l.GetComponent<CanvasGroup>().alpha));
+			listings[1].OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+			Assert.Equal(0, Player.Spell1Item);
+			listings[0].OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+			Assert.Equal(305, Player.Spell1Item);
+			Assert.True(GameSave.Instance.GetProgressBoolCharacter("LearnedSpell"));
+			Assert.False(hint.activeSelf);
+
+			StandIn.SetMousePosition(new Vector3(3f, 0f, 0f));
+			float mana = Player.Mana;
+			StandIn.SetKey(KeyCode.Q, true);
+			StandIn.Step();
+			StandIn.SetKey(KeyCode.Q, false);
+			float cast = Time.time;
+			Assert.InRange(mana - Player.Mana, 9.5f, 10f);
+			Func<Entity[]> flames = () => Object.FindObjectsOfType<Entity>().Where(e => e.name.StartsWith("Fire")).ToArray();
+			Assert.True(StandIn.RunUntil(() => flames().Length == 16, 2f));
+			Assert.InRange(Time.time - cast, 0.3f + 15 * 0.05f - 0.05f, 0.3f + 15 * 0.05f + 0.05f);
+			var xs = flames().Select(f => f.transform.position.x).OrderBy(x => x).ToArray();
+			Assert.Equal(15f, xs.Last() - xs.First(), 3);
+			Assert.True(StandIn.RunUntil(() => flames().Length == 0, 5f));
+			Assert.InRange(Time.time - cast, 0.3f + 15 * 0.05f + 2.75f - 0.05f, 0.3f + 15 * 0.05f + 2.75f + 0.05f);
 			NoExceptions();
 		}
 }
