@@ -252,5 +252,110 @@ namespace Wish.Tests
 			Assert.InRange(UnityEngine.Object.FindObjectsOfType<Pickup>().Length, 1, 3);
 			Assert.Equal(5f + 10f, GameSave.CurrentCharacter.Professions[ProfessionType.Farming].experience);
 		}
-	}
+	
+		/// <summary>Item 13100 places a dog, a pet the pet manager also knows by name.</summary>
+		Pet DogSpawner()
+		{
+			var dog = AIPrefab<Pet>("Dog");
+			dog.petItemData = ItemDatabase.GetItemData(13100);
+			var manager = Child("PetManager", null);
+			manager.SetActive(false);
+			Set(manager.AddComponent<PetManager>(), "_pets", new List<Pet> { dog });
+			manager.SetActive(true);
+			var spawner = Child("DogSpawnItem", Holder).AddComponent<PetSpawnItem>();
+			spawner.petToSpawn = dog;
+			spawner._decoration = Child("DogDecoration", Holder).AddComponent<Decoration>();
+			Set(spawner, "itemData", ItemDatabase.GetItemData(13100));
+			ItemDatabase.GetItemData(13100).useItem = spawner;
+			return dog;
+		}
+
+		// G2: pets and mounts (place, leash, pick up)
+		[Fact]
+		public void APlacedPetIsLeashedFollowsThePlayerAndIsPickedUpByRightClick()
+		{
+			DogSpawner();
+			Hold(13100);
+			ClickAt(new Vector3(2f, 1f, 0f), 0);
+			Assert.Equal(0, Inv.GetAmount(13100));
+			var data = Assert.Single(GameSave.Instance.CurrentWorld.pets);
+			Pet placed = NPCManager.Instance.pets[data];
+			Assert.False(placed.followPlayer);
+
+			Hold(13200, 1, 2);
+			placed.Interact(0);
+			StandIn.Step();
+			Assert.False(placed);
+			Assert.Empty(GameSave.Instance.CurrentWorld.pets);
+			Pet dog = Player.PlayerPet;
+			Assert.True(dog.followPlayer);
+			Player.transform.position = new Vector3(-4f, 0f, 0f);
+			StandIn.RunFrames(120);
+			Assert.InRange(Vector2.Distance(dog.transform.position, Player.transform.position), 0f, 3f);
+
+			ClickAt(dog.transform.position, 1);
+			StandIn.Step();
+			NoExceptions();
+			Assert.False(dog);
+			Assert.False(Player.PlayerPet);
+			Assert.Equal(1, Inv.GetAmount(13100));
+		}
+
+		float RunSpeed()
+		{
+			StandIn.SetKey(KeyCode.RightArrow, true);
+			StandIn.RunFrames(5);
+			StandIn.SetKey(KeyCode.RightArrow, false);
+			float speed = Player.GetComponent<Rigidbody2D>().velocity.x;
+			StandIn.RunFrames(5);
+			return speed;
+		}
+
+		// G2: pets and mounts (the pet panel, the whistle and riding)
+		[Fact]
+		public void ThePetPanelSummonsAnUnlockedPetAndTheWhistleMountsThePlayerFaster()
+		{
+			DogSpawner();
+			var panel = Child("PetPanel", null);
+			panel.SetActive(false);
+			panel.AddComponent<PetPanel>();
+			var icons = new[] { "", "Dog", "Cat" }.Select(name =>
+			{
+				var icon = Make<PetIcon>("Icon" + name, panel.transform);
+				icon.pet = name;
+				icon.gameObject.AddComponent<Image>();
+				var button = icon.gameObject.AddComponent<UnityEngine.UI.Button>();
+				button.onClick.AddListener(icon.SetPet);
+				return icon;
+			}).ToArray();
+			GameSave.Instance.SetProgressBoolCharacter("petunlockDog", true);
+			panel.SetActive(true);
+			icons[2].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+			Assert.False(Player.PlayerPet);
+			icons[1].GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+			StandIn.RunFrames(2);
+			Pet dog = Player.PlayerPet;
+			Assert.True(dog.followPlayer);
+			Assert.Equal(13100, GameSave.CurrentCharacter.pet.id);
+			Assert.Equal(new[] { new Color(1, 1, 1, 0.4f), Color.white, Color.black }, icons.Select(i => i.GetComponent<Image>().color));
+
+			var mount = Child("Horse", Holder).AddComponent<PlayerMount>();
+			mount.gameObject.AddComponent<Animator>();
+			var whistle = Child("Whistle", Holder).AddComponent<MountWhistle>();
+			whistle.mount = mount;
+			ItemDatabase.GetItemData(13300).useItem = whistle;
+			float walking = RunSpeed();
+			Hold(13300, 1, 2);
+			StandIn.SetMouseButton(0, true);
+			StandIn.Step();
+			StandIn.SetMouseButton(0, false);
+			Assert.True(Player.Mounted);
+			Assert.Equal(walking * 1.3f, RunSpeed(), 2);
+			StandIn.SetMouseButton(0, true);
+			StandIn.Step();
+			StandIn.SetMouseButton(0, false);
+			Assert.False(Player.Mounted);
+			NoExceptions();
+		}
+}
 }

@@ -842,7 +842,11 @@ namespace Wish
 		{
 			PlayerPet = newPet;
 			if (IsOwner)
+			{
+				// The pet panel marks the icon whose name this holds as the active pet.
+				GameSave.Instance.SetProgressStringCharacter("pet", newPet ? PetManager.Instance.GetPetName(newPet.petItem.id) : "");
 				onSetPet?.Invoke(newPet ? newPet.petItem : new PetItem(-1));
+			}
 		}
 
 		public void SummonMount()
