@@ -277,11 +277,14 @@ namespace Wish.Tests
 
 			StandIn.SetMousePosition(new Vector3(3f, 0f, 0f));
 			float mana = Player.Mana;
+			int sent = 0;
+			Player.spell1Event += (offset, meta) => sent++;
 			StandIn.SetKey(KeyCode.Q, true);
 			StandIn.Step();
 			StandIn.SetKey(KeyCode.Q, false);
 			float cast = Time.time;
 			Assert.InRange(mana - Player.Mana, 9.5f, 10f);
+			Assert.Equal(1, sent); // the cast is sent to the other players
 			Func<Entity[]> flames = () => Object.FindObjectsOfType<Entity>().Where(e => e.name.StartsWith("Fire")).ToArray();
 			Assert.True(StandIn.RunUntil(() => flames().Length == 16, 2f));
 			Assert.InRange(Time.time - cast, 0.3f + 15 * 0.05f - 0.05f, 0.3f + 15 * 0.05f + 0.05f);

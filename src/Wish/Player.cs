@@ -590,6 +590,7 @@ namespace Wish
 			if (spellSlot == 1)
 			{
 				Spell1 = CreateUseItem(Spell1, itemID);
+				if (Spell1 is SpellUseItem spell1) spell1.SpellSlot = 1;
 				Spell1Item = itemID;
 				if (!fromNetwork)
 					onSetSpell1?.Invoke(itemID);
@@ -597,6 +598,7 @@ namespace Wish
 			else
 			{
 				Spell2 = CreateUseItem(Spell2, itemID);
+				if (Spell2 is SpellUseItem spell2) spell2.SpellSlot = 2;
 				Spell2Item = itemID;
 				if (!fromNetwork)
 					onSetSpell2?.Invoke(itemID);
