@@ -1,9 +1,11 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using Object = UnityEngine.Object;
 
 namespace Wish.Tests
 {
@@ -69,8 +71,8 @@ namespace Wish.Tests
 			Assert.Equal(12f, Player.GetComponentInChildren<SkillStats>().GetStat(StatType.AttackDamage));
 		}
 
-		/// <summary>A sword (0.5 s swing, frame rate 18) whose 5-10 hitbox reaches a unit around the player; a target dummy and the floating text at that position.</summary>
-		(Sword sword, TextMeshProUGUI lastText) SwordAndDummy(Vector3 dummyAt)
+		/// <summary>The floating damage text manager; returns its prefab's text.</summary>
+		TextMeshProUGUI FloatingTexts()
 		{
 			var texts = Child("FloatingTextManager", null);
 			texts.SetActive(false);
@@ -83,6 +85,13 @@ namespace Wish.Tests
 			Set(manager, "_damageColors", System.Enum.GetValues(typeof(DamageType)).Cast<DamageType>().ToDictionary(t => t, t => Color.white));
 			Set(manager, "_critDamageColors", System.Enum.GetValues(typeof(DamageType)).Cast<DamageType>().ToDictionary(t => t, t => Color.red));
 			texts.SetActive(true);
+			return label;
+		}
+
+		/// <summary>A sword (0.5 s swing, frame rate 18) whose 5-10 hitbox reaches a unit around the player; a target dummy and the floating text at that position.</summary>
+		(Sword sword, TextMeshProUGUI lastText) SwordAndDummy(Vector3 dummyAt)
+		{
+			var label = FloatingTexts();
 
 			var dummyObject = Child("TargetDummy", null);
 			dummyObject.SetActive(false);
@@ -136,5 +145,154 @@ namespace Wish.Tests
 			Assert.InRange(shown, 7, 10);
 			Assert.Equal(9.375f, DamageCalculator.CalculateFinalDamage(20, 40, 0.25f), 3);
 		}
-	}
+	
+		/// <summary>A slime prefab (power 5, an aggro range of 6 units, a health bar, dropping one item 1600) the enemy manager spawns from a one-spawner group at that position.</summary>
+		EnemyAI SlimeScene(Vector3 spawnAt)
+		{
+			var settings = Child("PlaySettings", null);
+			settings.SetActive(false);
+			var play = ScriptableObject.CreateInstance<PlaySettings>();
+			play.spawnEnemies = true;
+			Set(settings.AddComponent<PlaySettingsManager>(), "_playSettings", play);
+			settings.SetActive(true);
+			var slime = AIPrefab<EnemyAI>("Slime");
+			slime.enemyName = "Slime";
+			Set(slime, "_powerLevel", 5f);
+			var drops = new RandomArray();
+			Set(drops, "items", new[] { ItemDatabase.GetItemData(1600) });
+			Set(drops, "chances", new[] { 1f });
+			Set(slime, "_drops", new List<RandomArray> { drops });
+			var aggro = Make<AggroRange>("AggroRange", slime.transform);
+			var range = aggro.gameObject.AddComponent<BoxCollider2D>();
+			range.isTrigger = true;
+			range.size = new Vector2(6f, 6f);
+			var canvas = Make<EnemyCanvas>("Canvas", slime.transform);
+			canvas.level = Make<TextMeshProUGUI>("Level", canvas.transform);
+			canvas.name = Make<TextMeshProUGUI>("Name", canvas.transform);
+			Make<Slider>("Health", canvas.transform);
+			var manager = Child("EnemyManager", null);
+			manager.SetActive(false);
+			Set(manager.AddComponent<EnemyManager>(), "enemies", new List<EnemyAI> { slime });
+			manager.SetActive(true);
+			FloatingTexts();
+			var group = Make<EnemySpawnGroup>("SpawnGroup");
+			var spawner = Make<EnemySpawner>("Spawner", group.transform);
+			spawner.enemy = "Slime";
+			spawner.transform.position = spawnAt;
+			group.spawners = new List<EnemySpawner> { spawner };
+			EnemyManager.Instance.Initialize();
+			Assert.True(StandIn.RunUntil(() => Object.FindObjectsOfType<EnemyAI>().Any(e => e.gameObject.activeInHierarchy), 2f));
+			return Object.FindObjectsOfType<EnemyAI>().Single(e => e.gameObject.activeInHierarchy);
+		}
+
+		// H2: enemies (AI, fighting, death and loot, respawning)
+		[Fact]
+		public void AnEnemyChasesThePlayerTakesScaledDamageDiesWithLootAndExpAndRespawns()
+		{
+			EnemyAI slime = SlimeScene(new Vector3(2f, 0f, 0f));
+			Assert.True(StandIn.RunUntil(() => slime.AIState == AIState.Chase, 3f));
+			StandIn.RunFrames(200);
+			Assert.InRange(Vector2.Distance(slime.transform.position, Player.transform.position), 0.5f, 0.65f);
+
+			slime.ReceiveDamage(new DamageInfo { damage = 10, level = 2, damageType = DamageType.Player, sender = Player.transform });
+			StandIn.RunFrames(30);
+			Assert.Equal(0.92f, slime.GetComponentInChildren<Slider>().value, 3);
+
+			slime.ReceiveDamage(new DamageInfo { damage = 200, level = 2, damageType = DamageType.Player, sender = Player.transform });
+			float killedAt = Time.time;
+			Assert.Equal(25f, GameSave.CurrentCharacter.Professions[ProfessionType.Combat].experience);
+			Assert.Equal(1600, Assert.Single(Object.FindObjectsOfType<Pickup>()).Item.ID());
+			Assert.True(StandIn.RunUntil(() => !slime, 1f));
+			Assert.True(StandIn.RunUntil(() => Object.FindObjectsOfType<EnemyAI>().Any(e => e.gameObject.activeInHierarchy), 12f));
+			Assert.InRange(Time.time - killedAt, 7.5f, 9.5f);
+			NoExceptions();
+		}
+
+		/// <summary>The spell slot 1 dropdown on the inventory's spell image, the spell hint, and item 305 as a fire spell (16 flames, 0.05 s apart, 10 mana).</summary>
+		SpellSelection SpellsUI()
+		{
+			var settings = Child("PlaySettings", null);
+			settings.SetActive(false);
+			var play = ScriptableObject.CreateInstance<PlaySettings>();
+			play.unlockAllSpells = false;
+			Set(settings.AddComponent<PlaySettingsManager>(), "_playSettings", play);
+			settings.SetActive(true);
+			var hints = Child("HelpTooltips", null);
+			hints.SetActive(false);
+			var help = MultiplayerTests.Wire(hints.AddComponent<HelpTooltips>());
+			var tooltip = (Transform)typeof(HelpTooltips).GetField("tooltip", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(help);
+			tooltip.gameObject.AddComponent<RectTransform>();
+			tooltip.gameObject.AddComponent<TextSizer>();
+			Make<Image>("Arrow", hints.transform.Find("arrowPrefab"));
+			hints.SetActive(true);
+			var handler = Child("SpellHandler", null);
+			handler.SetActive(false);
+			MultiplayerTests.Wire(handler.AddComponent<SpellSelectionHandler>());
+			handler.SetActive(true);
+			var slotImage = MultiplayerTests.Wire(Inv.GetComponentsInChildren<ItemImage>().First(i => i.name == "spell1Image"));
+			var listing = MultiplayerTests.Wire(Make<ItemImage>("SpellListing", Holder));
+			listing.gameObject.AddComponent<CanvasGroup>();
+			var dropdown = Make<SpellSelection>("SpellSelection1", Inv.transform);
+			Set(dropdown, "spellImage", slotImage);
+			Set(dropdown, "spellSelectionPrefab", listing);
+
+			var fire = Child("FireSpell", Holder);
+			Make<SpriteRenderer>("Sprite", fire.transform);
+			var spell = fire.AddComponent<FireSpell>();
+			var flame = Child("Fire", Holder).AddComponent<Entity>();
+			Make<Light>("Light", Make<SpriteRenderer>("Graphics", flame.transform).transform);
+			Set(spell, "_fire", flame);
+			foreach (string sprites in new[] { "_midSectionFireSprites", "_midSectionFireDecay1Sprites", "_midSectionFireDecay2Sprites", "_midSectionFireDecay3Sprites", "_headFireSprites" })
+				Set(spell, sprites, new Sprite[1]);
+			Set(spell, "_fireParticles", Make<ParticleSystem>("FireParticles", Holder));
+			Set(spell, "manaCost", 10f);
+			Set(spell, "_useAnimation", false);
+			Set(spell, "_animationLength", 0.3f);
+			ItemDatabase.GetItemData(305).useItem = spell;
+			StandIn.Step();
+			return dropdown;
+		}
+
+		// H3: choose spells and cast the fire line
+		[Fact]
+		public void TheLearnedSpellIsChosenFromTheDropdownAndCastsALineOfFlamesThatBurnOut()
+		{
+			var dropdown = SpellsUI();
+			GameSave.CurrentCharacter.Professions[ProfessionType.Combat].SetNode("Combat1a", true);
+			StandIn.Step();
+			var hint = GameObject.Find("tooltip");
+			Assert.True(hint.activeSelf);
+			var slotImage = Inv.GetComponentsInChildren<ItemImage>().First(i => i.name == "spell1Image");
+			slotImage.OnPointerEnter(new UnityEngine.EventSystems.PointerEventData());
+			StandIn.RunFrames(40);
+			var listings = dropdown.GetComponentsInChildren<ItemImage>();
+			Assert.Equal(6, listings.Length);
+			Assert.Equal(new[] { 1f, 0.4f, 0.4f, 0.4f, 0.4f, 0.4f }, listings.Select(l => l.GetComponent<CanvasGroup>().alpha));
+			listings[1].OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+			Assert.Equal(0, Player.Spell1Item);
+			listings[0].OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+			Assert.Equal(305, Player.Spell1Item);
+			Assert.True(GameSave.Instance.GetProgressBoolCharacter("LearnedSpell"));
+			Assert.False(hint.activeSelf);
+
+			StandIn.SetMousePosition(new Vector3(3f, 0f, 0f));
+			float mana = Player.Mana;
+			int sent = 0;
+			Player.spell1Event += (offset, meta) => sent++;
+			StandIn.SetKey(KeyCode.Q, true);
+			StandIn.Step();
+			StandIn.SetKey(KeyCode.Q, false);
+			float cast = Time.time;
+			Assert.InRange(mana - Player.Mana, 9.5f, 10f);
+			Assert.Equal(1, sent); // the cast is sent to the other players
+			Func<Entity[]> flames = () => Object.FindObjectsOfType<Entity>().Where(e => e.name.StartsWith("Fire")).ToArray();
+			Assert.True(StandIn.RunUntil(() => flames().Length == 16, 2f));
+			Assert.InRange(Time.time - cast, 0.3f + 15 * 0.05f - 0.05f, 0.3f + 15 * 0.05f + 0.05f);
+			var xs = flames().Select(f => f.transform.position.x).OrderBy(x => x).ToArray();
+			Assert.Equal(15f, xs.Last() - xs.First(), 3);
+			Assert.True(StandIn.RunUntil(() => flames().Length == 0, 5f));
+			Assert.InRange(Time.time - cast, 0.3f + 15 * 0.05f + 2.75f - 0.05f, 0.3f + 15 * 0.05f + 2.75f + 0.05f);
+			NoExceptions();
+		}
+}
 }

@@ -14,7 +14,7 @@ namespace Wish
 	/// The player character: the local owner reads input and moves, a remote copy only mirrors
 	/// what the network sets. The owner is the singleton Instance.
 	/// </summary>
-	public class Player : MonoBehaviour, IStatUser
+	public class Player : MonoBehaviour, IStatUser, IAggroGenerator
 	{
 		public static Player Instance { get; private set; }
 		public static UnityAction OnPlayerInitializedAsOwner;
@@ -153,6 +153,7 @@ namespace Wish
 		public bool Petting { get; private set; }
 		public bool Mounted => _mount && _mount.OnMount;
 		public bool InMineCart => MineCart;
+		public Transform Transform => transform;
 
 		#region Life cycle
 
@@ -589,6 +590,7 @@ namespace Wish
 			if (spellSlot == 1)
 			{
 				Spell1 = CreateUseItem(Spell1, itemID);
+				if (Spell1 is SpellUseItem spell1) spell1.SpellSlot = 1;
 				Spell1Item = itemID;
 				if (!fromNetwork)
 					onSetSpell1?.Invoke(itemID);
@@ -596,6 +598,7 @@ namespace Wish
 			else
 			{
 				Spell2 = CreateUseItem(Spell2, itemID);
+				if (Spell2 is SpellUseItem spell2) spell2.SpellSlot = 2;
 				Spell2Item = itemID;
 				if (!fromNetwork)
 					onSetSpell2?.Invoke(itemID);
@@ -841,7 +844,11 @@ namespace Wish
 		{
 			PlayerPet = newPet;
 			if (IsOwner)
+			{
+				// The pet panel marks the icon whose name this holds as the active pet.
+				GameSave.Instance.SetProgressStringCharacter("pet", newPet ? PetManager.Instance.GetPetName(newPet.petItem.id) : "");
 				onSetPet?.Invoke(newPet ? newPet.petItem : new PetItem(-1));
+			}
 		}
 
 		public void SummonMount()
