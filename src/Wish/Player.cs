@@ -14,7 +14,7 @@ namespace Wish
 	/// The player character: the local owner reads input and moves, a remote copy only mirrors
 	/// what the network sets. The owner is the singleton Instance.
 	/// </summary>
-	public class Player : MonoBehaviour, IStatUser, IAggroGenerator
+	public class Player : Entity, IStatUser, IAggroGenerator
 	{
 		public static Player Instance { get; private set; }
 		public static UnityAction OnPlayerInitializedAsOwner;
@@ -83,7 +83,6 @@ namespace Wish
 		public Camera Camera { get; private set; }
 		public PlayerInteractions Interactions { get; private set; }
 		public Stats Stats { get; private set; }
-		public Transform Graphics { get; private set; }
 		public Pet PlayerPet { get; private set; }
 		public Cart MineCart { get; set; }
 		public UseItem UseItem { get; private set; }
@@ -157,8 +156,9 @@ namespace Wish
 
 		#region Life cycle
 
-		private void Awake()
+		protected override void Awake()
 		{
+			base.Awake();
 			_rigidbody = GetComponent<Rigidbody2D>();
 			_skillStats = GetComponentInChildren<SkillStats>(true);
 			PlayerInventory = GetComponentInChildren<PlayerInventory>(true);
@@ -167,7 +167,6 @@ namespace Wish
 			CameraController = GetComponentInChildren<CameraController>(true);
 			Camera = GetComponentInChildren<Camera>(true);
 			Interactions = GetComponentInChildren<PlayerInteractions>(true);
-			Graphics = transform.Find("Graphics");
 			if (Graphics)
 				_graphicsOrigin = Graphics.localPosition;
 			if (CameraController)
