@@ -1,6 +1,9 @@
+using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Wish.Tests
@@ -31,6 +34,44 @@ namespace Wish.Tests
 			StandIn.RunFrames(2 * 60);
 			Assert.Empty(stack.GetComponentsInChildren<Notification>());
 			AssertNoExceptions();
+		}
+	}
+
+	/// <summary>The owner's HUD, prompt and map over the story's world rig.</summary>
+	public class HudTests : StoryTest
+	{
+		// L2: HUD, prompts and the mini-map
+		[Fact]
+		public void HudShowsHealthTheTalkPromptAndTheMapMarker()
+		{
+			StandIn.SetBuildScenes(Host.Program.BuildScenes.Concat(new[] { "Town", "Town9" }).ToArray());
+			SceneManager.UnloadSceneAsync("Town");
+			SceneManager.LoadSceneAsync("Town9", LoadSceneMode.Additive);
+			StandIn.RunFrames(5);
+			var hud = Add<HealthBar>(null, "HUD");
+			var prompt = Prefabs.Instance.interaction;
+			prompt.transform.GetChild(0).gameObject.AddComponent<CanvasGroup>();
+			Get<GameObject>(prompt, "interactionPrefab").AddComponent<TextMeshProUGUI>();
+			var reach = Add<PlayerInteractions>(Player.transform, "Interactions").gameObject.AddComponent<BoxCollider2D>();
+			reach.isTrigger = true;
+			reach.size = Vector2.one * 3;
+			var map = Add<Map>(null, "Map", false);
+			Set(map, "NPCImages", new Dictionary<string, Image>());
+			Set(map, "npcQuestMakers", new List<Image>());
+			Player.transform.position = new Vector3(400, 300);
+			map.gameObject.SetActive(true);
+			Npcs("Anne");
+			UnityEngine.Object.Instantiate(PrefabRoot.Find("Anne").gameObject, new Vector3(401, 300), Quaternion.identity);
+			Player.Heal(-54.1f);
+			StandIn.RunFrames(10);
+
+			AssertNoExceptions();
+			Assert.Equal("45/100", Get<TextMeshProUGUI>(hud, "healthBarTMP").text);
+			var shown = UnityEngine.Object.FindObjectsOfType<WorldInteraction>().Single(w => w != prompt && w.gameObject.activeInHierarchy);
+			Assert.Equal(new[] { "Talk" }, Get<Transform>(shown, "interactionsParent").GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text));
+			var marker = Get<Image>(map, "playerImage").transform.localPosition;
+			Assert.Equal(30.9f, marker.x, 1);
+			Assert.Equal(-30.4f, marker.y, 1);
 		}
 	}
 }
