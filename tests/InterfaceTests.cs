@@ -74,4 +74,39 @@ namespace Wish.Tests
 			Assert.Equal(-30.4f, marker.y, 1);
 		}
 	}
+
+	/// <summary>The main music of the story's world rig, on the world's clock.</summary>
+	public class MusicTests : StoryTest
+	{
+		// L3: music and sound
+		[Fact]
+		public void DayTrackAtTwoNightMusicAtEightAndARecordMutesTheMusic()
+		{
+			var day = new AudioClip { name = "Day", length = 60 };
+			var night = new AudioClip { name = "Night", length = 60 };
+			var music = AudioManager.Instance.MainMusic;
+			var source = music.MainMusicAudioSource;
+			source.clip = day;
+			Set(music, "nightTimeMusic", night);
+			Save.CurrentWorld.time = new System.DateTime(1, 2, 1, 14, 0, 0, System.DateTimeKind.Utc);
+			Set(DayCycle.Instance, "_lightSettings", new[] { new LightSettings { hour = 6, globalLightIntensity = 1 } });
+			DayCycle.Instance.Initialize();
+			DayCycle.Instance.enabled = true;
+			StandIn.RunFrames(3 * 60);
+			Assert.True(source.isPlaying && source.enabled);
+			Assert.Same(day, source.clip);
+
+			Save.CurrentWorld.time = new System.DateTime(1, 2, 1, 19, 59, 0, System.DateTimeKind.Utc);
+			StandIn.RunUntil(() => DayCycle.Instance.Time.Hour == 20, 120f);
+			StandIn.RunFrames(6 * 60);
+			Assert.Same(night, source.clip);
+			Assert.True(source.isPlaying && source.volume > 0);
+
+			AudioManager.Instance.PlayRecord(new AudioClip { name = "Record", length = 90 });
+			StandIn.Step();
+			AssertNoExceptions();
+			Assert.Equal(0, source.volume);
+			Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip?.name == "Record" && s.isPlaying);
+		}
+	}
 }
