@@ -109,4 +109,62 @@ namespace Wish.Tests
 			Assert.Contains(UnityEngine.Object.FindObjectsOfType<AudioSource>(), s => s.clip?.name == "Record" && s.isPlaying);
 		}
 	}
+
+	/// <summary>Camera zones, animation clips and decorations around the owner player of the farm rig.</summary>
+	public class AmbienceTests : WorldTest
+	{
+		static T Trigger<T>(string name, Vector3 at, float size) where T : Component
+		{
+			var go = new GameObject(name);
+			go.transform.position = at;
+			var area = go.AddComponent<BoxCollider2D>();
+			area.isTrigger = true;
+			area.size = Vector2.one * size;
+			Make<SpriteRenderer>("Graphics", go.transform);
+			return go.AddComponent<T>();
+		}
+
+		// L4: camera and ambient visuals
+		[Fact]
+		public void ZoneZoomsClipPlaysItsLengthAndDecorationFadesWithPlayerBehind()
+		{
+			Trigger<CameraZone>("Zone", new Vector3(0, 0), 4).cameraZoomLevel = 10;
+			var tree = Trigger<Decoration>("Tree", new Vector3(20, 0), 4);
+			tree.fadeWhenBehind = true;
+			var handler = new GameObject("Chest");
+			handler.SetActive(false);
+			var mesh = handler.AddComponent<MeshGenerator>();
+			var animation = handler.AddComponent<AnimationHandler>();
+			Sprite idle = new Sprite(), open = new Sprite();
+			Set(animation, "_animationClips", new System.Collections.Generic.Dictionary<string, AnimationClip> { ["idle"] = Clip(1, idle), ["open"] = Clip(8, open, new Sprite(), new Sprite(), new Sprite()) });
+			handler.SetActive(true);
+
+			Player.transform.position = Vector3.zero;
+			StandIn.RunFrames(5);
+			Assert.True(Player.OverrideCameraZoomLevel);
+			Assert.Equal(10, Player.CameraZoomLevel);
+			Player.transform.position = new Vector3(20, 1.5f);
+			StandIn.RunFrames(5);
+			Assert.Equal(7.5f, Player.CameraZoomLevel);
+			StandIn.RunFrames(30);
+			Assert.Equal(0.4f, tree.Renderer.material.GetColor("_Color").a, 2);
+
+			animation.SetAnimation("idle");
+			animation.PushAnimation("open");
+			Assert.Equal(0.5f, animation.Duration("open"));
+			StandIn.RunFrames(29);
+			Assert.NotSame(idle, mesh.sprite);
+			StandIn.RunFrames(2);
+			Assert.Same(idle, mesh.sprite);
+			AssertNoExceptions();
+		}
+
+		static AnimationClip Clip(float fps, params Sprite[] frames)
+		{
+			var clip = ScriptableObject.CreateInstance<AnimationClip>();
+			Set(clip, "_frameRate", fps);
+			Set(clip, "_frames", frames.ToList());
+			return clip;
+		}
+	}
 }
