@@ -159,6 +159,33 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
+		// L4: the camera keeps inside the area the player last entered, shakes, and in an area lower than its view keeps to the band below the centre
+		[Fact]
+		public void CameraKeepsInsideItsBoundsShakesAndMovesWithThePlayerInAShortArea()
+		{
+			Trigger<CameraBounds>("Field", Vector3.zero, 100);
+			var camera = Player.Camera.transform;
+			Player.transform.position = new Vector3(49, 0);
+			StandIn.RunFrames(5);
+			Assert.Equal(50 - 7.5f * Player.Camera.aspect, camera.position.x, 2);
+			Assert.Equal(0, camera.position.y, 2);
+			Player.CameraController.ShakeCamera();
+			StandIn.RunFrames(10);
+			Assert.NotEqual(0, camera.position.y);
+			StandIn.RunFrames(30);
+			Assert.Equal(0, camera.position.y, 2);
+
+			Trigger<CameraBounds>("Ledge", new Vector3(0, 200), 4);
+			Player.transform.position = new Vector3(0, 200);
+			StandIn.RunFrames(5);
+			float high = camera.position.y;
+			Player.transform.position = new Vector3(0, 140);
+			StandIn.RunFrames(5);
+			Assert.Equal(200 - 11.667f - 36f, high, 2);
+			Assert.Equal(200 - 18f - 36f, camera.position.y, 2);
+			AssertNoExceptions();
+		}
+
 		static AnimationClip Clip(float fps, params Sprite[] frames)
 		{
 			var clip = ScriptableObject.CreateInstance<AnimationClip>();

@@ -61,8 +61,8 @@ namespace Wish
             // Too-short areas fall back to a fixed band below the centre.
             if (topMax < bottomMax)
             {
-                bottomMax = _bounds.bounds.center.y - 11.667f - 36f;
-                topMax = _bounds.bounds.center.y - 18 - 36f;
+                bottomMax = _bounds.bounds.center.y - 18 - 36f;
+                topMax = _bounds.bounds.center.y - 11.667f - 36f;
             }
 
             Vector3 target = new Vector3(

@@ -264,6 +264,7 @@ namespace Wish
 				_inCombat = false;
 				OnExitCombat?.Invoke();
 			}
+			FollowCamera();
 		}
 
 		private void FixedUpdate()
@@ -273,7 +274,8 @@ namespace Wish
 			_rigidbody.velocity = MineCart ? Vector2.zero : input * CurrentSpeed();
 		}
 
-		private void LateUpdate()
+		// Before the tweens and the late messages, so a camera shake and CameraBounds (LateUpdate) act on the followed position.
+		private void FollowCamera()
 		{
 			if (!IsOwner || _mainMenuPlayer || !CameraController)
 				return;
