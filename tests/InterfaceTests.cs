@@ -194,4 +194,121 @@ namespace Wish.Tests
 			return clip;
 		}
 	}
+
+	/// <summary>The trailer scenes' hot keys and the legacy villager they drive, on the farm rig.</summary>
+	public class TrailerTests : WorldTest
+	{
+		public TrailerTests()
+		{
+			Make<SceneSettingsManager>("SceneSettings");
+			var day = new GameObject("DayCycle");
+			day.SetActive(false);
+			var cycle = day.AddComponent<DayCycle>();
+			Set(cycle, "_timeTMP", Make<TextMeshProUGUI>("Time", day.transform));
+			Set(cycle, "_globalLight", Make<Light>("GlobalLight"));
+			cycle.enabled = false;
+			day.SetActive(true);
+			Make<Transform>("Shadow", Player.transform);
+		}
+
+		static void Press(KeyCode key)
+		{
+			StandIn.SetKey(key, true);
+			StandIn.Step();
+			StandIn.SetKey(key, false);
+		}
+
+		static NPC Villager(Vector3 at)
+		{
+			var go = new GameObject("Lucia");
+			go.SetActive(false);
+			go.transform.position = at;
+			go.AddComponent<Rigidbody2D>();
+			Make<SpriteRenderer>("Graphics", go.transform);
+			Make<Light>("Light", go.transform).gameObject.SetActive(false);
+			go.AddComponent<MeshGenerator>();
+			var clips = new Dictionary<string, AnimationClip>();
+			foreach (string name in new[] { "Glow", "HurtWest", "HurtEast", "Death" }.Concat(new[] { "Walk", "Idle" }.SelectMany(m => new[] { "North", "South", "East", "West" }.Select(d => m + d))))
+			{
+				var clip = ScriptableObject.CreateInstance<AnimationClip>();
+				Set(clip, "_frameRate", 8f);
+				Set(clip, "_frames", new List<Sprite> { new Sprite { name = name } });
+				clips[name] = clip;
+			}
+			Set(go.AddComponent<AnimationHandler>(), "_animationClips", clips);
+			Set(go.AddComponent<NPC>(), "_drops", new RandomArray());
+			go.SetActive(true);
+			return go.GetComponent<NPC>();
+		}
+
+		static Candle Candle(Vector3 at)
+		{
+			var go = new GameObject("Candle");
+			go.SetActive(false);
+			go.transform.position = at;
+			go.AddComponent<Animator>();
+			var candle = go.AddComponent<Candle>();
+			var on = Make<Light>("On", go.transform);
+			Set(candle, "_onLight", on.gameObject);
+			Set(candle, "_dimLight", Make<Transform>("Dim", go.transform).gameObject);
+			Set(candle, "_flicker", on.gameObject.AddComponent<LightFlicker>());
+			go.SetActive(true);
+			return candle;
+		}
+
+		// L5: trailer timelines and the legacy villager
+		[Fact]
+		public void KeyKWalksTheVillagerToTheCandleAndLightsTheRoom()
+		{
+			var lucia = Villager(Vector3.zero);
+			var first = Candle(new Vector3(14, 2));
+			var others = new[] { Candle(new Vector3(12, 4)), Candle(new Vector3(16, 4)) };
+			var timeline = Make<KickStarterTimeline>("Timeline");
+			timeline.firstCandle = first;
+			timeline.allCandles = others.Prepend(first).ToList();
+			timeline.startPos = Make<Transform>("Start");
+			timeline.startPos.position = new Vector3(14, -4);
+
+			Press(KeyCode.K);
+			Assert.False(Player.transform.Find("Graphics").gameObject.activeSelf);
+			Assert.All(timeline.allCandles, c => Assert.False(c.transform.Find("On").gameObject.activeSelf));
+			Assert.True(StandIn.RunUntil(() => first.transform.Find("On").gameObject.activeSelf, 20f), "the villager did not reach the candle");
+			Assert.True(Vector2.Distance(lucia.transform.position, new Vector2(14, 1.5f)) <= 1.1f);
+			StandIn.RunFrames(4 * 60);
+			AssertNoExceptions();
+			Assert.Equal(Direction.South, lucia.facingDirection);
+			Assert.Equal(9, lucia.GetComponentInChildren<Light>().range, 1);
+			Assert.All(others, c => Assert.True(c.transform.Find("On").gameObject.activeSelf));
+			Assert.Equal(0.65f, ((LightSettings[])Field(DayCycle.Instance, "_overrideLightSettings"))[0].globalLightIntensity);
+			Press(KeyCode.L);
+			Assert.True(Player.transform.Find("Graphics").gameObject.activeSelf);
+		}
+
+		// L5: the legacy villager takes hits from the player, not from enemies, chases its attacker and dies
+		[Fact]
+		public void VillagerTakesPlayerHitsChasesTheAttackerAndDies()
+		{
+			var exp = Particle();
+			exp.gameObject.AddComponent<particleAttractorLinear>();
+			Set(ParticleManager.Instance, "_expParticle", exp);
+			var lucia = Villager(new Vector3(3, 0));
+			StandIn.Step();
+			Hit(lucia, 30, DamageType.Enemy);
+			Assert.Equal(100, lucia.Health);
+			Assert.True(Hit(lucia, 30, DamageType.Player).hit);
+			Assert.Equal(70, lucia.Health);
+			Assert.Contains(Object.FindObjectsOfType<TextMeshProUGUI>(), t => t.text == "30");
+			Assert.True(lucia.GetComponent<Rigidbody2D>().velocity.x > 0);
+			Assert.Equal("HurtWest", lucia.GetComponent<MeshGenerator>().sprite.name);
+			StandIn.RunFrames(90);
+			Assert.True(lucia.transform.position.x < 3, "the villager did not chase the player");
+			Hit(lucia, 80, DamageType.Player);
+			StandIn.RunFrames(30);
+			Assert.True(lucia == null);
+			AssertNoExceptions();
+		}
+
+		DamageHit Hit(NPC npc, float damage, DamageType type) =>
+			npc.ReceiveDamage(new DamageInfo { damage = damage, damageType = type, hitPoint = Player.transform.position, knockBack = 1, sender = Player.transform });
+	}
 }
