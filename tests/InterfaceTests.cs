@@ -308,6 +308,36 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
+		// L5: the throne room's comma and period play the king's third and fourth animations
+		[Fact]
+		public void CommaAndPeriodPlayTheKingsAnimations()
+		{
+			var king = new GameObject("King");
+			king.SetActive(false);
+			king.AddComponent<Rigidbody2D>();
+			king.AddComponent<BoxCollider2D>();
+			Make<SpriteRenderer>("Graphics", king.transform).gameObject.AddComponent<Animator>();
+			var ai = king.AddComponent<AI>();
+			var bow = ScriptableObject.CreateInstance<AnimationClip>();
+			Set(bow, "_frameRate", 8f);
+			Set(bow, "_frames", new List<Sprite> { new Sprite(), new Sprite(), new Sprite(), new Sprite() });
+			var tester = king.AddComponent<AIAnimationTester>();
+			tester.ai = ai;
+			tester.animations = Enumerable.Range(0, 4).Select(i => new AnimationTest { animationState = 10 + i, direction = Direction.West, loop = i == 3, animationClip = bow }).ToList();
+			king.SetActive(true);
+			Make<KickstarterThroneRoomeTimeline>("Timeline").kingAnimations = tester;
+
+			Press(KeyCode.Comma);
+			Assert.Equal(12, ai.animation);
+			Assert.True(ai.OverrideFacingDirection);
+			StandIn.RunFrames(40);
+			Assert.Equal(0, ai.animation);
+			Press(KeyCode.Period);
+			StandIn.RunFrames(40);
+			Assert.Equal(13, ai.animation);
+			AssertNoExceptions();
+		}
+
 		DamageHit Hit(NPC npc, float damage, DamageType type) =>
 			npc.ReceiveDamage(new DamageInfo { damage = damage, damageType = type, hitPoint = Player.transform.position, knockBack = 1, sender = Player.transform });
 	}
