@@ -4,6 +4,7 @@ using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using Xunit;
 
 namespace Wish.Tests
@@ -53,6 +54,119 @@ namespace Wish.Tests
 						field.SetValue(target, component);
 					}
 				}
+		}
+
+		/// <summary>
+		/// The main menu scene: the shared GameSave and clothing styles, the screen fade, the menu
+		/// controller with its screens, the preview player, and under the new-character screen the
+		/// character creator with its preview, as the scene wires them.
+		/// </summary>
+		static (MainMenuController menu, CharacterCreation creation) MainMenu()
+		{
+			StandIn.SetBuildScenes(Host.Program.BuildScenes);
+			SceneManager.LoadScene(1);
+			StandIn.Step();
+			new GameObject("GameSave").AddComponent<GameSave>();
+			new GameObject("ClothingStyles").AddComponent<CharacterClothingStyles>();
+			Build<ScenePortalManager>();
+			var go = new GameObject("MainMenu");
+			go.SetActive(false);
+			var menu = go.AddComponent<MainMenuController>();
+			menu.mainMenuPlayerController = PreviewPlayer();
+			menu.newCharacterMenu = new GameObject("newCharacterMenu");
+			menu.newCharacterMenu.transform.SetParent(go.transform);
+			var creationObject = new GameObject("CharacterCreation");
+			creationObject.transform.SetParent(menu.newCharacterMenu.transform);
+			creationObject.SetActive(false);
+			var creation = menu.characterCreation = creationObject.AddComponent<CharacterCreation>();
+			typeof(CharacterCreation).GetField("_layers", Fields).SetValue(creation, menu.mainMenuPlayerController.AnimationLayers);
+			var tabs = Enumerable.Range(0, 10).Select(i => new GameObject("Tab" + i).AddComponent<UnityEngine.UI.Button>()).ToList();
+			typeof(CharacterCreation).GetField("layerButtons", Fields).SetValue(creation, tabs);
+			foreach (Race race in Enum.GetValues(typeof(Race)))
+			{
+				creation.raceDescriptions[race] = race + " description";
+				creation.RaceSprites[race] = null;
+			}
+			Wire(creation, 1);
+			creationObject.SetActive(true);
+			var previewObject = new GameObject("Preview");
+			previewObject.transform.SetParent(menu.newCharacterMenu.transform);
+			previewObject.SetActive(false);
+			menu.createCharacterAnimationLayers = previewObject.AddComponent<PlayerAnimationLayersMainMenu>();
+			typeof(PlayerAnimationLayersMainMenu).GetField("_characterCreation", Fields).SetValue(menu.createCharacterAnimationLayers, creation);
+			Wire(menu.createCharacterAnimationLayers, 0);
+			previewObject.SetActive(true);
+			Wire(menu, 2);
+			go.SetActive(true);
+			return (menu, creation);
+		}
+
+		/// <summary>The player the menu shows walking, with its animation layers.</summary>
+		static Player PreviewPlayer()
+		{
+			var go = new GameObject("MainMenuPlayer");
+			go.SetActive(false);
+			go.AddComponent<Rigidbody2D>();
+			new GameObject("Graphics").transform.SetParent(go.transform);
+			var layers = new GameObject("Animation").AddComponent<PlayerAnimationLayers>();
+			layers.transform.SetParent(go.transform);
+			foreach (FieldInfo f in typeof(PlayerAnimationLayers).GetFields(Fields))
+				if (f.FieldType == typeof(MeshGenerator) || f.FieldType == typeof(AnimationIndex))
+				{
+					var part = new GameObject(f.Name);
+					part.transform.SetParent(layers.transform);
+					f.SetValue(layers, f.FieldType == typeof(MeshGenerator) ? part.AddComponent<MeshGenerator>() : part.AddComponent<AnimationIndex>());
+				}
+			var useItem = new GameObject("UseItem");
+			useItem.transform.SetParent(layers.transform);
+			typeof(PlayerAnimationLayers).GetField("_useItem", Fields).SetValue(layers, useItem.transform);
+			var player = go.AddComponent<Player>();
+			typeof(PlayerAnimationLayers).GetField("_player", Fields).SetValue(layers, player);
+			go.SetActive(true);
+			return player;
+		}
+
+		// A2: create a character
+		[Fact]
+		public void NewCharacterIsNamedStyledAndSavedOnConfirm()
+		{
+			var (menu, creation) = MainMenu();
+			StandIn.Step();
+			menu.SetSinglePlayer();
+			menu.NewCharacterMenu();
+			creation.GenerateNewCharacter();
+			creation.nameInputField.text = "Ann";
+			creation.SetCharacterName();
+			StandIn.Step();
+
+			var ann = creation.CurrentCharacter;
+			Assert.Equal("Ann", ann.characterName);
+			Assert.True(ann.male);
+			Assert.Equal((byte)Race.Human, ann.race);
+			foreach (ClothingLayer layer in CharacterClothingStyles.OrderedIDs.Keys)
+				Assert.Equal(CharacterClothingStyles.OrderedIDs[layer][0], ann.StyleData[(byte)layer]);
+			Assert.All(ann.Professions.Values, p => Assert.Equal(0, p.experience));
+			Assert.True(menu.confirmCharacterButton.interactable);
+
+			creation.SetRace("Naga");
+			var tabs = (System.Collections.Generic.List<UnityEngine.UI.Button>)typeof(CharacterCreation).GetField("layerButtons", Fields).GetValue(creation);
+			Assert.Equal(new[] { false, false, false, true }, tabs.Skip(6).Select(t => t.gameObject.activeSelf));
+
+			creation.nameInputField.text = "";
+			StandIn.Step();
+			Assert.False(menu.confirmCharacterButton.interactable);
+			Assert.True(((GameObject)typeof(CharacterCreation).GetField("forgotToNameCharacterText", Fields).GetValue(creation)).activeSelf);
+
+			creation.nameInputField.text = "Ann";
+			StandIn.Step();
+			menu.confirmCharacterButton.onClick.Invoke();
+			StandIn.Step();
+			Assert.True(File.Exists(Path.Combine(DataPath, "Saves", "Ann.save")));
+			var save = GameSave.Instance.CurrentSave;
+			Assert.Equal(800, save.worldData.coins);
+			Assert.Equal(10100, save.characterData.Items[1].Item.ID());
+			File.WriteAllLines("/tmp/menu-log.txt", Log);
+			AssertNoExceptions();
 		}
 
 		// A4: settings, key binds and the cheat console
