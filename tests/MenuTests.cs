@@ -57,18 +57,28 @@ namespace Wish.Tests
 		}
 
 		/// <summary>
-		/// The main menu scene: the shared GameSave and clothing styles, the screen fade, the menu
-		/// controller with its screens, the preview player, and under the new-character screen the
-		/// character creator with its preview, as the scene wires them.
+		/// The main menu scene over the shared manager (GameSave, clothing styles, the screen fade,
+		/// Forge's thread manager and logger): the menu controller with its screens, the preview
+		/// player, the character creator with its preview under the new-character screen, and the
+		/// save list under the load screen, as the scene wires them.
 		/// </summary>
 		static (MainMenuController menu, CharacterCreation creation) MainMenu()
 		{
 			StandIn.SetBuildScenes(Host.Program.BuildScenes);
 			SceneManager.LoadScene(1);
 			StandIn.Step();
-			new GameObject("GameSave").AddComponent<GameSave>();
-			new GameObject("ClothingStyles").AddComponent<CharacterClothingStyles>();
-			Build<ScenePortalManager>();
+			// The shared manager of the first scene; the item database the boot loaded stays.
+			var (items, ids) = (ItemDatabase.items, ItemDatabase.ids);
+			var shared = new GameObject("SharedManager").AddComponent<SharedManager>().transform;
+			(ItemDatabase.items, ItemDatabase.ids, ItemDatabase.constructed) = (items, ids, true);
+			new GameObject("GameSave").AddComponent<GameSave>().transform.SetParent(shared);
+			new GameObject("ClothingStyles").AddComponent<CharacterClothingStyles>().transform.SetParent(shared);
+			var fade = new GameObject("ScenePortalManager");
+			fade.transform.SetParent(shared);
+			Build<ScenePortalManager>(fade);
+			new GameObject("MainThreadManager").AddComponent<BeardedManStudios.Forge.Networking.Unity.MainThreadManager>().transform.SetParent(shared);
+			new GameObject("BMSLogger").AddComponent<BeardedManStudios.Forge.Networking.Unity.BMSLogger>().transform.SetParent(shared);
+
 			var go = new GameObject("MainMenu");
 			go.SetActive(false);
 			var menu = go.AddComponent<MainMenuController>();
@@ -96,9 +106,56 @@ namespace Wish.Tests
 			typeof(PlayerAnimationLayersMainMenu).GetField("_characterCreation", Fields).SetValue(menu.createCharacterAnimationLayers, creation);
 			Wire(menu.createCharacterAnimationLayers, 0);
 			previewObject.SetActive(true);
+			menu.loadCharacterMenu = new GameObject("loadCharacterMenu");
+			menu.loadCharacterMenu.transform.SetParent(go.transform);
+			var saves = Build<LoadCharacterMenu>(menu.loadCharacterMenu, 1);
+			var box = (GameObject)typeof(LoadCharacterMenu).GetField("_confirmationBox", Fields).GetValue(saves);
+			new GameObject("Question").AddComponent<TextMeshProUGUI>().transform.SetParent(box.transform);
 			Wire(menu, 2);
 			go.SetActive(true);
 			return (menu, creation);
+		}
+
+		/// <summary>
+		/// What the "Player" scene holds when it loads: the managers the world setup runs through,
+		/// the bulletin board's quest lists, the network game manager and the scene's player.
+		/// </summary>
+		static void PlayerScene(Scene scene, LoadSceneMode mode)
+		{
+			if (scene.name != "Player") return;
+			new GameObject("GameManager").AddComponent<GameManager>();
+			new GameObject("SceneSettings").AddComponent<SceneSettingsManager>();
+			new GameObject("WorldController").AddComponent<WorldController>();
+			new GameObject("FoliageManager").AddComponent<FoliageManager>();
+			new GameObject("MailManager").AddComponent<MailManager>();
+			new GameObject("PrefabList").AddComponent<Prefabs>();
+			new GameObject("ClothingLoader").AddComponent<ClothingLoader>();
+			var board = new GameObject("BulletinBoard");
+			board.SetActive(false);
+			var boardManager = board.AddComponent<BulletinBoardManager>();
+			foreach (string list in new[] { "sunHavenBulletinBoardQuests", "withergateBulletinBoardQuests", "nelvariBulletinBoardQuests", "barracksCommissionQuests" })
+				typeof(BulletinBoardManager).GetField(list, Fields).SetValue(boardManager, Enumerable.Range(1, 3).Select(i =>
+				{
+					var quest = ScriptableObject.CreateInstance<QuestAsset>();
+					quest.name = list + i;
+					quest.characterProgressRequirements = new System.Collections.Generic.List<Progress>();
+					quest.worldProgressRequirements = new System.Collections.Generic.List<Progress>();
+					return quest;
+				}).ToList());
+			board.SetActive(true);
+			WorldTest.BuildPlayer(player =>
+			{
+				var quests = new GameObject("Quests");
+				quests.transform.SetParent(player.transform);
+				Build<QuestList>(quests, 0);
+			});
+			new GameObject("NetworkGameManager").AddComponent<NetworkGameManager>();
+		}
+
+		public override void Dispose()
+		{
+			SceneManager.sceneLoaded -= PlayerScene;
+			base.Dispose();
 		}
 
 		/// <summary>The player the menu shows walking, with its animation layers.</summary>
@@ -165,7 +222,42 @@ namespace Wish.Tests
 			var save = GameSave.Instance.CurrentSave;
 			Assert.Equal(800, save.worldData.coins);
 			Assert.Equal(10100, save.characterData.Items[1].Item.ID());
-			File.WriteAllLines("/tmp/menu-log.txt", Log);
+			AssertNoExceptions();
+		}
+
+		// A3: choose, load or delete a character and start the game
+		[Fact]
+		public void ChosenSaveStartsTheGameInTheTrainAndSetsUpTheWorldOnce()
+		{
+			var (menu, _) = MainMenu();
+			StandIn.Step();
+			var ann = new CharacterData { characterName = "Ann" };
+			foreach (ClothingLayer layer in Enum.GetValues(typeof(ClothingLayer)))
+				ann.StyleData[(byte)layer] = CharacterClothingStyles.OrderedIDs[layer][0];
+			GameSave.Instance.AddNewCharacter(ann);
+			foreach (string flag in new[] { "BarracksIntroCutscene1", "BarracksIntroCutscene2", "BarracksIntroCutscene3" })
+				GameSave.Instance.SetProgressBoolCharacter(flag, true);
+			menu.SetSinglePlayer();
+			menu.LoadCharacterMenu();
+			StandIn.Step();
+			var panel = UnityEngine.Object.FindObjectsOfType<SavePanel>().Single(p => p.transform.parent != null && p.transform.parent.parent == menu.loadCharacterMenu.transform);
+			Assert.Equal(new[] { "Ann", "800 Coins", "Day 1", "0 Wishes" }, new[] { panel.playerNameText.text, panel.coinText.text, panel.dayYearText.text, panel.wishCountText.text });
+
+			SceneManager.sceneLoaded += PlayerScene;
+			panel.selectButton.onClick.Invoke();
+			Assert.True(StandIn.RunUntil(() => ScenePortalManager.Instance.FinishedLoadingInitialScenes && !GameManager.SceneTransitioning, 20f));
+			Assert.Equal("TrainInterior", SceneManager.GetSceneAt(1).name);
+			Assert.Equal(new Vector2(76.83334f, 62.52002f), (Vector2)Player.Instance.transform.position);
+			Assert.Equal(ann.StyleData.Values, Player.Instance.AnimationLayers.styleData);
+			Assert.True(GameSave.Instance.GetProgressBoolCharacter("LuciaCutscene1"));
+			Assert.True(GameSave.Instance.GetProgressBoolCharacter("Slept"));
+			Assert.False(GameSave.Instance.GetProgressBoolCharacter("BarracksIntroCutscene1"));
+			Assert.True(GameSave.Instance.GetProgressBoolWorld("setupworld"));
+			Assert.Equal("PracticeApplesQuest", GameSave.Instance.GetProgressStringCharacter("SunHavenTask1"));
+			// The screen fades in over 100 fixed steps (2 s).
+			StandIn.RunFrames(100);
+			Assert.True(ScenePortalManager.Instance.screenFade.color.a > 0f);
+			Assert.True(StandIn.RunUntil(() => ScenePortalManager.Instance.screenFade.color.a == 0f, 0.5f));
 			AssertNoExceptions();
 		}
 

@@ -201,6 +201,12 @@ namespace Wish
 
 			GameSave.Instance.LoadGame();
 			CharacterData character = GameSave.CurrentCharacter;
+			// The owner wears the saved character's look; remote copies get theirs by RPC.
+			if (AnimationLayers && CharacterClothingStyles.Instance && character.StyleData.Count > 0)
+			{
+				AnimationLayers.race = character.race;
+				CharacterClothingStyles.Instance.SetCharacterStyles(AnimationLayers, character);
+			}
 			foreach (Profession profession in character.Professions.Values)
 				profession.level = Profession.GetLevelFromExp(profession.experience);
 			foreach (var eaten in character.foodStats)
