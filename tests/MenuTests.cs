@@ -130,6 +130,13 @@ namespace Wish.Tests
 			new GameObject("MailManager").AddComponent<MailManager>();
 			new GameObject("PrefabList").AddComponent<Prefabs>();
 			new GameObject("ClothingLoader").AddComponent<ClothingLoader>();
+			// The clock (its lights and HUD take no part here).
+			new GameObject("GlobalLight").AddComponent<Light>();
+			Build<DayCycle>(new GameObject("DayCycle"), 0).enabled = false;
+			var npcs = new GameObject("NPCManager");
+			npcs.SetActive(false);
+			typeof(NPCManager).GetField("_npcPrefabs", Fields).SetValue(npcs.AddComponent<NPCManager>(), new System.Collections.Generic.List<NPCAI>());
+			npcs.SetActive(true);
 			var board = new GameObject("BulletinBoard");
 			board.SetActive(false);
 			var boardManager = board.AddComponent<BulletinBoardManager>();
@@ -225,9 +232,8 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// A3: choose, load or delete a character and start the game
-		[Fact]
-		public void ChosenSaveStartsTheGameInTheTrainAndSetsUpTheWorldOnce()
+		/// <summary>The main menu with a character "Ann" made earlier, its save shown on the load screen.</summary>
+		static (MainMenuController menu, SavePanel panel, CharacterData ann) LoadScreenWithAnn()
 		{
 			var (menu, _) = MainMenu();
 			StandIn.Step();
@@ -235,13 +241,21 @@ namespace Wish.Tests
 			foreach (ClothingLayer layer in Enum.GetValues(typeof(ClothingLayer)))
 				ann.StyleData[(byte)layer] = CharacterClothingStyles.OrderedIDs[layer][0];
 			GameSave.Instance.AddNewCharacter(ann);
-			foreach (string flag in new[] { "BarracksIntroCutscene1", "BarracksIntroCutscene2", "BarracksIntroCutscene3" })
-				GameSave.Instance.SetProgressBoolCharacter(flag, true);
 			menu.SetSinglePlayer();
 			menu.LoadCharacterMenu();
 			StandIn.Step();
 			var panel = UnityEngine.Object.FindObjectsOfType<SavePanel>().Single(p => p.transform.parent != null && p.transform.parent.parent == menu.loadCharacterMenu.transform);
+			return (menu, panel, ann);
+		}
+
+		// A3: choose, load or delete a character and start the game
+		[Fact]
+		public void ChosenSaveStartsTheGameInTheTrainAndSetsUpTheWorldOnce()
+		{
+			var (menu, panel, ann) = LoadScreenWithAnn();
 			Assert.Equal(new[] { "Ann", "800 Coins", "Day 1", "0 Wishes" }, new[] { panel.playerNameText.text, panel.coinText.text, panel.dayYearText.text, panel.wishCountText.text });
+			foreach (string flag in new[] { "BarracksIntroCutscene1", "BarracksIntroCutscene2", "BarracksIntroCutscene3" })
+				GameSave.Instance.SetProgressBoolCharacter(flag, true);
 
 			SceneManager.sceneLoaded += PlayerScene;
 			panel.selectButton.onClick.Invoke();
@@ -258,6 +272,34 @@ namespace Wish.Tests
 			StandIn.RunFrames(100);
 			Assert.True(ScenePortalManager.Instance.screenFade.color.a > 0f);
 			Assert.True(StandIn.RunUntil(() => ScenePortalManager.Instance.screenFade.color.a == 0f, 0.5f));
+			AssertNoExceptions();
+		}
+
+		// A5: quit to the main menu
+		[Fact]
+		public void ExitSavesUnloadsTheWorldAndReturnsToTheFirstScene()
+		{
+			var (_, panel, _) = LoadScreenWithAnn();
+			SceneManager.sceneLoaded += PlayerScene;
+			panel.selectButton.onClick.Invoke();
+			Assert.True(StandIn.RunUntil(() => ScenePortalManager.Instance.FinishedLoadingInitialScenes && !GameManager.SceneTransitioning, 20f));
+			var stray = new GameObject("Pickup left in the shared scene");
+			UnityEngine.Object.DontDestroyOnLoad(stray);
+			GameSave.Instance.CurrentWorld.coins = 950;
+			ScenePortalSpot.playerHouseNumber = 2;
+
+			UIHandler.ExitGameImmediate();
+			Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 0, 5f));
+			StandIn.Step();
+			Assert.True(stray == null);
+			Assert.True(Player.Instance == null);
+			Assert.True(SharedManager.Instance != null && GameSave.Instance != null);
+			Assert.Equal(1, SceneManager.sceneCount);
+			Assert.Equal(0, ScenePortalSpot.playerHouseNumber);
+			Assert.Null(ScenePortalManager.onLoadedWorld);
+			Assert.False(ScenePortalManager.Instance.FinishedLoadingGame);
+			GameSave.Instance.LoadAllCharacters();
+			Assert.Equal(950, GameSave.Instance.Saves.Single().worldData.coins);
 			AssertNoExceptions();
 		}
 
