@@ -232,6 +232,48 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
+		[Fact]
+		public void RandomClothingCanDrawEveryStyleOfALayer()
+		{
+			var (menu, creation) = MainMenu();
+			StandIn.Step();
+			menu.NewCharacterMenu();
+			creation.GenerateNewCharacter();
+			var hairs = new System.Collections.Generic.HashSet<string>();
+			for (int i = 0; i < 40; i++)
+			{
+				creation.RandomClothing();
+				hairs.Add(creation.CurrentCharacter.StyleData[(byte)ClothingLayer.Hair]);
+			}
+			Assert.Equal(CharacterClothingStyles.OrderedIDs[ClothingLayer.Hair].ToHashSet(), hairs);
+			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void ASecondCharacterOfTheSameNameIsSavedUnderTheNextIndexWithTheSameStrippedName()
+		{
+			var (menu, creation) = MainMenu();
+			StandIn.Step();
+			// A client picks its character first: Confirm saves it and goes on to the connect screen.
+			menu.Connect();
+			menu.SetMultiplayer();
+			for (int i = 0; i < 2; i++)
+			{
+				menu.NewCharacterMenu();
+				creation.GenerateNewCharacter();
+				creation.nameInputField.text = "<Ann>";
+				creation.SetCharacterName();
+				StandIn.Step();
+				menu.confirmCharacterButton.onClick.Invoke();
+			}
+			Assert.Equal(1, GameSave.Instance.CurrentSave.characterData.characterIndex);
+			Assert.True(menu.connectMenu.activeSelf);
+			// The game later saves the character under the name its index gives.
+			GameSave.Instance.WriteCharacterToFile();
+			Assert.Equal(new[] { "Ann.save", "Ann1.save" }, Directory.GetFiles(Path.Combine(DataPath, "Saves")).Select(Path.GetFileName).OrderBy(f => f));
+			AssertNoExceptions();
+		}
+
 		/// <summary>The main menu with a character "Ann" made earlier, its save shown on the load screen.</summary>
 		static (MainMenuController menu, SavePanel panel, CharacterData ann) LoadScreenWithAnn()
 		{
@@ -272,6 +314,29 @@ namespace Wish.Tests
 			StandIn.RunFrames(100);
 			Assert.True(ScenePortalManager.Instance.screenFade.color.a > 0f);
 			Assert.True(StandIn.RunUntil(() => ScenePortalManager.Instance.screenFade.color.a == 0f, 0.5f));
+			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void DeletingASaveRemovesItsFileAndItsPanel()
+		{
+			var (menu, _, _) = LoadScreenWithAnn();
+			GameSave.Instance.AddNewCharacter(new CharacterData { characterName = "<Bo#b>" });
+			menu.HomeMenu();
+			menu.LoadCharacterMenu();
+			StandIn.Step();
+			var load = menu.loadCharacterMenu.GetComponent<LoadCharacterMenu>();
+			SavePanel Panel(string name) => menu.loadCharacterMenu.GetComponentsInChildren<SavePanel>().Single(p => p.playerNameText.text == name);
+			foreach (string name in new[] { "<Bo#b>", "Ann" })
+			{
+				Panel(name).deleteButton.onClick.Invoke();
+				Assert.Contains("Are you sure you want to delete " + name + "?", menu.loadCharacterMenu.GetComponentsInChildren<TextMeshProUGUI>().Select(t => t.text));
+				load.ConfirmDeleteCharacter();
+				StandIn.Step();
+			}
+			Assert.Empty(GameSave.Instance.Saves);
+			Assert.DoesNotContain(menu.loadCharacterMenu.GetComponentsInChildren<SavePanel>(), p => p.transform.parent.name == "_characterSelectPanel");
+			Assert.Empty(Directory.GetFiles(Path.Combine(DataPath, "Saves")));
 			AssertNoExceptions();
 		}
 

@@ -615,9 +615,7 @@ namespace Wish
 
             do
             {
-                // The int overload of Random.Range excludes its upper bound, so with Count - 1 the
-                // last id is never drawn; with 3 ids only indices 0 and 1 come up.
-                id = UnityEngine.Random.Range(0, CharacterClothingStyles.OrderedIDs[layer].Count - 1);
+                id = UnityEngine.Random.Range(0, CharacterClothingStyles.OrderedIDs[layer].Count);
                 newData = CharacterClothingStyles.ClothingStyles[layer][ids[id]];
             } while (!newData.availableRaces.Contains((Race) CurrentCharacter.race) || (newData.requiresCompatibleBody && !newData.compatibleBodies.Any(x => x.name.Equals(CurrentCharacter.StyleData[(byte)ClothingLayer.Body]))));
 

@@ -131,6 +131,7 @@ namespace Wish
                 {
                     level++;
                     path = Application.persistentDataPath + "/" + characterFolder + "/" + CurrentSave.characterData.characterName + level + "." + fileExtension;
+                    path = Regex.Replace(path, "<|>|=|#", "");
                 }
                 // The chosen index is written to both the copy and the live save, so later writes
                 // and deletes build the same file name.
@@ -247,11 +248,11 @@ namespace Wish
 
         public void DeleteCharacter(int index)
         {
-            // The path is built without the character stripping used when writing, and backups are
-            // never deleted here.
+            // Backups are never deleted here.
             var save = Saves[index];
             string charIndex = save.characterData.characterIndex == 0 ? "" : save.characterData.characterIndex.ToString();
             var path = Application.persistentDataPath + "/" + characterFolder + "/" + save.characterData.characterName + charIndex + "." + fileExtension;
+            path = Regex.Replace(path, "<|>|=|#", "");
             // The entry leaves Saves only if its file was found, so a missing file keeps the entry
             // in the list.
             if (File.Exists(path))
