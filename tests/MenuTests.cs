@@ -292,7 +292,7 @@ namespace Wish.Tests
 
 		// A3: choose, load or delete a character and start the game
 		[Fact]
-		public void ChosenSaveStartsTheGameInTheTrainAndSetsUpTheWorldOnce()
+		public void ChosenSaveStartsTheGameInTheTrainWithTheWorldSetUp()
 		{
 			var (menu, panel, ann) = LoadScreenWithAnn();
 			Assert.Equal(new[] { "Ann", "800 Coins", "Day 1", "0 Wishes" }, new[] { panel.playerNameText.text, panel.coinText.text, panel.dayYearText.text, panel.wishCountText.text });
@@ -337,6 +337,21 @@ namespace Wish.Tests
 			Assert.Empty(GameSave.Instance.Saves);
 			Assert.DoesNotContain(menu.loadCharacterMenu.GetComponentsInChildren<SavePanel>(), p => p.transform.parent.name == "_characterSelectPanel");
 			Assert.Empty(Directory.GetFiles(Path.Combine(DataPath, "Saves")));
+			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void AClientThatGetsNoWorldGivesUpOnceAndReturnsToTheFirstScene()
+		{
+			var (menu, _, _) = LoadScreenWithAnn();
+			menu.Connect();
+			menu.SetMultiplayer();
+			SceneManager.sceneLoaded += PlayerScene;
+			menu.PlayGame(0);
+			StandIn.RunFrames(60 * 14);
+			Assert.Single(Log, line => line == "Exiting connection screen");
+			Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+			Assert.Equal(0f, ScenePortalManager.Instance.screenFade.color.a);
 			AssertNoExceptions();
 		}
 

@@ -455,8 +455,8 @@ namespace Wish
                 loadGameText = "Loading World from Host";
 
             float connectTime = Time.time;
-            // After 10 seconds without a world the text changes; after 11 the game is unloaded and
-            // the screen cleared, but the loop keeps waiting on every frame.
+            // After 10 seconds without a world the text changes; after 11 the game is unloaded, the
+            // screen cleared and the start given up.
             while (GameSave.Instance.CurrentWorld == null)
             {
                 if (Time.time - connectTime > 10)
@@ -476,6 +476,7 @@ namespace Wish
                         screenFade.color = new Color(0, 0, 0, (10 - i) / 10f);
                         yield return new WaitForFixedUpdate();
                     }
+                    yield break;
                 }
 
                 yield return null;
