@@ -25,5 +25,27 @@ namespace Wish.Tests
 			Assert.Equal(30, GameSave.CurrentCharacter.Professions[ProfessionType.Farming].experience);
 			AssertNoExceptions();
 		}
+	
+		// issue 8 / B3: the player sleeps in a bed through the overnight screen into the next morning
+		[Fact]
+		public void PlayerSleepsInABedAndWakesOnTheNextDay()
+		{
+			MakeDay();
+			MakeBed(new Vector3(20, 10));
+			Player.transform.position = new Vector3(17, 10);
+			Player.UseMana(10);
+			Assert.True(WalkRightUntil(() => DialogueController.Instance.DialogueOnGoing));
+			Assert.True(AnswerFirstUntil(() => Player.Sleeping));
+			var overnight = (GameObject)Field(UIHandler.Instance, "_overnightUI");
+			Assert.True(StandIn.RunUntil(() => overnight.activeSelf, 5f));
+			Assert.Equal(2, DayCycle.Day);
+			Press(KeyCode.Space);
+			Assert.False(overnight.activeSelf);
+			Assert.False(Player.Sleeping);
+			Assert.Equal(Player.MaxMana, Player.Mana);
+			Assert.True(GameSave.Instance.GetProgressBoolWorld("Day2"));
+			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(DataPath, "Saves", "Tester.save")));
+			AssertNoExceptions();
+		}
 	}
 }
