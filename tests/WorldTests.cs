@@ -39,6 +39,7 @@ namespace Wish.Tests
 			Assert.True(WalkRightUntil(() => DialogueController.Instance.DialogueOnGoing));
 			StandIn.RunFrames(120);
 			Assert.StartsWith("You must be married to Anne to sleep in their bed!", Text(DialogueController.Instance, "_bustTMP"));
+			Assert.True(AnswerFirstUntil(() => !DialogueController.Instance.DialogueOnGoing));
 			Assert.False(Player.Sleeping);
 			AssertNoExceptions();
 		}

@@ -2,11 +2,11 @@ namespace Wish
 {
 	public enum FertilizerType
 	{
+		None,
 		Water1,
 		Water2,
 		Fire1,
 		Fire2,
-		None,
 		Earth1,
 		Earth2,
 	}

@@ -526,7 +526,6 @@ namespace Wish
 			GameSave save = GameSave.Instance;
 			if (!save || save.CurrentWorld == null)
 				return;
-			save.SaveDecorations();
 			foreach (var scene in save.CurrentWorld.Decorations.ToList())
 			{
 				foreach (var key in scene.Value.Keys.ToList())
