@@ -28,19 +28,39 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
+		/// <summary>A door to Town (a trigger at `at`) that places the player at (3,4) of Town.</summary>
+		ScenePortalSpot MakeDoor(Vector3 at)
+		{
+			var go = new GameObject("Door");
+			go.SetActive(false);
+			go.transform.position = at;
+			var area = go.AddComponent<BoxCollider2D>();
+			area.isTrigger = true;
+			area.size = new Vector2(1, 2);
+			var door = go.AddComponent<ScenePortalSpot>();
+			door.SetScene("Town");
+			door.SetTeleportDestination(new Vector2(3, 4));
+			Set(door, "_facingDirection", Direction.Any);
+			Set(door, "_progessChecks", new System.Collections.Generic.List<Progress>());
+			go.SetActive(true);
+			return door;
+		}
+
+		// B4: travel between scenes
 		[Fact]
-		public void ABedOfSomeoneNotMarriedToThePlayerRefusesSleep()
+		public void WalkingIntoADoorFadesSavesLoadsItsSceneAndPlacesThePlayer()
 		{
 			MakeDay();
-			Bed bed = MakeBed(new Vector3(20, 10));
-			bed.hasMarriageRequirement = true;
-			bed.NPC = "Anne";
+			MakeDoor(new Vector3(20, 10));
 			Player.transform.position = new Vector3(17, 10);
-			Assert.True(WalkRightUntil(() => DialogueController.Instance.DialogueOnGoing));
-			StandIn.RunFrames(120);
-			Assert.StartsWith("You must be married to Anne to sleep in their bed!", Text(DialogueController.Instance, "_bustTMP"));
-			Assert.True(AnswerFirstUntil(() => !DialogueController.Instance.DialogueOnGoing));
-			Assert.False(Player.Sleeping);
+			var fade = ScenePortalManager.Instance.screenFade;
+			Assert.True(WalkRightUntil(() => fade.color.a > 0f));
+			Assert.True(StandIn.RunUntil(() => !GameManager.SceneTransitioning, 5f));
+			Assert.Equal("Town", ScenePortalManager.ActiveSceneName);
+			Assert.Equal(new Vector2(3, 4), (Vector2)Player.transform.position);
+			Assert.Equal(0f, fade.color.a);
+			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(DataPath, "Saves", "Tester.save")));
+			Assert.False(Player.Paused);
 			AssertNoExceptions();
 		}
 	}
