@@ -126,8 +126,17 @@ namespace Wish.Tests
 			Assert.True(GameManager.Instance.TryGetObjectSubTile(CropSpot, out Crop crop));
 			Assert.Equal(2, Inv.GetAmount(12000));
 			Assert.Equal(new[] { 12000 }, planted);
-			Assert.True(crop.FertilizeFromPlayer(FertilizerType.Fire1));
-			Assert.False(crop.FertilizeFromPlayer(FertilizerType.Fire1));
+			Assert.Equal(FertilizerType.None, Data(crop).fertilizerType);
+			var fertilizer = Make<Fertilizer>("Fertilizer", Hold);
+			Make<SpriteRenderer>("Selection", fertilizer.transform);
+			fertilizer.fertilizerType = FertilizerType.Fire1;
+			ItemDatabase.GetItemData(12100).useItem = fertilizer;
+			HoldItem(12100, 2, 6, Plot);
+			Click();
+			Assert.Equal(FertilizerType.Fire1, Data(crop).fertilizerType);
+			Assert.Equal(1, Inv.GetAmount(12100));
+			Click();
+			Assert.Equal(1, Inv.GetAmount(12100));
 			for (int day = 1; day <= 3; day++)
 			{
 				Assert.Equal(0, Data(crop).stage);
