@@ -11,7 +11,7 @@ namespace Wish.Tests
 
 		// B3: time of day, weather, sleep and the overnight update
 		[Fact]
-		public void ANewDayReadsSixAmTurnsRedAtTenPmAndHoldsAtTenToMidnightWhileAwake()
+		public void TheClockReadsSixAmTurnsRedAtTenHoldsAtTenToMidnightAndEachNightAgesTasksUntilOneIsDropped()
 		{
 			DayCycle day = MakeDay();
 			StandIn.RunFrames(2);
@@ -25,6 +25,20 @@ namespace Wish.Tests
 			Assert.Equal(new DateTime(1, 2, 1, 23, 50, 0), day.Time);
 			Assert.Equal(1, DayCycle.Day);
 			Assert.False(Player.Sleeping);
+
+			// each night moves a task's "Days" on; a three-day task is dropped on the fourth night
+			var quests = MakeWired<QuestManager>("QuestManager");
+			quests.Initialize();
+			Player.QuestList.StartQuest("ThreeDayTaskQuest");
+			Quest task = Player.QuestList.GetQuest("ThreeDayTaskQuest");
+			for (int night = 1; night <= 3; night++)
+			{
+				SleepThroughTheNight();
+				Assert.Equal(night, task.GetProgress("Days"));
+			}
+			Assert.Equal("Day 4", Text(day, "_dayTMP"));
+			SleepThroughTheNight();
+			Assert.False(Player.QuestList.HasQuest("ThreeDayTaskQuest"));
 			AssertNoExceptions();
 		}
 
