@@ -34,6 +34,8 @@ namespace Wish.Tests
 			}
 			StandIn.Reset();
 			RestoreBootState();
+			// The same random rolls on every run, so a job that rolls dice gives the same result each time.
+			UnityEngine.Random.InitState(1);
 			Log.Clear();
 		}
 
