@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,6 +7,92 @@ namespace Wish.Tests
 {
 	public class BuildingTests : TownTest
 	{
+		const int Chair = 10510, FencePiece = 10520, Gate = 10530;
+
+		/// <summary>The item's Placeable with its decoration prefab (size one tile), as the item asset references them.</summary>
+		T Placeable<T>(int id, params string[] parts) where T : Decoration
+		{
+			var decoration = Make<T>(typeof(T).Name, Prefabs);
+			foreach (string part in parts)
+				Set(decoration, part, Make<Transform>(part, decoration.transform).gameObject);
+			decoration.size = new Vector2Int(6, 6);
+			var placeable = Make<Placeable>(typeof(T).Name + "Item", Prefabs);
+			placeable._decoration = decoration;
+			placeable._itemData = ItemDatabase.GetItemData(id);
+			ItemDatabase.GetItemData(id).useItem = placeable;
+			return decoration;
+		}
+
+		static IEnumerable<string> Connectors(Component c) => c.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name);
+
+		void Hold(int id, int amount, int slot = 0)
+		{
+			Inv.AddItem(id, amount, slot, false);
+			Press(KeyCode.Alpha1 + slot);
+		}
+
+		void ClickAt(float x, float y)
+		{
+			StandIn.SetMousePosition(new Vector3(x, y, 0));
+			StandIn.RunFrames(2);
+			StandIn.SetMouseButton(0, true);
+			StandIn.Step();
+			StandIn.SetMouseButton(0, false);
+			StandIn.RunFrames(10);
+		}
+
+		// E5: place decorations, fences and gates
+		[Fact]
+		public void AChairPreviewsWhiteAndPlacesOnClickFencesSixApartConnectAndAGateToggles()
+		{
+			Placeable<Decoration>(Chair);
+			Hold(Chair, 2);
+			StandIn.SetMousePosition(new Vector3(2f, 1.5f, 0));
+			StandIn.RunFrames(2);
+			var preview = Player.UseItem.GetComponentsInChildren<SpriteRenderer>().Single(r => r.name == "Decoration Preview");
+			Assert.Equal(new Color(1, 1, 1, 0.6f), preview.color);
+			ClickAt(2f, 1.5f);
+			NoExceptions();
+			Assert.Equal(1, Inv.GetAmount(Chair));
+			Assert.True(GameManager.Instance.TryGetObjectSubTile(new Vector3Int(9, 6, 0), out Decoration chair));
+			Assert.Equal(Chair, chair.id);
+
+			Placeable<Fence>(FencePiece, "leftConnector", "rightConnector", "topConnector", "bottomConnector");
+			Hold(FencePiece, 2, 2);
+			ClickAt(-1f, 0f);
+			ClickAt(0f, 0f);
+			Placeable<FenceGate>(Gate, "closedNorthSouth", "openNorthSouth", "closedEastWest", "openEastWest");
+			Hold(Gate, 1, 3);
+			ClickAt(-1f, 1.5f);
+			StandIn.RunFrames(10);
+			Assert.True(GameManager.Instance.TryGetObjectSubTile(new Vector3Int(-9, 0, 0), out Fence left));
+			Assert.True(GameManager.Instance.TryGetObjectSubTile(new Vector3Int(-3, 0, 0), out Fence right));
+			Assert.Equal(new[] { "rightConnector" }, Connectors(left));
+			Assert.Equal(new[] { "leftConnector" }, Connectors(right));
+			Assert.True(GameManager.Instance.TryGetObjectSubTile(new Vector3Int(-9, 6, 0), out FenceGate gate));
+			var sent = new List<byte[]>();
+			GameManager.onDecorationMetaUpdated += (at, scene, meta) => sent.Add(meta);
+			gate.Interact(0);
+			NoExceptions();
+			Assert.True(Decoration.DeserializeMeta(sent.Single(), out FenceGateData data) && data.open);
+			Assert.True(gate.transform.Find("openNorthSouth").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void ADecorationPrePlacedInTheSceneRegistersOnTheSubTilesOfItsTransform()
+		{
+			var go = new GameObject("Bench");
+			go.transform.SetParent(Make<Transform>("Pre-Placed"), false);
+			go.transform.position = new Vector3(2, 2, 0);
+			var decoration = go.AddComponent<Decoration>();
+			decoration.size = new Vector2Int(12, 6);
+			StandIn.Step();
+			GameSave.Instance.LoadDecorations();
+			NoExceptions();
+			Assert.Equal(new Vector3Int(12, 8, 0), decoration.Position);
+			Assert.True(GameManager.Instance.TryGetObjectSubTile(new Vector3Int(23, 13, 0), out Decoration found) && found == decoration);
+		}
+
 		// E7: small interactables (record player, present, mine lock and gate, fountain, sign, trampoline and jump zones, the wish jar, the stove)
 		[Fact]
 		public void TheFountainRaisesManaByFiveOnlyOnTheFirstTouch()

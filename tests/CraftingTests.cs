@@ -215,7 +215,11 @@ namespace Wish.Tests
 			Set(settings, "keybindsPrefab", Wire(Make<Keybind>("Keybind", Prefabs)));
 			Set(handler, "_settings", Wire(settings));
 			foreach (string name in new[] { "_cookingUI", "_inventoryUI", "_craftingTableUI", "_externalUI", "_wishBottle", "_overnightUI" })
-				Set(handler, name, Make<Transform>(name, ui.transform).gameObject);
+			{
+				var window = Make<Transform>(name, ui.transform).gameObject;
+				window.SetActive(false);
+				Set(handler, name, window);
+			}
 			Set(handler, "_actionBar", Make<RectTransform>("_actionBar", ui.transform));
 			var talk = Wire(Make<DialogueController>("Dialogue", ui.transform));
 			var option = Make<TextMeshProUGUI>("Option", Prefabs);
