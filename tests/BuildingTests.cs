@@ -93,6 +93,89 @@ namespace Wish.Tests
 			Assert.True(GameManager.Instance.TryGetObjectSubTile(new Vector3Int(23, 13, 0), out Decoration found) && found == decoration);
 		}
 
+		const int HouseKit = 10100, Tier2Kit = 10110, Tier1Scene = 20, Tier2Scene = 21, Tier3Scene = 22;
+
+		PlayerHouse PlaceHouse()
+		{
+			var npcs = new GameObject("NPCManager");
+			npcs.SetActive(false);
+			Set(npcs.AddComponent<NPCManager>(), "_npcPrefabs", new List<NPCAI>());
+			npcs.SetActive(true);
+			Make<SceneSettingsManager>("SceneSettings").sceneIndexDictionary = new Dictionary<string, int> { { "Tier1House0", Tier1Scene }, { "Tier2House0", Tier2Scene }, { "Tier3House0", Tier3Scene } };
+			var house = Placeable<PlayerHouse>(HouseKit);
+			Set(house, "_builtHouseGraphics", Enumerable.Range(0, 4).Select(i => Make<Transform>("Tier" + i, house.transform).gameObject).ToArray());
+			Set(house, "_portal", Make<ScenePortalSpot>("Door", house.transform));
+			return (PlayerHouse)GameManager.Instance.SetDecorationSubTile(new Vector3Int(6, 0, 0), HouseKit);
+		}
+
+		HouseUpgrade UpgradeKit(int id, int tier)
+		{
+			var kit = Make<Transform>("UpgradeKit" + tier, Prefabs);
+			Make<SpriteRenderer>("Selection", kit);
+			var upgrade = kit.gameObject.AddComponent<HouseUpgrade>();
+			Set(upgrade, "houseTier", tier);
+			ItemDatabase.GetItemData(id).useItem = upgrade;
+			return upgrade;
+		}
+
+		// E6: the house, its upgrades, wallpaper and repairable buildings
+		[Fact]
+		public void ATier1HouseRefusesTier3ThenAnUpgradeKitMakesItTier2AndMovesItsFurnitureToTheTier2House()
+		{
+			PlayerHouse house = PlaceHouse();
+			Placeable<Decoration>(Chair);
+			GameManager.Instance.SetDecorationSubTile(new Vector3Int(10, 200, 0), Chair, Tier1Scene);
+			Assert.False(house.Upgrade(3));
+			Assert.Equal("You must upgrade to a tier 2 house first!", WaitForLine());
+			Choose("Okay.");
+			UpgradeKit(Tier2Kit, 2);
+			var sent = new List<byte[]>();
+			GameManager.onDecorationMetaUpdated += (at, scene, meta) => sent.Add(meta);
+			Hold(Tier2Kit, 1, 2);
+			ClickAt(1.5f, 0.3f);
+			NoExceptions();
+			Assert.Equal(0, Inv.GetAmount(Tier2Kit));
+			Assert.True(Decoration.DeserializeMeta(sent.Single(), out HouseData data) && data.tier == 2);
+			Assert.Equal(new[] { "Tier2" }, house.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf && t.name.StartsWith("Tier")).Select(t => t.name));
+			Assert.Equal("Tier2House0", typeof(ScenePortalSpot).GetField("sceneToLoadString", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(house.GetComponentInChildren<ScenePortalSpot>()));
+			Assert.True(GameSave.Instance.GetProgressBoolWorld("Tier2House"));
+			Assert.Equal(Chair, GameSave.Instance.CurrentWorld.decorations[Tier2Scene][new ZeroFormatter.KeyTuple<ushort, ushort, sbyte>(292, 68, 0)].id);
+		}
+
+		[Fact]
+		public void AWallTakesTheHeldWallpaperAndARepairSignTakes8000CoinsToUnlockItsBuilding()
+		{
+			var wall = Make<Wall>("Wall");
+			Set(wall, "setToPlayerWallpaper", true);
+			Set(wall, "spriteRenderers", new List<SpriteRenderer> { Make<SpriteRenderer>("Paper", wall.transform) });
+			wall.Initialize();
+			Assert.Equal("Plain Wallpaper", wall.GetComponentInChildren<SpriteRenderer>().sprite.name);
+			Hold(9601, 1, 2);
+			wall.Interact(0);
+			Assert.Equal(9601, GameSave.Instance.GetProgressIntWorld("WallPaper" + ScenePortalManager.ActiveSceneIndex));
+			Assert.Equal("Striped Wallpaper", wall.GetComponentInChildren<SpriteRenderer>().sprite.name);
+
+			var building = Make<RepairableBuilding>("Mill");
+			var token = ScriptableObject.CreateInstance<Progress>();
+			token.progressID = "MillRepaired";
+			Set(building, "progressToken", token);
+			Set(building, "lockedObjects", Make<Transform>("Ruin", building.transform).gameObject);
+			Set(building, "unlockedObjects", Make<Transform>("Mill", building.transform).gameObject);
+			building.Initialize();
+			var sign = Make<RepairSign>("Sign");
+			Set(sign, "repairableBuilding", building);
+			Set(sign, "requiredItems", new List<ItemInfo>());
+			Set(sign, "text", "Repair the mill?");
+			Coins = 8500;
+			sign.Interact(0);
+			Assert.Equal("Repair the mill?", WaitForLine());
+			Choose("Repair");
+			NoExceptions();
+			Assert.Equal(500, Coins);
+			Assert.True(GameSave.Instance.GetProgressBoolWorld("MillRepaired"));
+			Assert.Equal(new[] { "Mill" }, building.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
+		}
+
 		// E7: small interactables (record player, present, mine lock and gate, fountain, sign, trampoline and jump zones, the wish jar, the stove)
 		[Fact]
 		public void TheFountainRaisesManaByFiveOnlyOnTheFirstTouch()

@@ -338,10 +338,11 @@ namespace Wish
 				return;
 			if (UseItem)
 			{
+				// A use can spend the last of the item, which takes the held item away.
 				if (PlayerInput.GetButtonDown(Button.Swing)) UseItem.UseDown1();
-				if (PlayerInput.GetButton(Button.Swing)) UseItem.Use1();
-				if (PlayerInput.GetButtonUp(Button.Swing)) UseItem.UseUp1();
-				if (PlayerInput.AllowInput && !PlayerInput.DisabledButtons.ContainsKey(Button.Use2) && Input.GetMouseButtonDown(1))
+				if (UseItem && PlayerInput.GetButton(Button.Swing)) UseItem.Use1();
+				if (UseItem && PlayerInput.GetButtonUp(Button.Swing)) UseItem.UseUp1();
+				if (UseItem && PlayerInput.AllowInput && !PlayerInput.DisabledButtons.ContainsKey(Button.Use2) && Input.GetMouseButtonDown(1))
 					UseItem.UseDown2();
 			}
 			if (Spell1 && PlayerInput.GetButtonDown(Button.Spell1)) Spell1.UseDown1();
