@@ -195,5 +195,75 @@ namespace Wish.Tests
 			Assert.False(fountain.InteractionPoint.canInteract);
 			Assert.Equal(new[] { "+5 Mana" }, NotificationStack.Instance.GetComponentsInChildren<Notification>().Select(n => n.GetComponentInChildren<TMPro.TextMeshProUGUI>().text));
 		}
+
+		string[] Notices => NotificationStack.Instance.GetComponentsInChildren<Notification>().Select(n => n.GetComponentInChildren<TMPro.TextMeshProUGUI>().text).ToArray();
+
+		[Fact]
+		public void ARecordPlayerAsksForARecordThenPlaysTheHeldOne()
+		{
+			var prefab = Placeable<RecordPlayer>(10540);
+			Make<Animator>("Graphics", prefab.transform);
+			var player = (RecordPlayer)GameManager.Instance.SetDecorationSubTile(new Vector3Int(12, 0, 0), 10540);
+			Press(KeyCode.Alpha5);
+			player.Interact(0);
+			Assert.Equal(new[] { "Requires a record to play!" }, Notices);
+			Hold(9800, 1, 2);
+			player.Interact(0);
+			StandIn.Step();
+			NoExceptions();
+			Assert.Equal(1, player.Graphics.GetComponent<Animator>().GetInteger("Animation"));
+			Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.clip && a.clip.name == "Farm Song" && a.isPlaying);
+			Assert.Equal("Stop", player.InteractionPoint.interactionText[0]);
+		}
+
+		[Fact]
+		public void ThePresentGivesAPickaxeAndAnAxeOnceAndIsGoneAfterwards()
+		{
+			var present = Make<Present>("Present");
+			StandIn.Step();
+			present.Interact(0);
+			Assert.Equal("You receive an <color=#39CCFF>Pickaxe</color> and a <color=#39CCFF>Axe</color>!", WaitForLine());
+			present.Interact(0);
+			present.EndInteract(0);
+			StandIn.Step();
+			NoExceptions();
+			Assert.Equal((1, 1), (Inv.GetAmount(3301), Inv.GetAmount(3101)));
+			Assert.False(present);
+			var again = Make<Present>("Present");
+			StandIn.Step();
+			Assert.False(again);
+		}
+
+		[Fact]
+		public void ARustyKeyOpensTheMineGateForTheDayAndTheTierKeyForGood()
+		{
+			Make<MineGenerator2>("Mines").tier = 12;
+			var gate = Make<Transform>("Gate");
+			Make<Transform>("Graphics", gate);
+			var wall = gate.gameObject.AddComponent<BoxCollider2D>();
+			var mineGate = gate.gameObject.AddComponent<MineGate>();
+			var mineLock = Make<MineLock>("Lock");
+			Set(mineLock, "mineGate", mineGate);
+			mineLock.Initialize();
+			mineGate.Initialize();
+			Inv.AddItem(1250, 1);
+			Inv.AddItem(1252, 1);
+			GameSave.Instance.SetProgressBoolWorld("minesUnlock11", true);
+			mineLock.Interact(0);
+			Assert.Equal("Insert a <color=#39CCFF>Mine Key</color> to unlock for this day only. Insert a <color=#39CCFF>Copper Mine Key</color> to unlock permanently.", WaitForLine());
+			Choose("Use <color=#39CCFF>Mine Key");
+			Assert.False(wall.enabled);
+			Assert.True(GameSave.Instance.GetProgressBoolWorld("minesUnlockTemp12"));
+			MineGenerator2.RemoveTempUnlocks();
+			mineGate.Initialize();
+			Assert.True(wall.enabled);
+			mineLock.Interact(0);
+			WaitForLine();
+			Choose("Use <color=#39CCFF>Copper Mine Key");
+			NoExceptions();
+			Assert.False(wall.enabled);
+			Assert.True(GameSave.Instance.GetProgressBoolWorld("minesUnlock12"));
+			Assert.Equal((0, 0), (Inv.GetAmount(1250), Inv.GetAmount(1252)));
+		}
 	}
 }
