@@ -265,5 +265,94 @@ namespace Wish.Tests
 			Assert.True(GameSave.Instance.GetProgressBoolWorld("minesUnlock12"));
 			Assert.Equal((0, 0), (Inv.GetAmount(1250), Inv.GetAmount(1252)));
 		}
+
+		[Fact]
+		public void ATrampolineBouncesThePlayerHigherOnEveryLandingAndAJumpZoneHoldsThePlayerWhileInside()
+		{
+			var trampoline = Make<BoxCollider2D>("Trampoline");
+			trampoline.isTrigger = true;
+			trampoline.size = new Vector2(2, 2);
+			trampoline.transform.position = new Vector3(5, 0, 0);
+			trampoline.gameObject.AddComponent<Trampoline>();
+			var zone = Make<BoxCollider2D>("JumpZone");
+			zone.isTrigger = true;
+			zone.transform.position = new Vector3(-5, 0, 0);
+			zone.gameObject.AddComponent<JumpZone>();
+			Player.SetPosition(new Vector2(5, 0));
+			StandIn.RunFrames(3);
+			Press(KeyCode.Space);
+			Assert.False(Player.Grounded);
+			Assert.True(StandIn.RunUntil(() => Player.jumpMultipliers.Count == 1, 5f));
+			Assert.False(Player.Grounded);
+			Player.SetPosition(new Vector2(-5, 0));
+			StandIn.RunFrames(3);
+			Assert.True(StandIn.RunUntil(() => Player.Grounded, 5f));
+			StandIn.Step();
+			NoExceptions();
+			Assert.Empty(Player.jumpMultipliers);
+			Assert.True(Player.InJumpZone);
+			Player.SetPosition(new Vector2(0, 0));
+			StandIn.RunFrames(3);
+			Assert.False(Player.InJumpZone);
+		}
+
+		[Fact]
+		public void ASignShowsItsBubbleAQuarterSecondAfterBeingTargetedAndHidesItAfterwards()
+		{
+			var sign = Wired<Sign>("Sign");
+			GameObject bubble = sign.transform.Find("chatBubble").gameObject;
+			sign.Target();
+			Assert.False(bubble.activeSelf);
+			StandIn.RunFrames(20);
+			Assert.True(bubble.activeSelf);
+			StandIn.RunFrames(20);
+			Assert.Equal(Vector3.one, bubble.transform.localScale);
+			sign.UnTarget();
+			StandIn.RunFrames(40);
+			NoExceptions();
+			Assert.False(bubble.activeSelf);
+		}
+
+		[Fact]
+		public void TheStoveAnimationFollowsTheQEAndRKeys()
+		{
+			var stove = Make<Animator>("Stove");
+			stove.gameObject.AddComponent<Stove>();
+			Press(KeyCode.E);
+			Assert.Equal(1, stove.GetInteger("Animation"));
+			Press(KeyCode.R);
+			Assert.Equal(2, stove.GetInteger("Animation"));
+			Press(KeyCode.Q);
+			NoExceptions();
+			Assert.Equal(0, stove.GetInteger("Animation"));
+		}
+
+		[Fact]
+		public void TheWishJarSendsAStarUpAndFadesTheScreen()
+		{
+			Make<Light>("GlobalLight");
+			Make<SceneSettingsManager>("SceneSettings");
+			Wired<ScenePortalManager>("ScenePortalManager");
+			DayCycle.Instance.enabled = false;
+			var jar = Make<Transform>("WishJar", Prefabs);
+			Make<Animator>("Jar", jar);
+			var wish = jar.gameObject.AddComponent<Wish>();
+			var clip = ScriptableObject.CreateInstance<AnimationClip>();
+			Set(clip, "_frameRate", 10f);
+			Set(clip, "_frames", Enumerable.Repeat<Sprite>(null, 15).ToList());
+			Set(wish, "_wishJarAnimation", clip);
+			Set(wish, "_wishStarPrefab", Make<SpriteRenderer>("Star", Prefabs).gameObject);
+			Set(wish, "_screenFadeColor", Color.white);
+			ItemDatabase.GetItemData(9900).useItem = wish;
+			Hold(9900, 1, 2);
+			Assert.True(UIHandler.Instance.transform.Find("_wishBottle").gameObject.activeSelf);
+			ClickAt(1f, 0f);
+			Assert.True(Player.UseItem.GetComponent<Wish>().Wishing);
+			Assert.True(StandIn.RunUntil(() => Object.FindObjectsOfType<SpriteRenderer>().Any(r => r.name.StartsWith("Star")), 2f));
+			Assert.True(StandIn.RunUntil(() => !Player.UseItem.GetComponent<Wish>().Wishing, 5f));
+			StandIn.RunFrames(60);
+			NoExceptions();
+			Assert.DoesNotContain(Object.FindObjectsOfType<SpriteRenderer>(), r => r.name.StartsWith("Star"));
+		}
 	}
 }
