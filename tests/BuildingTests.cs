@@ -108,14 +108,13 @@ namespace Wish.Tests
 			return (PlayerHouse)GameManager.Instance.SetDecorationSubTile(new Vector3Int(6, 0, 0), HouseKit);
 		}
 
-		HouseUpgrade UpgradeKit(int id, int tier)
+		void UpgradeKit(int id, int tier)
 		{
 			var kit = Make<Transform>("UpgradeKit" + tier, Prefabs);
 			Make<SpriteRenderer>("Selection", kit);
 			var upgrade = kit.gameObject.AddComponent<HouseUpgrade>();
 			Set(upgrade, "houseTier", tier);
 			ItemDatabase.GetItemData(id).useItem = upgrade;
-			return upgrade;
 		}
 
 		// E6: the house, its upgrades, wallpaper and repairable buildings
