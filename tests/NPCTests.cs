@@ -95,10 +95,14 @@ namespace Wish.Tests
 			foreach (var id in new[] { EventTriggerType.PointerClick, EventTriggerType.PointerEnter, EventTriggerType.PointerExit })
 				trigger.triggers.Add(new EventTrigger.Entry { eventID = id });
 			Set(Dialogue, "_optionPrefab", option);
+			AddToPlayer(playerObject);
 			box.SetActive(true);
 			playerObject.SetActive(true);
 			Player.InitializeAsOwner(true);
 		}
+
+		/// <summary>More parts of the player prefab, added while it is still inactive.</summary>
+		protected virtual void AddToPlayer(GameObject player) { }
 
 		/// <summary>Presses a key for one frame, then lets the box settle.</summary>
 		protected static void Press(KeyCode key, int framesAfter = 90)

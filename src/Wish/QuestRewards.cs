@@ -128,9 +128,8 @@ namespace Wish
             } else {
                 UIHandler.Instance.selector.DisableSelector();
             }
-            // Accept stays disabled until a choice is made. When SetRewards receives only
-            // guaranteed rewards, this still leaves it disabled.
-            acceptButton.interactable = selectedImage != null;
+            // Accept stays disabled until a choice is made, unless there is nothing to choose.
+            acceptButton.interactable = selectedImage != null || questChoiceRewards == null || questChoiceRewards.Count <= 0;
         }
     }
 }
