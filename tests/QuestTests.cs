@@ -45,6 +45,7 @@ namespace Wish.Tests
 
 			var prefabs = Object.FindObjectOfType<global::Wish.Prefabs>();
 			prefabs.Heart = Ui("Heart", Prefabs);
+			prefabs.bronzeQuality = Ui("Bronze", Prefabs);
 			Set(prefabs.HeartAnimation = ScriptableObject.CreateInstance<AnimationClip>(), "_frames", new List<Sprite>());
 			new GameObject("QuestManager").AddComponent<QuestManager>();
 			UIHandler.Instance.selector = Ui("Selector").AddComponent<Selector>();
@@ -111,6 +112,48 @@ namespace Wish.Tests
 			Assert.True(Save.GetProgressBoolCharacter("PracticeApplesDone"));
 			Assert.False(Quests.HasQuest("PracticeApplesQuest"));
 			Assert.True(Quests.QuestComplete("PracticeApplesQuest"));
+			AssertNoExceptions();
+		}
+
+		// I5: bulletin boards
+		[Fact]
+		public void SunHavenBoardOffersItsFirstTasksAndAcceptingOneStartsItAndDimsItsNote()
+		{
+			Manager();
+			var tasks = new GameObject("BulletinBoardManager");
+			tasks.SetActive(false);
+			var manager = tasks.AddComponent<BulletinBoardManager>();
+			Set(manager, "sunHavenBulletinBoardQuests", new[] { "FireCrystalDeliveryQuest", "PracticeApplesQuest" }.Select(QuestManager.Instance.GetQuest).ToList());
+			tasks.SetActive(true);
+			var go = new GameObject("BulletinBoard");
+			go.SetActive(false);
+			var board = MultiplayerTests.Wire(go.AddComponent<BulletinBoard>(), typeof(TaskPostit), typeof(TaskPopup));
+			MultiplayerTests.Wire(Ui("QuestIcons", go.transform).AddComponent<NPCQuestIcons>());
+			Set(board, "inOrder", true);
+			var notes = new[] { "task1", "task2" }.Select(f => Field<TaskPostit>(board, f)).ToArray();
+			foreach (var note in notes) Set(note, "rewardIcons", Slots(3, note.transform));
+			var popup = Field<TaskPopup>(board, "taskPopup");
+			Set(popup, "itemIcons", Slots(3, popup.transform));
+			Field<UnityEngine.UI.Button>(popup, "button").onClick.AddListener(popup.AcceptQuest);
+			go.SetActive(true);
+			StandIn.Step();
+			board.Initialize();
+
+			board.Interact(0);
+			Assert.True(Field<GameObject>(board, "ui").activeSelf);
+			Assert.Equal(new[] { "Fire Crystal Delivery", "Practice Apples" }, notes.Select(n => Field<TextMeshProUGUI>(n, "questNameTMP").text));
+			Click(notes[1]);
+			Assert.Equal("Bring Anne five apples.", Field<TextMeshProUGUI>(popup, "questDecriptionTMP").text);
+			Click(Field<UnityEngine.UI.Button>(popup, "button"));
+			StandIn.Step();
+
+			Assert.True(Quests.HasQuest("PracticeApplesQuest"));
+			Assert.True(Save.GetProgressBoolCharacter("AcceptedSunHavenTask1"));
+			Assert.False(popup.gameObject.activeSelf);
+			var dimmed = Field<CanvasGroup>(notes[1], "canvasGroup");
+			Assert.Equal((0.66f, false), (dimmed.alpha, dimmed.interactable));
+			Click(notes[1]);
+			Assert.False(popup.gameObject.activeSelf);
 			AssertNoExceptions();
 		}
 
