@@ -115,6 +115,39 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
+		[Fact]
+		public void QuestObjectCompletesTheDeliveryAndAChoiceRewardNeedsAPickBeforeAccept()
+		{
+			var anne = QuestNpc("Anne", Text("AnneCycle1", "Dialogue::Hello there.\nEnd"));
+			var go = new GameObject("CrystalTalk");
+			go.SetActive(false);
+			var talk = go.AddComponent<QuestDialogueOverride>();
+			Set(talk, "quest", QuestManager.Instance.GetQuest("FireCrystalDeliveryQuest"));
+			Set(talk, "progressTrigger", "Delivered");
+			Set(talk, "npc", anne);
+			Set(talk, "overrideText", "Is that my crystal?");
+			go.SetActive(true);
+			QuestManager.Instance.Initialize();
+			Assert.False(go.activeSelf); // hidden until the quest is held
+			Quests.StartQuest("FireCrystalDeliveryQuest");
+			anne.Interact(0);
+			StandIn.RunFrames(90);
+			Assert.StartsWith("Is that my crystal?", DialogueText.text);
+			Press(KeyCode.Return); // Thanks.
+			Assert.Equal("FireCrystalDeliveryQuest", anne.QuestToTurnIn);
+
+			anne.Interact(0); // no end text: the rewards open at once
+			var accept = Field<UnityEngine.UI.Button>(Rewards, "acceptButton");
+			Click(accept);
+			Assert.True(Rewards.AcceptingRewards);
+			Field<List<ItemImage>>(Rewards, "choiceRewards")[1].OnPointerDown(new PointerEventData());
+			Click(accept);
+			Assert.False(Rewards.AcceptingRewards);
+			Assert.Equal((0, 2), (Player.Inventory.GetAmount(1000), Player.Inventory.GetAmount(1600)));
+			Assert.True(Quests.QuestComplete("FireCrystalDeliveryQuest"));
+			AssertNoExceptions();
+		}
+
 		// I5: bulletin boards
 		[Fact]
 		public void SunHavenBoardOffersItsFirstTasksAndAcceptingOneStartsItAndDimsItsNote()
