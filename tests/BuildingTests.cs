@@ -7,7 +7,7 @@ namespace Wish.Tests
 {
 	public class BuildingTests : TownTest
 	{
-		const int Chair = 10510, FencePiece = 10520, Gate = 10530;
+		const int Chair = 10510, FencePiece = 10520, Gate = 10530, Lamp = 10540;
 
 		/// <summary>The item's Placeable with its decoration prefab (size one tile), as the item asset references them.</summary>
 		T Placeable<T>(int id, params string[] parts) where T : Decoration
@@ -76,6 +76,22 @@ namespace Wish.Tests
 			NoExceptions();
 			Assert.True(Decoration.DeserializeMeta(sent.Single(), out FenceGateData data) && data.open);
 			Assert.True(gate.transform.Find("openNorthSouth").gameObject.activeSelf);
+		}
+
+		[Fact]
+		public void ADecorationMadeForTablesStandsOnTheTableOneLayerUp()
+		{
+			Placeable<Table>(Chair).GetComponent<Table>().tableSize = new Vector2Int(6, 6);
+			Hold(Chair, 1);
+			ClickAt(2f, 1.5f);
+			Placeable<Decoration>(Lamp).placeableOnTables = true;
+			Hold(Lamp, 1, 2);
+			ClickAt(2f, 1.5f);
+			NoExceptions();
+			Assert.True(GameManager.Instance.TryGetObjectSubTile(new Vector3Int(9, 6, 0), out Table table));
+			Assert.True(GameManager.Instance.TryGetObjectSubTile(new Vector3Int(9, 6, 1), out Decoration onTable));
+			Assert.Equal(Lamp, onTable.id);
+			Assert.Equal(0, Inv.GetAmount(Lamp));
 		}
 
 		[Fact]

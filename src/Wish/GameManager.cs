@@ -201,13 +201,18 @@ namespace Wish
 
 		/// <summary>
 		/// Placement is valid when every sub-tile of the footprint is free (or holds a decoration
-		/// that may be replaced, when canDestroyDecorations) and stands on placeable ground.
+		/// that may be replaced, when canDestroyDecorations) and stands on placeable ground; a
+		/// decoration placed on a table moves up to the table's top layer.
 		/// </summary>
 		public void InvalidDecorationPlacement(ref Vector3Int position, Decoration decoration, bool subTile, bool canDestroyDecorations, ref bool canBePlaced)
 		{
 			canBePlaced = false;
 			if (!decoration)
 				return;
+			// A decoration made for tables, over a table that takes it there, stands on the table:
+			// on the layer above the table's.
+			if (decoration.placeableOnTables && _subTiles.TryGetValue(position, out Decoration under) && under is Table table && table.CanPlaceDecoration(position))
+				position.z = table.Position.z + 1;
 			Vector2Int footprint = decoration.placementSize.x > 0 && decoration.placementSize.y > 0 ? decoration.placementSize : decoration.size;
 			for (int x = 0; x < footprint.x; x++)
 			for (int y = 0; y < footprint.y; y++)
