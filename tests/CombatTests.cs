@@ -208,6 +208,30 @@ namespace Wish.Tests
 			NoExceptions();
 		}
 
+		// H2: an enemy's thorns fly at the player
+		[Fact]
+		public void AChasingEnemyShootsTwoThornsAtThePlayer()
+		{
+			EnemyAI slime = SlimeScene(new Vector3(2f, 0f, 0f));
+			Assert.True(StandIn.RunUntil(() => slime.AIState == AIState.Chase, 3f));
+			var thorn = Child("Thorn", Holder).AddComponent<Projectile>();
+			Make<Transform>("Sprite", thorn.transform);
+			thorn.gameObject.AddComponent<Rigidbody2D>();
+			var manager = Child("Projectiles", null);
+			manager.SetActive(false);
+			var projectiles = manager.AddComponent<ProjectileManager>();
+			Set(projectiles, "thorn", thorn);
+			Set(projectiles, "thornSpeed", 5f);
+			manager.SetActive(true);
+			slime.SpawnThorn();
+			StandIn.RunFrames(10);
+			var shots = Object.FindObjectsOfType<Projectile>();
+			Assert.Equal(2, shots.Length);
+			foreach (var shot in shots)
+				Assert.True(Vector2.Dot(shot.GetComponent<Rigidbody2D>().velocity, Player.transform.position - slime.transform.position) > 0);
+			NoExceptions();
+		}
+
 		/// <summary>The spell slot 1 dropdown on the inventory's spell image, the spell hint, and item 305 as a fire spell (16 flames, 0.05 s apart, 10 mana).</summary>
 		SpellSelection SpellsUI()
 		{
