@@ -71,11 +71,7 @@ namespace Wish.Tests
 		/// <summary>As AssertNoExceptions, showing the first ones in full.</summary>
 		protected void NoExceptions() => Assert.False(Exceptions.Any(), string.Join("\n", Exceptions.Take(2)));
 
-		protected static T Make<T>(string name, Transform parent = null) where T : Component
-		{
-			var go = Child(name, parent);
-			return go.GetComponent<T>() ?? go.AddComponent<T>();
-		}
+		protected static T Make<T>(string name, Transform parent = null) where T : Component => WorldTest.Make<T>(name, parent);
 
 		protected static GameObject Child(string name, Transform parent)
 		{
@@ -94,17 +90,7 @@ namespace Wish.Tests
 		}
 
 		/// <summary>Sets a serialized field as the inspector would.</summary>
-		protected static void Set(object target, string field, object value)
-		{
-			for (Type t = target.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f == null) continue;
-				f.SetValue(target, value);
-				return;
-			}
-			throw new ArgumentException(field);
-		}
+		protected static void Set(object target, string field, object value) => WorldTest.Set(target, field, value);
 
 		/// <summary>Puts an item in an action bar slot and selects it with its number key.</summary>
 		protected void Hold(int id, int amount = 1, int slot = 0)
@@ -126,61 +112,13 @@ namespace Wish.Tests
 			return go.AddComponent<T>();
 		}
 
+		/// <summary>The player with its inventory, skill stats and an idle animation component (no body layers).</summary>
 		Player BuildPlayer()
 		{
-			var go = new GameObject("Player");
-			go.SetActive(false);
-			go.tag = "Player";
-			go.AddComponent<Rigidbody2D>();
-			go.AddComponent<BoxCollider2D>().size = Vector2.one;
-			Make<Transform>("Graphics", go.transform);
+			var go = WorldTest.PlayerObject();
 			Make<PlayerAnimationLayers>("Animation", go.transform).enabled = false;
 			Make<SkillStats>("SkillStats", go.transform);
-			var inv = Make<PlayerInventory>("Inventory", go.transform);
-			var bar = Make<Transform>("ActionBar", inv.transform);
-			var panel = Make<Transform>("InventoryPanel", inv.transform);
-			var icons = new List<ActionBarIcon>();
-			for (int i = 0; i < 65; i++)
-			{
-				var slot = Make<Slot>("Slot" + i, i < 10 ? bar : panel);
-				if (i < 10)
-				{
-					var icon = slot.gameObject.AddComponent<ActionBarIcon>();
-					Set(icon, "_hotKey", Make<TextMeshProUGUI>("HotKey", slot.transform));
-					icons.Add(icon);
-				}
-				if (i >= 50 && i <= 63)
-				{
-					Set(slot, "_armorSlot", true);
-					Set(slot, "_armorType", (ArmorType)new[] { 0, 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 6, 7, 7 }[i - 50]);
-				}
-				if (i == 64) Set(slot, "_excludeFromAutoFill", true);
-			}
-			Set(inv, "_actionBarPanel", bar);
-			Set(inv, "_inventoryPanel", panel);
-			Set(inv, "_actionBarIcons", icons);
-			Set(inv, "_actionBarHighlight", new GameObject("Highlight"));
-			Set(inv, "_inventoryMajorTabs", new List<Transform>());
-			Set(inv, "_panels", Enumerable.Range(0, 7).Select(i => Make<Transform>("Panel" + i, inv.transform)).ToList());
-			foreach (string label in new[] { "_coinsTMP", "_orbsTMP", "_ticketsTMP", "_attackTMP", "_defTMP" })
-				Set(inv, label, Make<TextMeshProUGUI>(label, inv.transform));
-			foreach (string image in new[] { "spell1Image", "spell2Image" })
-			{
-				var itemImage = Make<ItemImage>(image, inv.transform);
-				Set(itemImage, "_image", itemImage.gameObject.AddComponent<Image>());
-				Set(itemImage, "enableRarityBackground", false);
-				Set(inv, image, itemImage);
-			}
-			var toggles = new List<VisibilityToggle>();
-			for (int i = 0; i < 5; i++)
-			{
-				var toggle = Make<VisibilityToggle>("Visible" + i, inv.transform);
-				var control = toggle.gameObject.AddComponent<Toggle>();
-				control.isOn = true;
-				Set(toggle, "_toggle", control);
-				toggles.Add(toggle);
-			}
-			Set(inv, "visibilityToggles", toggles);
+			WorldTest.Inventory(go.transform);
 			var player = go.AddComponent<Player>();
 			go.SetActive(true);
 			return player;

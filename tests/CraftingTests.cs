@@ -63,12 +63,7 @@ namespace Wish.Tests
 			StandIn.Step();
 		}
 
-		protected static T Make<T>(string name, Transform parent = null) where T : Component
-		{
-			var go = new GameObject(name);
-			if (parent) go.transform.SetParent(parent, false);
-			return go.GetComponent<T>() ?? go.AddComponent<T>();
-		}
+		protected static T Make<T>(string name, Transform parent = null) where T : Component => WorldTest.Make<T>(name, parent);
 
 		/// <summary>A component whose UI references are filled before it wakes.</summary>
 		protected static T Wired<T>(string name, Transform parent = null) where T : Component
@@ -82,17 +77,7 @@ namespace Wish.Tests
 		}
 
 		/// <summary>Sets a serialized field as the inspector would.</summary>
-		protected static void Set(object target, string field, object value)
-		{
-			for (Type t = target.GetType(); t != null; t = t.BaseType)
-			{
-				FieldInfo f = t.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				if (f == null) continue;
-				f.SetValue(target, value);
-				return;
-			}
-			throw new ArgumentException(field);
-		}
+		protected static void Set(object target, string field, object value) => WorldTest.Set(target, field, value);
 
 		/// <summary>Every null UI reference field of the component gets a fresh child object.</summary>
 		protected static T Wire<T>(T c) where T : Component
@@ -136,13 +121,7 @@ namespace Wish.Tests
 			StandIn.RunFrames(60);
 		}
 
-		protected static void Press(KeyCode key)
-		{
-			StandIn.SetKey(key, true);
-			StandIn.Step();
-			StandIn.SetKey(key, false);
-			StandIn.Step();
-		}
+		protected static void Press(KeyCode key) => WorldTest.Press(key);
 
 		protected IEnumerable<GameObject> Options() => Talk.transform.Find("_bustTMP").Cast<Transform>().Select(t => t.gameObject).Where(g => g.activeSelf);
 
@@ -152,64 +131,10 @@ namespace Wish.Tests
 			return Line;
 		}
 
-		static readonly ArmorType[] ArmorSlots = { ArmorType.Hat, ArmorType.Hat, ArmorType.Chest, ArmorType.Chest, ArmorType.Gloves, ArmorType.Gloves, ArmorType.Pants, ArmorType.Pants,
-			ArmorType.Back, ArmorType.Back, ArmorType.Keepsake, ArmorType.Amulet, ArmorType.Ring, ArmorType.Ring };
-
-		Player BuildPlayer()
+		/// <summary>The world's player whose inventory object also holds the UI handler: settings, windows, action bar and dialogue box.</summary>
+		Player BuildPlayer() => WorldTest.BuildPlayer(go =>
 		{
-			var go = new GameObject("Player");
-			go.SetActive(false);
-			go.tag = "Player";
-			go.AddComponent<Rigidbody2D>();
-			go.AddComponent<BoxCollider2D>().size = Vector2.one;
-			Make<Transform>("Graphics", go.transform);
-			Set(Wire(Make<PlayerAnimationLayers>("Animation", go.transform)), "_player", go.AddComponent<Player>());
-			var inv = Make<PlayerInventory>("Inventory", go.transform);
-			var bar = Make<Transform>("ActionBar", inv.transform);
-			var panel = Make<Transform>("InventoryPanel", inv.transform);
-			var icons = new List<ActionBarIcon>();
-			for (int i = 0; i < 65; i++)
-			{
-				var slot = Make<Slot>("Slot" + i, i < 10 ? bar : panel);
-				if (i < 10)
-				{
-					var icon = slot.gameObject.AddComponent<ActionBarIcon>();
-					Set(icon, "_hotKey", Make<TextMeshProUGUI>("HotKey", slot.transform));
-					icons.Add(icon);
-				}
-				if (i >= 50 && i <= 63)
-				{
-					Set(slot, "_armorSlot", true);
-					Set(slot, "_armorType", ArmorSlots[i - 50]);
-				}
-				if (i == 64) Set(slot, "_excludeFromAutoFill", true);
-			}
-			Set(inv, "_actionBarPanel", bar);
-			Set(inv, "_inventoryPanel", panel);
-			Set(inv, "_actionBarIcons", icons);
-			Set(inv, "_actionBarHighlight", new GameObject("Highlight"));
-			Set(inv, "_inventoryMajorTabs", new List<Transform>());
-			var panels = new List<Transform>();
-			for (int i = 0; i < 7; i++) panels.Add(Make<Transform>("Panel" + i, inv.transform));
-			Set(inv, "_panels", panels);
-			foreach (string label in new[] { "_coinsTMP", "_orbsTMP", "_ticketsTMP", "_attackTMP", "_defTMP" })
-				Set(inv, label, Make<TextMeshProUGUI>(label, inv.transform));
-			foreach (string image in new[] { "spell1Image", "spell2Image" })
-			{
-				Set(inv, image, Wire(Make<ItemImage>(image, inv.transform)));
-			}
-			var toggles = new List<VisibilityToggle>();
-			for (int i = 0; i < 5; i++)
-			{
-				var toggle = Make<VisibilityToggle>("Visible" + i, inv.transform);
-				var control = toggle.gameObject.AddComponent<Toggle>();
-				control.isOn = true;
-				Set(toggle, "_toggle", control);
-				toggles.Add(toggle);
-			}
-			Set(inv, "visibilityToggles", toggles);
-
-			var ui = inv.gameObject;
+			var ui = go.GetComponentInChildren<PlayerInventory>(true).gameObject;
 			var handler = ui.AddComponent<UIHandler>();
 			var settings = Make<PlayerSettings>("Settings", ui.transform);
 			Set(settings, "keybindsPrefab", Wire(Make<Keybind>("Keybind", Prefabs)));
@@ -227,11 +152,7 @@ namespace Wish.Tests
 			for (int i = 0; i < 3; i++) trigger.triggers.Add(new EventTrigger.Entry());
 			Set(talk, "_optionPrefab", option.gameObject);
 			Set(talk, "_dialogueScrollSpeed", 60f);
-
-			var player = go.GetComponent<Player>();
-			go.SetActive(true);
-			return player;
-		}
+		}, Prefabs);
 	}
 
 	public class CraftingTests : TownTest
