@@ -87,6 +87,32 @@ namespace Wish.Tests
 			return (host, UnityEngine.Object.FindObjectsOfType<NetworkManager>().Single(m => m != host));
 		}
 
+		/// <summary>The network manager prefab with the prefabs it spawns: the player (graphics, player, network player) and the world.</summary>
+		NetworkManager ManagerPrefab()
+		{
+			var playerPrefab = Prefab("Player");
+			new GameObject("Graphics").transform.SetParent(playerPrefab.transform);
+			playerPrefab.AddComponent<Player>();
+			playerPrefab.AddComponent<NetworkPlayer>();
+			var worldPrefab = Prefab("World");
+			worldPrefab.AddComponent<NetworkWorld>();
+			var prefabsOf = Prefab("NetworkManager").AddComponent<NetworkManager>();
+			prefabsOf.PlayerNetworkObject = new[] { playerPrefab };
+			prefabsOf.WorldNetworkObject = new[] { worldPrefab };
+			return prefabsOf;
+		}
+
+		/// <summary>A host and a joiner in session with the game's network manager, and the joiner's player spawned at (48, 68).</summary>
+		static (NetworkManager host, NetworkManager client, NetworkPlayer joiner) Join(NetworkManager managerPrefab)
+		{
+			var (host, client) = Session(managerPrefab.gameObject);
+			new GameObject("NetworkGameManager").AddComponent<NetworkGameManager>();
+			StandIn.RunFrames(2);
+			var joiner = (NetworkPlayer)client.InstantiatePlayer(0, new Vector3(48, 68));
+			StandIn.RunFrames(5);
+			return (host, client, joiner);
+		}
+
 		static GameSave NewSave()
 		{
 			var save = new GameObject("GameSave").AddComponent<GameSave>();
@@ -158,21 +184,7 @@ namespace Wish.Tests
 			new GameObject("Console").AddComponent<QuantumConsole>();
 			Active(Wire(Inactive("DayCycle").AddComponent<DayCycle>()));
 			var sleepCount = Active(Wire(Inactive("SleepCount").AddComponent<PlayerSleepCount>()));
-			var playerPrefab = Prefab("Player");
-			new GameObject("Graphics").transform.SetParent(playerPrefab.transform);
-			playerPrefab.AddComponent<Player>();
-			playerPrefab.AddComponent<NetworkPlayer>();
-			var worldPrefab = Prefab("World");
-			worldPrefab.AddComponent<NetworkWorld>();
-			var managerPrefab = Prefab("NetworkManager");
-			var prefabsOf = managerPrefab.AddComponent<NetworkManager>();
-			prefabsOf.PlayerNetworkObject = new[] { playerPrefab };
-			prefabsOf.WorldNetworkObject = new[] { worldPrefab };
-			var (host, client) = Session(managerPrefab);
-			new GameObject("NetworkGameManager").AddComponent<NetworkGameManager>();
-			StandIn.RunFrames(2);
-			var joiner = (NetworkPlayer)client.InstantiatePlayer(0, new Vector3(48, 68));
-			StandIn.RunFrames(5);
+			var (_, client, joiner) = Join(ManagerPrefab());
 
 			var clientWorld = UnityEngine.Object.FindObjectsOfType<NetworkWorld>().Single(w => w.networkObject.Networker == client.Networker);
 			Assert.Equal((5, 14, 30), (clientWorld.networkObject.day, clientWorld.networkObject.hour, clientWorld.networkObject.minute));
@@ -229,27 +241,14 @@ namespace Wish.Tests
 			slime.enemyName = "Slime";
 			typeof(AI).GetField("despawnOffScene", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(slime, true);
 			enemyPrefab.AddComponent<NetworkEnemy>();
-			var playerPrefab = Prefab("Player");
-			new GameObject("Graphics").transform.SetParent(playerPrefab.transform);
-			playerPrefab.AddComponent<Player>();
-			playerPrefab.AddComponent<NetworkPlayer>();
-			var managerPrefab = Prefab("NetworkManager");
-			var prefabsOf = managerPrefab.AddComponent<NetworkManager>();
-			prefabsOf.PlayerNetworkObject = new[] { playerPrefab };
+			var prefabsOf = ManagerPrefab();
 			prefabsOf.EnemyNetworkObject = new[] { enemyPrefab };
-			var worldPrefab = Prefab("World");
-			worldPrefab.AddComponent<NetworkWorld>();
-			prefabsOf.WorldNetworkObject = new[] { worldPrefab };
 			// Both peers share this process and so one EnemyManager: it wakes before the network
 			// exists, so it does not register (and dedupe) the other peer's copy as its own.
 			var enemies = Inactive("EnemyManager").AddComponent<EnemyManager>();
 			typeof(EnemyManager).GetField("enemies", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(enemies, new System.Collections.Generic.List<EnemyAI> { slime });
 			Active(enemies);
-			var (_, client) = Session(managerPrefab);
-			new GameObject("NetworkGameManager").AddComponent<NetworkGameManager>();
-			StandIn.RunFrames(2);
-			client.InstantiatePlayer(0, new Vector3(48, 68));
-			StandIn.RunFrames(5);
+			Join(prefabsOf);
 
 			EnemyAI onHost = EnemyManager.Instance.SpawnEnemyOnServer("Slime", new Vector3(10, 10), 101);
 			StandIn.RunFrames(5);
@@ -277,26 +276,13 @@ namespace Wish.Tests
 			PlayScene();
 			Active(Wire(Inactive("GameManager").AddComponent<GameManager>()));
 			Active(Wire(Inactive("ScenePortalManager").AddComponent<ScenePortalManager>()));
-			var playerPrefab = Prefab("Player");
-			new GameObject("Graphics").transform.SetParent(playerPrefab.transform);
-			playerPrefab.AddComponent<Player>();
-			playerPrefab.AddComponent<NetworkPlayer>();
-			var worldPrefab = Prefab("World");
-			worldPrefab.AddComponent<NetworkWorld>();
 			var pickupPrefab = Prefab("Pickup");
 			Wire(pickupPrefab.AddComponent<Pickup>());
 			pickupPrefab.AddComponent<Rigidbody2D>();
 			pickupPrefab.AddComponent<BoxCollider2D>().isTrigger = true;
-			var managerPrefab = Prefab("NetworkManager");
-			var prefabsOf = managerPrefab.AddComponent<NetworkManager>();
-			prefabsOf.PlayerNetworkObject = new[] { playerPrefab };
-			prefabsOf.WorldNetworkObject = new[] { worldPrefab };
+			var prefabsOf = ManagerPrefab();
 			prefabsOf.PickupNetworkObject = new[] { pickupPrefab };
-			var (host, client) = Session(managerPrefab);
-			new GameObject("NetworkGameManager").AddComponent<NetworkGameManager>();
-			StandIn.RunFrames(2);
-			var joiner = (NetworkPlayer)client.InstantiatePlayer(0, new Vector3(48, 68));
-			StandIn.RunFrames(5);
+			var (host, client, joiner) = Join(prefabsOf);
 			var hosting = UnityEngine.Object.FindObjectsOfType<NetworkPlayer>().Single(p => p.networkObject.Networker == host.Networker && p.networkObject.IsOwner);
 			hosting.transform.position = new Vector3(0, 0);
 
