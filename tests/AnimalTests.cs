@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -22,14 +21,8 @@ namespace Wish.Tests
 
 		protected FarmSceneTest()
 		{
-			StandIn.SetBuildScenes("Persistent", "Farm");
-			SceneManager.LoadScene(0);
-			SceneManager.LoadSceneAsync("Farm", LoadSceneMode.Additive);
-			Assert.True(StandIn.RunUntil(() => SceneManager.sceneCount == 2, 5f));
-			var character = new CharacterData { characterName = "Tester" };
-			foreach (ProfessionType p in Enum.GetValues(typeof(ProfessionType)))
-				character.Professions[p] = new Profession();
-			Make<GameSave>("GameSave").AddNewCharacter(character);
+			WorldTest.LoadFarm("Persistent", "Farm");
+			Make<GameSave>("GameSave").AddNewCharacter(WorldTest.NewCharacter());
 			Make<GameManager>("GameManager");
 			if (!AudioManager.Instance) Make<AudioManager>("AudioManager");
 			Make<ClothingLoader>("ClothingLoader").LoadedClothing = true; // the player's body layers are not built here

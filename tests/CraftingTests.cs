@@ -5,7 +5,6 @@ using System.Reflection;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
@@ -24,15 +23,9 @@ namespace Wish.Tests
 
 		protected TownTest()
 		{
-			StandIn.SetBuildScenes("Persistent", "Farm");
-			SceneManager.LoadScene(0);
-			SceneManager.LoadSceneAsync("Farm", LoadSceneMode.Additive);
-			Assert.True(StandIn.RunUntil(() => SceneManager.sceneCount == 2, 5f));
-			var character = new CharacterData { characterName = "Tester" };
-			foreach (ProfessionType p in Enum.GetValues(typeof(ProfessionType)))
-				character.Professions[p] = new Profession();
+			WorldTest.LoadFarm("Persistent", "Farm");
 			Save = Make<GameSave>("GameSave");
-			Save.AddNewCharacter(character);
+			Save.AddNewCharacter(WorldTest.NewCharacter());
 			Make<GameManager>("GameManager");
 			Wired<DayCycle>("DayCycle");
 			Make<CharacterClothingStyles>("ClothingStyles");
