@@ -110,6 +110,16 @@ namespace UnityEngine
 		static object RemapValue(object value, Dictionary<Object, Object> map)
 		{
 			if (value is Object o) return map.TryGetValue(o, out Object m) ? m : value;
+			// Serialized events and trigger entries are copied per clone, as Unity copies serialized data.
+			if (value is EventSystems.EventTrigger.Entry entry) return new EventSystems.EventTrigger.Entry { eventID = entry.eventID, callback = (Events.UnityEvent<EventSystems.BaseEventData>)RemapValue(entry.callback, map) };
+			if (value != null && value.GetType().Namespace == "UnityEngine.Events" && value.GetType().Name.StartsWith("UnityEvent"))
+			{
+				object copy = Activator.CreateInstance(value.GetType());
+				FieldInfo listeners = value.GetType().GetField("listeners", BindingFlags.Instance | BindingFlags.NonPublic);
+				((IList)listeners.GetValue(copy)).Clear();
+				foreach (object call in (IList)listeners.GetValue(value)) ((IList)listeners.GetValue(copy)).Add(call);
+				return copy;
+			}
 			if (value is Array array && array.Rank == 1)
 			{
 				var copy = (Array)array.Clone();
@@ -121,6 +131,13 @@ namespace UnityEngine
 			{
 				var copy = (IList)Activator.CreateInstance(value.GetType());
 				foreach (object item in list) copy.Add(RemapValue(item, map));
+				return copy;
+			}
+			if (value is IDictionary dictionary && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(Dictionary<,>))
+			{
+				// Each clone gets its own dictionary, as each instance of a component has its own.
+				var copy = (IDictionary)Activator.CreateInstance(value.GetType());
+				foreach (DictionaryEntry entry in dictionary) copy[RemapValue(entry.Key, map)] = RemapValue(entry.Value, map);
 				return copy;
 			}
 			return value;
