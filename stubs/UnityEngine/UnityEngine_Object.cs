@@ -137,7 +137,7 @@ namespace UnityEngine
 			{
 				// Each clone gets its own dictionary, as each instance of a component has its own.
 				var copy = (IDictionary)Activator.CreateInstance(value.GetType());
-				foreach (DictionaryEntry entry in dictionary) copy[RemapValue(entry.Key, map)] = RemapValue(entry.Value, map);
+				foreach (DictionaryEntry pair in dictionary) copy[RemapValue(pair.Key, map)] = RemapValue(pair.Value, map);
 				return copy;
 			}
 			return value;
