@@ -67,7 +67,7 @@ namespace Wish
                         {
                             // Clears the first riddle before pushing the second, so the two
                             // dialogues do not stack.
-                            DialogueController.Instance.CancelDialogue();
+                            DialogueController.Instance.CancelDialogue(false, null, true);
                             DialogueController.Instance.PushDialogue(new DialogueNode
                             {
                                 dialogueText = new List<string>
