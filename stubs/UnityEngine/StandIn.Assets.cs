@@ -82,6 +82,7 @@ namespace UnityEngine
 				asset.name = Path.GetFileName(path);
 				loaded[path] = asset;
 				Fill(asset, json);
+				FillDefaults(asset, 0);
 				if (asset is ScriptableObject so) so.SendCreated();
 				return asset;
 			}
@@ -120,6 +121,40 @@ namespace UnityEngine
 				if (field != null) field.SetValue(target, Convert(property.Value, field.FieldType));
 				else if (property.Name == "name" && target is Object o) o.name = property.Value.GetString();
 			}
+		}
+
+		/// <summary>
+		/// As the engine's serializer does, a serialized field the file leaves out holds an empty
+		/// string, an empty list or array, or a new instance of its serializable class, never null.
+		/// </summary>
+		static void FillDefaults(object target, int depth)
+		{
+			if (depth > 7) return;
+			for (Type t = target.GetType(); t != null && t != typeof(Object) && t != typeof(ScriptableObject) && t != typeof(object); t = t.BaseType)
+			{
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					if (f.IsInitOnly || f.IsNotSerialized || !(f.IsPublic || f.IsDefined(typeof(SerializeField), true))) continue;
+					Type ft = f.FieldType;
+					object value = f.GetValue(target);
+					if (value == null)
+					{
+						if (ft == typeof(string)) value = "";
+						else if (ft.IsArray && ft.GetArrayRank() == 1) value = Array.CreateInstance(ft.GetElementType(), 0);
+						else if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(ft);
+						else if (IsSerializableClass(ft)) value = Activator.CreateInstance(ft, true);
+						else continue;
+						f.SetValue(target, value);
+					}
+					if (IsSerializableClass(ft)) FillDefaults(value, depth + 1);
+				}
+			}
+		}
+
+		static bool IsSerializableClass(Type t)
+		{
+			return t.IsClass && !t.IsAbstract && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && !typeof(Delegate).IsAssignableFrom(t)
+				&& t.Namespace != null && !t.Namespace.StartsWith("System") && t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
 		}
 
 		static FieldInfo FindField(Type type, string name)
