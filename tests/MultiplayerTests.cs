@@ -95,11 +95,22 @@ namespace Wish.Tests
 			playerPrefab.AddComponent<Player>();
 			playerPrefab.AddComponent<NetworkPlayer>();
 			var worldPrefab = Prefab("World");
-			worldPrefab.AddComponent<NetworkWorld>();
+			worldPrefab.AddComponent<ObservedWorld>();
 			var prefabsOf = Prefab("NetworkManager").AddComponent<NetworkManager>();
 			prefabsOf.PlayerNetworkObject = new[] { playerPrefab };
 			prefabsOf.WorldNetworkObject = new[] { worldPrefab };
 			return prefabsOf;
+		}
+
+		/// <summary>The game's world sync, noting the progress and coin RPCs that reach this peer's copy.</summary>
+		class ObservedWorld : NetworkWorld
+		{
+			System.Collections.Generic.List<string> received; // made per copy: a clone would share the prefab's list
+			public System.Collections.Generic.List<string> Received => received ??= new();
+			static readonly FieldInfo values = typeof(RpcArgs).GetField("args", BindingFlags.NonPublic | BindingFlags.Instance);
+			void Note(string rpc, RpcArgs args) => Received.Add(rpc + "(" + string.Join(", ", (object[])values.GetValue(args)) + ")");
+			public override void SetProgressBoolWorld(RpcArgs args) { Note("SetProgressBoolWorld", args); base.SetProgressBoolWorld(args); }
+			public override void AddCoins(RpcArgs args) { Note("AddCoins", args); base.AddCoins(args); }
 		}
 
 		/// <summary>A host and a joiner in session with the game's network manager, and the joiner's player spawned at (48, 68).</summary>
@@ -184,7 +195,7 @@ namespace Wish.Tests
 			new GameObject("Console").AddComponent<QuantumConsole>();
 			Active(Wire(Inactive("DayCycle").AddComponent<DayCycle>()));
 			var sleepCount = Active(Wire(Inactive("SleepCount").AddComponent<PlayerSleepCount>()));
-			var (_, client, joiner) = Join(ManagerPrefab());
+			var (host, client, joiner) = Join(ManagerPrefab());
 
 			var clientWorld = UnityEngine.Object.FindObjectsOfType<NetworkWorld>().Single(w => w.networkObject.Networker == client.Networker);
 			Assert.Equal((5, 14, 30), (clientWorld.networkObject.day, clientWorld.networkObject.hour, clientWorld.networkObject.minute));
@@ -201,6 +212,19 @@ namespace Wish.Tests
 			joiner.SendChatMessage("hi");
 			StandIn.RunFrames(3);
 			Assert.Equal(2, Log.Count(line => line == "Ann: hi"));
+
+			// Issue 6: a world flag and coins set on the host reach the client. Both peers share this
+			// process's one GameSave and its static events, so the shared total also takes the client's
+			// copy of the change and the echo that the client's world sends back (which its own process,
+			// where only its world listens, would not): the client is read on what its world receives.
+			save.CurrentSave.worldData.coins = 800;
+			Active(Wire(Inactive("FloatingText").AddComponent<FloatingTextManager>(), typeof(FloatingText)));
+			var hosting = UnityEngine.Object.FindObjectsOfType<NetworkPlayer>().Single(p => p.networkObject.Networker == host.Networker && p.networkObject.IsOwner);
+			save.SetProgressBoolWorld("BridgeRepaired", true);
+			save.AddCoins(hosting.networkObject.NetworkId, 50, true, false); // Player.AddMoney's call, without its sound
+			Assert.Equal(850, save.CurrentWorld.coins);
+			StandIn.RunFrames(3);
+			Assert.Equal(new[] { "SetProgressBoolWorld(BridgeRepaired, True)", "AddCoins(" + hosting.networkObject.NetworkId + ", 50)" }, ((ObservedWorld)clientWorld).Received);
 			AssertNoExceptions();
 		}
 
