@@ -47,7 +47,11 @@ namespace BeardedManStudios.Forge.Networking.Unity
 			Action[] actions = queue.ToArray();
 			queue.Clear();
 			foreach (Action action in actions)
-				action();
+			{
+				// As in the engine's own messages, a failing action is logged and the others still run.
+				try { action(); }
+				catch (Exception e) { UnityEngine.Debug.LogException(e); }
+			}
 		}
 	}
 }
