@@ -1,15 +1,6 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
-using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
-
 namespace Wish
 {
-	public static partial class HelpNotificationType
+	public static class HelpNotificationType
 	{
 		public const int Tutorial = 0;
 	}

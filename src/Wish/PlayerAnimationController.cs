@@ -1,15 +1,8 @@
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.Tilemaps;
-using TMPro;
 
 namespace Wish
 {
-	public partial class PlayerAnimationController : MonoBehaviour
+	public class PlayerAnimationController : MonoBehaviour
 	{
 	}
 }

@@ -58,24 +58,6 @@ namespace Wish
 		/// <summary>
 		/// True only when non-empty bytes deserialize to a non-null value; otherwise data is new T().
 		/// </summary>
-		public static bool DeserializeMeta<T>(byte[] meta, out T data) where T : new()
-		{
-			if (meta != null && meta.Length != 0)
-			{
-				try
-				{
-					data = ZeroFormatter.ZeroFormatterSerializer.Deserialize<T>(meta);
-				}
-				catch (Exception e)
-				{
-					Debug.Log(e);
-					data = new T();
-					return false;
-				}
-				return data != null;
-			}
-			data = new T();
-			return false;
-		}
+		public static bool DeserializeMeta<T>(byte[] meta, out T data) where T : new() => Decoration.DeserializeMeta(meta, out data);
 	}
 }
