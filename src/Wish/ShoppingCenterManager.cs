@@ -44,6 +44,7 @@ namespace Wish
         {
             // Woman1 is hidden for one second, reappears, and starts walking 0.75 s later.
             AI woman1 = GameObject.Find("Woman1").GetComponent<AI>();
+            npcPosition.TryAdd(woman1, woman1.transform.position);
             woman1.transform.position = npcPosition[woman1];
 
             npcPosition[woman1] = woman1.transform.position;
@@ -59,6 +60,7 @@ namespace Wish
             });
 
             AI woman2 = GameObject.Find("Woman2").GetComponent<AI>(); 
+            npcPosition.TryAdd(woman2, woman2.transform.position);
             woman2.transform.position = npcPosition[woman2];
             woman2.gameObject.SetActive(true);
             // Woman2 walks at once and is hidden 0.75 s after reaching the end of its path.
@@ -68,6 +70,7 @@ namespace Wish
             });
 
             AI nathan = GameObject.Find("Nathaniel").GetComponent<AI>(); 
+            npcPosition.TryAdd(nathan, nathan.transform.position);
             nathan.transform.position = npcPosition[nathan];
             nathan.gameObject.SetActive(true);
             nathan.SetFullPath();
