@@ -150,7 +150,7 @@ namespace Wish.Tests
 
 		// I5: bulletin boards
 		[Fact]
-		public void SunHavenBoardOffersItsFirstTasksAndAcceptingOneStartsItAndDimsItsNote()
+		public void TheHomeTownBoardOffersItsFirstTasksAndAcceptingOneStartsItAndDimsItsNote()
 		{
 			Manager();
 			var tasks = new GameObject("BulletinBoardManager");
