@@ -101,6 +101,7 @@ namespace Wish.Tests
 			go.AddComponent<Rigidbody2D>();
 			go.AddComponent<BoxCollider2D>().size = new Vector2(0.5f, 0.5f);
 			var graphics = Make<MeshGenerator>("Graphics", go.transform);
+			graphics.gameObject.AddComponent<MeshRenderer>();
 			graphics.Squares = new List<Square> { new Square { TopLeft = new Vector2(0, pixels), TopRight = new Vector2(pixels, pixels) } };
 			return go.AddComponent<T>();
 		}

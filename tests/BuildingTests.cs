@@ -219,6 +219,7 @@ namespace Wish.Tests
 			var prefab = Placeable<RecordPlayer>(10540);
 			Make<Animator>("Graphics", prefab.transform);
 			var player = (RecordPlayer)GameManager.Instance.SetDecorationSubTile(new Vector3Int(12, 0, 0), 10540);
+			var other = (RecordPlayer)GameManager.Instance.SetDecorationSubTile(new Vector3Int(24, 0, 0), 10540);
 			Press(KeyCode.Alpha5);
 			player.Interact(0);
 			Assert.Equal(new[] { "Requires a record to play!" }, Notices);
@@ -227,6 +228,7 @@ namespace Wish.Tests
 			StandIn.Step();
 			NoExceptions();
 			Assert.Equal(1, player.Graphics.GetComponent<Animator>().GetInteger("Animation"));
+			Assert.Equal(0, other.Graphics.GetComponent<Animator>().GetInteger("Animation"));
 			Assert.Contains(Object.FindObjectsOfType<AudioSource>(), a => a.clip && a.clip.name == "Farm Song" && a.isPlaying);
 			Assert.Equal("Stop", player.InteractionPoint.interactionText[0]);
 		}

@@ -170,7 +170,9 @@ namespace Wish.Tests
 			Set(table, "craftingUI", ui);
 			Set(table, "_craftingRecipes", new List<Recipe> { recipe });
 			Set(table, "_craftingPanelPrefab", Wired<CraftingPanel>("Panel", Prefabs));
-			Set(table, "_notificationBubblePrefab", Wired<CraftingNotificationBubble>("Bubble", Prefabs));
+			var bubble = Wired<CraftingNotificationBubble>("Bubble", Prefabs);
+			bubble.gameObject.AddComponent<RectTransform>();
+			Set(table, "_notificationBubblePrefab", bubble);
 			var placeable = Make<Placeable>("WorkbenchItem", Prefabs);
 			placeable._decoration = table;
 			ItemDatabase.GetItemData(Workbench).useItem = placeable;

@@ -40,18 +40,6 @@ namespace Wish.Tests
 			seed.useItem = seeds;
 		}
 
-		/// <summary>A tool's use item as its prefab holds it: an animator, a selection outline, a short swing.</summary>
-		void MakeTool<T>(int id) where T : Tool
-		{
-			var tool = Make<T>(typeof(T).Name, Hold);
-			tool.gameObject.AddComponent<Animator>();
-			Set(tool, "_selection", Make<SpriteRenderer>("Selection", tool.transform).gameObject);
-			Set(tool, "_useAnimation", false);
-			Set(tool, "_animationLength", 0.25f);
-			Set(tool, "_actionDelay", 0.1f);
-			ItemDatabase.GetItemData(id).useItem = tool;
-		}
-
 		/// <summary>Puts the item in a hotbar slot, picks that slot with its number key and points the mouse at a tile.</summary>
 		void HoldItem(int id, int amount, int slot, Vector2Int at)
 		{
@@ -91,6 +79,9 @@ namespace Wish.Tests
 			TileManager.onFarm -= record;
 			Assert.Equal(new byte[] { 1, 2, 3 }, events);
 			Assert.True(Tiles.IsWatered(Plot));
+			Assert.Equal(FarmingTileInfo.Watered, GameSave.Instance.GetFarmingInfo(Plot, Scene));
+			// destroying the same plot in another scene leaves this scene's save as it is
+			Tiles.DestroyFarmingTile(Plot, (short)(Scene + 1));
 			Assert.Equal(FarmingTileInfo.Watered, GameSave.Instance.GetFarmingInfo(Plot, Scene));
 			// another player applies the event's byte as the tile's state (NetworkPlayer casts it)
 			Assert.Equal(new[] { FarmingTileInfo.Farmable, FarmingTileInfo.Hoed, FarmingTileInfo.Watered }, events.Select(b => (FarmingTileInfo)b));

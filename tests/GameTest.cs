@@ -76,8 +76,8 @@ namespace Wish.Tests
 			return value;
 		}
 
-		/// <summary>The exceptions the frame loop caught and logged, as the engine's console shows them.</summary>
-		protected IEnumerable<string> Exceptions => Log.Where(line => line.StartsWith("Exception"));
+		/// <summary>The exceptions the frame loop and the tweens caught and logged, as the engine's console shows them.</summary>
+		protected IEnumerable<string> Exceptions => Log.Where(line => line.StartsWith("Exception") || line.StartsWith("Error: DOTween: a tween was killed by an error"));
 
 		protected void AssertNoExceptions() => Assert.Empty(Exceptions);
 

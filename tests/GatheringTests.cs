@@ -37,6 +37,20 @@ namespace Wish.Tests
 		{
 			Tree tree = MakeTree(new Vector3Int(60, 0, 0));
 			tree.data.mushroom = true;
+			// the axe hits the tree under the cursor and shows its hit particles
+			var hitParticle = Make<Transform>("AxeHit", Hold).gameObject;
+			Set(MakeTool<Axe>(3101), "_hitParticles", new System.Collections.Generic.List<GameObject> { hitParticle });
+			Player.transform.position = new Vector3(10.5f, 0.5f);
+			Inv.AddItem(3101, 1, 0);
+			Press(KeyCode.Alpha1);
+			StandIn.SetMousePosition(new Vector3(10.5f, 0.5f * Mathf.Sqrt(2f)));
+			StandIn.RunFrames(2);
+			StandIn.SetMouseButton(0, true);
+			StandIn.Step();
+			StandIn.SetMouseButton(0, false);
+			StandIn.RunFrames(30);
+			Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "AxeHit(Clone)");
+			AssertNoExceptions();
 			tree.Hit(10, Vector3.zero, false);
 			StandIn.RunFrames(180);
 			var logs = Object.FindObjectsOfType<Pickup>().Where(p => p.Item.ID() == 3001).ToList();
@@ -232,6 +246,12 @@ namespace Wish.Tests
 			StandIn.Step();
 			var rod = (FishingRod)Player.UseItem;
 
+			// a cast that would land on dry ground is called off, and the next cast still reels in
+			StandIn.SetMousePosition(new Vector3(-10f, 0f, 0f));
+			StandIn.SetMouseButton(0, true);
+			StandIn.RunFrames(120);
+			StandIn.SetMouseButton(0, false);
+			StandIn.RunFrames(60);
 			StandIn.SetMousePosition(new Vector3(10f, 0f, 0f));
 			StandIn.SetMouseButton(0, true);
 			StandIn.RunFrames(120);

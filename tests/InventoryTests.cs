@@ -24,6 +24,19 @@ namespace Wish.Tests
 			var hat = (MeshGenerator)Field(Player.AnimationLayers, "_hat");
 			Assert.True(hat.gameObject.activeSelf);
 			Assert.Equal("Knight Hat N", hat.sprite.name);
+
+			// L opens the quest log and a second L closes it; M opens the map
+			MakeDay();
+			var ui = UIHandler.Instance;
+			Set(ui, "playerInventory", Inv);
+			Set(ui, "map", MultiplayerTests.Wire(Make<Map>("Map", Hold)));
+			foreach (string panel in new[] { "equipmentPanel", "giftingPanel" }) Set(Inv, panel, new GameObject(panel));
+			Press(KeyCode.L);
+			Assert.True(Inv.IsQuestLogOpen());
+			Press(KeyCode.L);
+			Assert.False(((GameObject)Field(ui, "_inventoryUI")).activeSelf);
+			Press(KeyCode.M);
+			Assert.True(Inv.IsMapOpen());
 			AssertNoExceptions();
 		}
 

@@ -367,6 +367,10 @@ namespace Wish.Tests
 			UnityEngine.Object.DontDestroyOnLoad(stray);
 			GameSave.Instance.CurrentWorld.coins = 950;
 			ScenePortalSpot.playerHouseNumber = 2;
+			// the handlers a network world registers for the session
+			GameSave.onSetProgressIntWorldFromRPC += (key, value) => { };
+			GameSave.onAddOrbs += (id, amount) => { };
+			GameSave.onAddTickets += (id, amount) => { };
 
 			UIHandler.ExitGameImmediate();
 			Assert.True(StandIn.RunUntil(() => SceneManager.GetActiveScene().buildIndex == 0, 5f));
@@ -377,6 +381,7 @@ namespace Wish.Tests
 			Assert.Equal(1, SceneManager.sceneCount);
 			Assert.Equal(0, ScenePortalSpot.playerHouseNumber);
 			Assert.Null(ScenePortalManager.onLoadedWorld);
+			Assert.Equal(new System.Delegate[] { null, null, null }, new System.Delegate[] { GameSave.onSetProgressIntWorldFromRPC, GameSave.onAddOrbs, GameSave.onAddTickets });
 			Assert.False(ScenePortalManager.Instance.FinishedLoadingGame);
 			GameSave.Instance.LoadAllCharacters();
 			Assert.Equal(950, GameSave.Instance.Saves.Single().worldData.coins);

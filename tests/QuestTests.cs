@@ -157,6 +157,8 @@ namespace Wish.Tests
 			tasks.SetActive(false);
 			var manager = tasks.AddComponent<BulletinBoardManager>();
 			Set(manager, "sunHavenBulletinBoardQuests", new[] { "FireCrystalDeliveryQuest", "PracticeApplesQuest" }.Select(QuestManager.Instance.GetQuest).ToList());
+			foreach (string pool in new[] { "withergateBulletinBoardQuests", "nelvariBulletinBoardQuests" })
+				Set(manager, pool, new List<QuestAsset> { QuestManager.Instance.GetQuest("Intro1Quest") });
 			tasks.SetActive(true);
 			var go = new GameObject("BulletinBoard");
 			go.SetActive(false);
@@ -172,6 +174,8 @@ namespace Wish.Tests
 			StandIn.Step();
 			board.Initialize();
 
+			// each town's board draws its tasks from its own pool
+			Assert.Equal("Intro1Quest", Save.GetProgressStringCharacter("WithergateTask0"));
 			board.Interact(0);
 			Assert.True(Field<GameObject>(board, "ui").activeSelf);
 			Assert.Equal(new[] { "Fire Crystal Delivery", "Practice Apples" }, notes.Select(n => Field<TextMeshProUGUI>(n, "questNameTMP").text));

@@ -62,6 +62,13 @@ namespace Wish.Tests
 			var stand = Stand<PetStand>();
 			Set(stand, "petToBuy", "cat");
 			Set(stand, "price", 500);
+			// too few coins: nothing is bought, and the stand opens again later
+			Coins = 400;
+			stand.Interact(0);
+			Assert.Equal("Would you like to buy this cat for 500 coins?", WaitForLine());
+			Choose("Yes.");
+			StandIn.RunUntil(() => !Talk.DialogueOnGoing, 5f);
+			Assert.False(Save.GetProgressBoolCharacter("petunlockcat"));
 			Coins = 1000;
 			stand.Interact(0);
 			Assert.Equal("Would you like to buy this cat for 500 coins?", WaitForLine());

@@ -96,7 +96,7 @@ namespace Wish
                 var damage = tree.Hit(power, Player.Instance.transform.position, crit);
                 // A dying tree reports 10000 damage to listeners so they treat the hit as the
                 // killing blow regardless of the amount dealt.
-                onAxeHit.Invoke(new Vector2Int(tree.Position.x, tree.Position.y), tree.Dying ? 10000 : damage,
+                onAxeHit?.Invoke(new Vector2Int(tree.Position.x, tree.Position.y), tree.Dying ? 10000 : damage,
                     _breakingPower, crit);
                 if (_hitParticles != null && _hitParticles.Count > 0)
                 {
@@ -110,7 +110,7 @@ namespace Wish
                 gatherable.Hit(power, _breakingPower, crit);
                 // The Wood branch always sends 10000 here, since the object reference is non-null
                 // inside this branch.
-                onAxeHit.Invoke(new Vector2Int(gatherable.Position.x, gatherable.Position.y), gatherable ? 10000 : power,
+                onAxeHit?.Invoke(new Vector2Int(gatherable.Position.x, gatherable.Position.y), gatherable ? 10000 : power,
                     _breakingPower, crit);
             }
             else if (_currentTree && _currentTree.Placed && _currentTree.axeable)

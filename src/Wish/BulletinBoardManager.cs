@@ -80,8 +80,13 @@ namespace Wish
             }
             else
             {
-                // The candidate pool is the SunHaven list for every board type.
-                var currentQuests = sunHavenBulletinBoardQuests;
+                // Each board draws from its own pool.
+                var currentQuests = boardType switch
+                {
+                    BulletinBoardType.Withergate => withergateBulletinBoardQuests,
+                    BulletinBoardType.Nelvari => nelvariBulletinBoardQuests,
+                    _ => sunHavenBulletinBoardQuests
+                };
                 // Replaces this board's picked list, so the second pick can exclude the first.
                 var currentQuestTasks = currentTasks[boardType] = new();
 

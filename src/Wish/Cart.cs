@@ -226,7 +226,7 @@ namespace Wish
             _rightClosed.gameObject.SetActive(!_leftDoor);
             GetComponent<Animator>().SetBool("On", true);
 
-            LightFlicker _flicker = _sparks.GetComponentInChildren<LightFlicker>();
+            LightFlicker _flicker = _sparks.GetComponentInChildren<LightFlicker>(true);
             if (start == MinecartRide.Start || start == MinecartRide.Constant) {
                 _sparks.gameObject.SetActive(false);
                 DOVirtual.DelayedCall(1f, () => {

@@ -394,6 +394,7 @@ namespace Wish
         protected void CancelFishingAnimation()
         {
             FinishAttackAnimation();
+            _frameRate = 8;
             CurrentFish = null;
             TargetFish = null;
             Reeling = false;

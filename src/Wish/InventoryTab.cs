@@ -4,8 +4,8 @@ namespace Wish
 	{
 		Inventory = 0,
 		SkillTree = 1,
-		QuestList = 2,
-		Map = 3,
+		QuestList = 3,
+		Map = 4,
 		Pause = 6,
 	}
 }

@@ -108,13 +108,16 @@ namespace Wish
 
 
         /// <summary>
-        /// A shortfall returns silently and leaves the dialogue open. Otherwise the pet is unlocked
+        /// A shortfall ends the interaction without a purchase. Otherwise the pet is unlocked
         /// before the gold is taken, and the dialogue closes.
         /// </summary>
         private void BuyPet()
         {
             if (SingletonBehaviour<GameSave>.Instance.CurrentWorld.coins < price)
+            {
+                EndInteract(0);
                 return;
+            }
 
             SingletonBehaviour<GameSave>.Instance.SetProgressBoolCharacter("petunlock" + petToBuy, true);
             Player.Instance.AddMoney(-price);

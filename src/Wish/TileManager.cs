@@ -228,9 +228,7 @@ namespace Wish
                 crop.DropSeeds();
             }
 
-            // SetFarmTileFromRPC has already saved Blank for the given scene. This saves again
-            // under the active scene index instead.
-            GameSave.Instance.SaveFarmingInfo(position, (byte) ScenePortalManager.ActiveSceneIndex, FarmingTileInfo.Blank);
+            GameSave.Instance.SaveFarmingInfo(position, (byte) scene, FarmingTileInfo.Blank);
             onFarm?.Invoke(position, scene,(byte)0);
         }
 

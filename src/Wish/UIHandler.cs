@@ -421,8 +421,10 @@ namespace Wish
             GameSave.onSetProgressBoolWorldFromRPC = null;
             GameSave.onSetProgressFloatWorldFromRPC = null;
             GameSave.onSetProgressStringWorldFromRPC = null;
-            GameSave.onSetProgressStringWorldFromRPC = null;
+            GameSave.onSetProgressIntWorldFromRPC = null;
             GameSave.onAddCoins = null;
+            GameSave.onAddOrbs = null;
+            GameSave.onAddTickets = null;
 
             Axe.onAxeHit = null;
             Pickaxe.onPickaxeHit = null;

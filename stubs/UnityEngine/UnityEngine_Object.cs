@@ -99,7 +99,7 @@ namespace UnityEngine
 			{
 				foreach (FieldInfo f in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
-					if (f.IsInitOnly || f.FieldType.IsPrimitive || f.FieldType == typeof(string)) continue;
+					if (f.FieldType.IsPrimitive || f.FieldType == typeof(string)) continue;
 					object value = f.GetValue(target);
 					object mapped = RemapValue(value, map);
 					if (!ReferenceEquals(mapped, value)) f.SetValue(target, mapped);
