@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -183,7 +184,7 @@ namespace Wish.Tests
 			go.AddComponent<BoxCollider2D>();
 			var npc = go.AddComponent<NPCAI>();
 			Set(npc, "_npcName", name);
-			Set(npc, "_dialogueCycles", new List<TextAsset>(cycles));
+			Set(npc, "_dialogueCycles", cycles.Select(text => new DialogueCycle { text = text }).ToList());
 			go.SetActive(true);
 			return npc;
 		}
@@ -222,8 +223,16 @@ namespace Wish.Tests
 			route.paths = new List<NPCPathDescription> {
 				new NPCPathDescription { hour = 6f, endFacingDirection = Direction.East, path = new List<PathDescription> { new PathDescription { location = new Vector2(1, 0) } } },
 				new NPCPathDescription { hour = 9.5f, endFacingDirection = Direction.West, path = new List<PathDescription> { new PathDescription { location = new Vector2(1, 0) }, new PathDescription { location = new Vector2(3, 0) } } } };
-			var prefab = Npc("Lynn", Prefabs);
-			Set(prefab, "_npcPaths", new List<NPCPath> { route });
+			var dayB = Asset<Progress>("DayB");
+			dayB.progressID = "DayB";
+			var routeB = Asset<NPCPath>("LynnDayB");
+			routeB.worldProgressTokens = new List<Progress> { dayB };
+			routeB.paths = new List<NPCPathDescription>();
+			var prefab = Npc("Lynn", Prefabs, Text("LynnCycle1", "Dialogue::Good morning!\nEnd"));
+			Set(prefab, "_npcPaths", new List<NPCPath> { route, routeB });
+			Set(prefab, "_oneLiners", new List<TextAsset> { Text("LynnOneLiner", "Dialogue::Busy day.\nEnd") });
+			// Today's cycle is used: one-liners until the next day.
+			Save.SetProgressIntCharacter("UsedDialogueCycleLynn", 2);
 			var manager = Manager(prefab);
 			var lynn = manager.GetRealNPC("Lynn");
 
@@ -236,6 +245,18 @@ namespace Wish.Tests
 			Assert.Equal(AIState.Pathing, lynn.AIState);
 			Assert.True(StandIn.RunUntil(() => lynn.FacingDirection == Direction.West, 20f));
 			Assert.True(Vector2.Distance(lynn.transform.position, new Vector2(3, 0)) < 0.5f);
+			Assert.Equal("Busy day.", lynn.dialogueTree["00"].dialogueText[0]);
+
+			// The night moves the clock to day 3: DayB, its route and the new day's cycle.
+			new GameObject("GlobalLight").AddComponent<Light>();
+			new GameObject("SceneSettings").AddComponent<SceneSettingsManager>();
+			DayCycle.Instance.Initialize();
+			DayCycle.Instance.GoToNextDay();
+			Assert.Equal(3, DayCycle.Day);
+			Assert.True(Save.GetProgressBoolWorld("DayB"));
+			Assert.False(Save.GetProgressBoolWorld("DayA"));
+			Assert.Same(routeB, lynn.NPCPath);
+			Assert.Equal("Good morning!", lynn.dialogueTree["00"].dialogueText[0]);
 			AssertNoExceptions();
 		}
 
@@ -248,9 +269,8 @@ namespace Wish.Tests
 			Save.SetProgressBoolCharacter("Married", true);
 			Save.SetProgressBoolCharacter("MarriedToLynn", true);
 			Save.CurrentSave.characterData.Relationships["Lynn"] = 90f;
-			var bernard = Npc("Bernard");
+			var bernard = Npc("Bernard", Text("BernardCycle1", "Dialogue::Welcome.\nEnd"));
 			Set(bernard, "_shopKeeper", true);
-			Set(bernard, "_dialogueCycles", new List<TextAsset> { Text("BernardCycle1", "Dialogue::Welcome.\nEnd") });
 
 			bernard.Interact(0);
 			StandIn.RunFrames(90);
@@ -279,7 +299,10 @@ namespace Wish.Tests
 		[Fact]
 		public void NpcTreeOpensAtChunkZeroAndOptionLeadsToItsResponse()
 		{
-			var npc = Npc("Anne", Text("AnneCycle1", "Dialogue::Hello\nOption1::Hi there\nResponse1::Hey XX!\nEnd"));
+			var npc = Npc("Anne");
+			// The first cycle waits for 10 relationship points: at 0 it is skipped.
+			Set(npc, "_dialogueCycles", new List<DialogueCycle> { new DialogueCycle { relationshipRequirement = 10, text = Text("AnneHeartCycle", "Dialogue::You came back!\nEnd") },
+				new DialogueCycle { text = Text("AnneCycle1", "Dialogue::Hello\nOption1::Hi there\nResponse1::Hey XX!\nEnd") } });
 			npc.Interact(0);
 			StandIn.RunFrames(60);
 			Assert.True(npc.dialogueTree.ContainsKey("00") && npc.dialogueTree.ContainsKey("01"));

@@ -23,7 +23,7 @@ namespace Wish
 		[SerializeField] private string _questLocation;
 
 		[Header("Dialogue")]
-		[SerializeField] private List<TextAsset> _dialogueCycles = new List<TextAsset>();
+		[SerializeField] private List<DialogueCycle> _dialogueCycles = new List<DialogueCycle>();
 		[SerializeField] private List<TextAsset> _oneLiners = new List<TextAsset>();
 		[SerializeField] private List<QuestAsset> _dailyQuests = new List<QuestAsset>();
 		[SerializeField] private List<NPCPath> _npcPaths = new List<NPCPath>();
@@ -272,15 +272,15 @@ namespace Wish
 		}
 
 		/// <summary>
-		/// The first story cycle not yet used, unless one was already used today or only one-liners
-		/// are wanted; otherwise a random one-liner.
+		/// The first story cycle not yet used whose relationship requirement is met, unless one was
+		/// already used today or only one-liners are wanted; otherwise a random one-liner.
 		/// </summary>
 		public void GenerateCycleOnly(bool fromNewDay)
 		{
 			TextAsset cycle = null;
 			if (!_oneLinersOnly && !UsedCycleToday())
 			{
-				cycle = _dialogueCycles.FirstOrDefault(text => text && !GameSave.Instance.GetProgressBoolCharacter(text.name));
+				cycle = DialogueSelector.GetText(ref _dialogueCycles, NPCName, out DialogueCycle _);
 			}
 			_currentCycle = cycle ? cycle : RandomOneLiner();
 		}

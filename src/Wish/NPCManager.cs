@@ -81,6 +81,13 @@ namespace Wish
 
             GenerateNPCQuestsAndCycles(false);
 
+            // Each new day sets its DayA/DayB flag, the routes and the day's cycles again.
+            DayCycle.OnDayStart += () =>
+            {
+                GenerateNPCPaths();
+                GenerateNPCQuestsAndCycles(true);
+            };
+
             initialized = true;
         }
 
