@@ -223,13 +223,29 @@ namespace Wish
 
 		/// <summary>
 		/// Tops up matching stacks first, then the given slot if it is empty, then the first empty
-		/// slots. What does not fit is dropped at the player's feet.
+		/// slots. What does not fit is dropped at the player's feet. Coins (60000), orbs (60001) and
+		/// tickets (60002) given to the player go to the wallet instead.
 		/// </summary>
 		public void AddItem(Item item, int amount, int slot, bool showNotification)
 		{
 			SetUpIfNeeded();
 			if (item == null || item.ID() == 0 || amount <= 0)
 				return;
+			if (Player.Instance && Player.Instance.Inventory == this)
+			{
+				switch (item.ID())
+				{
+					case 60000:
+						Player.Instance.AddMoney(amount, showNotification);
+						return;
+					case 60001:
+						Player.Instance.AddOrbs(amount, showNotification);
+						return;
+					case 60002:
+						Player.Instance.AddTickets(amount, showNotification);
+						return;
+				}
+			}
 			int stackSize = StackSize(item);
 			int remaining = amount;
 			for (int i = 0; i < Items.Count && remaining > 0; i++)
