@@ -65,6 +65,14 @@ namespace Wish.Tests
 		public void WalkingIntoADoorFadesSavesLoadsItsSceneAndPlacesThePlayer()
 		{
 			MakeDay();
+			// Each area scene holds its own GameManager; a chair is saved for Town (build index 2).
+			ScenePortalManager.onLoadedScene += () => Make<GameManager>("GameManager");
+			var chair = Make<Decoration>("Chair", Hold);
+			chair.size = new Vector2Int(6, 6);
+			var placeable = Make<Placeable>("ChairItem", Hold);
+			placeable._decoration = chair;
+			ItemDatabase.GetItemData(10510).useItem = placeable;
+			GameSave.Instance.SaveDecoration(new DecorationPositionData { x = 12, y = 12, id = 10510, sceneID = 2 });
 			MakeDoor(new Vector3(20, 10));
 			Player.transform.position = new Vector3(17, 10);
 			var fade = ScenePortalManager.Instance.screenFade;
@@ -75,6 +83,13 @@ namespace Wish.Tests
 			Assert.Equal(0f, fade.color.a);
 			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(DataPath, "Saves", "Tester.save")));
 			Assert.False(Player.Paused);
+			// Back to the farm and to Town again: the chair stands once.
+			foreach (string area in new[] { "Farm", "Town" })
+			{
+				ScenePortalManager.Instance.ChangeScene(new Vector2(3, 4), area);
+				Assert.True(StandIn.RunUntil(() => !GameManager.SceneTransitioning, 5f));
+			}
+			Assert.Single(UnityEngine.Object.FindObjectsOfType<Decoration>(), d => d.id == 10510);
 			AssertNoExceptions();
 		}
 	}

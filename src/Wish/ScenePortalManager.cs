@@ -323,9 +323,9 @@ namespace Wish
 
             LoadingScenes = false;
 
-            // This adds another handler on every scene change, so decoration loading runs once per
-            // change made so far.
-            GameManager.onGameManagerInitialized += () => { GameSave.Instance.LoadDecorations(); };
+            // Subscribed once: the new area's GameManager loads its saved decorations when it starts.
+            GameManager.onGameManagerInitialized -= GameSave.Instance.LoadDecorations;
+            GameManager.onGameManagerInitialized += GameSave.Instance.LoadDecorations;
             InitializeScene();
             GameSave.Instance.LoadFarmingInfo();
             GameSave.Instance.LoadTileInfo();
