@@ -345,4 +345,66 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 	}
+
+	/// <summary>
+	/// The talking scene with the owner's UI on the player's inventory object, as the player prefab
+	/// holds them, and the hearts pop-up.
+	/// </summary>
+	public class GiftTests : QuestTest
+	{
+		Transform hearts;
+
+		protected override void AddToPlayer(GameObject player)
+		{
+			base.AddToPlayer(player);
+			// In place of the talking scene's bare UI: the owner's UI on the inventory's object, with its windows, settings and map.
+			Object.Destroy(UIHandler.Instance.gameObject);
+			var inventory = player.GetComponentInChildren<PlayerInventory>(true);
+			var ui = inventory.gameObject.AddComponent<UIHandler>();
+			foreach (var window in new[] { "_cookingUI", "_inventoryUI", "_craftingTableUI", "_externalUI", "_overnightUI", "equipmentPanel", "giftingPanel" })
+			{
+				var w = Ui(window, inventory.transform);
+				w.SetActive(false);
+				Set(window.StartsWith("_") ? ui : inventory, window, w);
+			}
+			MultiplayerTests.Wire(ui, typeof(PlayerSettings), typeof(Keybind));
+			var map = Ui("Map");
+			map.SetActive(false);
+			ui.map = MultiplayerTests.Wire(map.AddComponent<Map>());
+			Object.FindObjectOfType<global::Wish.Prefabs>().closeUISound = new AudioClip { length = 0.1f };
+			var heart = Ui("Heart", Prefabs);
+			Ui("Fill", heart.transform).AddComponent<Image>();
+			var hud = Ui("RelationshipHUD").AddComponent<RelationshipHUD>();
+			Set(hud, "heartIconPrefab", heart);
+			Set(hud, "heartIconPanel", hearts = Ui("Hearts", hud.transform).transform);
+			hearts.gameObject.SetActive(false);
+		}
+
+		// I3: a gift shows on the hearts, and is offered once a day
+		[Fact]
+		public void ALovedGiftFillsTheHeartsAndNoSecondGiftIsOfferedThatDay()
+		{
+			var prefab = Npc("Lynn", Prefabs, Text("LynnCycle1", "Dialogue::Hi!\nEnd"));
+			Set(prefab, "_romanceable", true);
+			Set(prefab, "_lovedGifts", new List<ItemData> { ItemDatabase.GetItemData(1000) });
+			var lynn = Manager(prefab).GetRealNPC("Lynn");
+			Save.CurrentSave.characterData.Relationships["Lynn"] = 10f;
+
+			lynn.Interact(0);
+			StandIn.RunFrames(90);
+			Press(KeyCode.Return); // Give gift
+			Player.Inventory.AddItem(1000, 1, PlayerInventory.GIFT_INDEX); // an apple laid in the gift slot
+			Press(KeyCode.Escape); // closing the inventory gives the apple
+			Assert.StartsWith("I love it!", DialogueText.text);
+			Press(KeyCode.Return);
+
+			Assert.Equal(12f, Save.CurrentSave.characterData.Relationships["Lynn"]);
+			Assert.True(hearts.gameObject.activeSelf);
+			Assert.Equal(3, hearts.childCount); // two full hearts and two fifths of the third
+			lynn.Interact(0);
+			StandIn.RunFrames(90);
+			Assert.DoesNotContain(lynn.dialogueTree["00"].responses.Values, option => option.responseText() == "Give gift");
+			AssertNoExceptions();
+		}
+	}
 }

@@ -397,6 +397,8 @@ namespace Wish
 		{
 			ItemData data = ItemDatabase.GetItemData(item);
 			GameSave.Instance.SetProgressIntCharacter("GiftDay" + NPCName, DayCycle.Day);
+			// Rebuilt so the tree offers no second gift today.
+			GetDialogueTree();
 			int id = item.ID();
 			if (id == ProposalItem)
 			{
@@ -470,13 +472,22 @@ namespace Wish
 
 		/// <summary>
 		/// Romance counts only for romanceable NPCs. The level is capped at 50 (10 hearts), 75 while
-		/// dating and 100 when married, and never drops below 0.
+		/// dating and 100 when married, and never drops below 0. The hearts pop-up shows the change.
 		/// </summary>
 		public void AddRelationship(float amount, float romance)
 		{
 			float cap = MarriedToPlayer ? 100f : Dating ? 75f : 50f;
 			float change = amount + (Romanceable ? romance : 0f);
+			float before = Relationship;
 			Relationship = Mathf.Clamp(Relationship + change, 0f, Mathf.Max(cap, Relationship));
+			if (RelationshipHUD.Instance && Relationship < before)
+			{
+				RelationshipHUD.Instance.SubtractRelationshipLevel((int)before, (int)before - (int)Relationship);
+			}
+			else if (RelationshipHUD.Instance)
+			{
+				RelationshipHUD.Instance.AddRelationshipLevel((int)before, (int)Relationship - (int)before);
+			}
 			if (change > 0f && Graphics)
 			{
 				Emote(true);
