@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using TMPro;
 using UnityEngine;
@@ -183,7 +184,7 @@ namespace Wish.Tests
 			go.AddComponent<BoxCollider2D>();
 			var npc = go.AddComponent<NPCAI>();
 			Set(npc, "_npcName", name);
-			Set(npc, "_dialogueCycles", new List<TextAsset>(cycles));
+			Set(npc, "_dialogueCycles", cycles.Select(text => new DialogueCycle { text = text }).ToList());
 			go.SetActive(true);
 			return npc;
 		}
@@ -222,8 +223,16 @@ namespace Wish.Tests
 			route.paths = new List<NPCPathDescription> {
 				new NPCPathDescription { hour = 6f, endFacingDirection = Direction.East, path = new List<PathDescription> { new PathDescription { location = new Vector2(1, 0) } } },
 				new NPCPathDescription { hour = 9.5f, endFacingDirection = Direction.West, path = new List<PathDescription> { new PathDescription { location = new Vector2(1, 0) }, new PathDescription { location = new Vector2(3, 0) } } } };
-			var prefab = Npc("Lynn", Prefabs);
-			Set(prefab, "_npcPaths", new List<NPCPath> { route });
+			var dayB = Asset<Progress>("DayB");
+			dayB.progressID = "DayB";
+			var routeB = Asset<NPCPath>("LynnDayB");
+			routeB.worldProgressTokens = new List<Progress> { dayB };
+			routeB.paths = new List<NPCPathDescription>();
+			var prefab = Npc("Lynn", Prefabs, Text("LynnCycle1", "Dialogue::Good morning!\nEnd"));
+			Set(prefab, "_npcPaths", new List<NPCPath> { route, routeB });
+			Set(prefab, "_oneLiners", new List<TextAsset> { Text("LynnOneLiner", "Dialogue::Busy day.\nEnd") });
+			// Today's cycle is used: one-liners until the next day.
+			Save.SetProgressIntCharacter("UsedDialogueCycleLynn", 2);
 			var manager = Manager(prefab);
 			var lynn = manager.GetRealNPC("Lynn");
 
@@ -236,6 +245,18 @@ namespace Wish.Tests
 			Assert.Equal(AIState.Pathing, lynn.AIState);
 			Assert.True(StandIn.RunUntil(() => lynn.FacingDirection == Direction.West, 20f));
 			Assert.True(Vector2.Distance(lynn.transform.position, new Vector2(3, 0)) < 0.5f);
+			Assert.Equal("Busy day.", lynn.dialogueTree["00"].dialogueText[0]);
+
+			// The night moves the clock to day 3: DayB, its route and the new day's cycle.
+			new GameObject("GlobalLight").AddComponent<Light>();
+			new GameObject("SceneSettings").AddComponent<SceneSettingsManager>();
+			DayCycle.Instance.Initialize();
+			DayCycle.Instance.GoToNextDay();
+			Assert.Equal(3, DayCycle.Day);
+			Assert.True(Save.GetProgressBoolWorld("DayB"));
+			Assert.False(Save.GetProgressBoolWorld("DayA"));
+			Assert.Same(routeB, lynn.NPCPath);
+			Assert.Equal("Good morning!", lynn.dialogueTree["00"].dialogueText[0]);
 			AssertNoExceptions();
 		}
 
@@ -248,9 +269,8 @@ namespace Wish.Tests
 			Save.SetProgressBoolCharacter("Married", true);
 			Save.SetProgressBoolCharacter("MarriedToLynn", true);
 			Save.CurrentSave.characterData.Relationships["Lynn"] = 90f;
-			var bernard = Npc("Bernard");
+			var bernard = Npc("Bernard", Text("BernardCycle1", "Dialogue::Welcome.\nEnd"));
 			Set(bernard, "_shopKeeper", true);
-			Set(bernard, "_dialogueCycles", new List<TextAsset> { Text("BernardCycle1", "Dialogue::Welcome.\nEnd") });
 
 			bernard.Interact(0);
 			StandIn.RunFrames(90);
@@ -279,7 +299,10 @@ namespace Wish.Tests
 		[Fact]
 		public void NpcTreeOpensAtChunkZeroAndOptionLeadsToItsResponse()
 		{
-			var npc = Npc("Anne", Text("AnneCycle1", "Dialogue::Hello\nOption1::Hi there\nResponse1::Hey XX!\nEnd"));
+			var npc = Npc("Anne");
+			// The first cycle waits for 10 relationship points: at 0 it is skipped.
+			Set(npc, "_dialogueCycles", new List<DialogueCycle> { new DialogueCycle { relationshipRequirement = 10, text = Text("AnneHeartCycle", "Dialogue::You came back!\nEnd") },
+				new DialogueCycle { text = Text("AnneCycle1", "Dialogue::Hello\nOption1::Hi there\nResponse1::Hey XX!\nEnd") } });
 			npc.Interact(0);
 			StandIn.RunFrames(60);
 			Assert.True(npc.dialogueTree.ContainsKey("00") && npc.dialogueTree.ContainsKey("01"));
@@ -319,6 +342,68 @@ namespace Wish.Tests
 			Assert.Equal(2, letter.items[0].amount);
 			Assert.True(GameSave.CurrentCharacter.Mail.ContainsKey(MailID.BernardWelcome));
 			Assert.False(GameSave.CurrentCharacter.Mail.ContainsKey(MailID.AnneMail40));
+			AssertNoExceptions();
+		}
+	}
+
+	/// <summary>
+	/// The talking scene with the owner's UI on the player's inventory object, as the player prefab
+	/// holds them, and the hearts pop-up.
+	/// </summary>
+	public class GiftTests : QuestTest
+	{
+		Transform hearts;
+
+		protected override void AddToPlayer(GameObject player)
+		{
+			base.AddToPlayer(player);
+			// In place of the talking scene's bare UI: the owner's UI on the inventory's object, with its windows, settings and map.
+			Object.Destroy(UIHandler.Instance.gameObject);
+			var inventory = player.GetComponentInChildren<PlayerInventory>(true);
+			var ui = inventory.gameObject.AddComponent<UIHandler>();
+			foreach (var window in new[] { "_cookingUI", "_inventoryUI", "_craftingTableUI", "_externalUI", "_overnightUI", "equipmentPanel", "giftingPanel" })
+			{
+				var w = Ui(window, inventory.transform);
+				w.SetActive(false);
+				Set(window.StartsWith("_") ? ui : inventory, window, w);
+			}
+			MultiplayerTests.Wire(ui, typeof(PlayerSettings), typeof(Keybind));
+			var map = Ui("Map");
+			map.SetActive(false);
+			ui.map = MultiplayerTests.Wire(map.AddComponent<Map>());
+			Object.FindObjectOfType<global::Wish.Prefabs>().closeUISound = new AudioClip { length = 0.1f };
+			var heart = Ui("Heart", Prefabs);
+			Ui("Fill", heart.transform).AddComponent<Image>();
+			var hud = Ui("RelationshipHUD").AddComponent<RelationshipHUD>();
+			Set(hud, "heartIconPrefab", heart);
+			Set(hud, "heartIconPanel", hearts = Ui("Hearts", hud.transform).transform);
+			hearts.gameObject.SetActive(false);
+		}
+
+		// I3: a gift shows on the hearts, and is offered once a day
+		[Fact]
+		public void ALovedGiftFillsTheHeartsAndNoSecondGiftIsOfferedThatDay()
+		{
+			var prefab = Npc("Lynn", Prefabs, Text("LynnCycle1", "Dialogue::Hi!\nEnd"));
+			Set(prefab, "_romanceable", true);
+			Set(prefab, "_lovedGifts", new List<ItemData> { ItemDatabase.GetItemData(1000) });
+			var lynn = Manager(prefab).GetRealNPC("Lynn");
+			Save.CurrentSave.characterData.Relationships["Lynn"] = 10f;
+
+			lynn.Interact(0);
+			StandIn.RunFrames(90);
+			Press(KeyCode.Return); // Give gift
+			Player.Inventory.AddItem(1000, 1, PlayerInventory.GIFT_INDEX); // an apple laid in the gift slot
+			Press(KeyCode.Escape); // closing the inventory gives the apple
+			Assert.StartsWith("I love it!", DialogueText.text);
+			Press(KeyCode.Return);
+
+			Assert.Equal(12f, Save.CurrentSave.characterData.Relationships["Lynn"]);
+			Assert.True(hearts.gameObject.activeSelf);
+			Assert.Equal(3, hearts.childCount); // two full hearts and two fifths of the third
+			lynn.Interact(0);
+			StandIn.RunFrames(90);
+			Assert.DoesNotContain(lynn.dialogueTree["00"].responses.Values, option => option.responseText() == "Give gift");
 			AssertNoExceptions();
 		}
 	}

@@ -23,7 +23,7 @@ namespace Wish
 		[SerializeField] private string _questLocation;
 
 		[Header("Dialogue")]
-		[SerializeField] private List<TextAsset> _dialogueCycles = new List<TextAsset>();
+		[SerializeField] private List<DialogueCycle> _dialogueCycles = new List<DialogueCycle>();
 		[SerializeField] private List<TextAsset> _oneLiners = new List<TextAsset>();
 		[SerializeField] private List<QuestAsset> _dailyQuests = new List<QuestAsset>();
 		[SerializeField] private List<NPCPath> _npcPaths = new List<NPCPath>();
@@ -272,15 +272,15 @@ namespace Wish
 		}
 
 		/// <summary>
-		/// The first story cycle not yet used, unless one was already used today or only one-liners
-		/// are wanted; otherwise a random one-liner.
+		/// The first story cycle not yet used whose relationship requirement is met, unless one was
+		/// already used today or only one-liners are wanted; otherwise a random one-liner.
 		/// </summary>
 		public void GenerateCycleOnly(bool fromNewDay)
 		{
 			TextAsset cycle = null;
 			if (!_oneLinersOnly && !UsedCycleToday())
 			{
-				cycle = _dialogueCycles.FirstOrDefault(text => text && !GameSave.Instance.GetProgressBoolCharacter(text.name));
+				cycle = DialogueSelector.GetText(ref _dialogueCycles, NPCName, out DialogueCycle _);
 			}
 			_currentCycle = cycle ? cycle : RandomOneLiner();
 		}
@@ -397,6 +397,8 @@ namespace Wish
 		{
 			ItemData data = ItemDatabase.GetItemData(item);
 			GameSave.Instance.SetProgressIntCharacter("GiftDay" + NPCName, DayCycle.Day);
+			// Rebuilt so the tree offers no second gift today.
+			GetDialogueTree();
 			int id = item.ID();
 			if (id == ProposalItem)
 			{
@@ -470,13 +472,22 @@ namespace Wish
 
 		/// <summary>
 		/// Romance counts only for romanceable NPCs. The level is capped at 50 (10 hearts), 75 while
-		/// dating and 100 when married, and never drops below 0.
+		/// dating and 100 when married, and never drops below 0. The hearts pop-up shows the change.
 		/// </summary>
 		public void AddRelationship(float amount, float romance)
 		{
 			float cap = MarriedToPlayer ? 100f : Dating ? 75f : 50f;
 			float change = amount + (Romanceable ? romance : 0f);
+			float before = Relationship;
 			Relationship = Mathf.Clamp(Relationship + change, 0f, Mathf.Max(cap, Relationship));
+			if (RelationshipHUD.Instance && Relationship < before)
+			{
+				RelationshipHUD.Instance.SubtractRelationshipLevel((int)before, (int)before - (int)Relationship);
+			}
+			else if (RelationshipHUD.Instance)
+			{
+				RelationshipHUD.Instance.AddRelationshipLevel((int)before, (int)Relationship - (int)before);
+			}
 			if (change > 0f && Graphics)
 			{
 				Emote(true);
