@@ -484,7 +484,7 @@ namespace Wish
 			{
 				RelationshipHUD.Instance.SubtractRelationshipLevel((int)before, (int)before - (int)Relationship);
 			}
-			else if (RelationshipHUD.Instance)
+			else if (RelationshipHUD.Instance && (int)Relationship > (int)before)
 			{
 				RelationshipHUD.Instance.AddRelationshipLevel((int)before, (int)Relationship - (int)before);
 			}
