@@ -45,6 +45,16 @@ namespace Wish.Tests
 			StandIn.RunFrames(60);
 			Assert.Equal(power + 3f, Player.GetStat(StatType.Power), 3);
 			Assert.Equal(0, Inv.GetAmount(1001));
+			// An apple and a trout are eaten and used up as well.
+			foreach (int id in new[] { 1000, 1500 })
+			{
+				ItemDatabase.GetItemData(id).useItem = food;
+				Inv.AddItem(id, 1, 0);
+				StandIn.Step();
+				Player.UseItem.UseDown1();
+				StandIn.RunFrames(60);
+				Assert.Equal(0, Inv.GetAmount(id));
+			}
 			AssertNoExceptions();
 		}
 
