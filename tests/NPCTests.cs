@@ -267,6 +267,37 @@ namespace Wish.Tests
 		}
 
 		[Fact]
+		public void TheRelationshipsPanelDrawsAnneAt37WithSevenHeartsAndHerKeepsake()
+		{
+			var prefab = Npc("Anne", Prefabs);
+			Set(prefab, "_romanceable", true);
+			Manager(prefab);
+			Save.CurrentSave.characterData.Relationships["Anne"] = 37f;
+			var row = MultiplayerTests.Wire(Ui("Row", Prefabs).AddComponent<RelationshipPanel>());
+			row.hearts = new List<Slider>();
+			for (int i = 0; i < 20; i++)
+			{
+				var heart = Ui("Heart" + i, row.transform).AddComponent<Slider>();
+				Ui("Fill", heart.transform);
+				Ui("Lock", heart.transform);
+				row.hearts.Add(heart);
+			}
+			var go = Ui("Relationships");
+			go.SetActive(false);
+			var relationships = go.AddComponent<Relationships>();
+			Set(relationships, "relationshipPanelPrefab", row);
+			Set(relationships, "panel", Ui("Panel", go.transform).transform);
+			go.SetActive(true);
+			StandIn.RunFrames(31);
+
+			AssertNoExceptions();
+			var drawn = go.GetComponentInChildren<RelationshipPanel>();
+			Assert.Equal("Anne", drawn.npcNameTMP.text);
+			Assert.Equal(7, drawn.hearts.FindAll(h => h.value >= 1f).Count);
+			Assert.Equal("Anne Keepsake", drawn.keepsakeImage.sprite.name);
+		}
+
+		[Fact]
 		public void UnclosedTagLineStillFinishes()
 		{
 			Dialogue.PushDialogue(Node("Oops <b", "OK"));

@@ -75,12 +75,13 @@ namespace Wish.Tests
 		}
 	
 		/// <summary>A shop panel over the table, as the shop scene holds it, started by the frame loop.</summary>
-		Shop ShopPanel(MerchantTable table)
+		Shop ShopPanel(MerchantTable table, bool bernard = false)
 		{
 			var go = new GameObject("Shop");
 			go.SetActive(false);
 			var shop = go.AddComponent<Shop>();
 			Set(shop, "merchantTable", table);
+			Set(shop, "bernardShop", bernard);
 			Set(shop, "_buyableItemPrefab", Wired<BuyableItem>("BuyableItem", Prefabs));
 			Set(shop, "_shopPanel", Make<RectTransform>("Panel", go.transform));
 			go.SetActive(true);
@@ -105,6 +106,20 @@ namespace Wish.Tests
 			NoExceptions();
 			Assert.Equal(50, Coins);
 			Assert.Equal(1, Inv.GetAmount(3100));
+		}
+
+		[Fact]
+		public void BernardSellsAnnesKeepsakeOnceSheIsAt45()
+		{
+			var table = Market(Loot(Seeds, 20, 1)).merchantTables[0];
+			Save.CurrentSave.characterData.Relationships["Anne"] = 45f;
+			Coins = 5000;
+			BuyableItem[] rows = Rows(ShopPanel(table, true));
+			NoExceptions();
+			BuyableItem row = rows.Single(r => r.itemNameTMP.text == "Anne Keepsake");
+			row.buyButton.onClick.Invoke();
+			Assert.Equal(1000, Coins);
+			Assert.Equal(1, Inv.GetAmount(6205));
 		}
 
 		[Fact]
