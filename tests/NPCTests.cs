@@ -353,4 +353,64 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 	}
+
+	/// <summary>The town with the player's inventory window and its gift slot, and Anne, romanceable, as the NPC manager spawns her.</summary>
+	public class GiftTests : TownTest
+	{
+		NPCAI Anne()
+		{
+			// The inventory window's gift and equipment panels and its map, as the player's prefab holds them.
+			Set(Inv, "equipmentPanel", Make<RectTransform>("Equipment", Inv.transform).gameObject);
+			Set(Inv, "giftingPanel", Make<RectTransform>("Gifting", Inv.transform).gameObject);
+			UIHandler.Instance.map = Wire(Make<Map>("Map", Prefabs));
+			Make<QuestManager>("QuestManager");
+			var go = new GameObject("Anne");
+			go.SetActive(false);
+			go.transform.SetParent(Prefabs, false);
+			Make<Transform>("Graphics", go.transform);
+			go.AddComponent<Rigidbody2D>();
+			go.AddComponent<BoxCollider2D>();
+			var anne = go.AddComponent<NPCAI>();
+			Set(anne, "_npcName", "Anne");
+			Set(anne, "_romanceable", true);
+			var cycle = new TextAsset { name = "AnneCycle1" };
+			typeof(TextAsset).GetProperty("text").SetValue(cycle, "Dialogue::Hi!\nEnd");
+			Set(anne, "_dialogueCycles", new List<TextAsset> { cycle });
+			go.SetActive(true);
+			var manager = new GameObject("NPCManager");
+			manager.SetActive(false);
+			Set(manager.AddComponent<NPCManager>(), "_npcPrefabs", new List<NPCAI> { anne });
+			manager.SetActive(true);
+			return NPCManager.Instance.GetRealNPC("Anne");
+		}
+
+		/// <summary>Talks to the NPC, picks "Give gift", puts the item in the gift slot and closes the inventory: the NPC's answer.</summary>
+		string Give(NPCAI npc, int id)
+		{
+			npc.Interact(0);
+			WaitForLine();
+			Choose("Give gift");
+			Inv.AddItem(id, 1, PlayerInventory.GIFT_INDEX);
+			Press(KeyCode.Escape);
+			return WaitForLine();
+		}
+
+		// I3: an accepted date gift sets dating; an accepted proposal starts the marriage quest
+		[Fact]
+		public void AnneAt55TakesTheDateGiftAndDatingAt75TheProposal()
+		{
+			var anne = Anne();
+			Save.CurrentSave.characterData.Relationships["Anne"] = 55f;
+			Assert.Equal("I'd love to go out with you!", Give(anne, 502));
+			Choose("Sweet.");
+			Assert.True(Save.GetProgressBoolCharacter("DatingAnne"));
+			Save.CurrentWorld.time = Save.CurrentWorld.time.AddDays(1);
+			Save.CurrentSave.characterData.Relationships["Anne"] = 75f;
+			Assert.Equal("Yes! Of course I'll marry you!", Give(anne, 6107));
+			Choose("I can't wait!");
+			Assert.True(Player.QuestList.HasQuest("AnneMarriageQuest"));
+			Assert.Equal(0, Inv.GetAmount(6107));
+			NoExceptions();
+		}
+	}
 }
