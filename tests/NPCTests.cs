@@ -287,6 +287,37 @@ namespace Wish.Tests
 		}
 
 		[Fact]
+		public void TheRelationshipsPanelDrawsAnneAt37WithSevenHeartsAndHerKeepsake()
+		{
+			var prefab = Npc("Anne", Prefabs);
+			Set(prefab, "_romanceable", true);
+			Manager(prefab);
+			Save.CurrentSave.characterData.Relationships["Anne"] = 37f;
+			var row = MultiplayerTests.Wire(Ui("Row", Prefabs).AddComponent<RelationshipPanel>());
+			row.hearts = new List<Slider>();
+			for (int i = 0; i < 20; i++)
+			{
+				var heart = Ui("Heart" + i, row.transform).AddComponent<Slider>();
+				Ui("Fill", heart.transform);
+				Ui("Lock", heart.transform);
+				row.hearts.Add(heart);
+			}
+			var go = Ui("Relationships");
+			go.SetActive(false);
+			var relationships = go.AddComponent<Relationships>();
+			Set(relationships, "relationshipPanelPrefab", row);
+			Set(relationships, "panel", Ui("Panel", go.transform).transform);
+			go.SetActive(true);
+			StandIn.RunFrames(31);
+
+			AssertNoExceptions();
+			var drawn = go.GetComponentInChildren<RelationshipPanel>();
+			Assert.Equal("Anne", drawn.npcNameTMP.text);
+			Assert.Equal(7, drawn.hearts.FindAll(h => h.value >= 1f).Count);
+			Assert.Equal("Anne Keepsake", drawn.keepsakeImage.sprite.name);
+		}
+
+		[Fact]
 		public void UnclosedTagLineStillFinishes()
 		{
 			Dialogue.PushDialogue(Node("Oops <b", "OK"));
@@ -405,6 +436,66 @@ namespace Wish.Tests
 			StandIn.RunFrames(90);
 			Assert.DoesNotContain(lynn.dialogueTree["00"].responses.Values, option => option.responseText() == "Give gift");
 			AssertNoExceptions();
+		}
+	}
+
+	/// <summary>The town with the player's inventory window and its gift slot, and Anne, romanceable, as the NPC manager spawns her.</summary>
+	public class SpecialGiftTests : TownTest
+	{
+		NPCAI Anne()
+		{
+			// The inventory window's gift and equipment panels and its map, as the player's prefab holds them.
+			Set(Inv, "equipmentPanel", Make<RectTransform>("Equipment", Inv.transform).gameObject);
+			Set(Inv, "giftingPanel", Make<RectTransform>("Gifting", Inv.transform).gameObject);
+			UIHandler.Instance.map = Wire(Make<Map>("Map", Prefabs));
+			Make<QuestManager>("QuestManager");
+			var go = new GameObject("Anne");
+			go.SetActive(false);
+			go.transform.SetParent(Prefabs, false);
+			Make<Transform>("Graphics", go.transform);
+			go.AddComponent<Rigidbody2D>();
+			go.AddComponent<BoxCollider2D>();
+			var anne = go.AddComponent<NPCAI>();
+			Set(anne, "_npcName", "Anne");
+			Set(anne, "_romanceable", true);
+			var cycle = new TextAsset { name = "AnneCycle1" };
+			typeof(TextAsset).GetProperty("text").SetValue(cycle, "Dialogue::Hi!\nEnd");
+			Set(anne, "_dialogueCycles", new List<DialogueCycle> { new DialogueCycle { text = cycle } });
+			go.SetActive(true);
+			var manager = new GameObject("NPCManager");
+			manager.SetActive(false);
+			Set(manager.AddComponent<NPCManager>(), "_npcPrefabs", new List<NPCAI> { anne });
+			manager.SetActive(true);
+			return NPCManager.Instance.GetRealNPC("Anne");
+		}
+
+		/// <summary>Talks to the NPC, picks "Give gift", puts the item in the gift slot and closes the inventory: the NPC's answer.</summary>
+		string Give(NPCAI npc, int id)
+		{
+			npc.Interact(0);
+			WaitForLine();
+			Choose("Give gift");
+			Inv.AddItem(id, 1, PlayerInventory.GIFT_INDEX);
+			Press(KeyCode.Escape);
+			return WaitForLine();
+		}
+
+		// I3: an accepted date gift sets dating; an accepted proposal starts the marriage quest
+		[Fact]
+		public void AnneAt55TakesTheDateGiftAndDatingAt75TheProposal()
+		{
+			var anne = Anne();
+			Save.CurrentSave.characterData.Relationships["Anne"] = 55f;
+			Assert.Equal("I'd love to go out with you!", Give(anne, 502));
+			Choose("Sweet.");
+			Assert.True(Save.GetProgressBoolCharacter("DatingAnne"));
+			Save.CurrentWorld.time = Save.CurrentWorld.time.AddDays(1);
+			Save.CurrentSave.characterData.Relationships["Anne"] = 75f;
+			Assert.Equal("Yes! Of course I'll marry you!", Give(anne, 6107));
+			Choose("I can't wait!");
+			Assert.True(Player.QuestList.HasQuest("AnneMarriageQuest"));
+			Assert.Equal(0, Inv.GetAmount(6107));
+			NoExceptions();
 		}
 	}
 }
