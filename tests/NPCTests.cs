@@ -489,7 +489,7 @@ namespace Wish.Tests
 			Assert.Equal("I'd love to go out with you!", Give(anne, 502));
 			Choose("Sweet.");
 			Assert.True(Save.GetProgressBoolCharacter("DatingAnne"));
-			Save.CurrentWorld.time = Save.CurrentWorld.time.AddDays(1);
+			DayCycle.Instance.GoToNextDay();
 			Save.CurrentSave.characterData.Relationships["Anne"] = 75f;
 			Assert.Equal("Yes! Of course I'll marry you!", Give(anne, 6107));
 			Choose("I can't wait!");
