@@ -478,15 +478,16 @@ namespace Wish
 		{
 			float cap = MarriedToPlayer ? 100f : Dating ? 75f : 50f;
 			float change = amount + (Romanceable ? romance : 0f);
-			float before = Relationship;
+			int before = (int)Relationship;
 			Relationship = Mathf.Clamp(Relationship + change, 0f, Mathf.Max(cap, Relationship));
-			if (RelationshipHUD.Instance && Relationship < before)
+			int after = (int)Relationship;
+			if (RelationshipHUD.Instance && after < before)
 			{
-				RelationshipHUD.Instance.SubtractRelationshipLevel((int)before, (int)before - (int)Relationship);
+				RelationshipHUD.Instance.SubtractRelationshipLevel(before, before - after);
 			}
-			else if (RelationshipHUD.Instance && (int)Relationship > (int)before)
+			else if (RelationshipHUD.Instance && after > before)
 			{
-				RelationshipHUD.Instance.AddRelationshipLevel((int)before, (int)Relationship - (int)before);
+				RelationshipHUD.Instance.AddRelationshipLevel(before, after - before);
 			}
 			if (change > 0f && Graphics)
 			{
