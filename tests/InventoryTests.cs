@@ -28,9 +28,7 @@ namespace Wish.Tests
 			// L opens the quest log and a second L closes it; M opens the map
 			MakeDay();
 			var ui = UIHandler.Instance;
-			Set(ui, "playerInventory", Inv);
 			Set(ui, "map", MultiplayerTests.Wire(Make<Map>("Map", Hold)));
-			foreach (string panel in new[] { "equipmentPanel", "giftingPanel" }) Set(Inv, panel, new GameObject(panel));
 			Press(KeyCode.L);
 			Assert.True(Inv.IsQuestLogOpen());
 			Press(KeyCode.L);

@@ -392,11 +392,11 @@ namespace Wish.Tests
 			Object.Destroy(UIHandler.Instance.gameObject);
 			var inventory = player.GetComponentInChildren<PlayerInventory>(true);
 			var ui = inventory.gameObject.AddComponent<UIHandler>();
-			foreach (var window in new[] { "_cookingUI", "_inventoryUI", "_craftingTableUI", "_externalUI", "_overnightUI", "equipmentPanel", "giftingPanel" })
+			foreach (var window in new[] { "_cookingUI", "_inventoryUI", "_craftingTableUI", "_externalUI", "_overnightUI" })
 			{
 				var w = Ui(window, inventory.transform);
 				w.SetActive(false);
-				Set(window.StartsWith("_") ? ui : inventory, window, w);
+				Set(ui, window, w);
 			}
 			MultiplayerTests.Wire(ui, typeof(PlayerSettings), typeof(Keybind));
 			var map = Ui("Map");
@@ -444,9 +444,7 @@ namespace Wish.Tests
 	{
 		NPCAI Anne()
 		{
-			// The inventory window's gift and equipment panels and its map, as the player's prefab holds them.
-			Set(Inv, "equipmentPanel", Make<RectTransform>("Equipment", Inv.transform).gameObject);
-			Set(Inv, "giftingPanel", Make<RectTransform>("Gifting", Inv.transform).gameObject);
+			// The inventory window's map, as the player's prefab holds it.
 			UIHandler.Instance.map = Wire(Make<Map>("Map", Prefabs));
 			Make<QuestManager>("QuestManager");
 			var go = new GameObject("Anne");
