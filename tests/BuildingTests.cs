@@ -254,7 +254,8 @@ namespace Wish.Tests
 		[Fact]
 		public void ARustyKeyOpensTheMineGateForTheDayAndTheTierKeyForGood()
 		{
-			Make<MineGenerator2>("Mines").tier = 12;
+			var mines = Make<MineGenerator2>("Mines");
+			mines.tier = 12;
 			var gate = Make<Transform>("Gate");
 			Make<Transform>("Graphics", gate);
 			var wall = gate.gameObject.AddComponent<BoxCollider2D>();
@@ -281,6 +282,18 @@ namespace Wish.Tests
 			Assert.False(wall.enabled);
 			Assert.True(GameSave.Instance.GetProgressBoolWorld("minesUnlock12"));
 			Assert.Equal((0, 0), (Inv.GetAmount(1250), Inv.GetAmount(1252)));
+			// A one-day unlock deeper than tier 20 ends with the night too.
+			mines.tier = 25;
+			mineGate.Initialize();
+			Inv.AddItem(1250, 1);
+			mineLock.Interact(0);
+			WaitForLine();
+			Choose("Use <color=#39CCFF>Mine Key");
+			Assert.False(wall.enabled);
+			MineGenerator2.RemoveTempUnlocks();
+			mineGate.Initialize();
+			Assert.True(wall.enabled);
+			Assert.False(GameSave.Instance.GetProgressBoolWorld("minesUnlockTemp25"));
 		}
 
 		[Fact]

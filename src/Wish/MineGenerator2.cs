@@ -8,8 +8,9 @@ namespace Wish
 	/// </summary>
 	public class MineGenerator2 : MonoBehaviour
 	{
-		// The highest mine tier whose temporary unlock is cleared each night.
-		private const int MaxTier = 20;
+		// The deepest mine tier loaded in this world, kept in its progress: the night clears the
+		// temporary unlock of every tier up to it.
+		private const string DeepestTierID = "minesDeepestTier";
 
 		public static MineGenerator2 Instance { get; private set; }
 
@@ -18,12 +19,23 @@ namespace Wish
 		public int tier
 		{
 			get => _tier;
-			set => _tier = value;
+			set
+			{
+				_tier = value;
+				RecordDeepestTier();
+			}
 		}
 
 		private void Awake()
 		{
 			Instance = this;
+			RecordDeepestTier();
+		}
+
+		private void RecordDeepestTier()
+		{
+			if (GameSave.Instance != null && GameSave.Instance.CurrentWorld != null && _tier > GameSave.Instance.GetProgressIntWorld(DeepestTierID))
+				GameSave.Instance.SetProgressIntWorld(DeepestTierID, _tier);
 		}
 
 		private void OnDestroy()
@@ -31,11 +43,11 @@ namespace Wish
 			if (Instance == this) Instance = null;
 		}
 
-		// Temporary (one-day) unlocks of every tier end overnight.
+		// Temporary (one-day) unlocks of every tier loaded so far end overnight.
 		public static void RemoveTempUnlocks()
 		{
 			if (GameSave.Instance == null) return;
-			for (int i = 0; i <= MaxTier; i++)
+			for (int i = 0; i <= GameSave.Instance.GetProgressIntWorld(DeepestTierID); i++)
 			{
 				if (GameSave.Instance.GetProgressBoolWorld("minesUnlockTemp" + i))
 					GameSave.Instance.SetProgressBoolWorld("minesUnlockTemp" + i, false);
