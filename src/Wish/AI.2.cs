@@ -108,7 +108,7 @@ namespace Wish {
         private void OnTriggerExit2D(Collider2D collider)
         {
             // Only the current target's exit ends aggro, compared by reference.
-            if (collider.GetComponent<IAggroGenerator>() == Target)
+            if (Target != null && collider.GetComponent<IAggroGenerator>() == Target)
             {
                 OnAggroEnd?.Invoke(Target);
                 Target = null;
