@@ -529,8 +529,11 @@ namespace Wish
 			// The state is set before _dead because SetAIState ignores calls once dead.
 			SetAIState(AIState.Death);
 			_dead = true;
-			_meshGenerator.shader = Resources.Load<Material>("Materials/MainMaterial_Fade");
-			_meshGenerator.GenerateMesh();
+			if (_meshGenerator)
+			{
+				_meshGenerator.shader = Resources.Load<Material>("Materials/MainMaterial_Fade");
+				_meshGenerator.GenerateMesh();
+			}
 			
 			float deathTime = _deathAnimation? _deathAnimation.Duration : .65f;
 
