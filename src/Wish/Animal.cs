@@ -150,7 +150,7 @@ namespace Wish
         private bool AnimalReadyToFeed()
         {
             // With no data this returns false, so the interaction falls through to PetAnimal,
-            // which needs animalData.
+            // which then only shows the pet.
             if (Player.Instance.CurrentItem.ID() == 13201 && animalItem != null && animalItem.animalData != null && animalItem.animalData.hunger < 5)
                 return true;
             return false;
@@ -177,6 +177,10 @@ namespace Wish
             Player.Instance.Pet();
             SetAnimationState(2, 2f);
             Emote(true, 0.33f);
+
+            // Without data (an animal not placed from an item) there is nothing to raise or send.
+            if (animalItem == null || animalItem.animalData == null)
+                return;
 
             // if the animal is hungry or it's already dropped an item that day, it will not drop
             if (!animalItem.animalData.droppedItem && animalItem.animalData.hunger > 0)
@@ -214,7 +218,7 @@ namespace Wish
         private void PickupAnimal()
         {
             // pick up animal and add it to inventory if there is room
-            if (!(animation == 2))
+            if (canPickup && !(animation == 2))
             {
                 Player.Instance.Inventory.AddItem(animalItem, 1, 0, true);
                 // Removes this animal from the scene once it has been handed to the inventory.
