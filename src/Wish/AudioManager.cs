@@ -50,8 +50,8 @@ namespace Wish
         }
 
         /// <summary>
-        /// Creates a throwaway source that is destroyed after clip.length; a nonzero delay in
-        /// seconds is passed to Play as milliseconds.
+        /// Creates a throwaway source that is destroyed after delay plus clip.length; a nonzero
+        /// delay is given in seconds.
         /// </summary>
         public AudioSource PlayAudio(AudioClip clip, float volume = 0.25f, float delay = 0)
         {
@@ -66,10 +66,10 @@ namespace Wish
             if (delay == 0)
                 audioSource.Play();
             else
-                audioSource.Play((ulong)(delay * 1000));
+                audioSource.PlayDelayed(delay);
 
             // Destroy the SFX game object when the SFX is done playing
-            Destroy(SFXPlayer, clip.length);
+            Destroy(SFXPlayer, delay + clip.length);
 
             return audioSource;
         }
@@ -92,7 +92,7 @@ namespace Wish
             if (delay == 0)
                 audioSource.Play();
             else
-                audioSource.Play((ulong)(delay * 1000));
+                audioSource.PlayDelayed(delay);
 
             return audioSource;
         }

@@ -17,6 +17,7 @@ namespace UnityEngine
 		internal AudioClip LastOneShot { get; private set; }
 		public virtual void Play() { isPlaying = true; }
 		public virtual void Play(ulong delay) { isPlaying = true; }
+		public virtual void PlayDelayed(float delay) { isPlaying = true; }
 		public virtual void Stop() { isPlaying = false; }
 		public virtual void PlayOneShot(AudioClip clip, float volumeScale) { LastOneShot = clip; }
 	}
