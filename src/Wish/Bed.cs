@@ -61,9 +61,16 @@ namespace Wish
                 }
             }, null, true, false);
             Player.Instance.Pause();
-            // Unpausing the player closes this dialogue. A handler is added on every failed
-            // attempt.
-            Player.Instance.OnUnpausePlayer += delegate { DialogueController.Instance.CancelDialogue(); };
+            // Unpausing the player closes this dialogue. The handler runs once and then removes
+            // itself.
+            Player.Instance.OnUnpausePlayer -= CancelDialogueOnUnpause;
+            Player.Instance.OnUnpausePlayer += CancelDialogueOnUnpause;
+        }
+
+        private void CancelDialogueOnUnpause()
+        {
+            Player.Instance.OnUnpausePlayer -= CancelDialogueOnUnpause;
+            DialogueController.Instance.CancelDialogue();
         }
     }
 }
