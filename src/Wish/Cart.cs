@@ -207,9 +207,9 @@ namespace Wish
             float distance = to.y - from.y;
             float time = Mathf.Abs(distance / 3f);
 
-            // This delayed call is not added to the kill list, so it still runs ExitCart after the
+            // This delayed call is added to the kill list, so it does not run ExitCart after the
             // cart is disabled.
-            DOVirtual.DelayedCall(time, ExitCart, false);
+            _tweensToKill.Add(DOVirtual.DelayedCall(time, ExitCart, false));
             player.facingDirection = distance > 0f ? Direction.North : Direction.South;
 
             // The sign of the travel sets the facing direction, which Update keeps applying every
@@ -229,9 +229,9 @@ namespace Wish
             LightFlicker _flicker = _sparks.GetComponentInChildren<LightFlicker>(true);
             if (start == MinecartRide.Start || start == MinecartRide.Constant) {
                 _sparks.gameObject.SetActive(false);
-                DOVirtual.DelayedCall(1f, () => {
+                _tweensToKill.Add(DOVirtual.DelayedCall(1f, () => {
                     _sparks.gameObject.SetActive(true);
-                });
+                }));
 
 
                 _tweensToKill.Add(DOTween.ToAlpha(() => _glow.color, x => _glow.color = x, 0.8f, 3f).SetDelay(0.5f));
@@ -246,9 +246,9 @@ namespace Wish
                 // Sparks stop 0.6 seconds before arrival. The fade lasts the shorter of 3 seconds
                 // or the whole ride, ending when the ride ends: a 6.7-second ride starts fading at
                 // 3.7 seconds.
-                DOVirtual.DelayedCall(time - 0.6f, () => {
+                _tweensToKill.Add(DOVirtual.DelayedCall(time - 0.6f, () => {
                     _sparks.gameObject.SetActive(false);
-                });
+                }));
 
                 float part = Mathf.Min(3f, time);
                 // The glow fade always takes 3 seconds, unlike the wheel and flicker fades, which
