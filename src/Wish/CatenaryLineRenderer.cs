@@ -41,8 +41,9 @@ namespace Wish
             // toward the camera by the same amount.
             var point2 = Vector3.Lerp(point1.position, point3.position, t) + new Vector3(0, midOffset, -midOffset);
             float progress = 0f;
-            // Quadratic Bezier sampled in steps of 1/vertexCount; float rounding can drop the
-            // final point at 1, and vertexCount 0 gives a step of infinity and one point.
+            int step = 0;
+            // Quadratic Bezier sampled in steps of 1/vertexCount, computed from the step index so
+            // the final point at 1 is kept, and vertexCount 0 gives a step of infinity and one point.
             while (progress <= 1)
             {
                 var p1 = Vector3.Lerp(point1.position, point2, progress);
@@ -50,7 +51,8 @@ namespace Wish
                 var p3 = Vector3.Lerp(p1, p2, progress);
                 catenaryCurve.Add(p3);
 
-                progress += 1f / vertexCount;
+                step++;
+                progress = step / (float)vertexCount;
             }
 
             _lineRenderer.positionCount = catenaryCurve.Count;
