@@ -459,6 +459,11 @@ namespace Wish
             // Throws KeyNotFoundException unless SetClothingImages has already run for this layer.
             foreach (var button in clothingImageButtonDictionary[layer])
             {
+                if (!button)
+                {
+                    continue;
+                }
+
                 var data = button.clothingLayerData.GetClothingColor(color);
 
                 if (data)
