@@ -86,8 +86,9 @@ namespace Wish
 			DeserializeMeta(newMeta, out data);
 			sellingInventory.LoadInventory(data.items);
 			// This runs when another player's claim arrives while this player also holds the
-			// chest; the local session is closed without saving or broadcasting.
-			if (interacting && data.inUse) CancelInteract();
+			// chest; the local session is closed without saving or broadcasting, and the other
+			// player's claim is kept.
+			if (interacting && data.inUse) { CancelInteract(); data.inUse = true; }
 		}
 		public virtual void EndInteract(int interactType)
 		{
