@@ -395,7 +395,7 @@ namespace Wish
 
             // This must happen before the lists are cleared, or a running DelayCraft could start a
             // tween for an item that is gone.
-            StopAllCoroutines();
+            StopCraftRoutines();
 
             craftingData.completeItems.Clear();
             craftingData.items.Clear();
@@ -574,7 +574,7 @@ namespace Wish
         /// </summary>
         private void SetupCraftingQueue()
         {
-            StopAllCoroutines();
+            StopCraftRoutines();
             foreach (Tween tween in craftTweens)
             {
                 tween?.Kill();
@@ -637,6 +637,18 @@ namespace Wish
             craftingUI.worldProgressSlider.value = 0;
             craftingUI.screenProgressSlider.value = 0;
             craftingUI.worldProgressSlider.gameObject.SetActive(false);
+        }
+
+        private void StopCraftRoutines()
+        {
+            foreach (Coroutine routine in craftRoutines)
+            {
+                if (routine != null)
+                {
+                    StopCoroutine(routine);
+                }
+            }
+            craftRoutines.Clear();
         }
 
         /// <summary>
