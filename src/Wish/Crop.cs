@@ -248,6 +248,7 @@ namespace Wish {
             _stage = _seedItem.cropStages.Length - 1;  // not my fave code but hey
 
             _stage = Mathf.Clamp(_stage + 1, 0, _seedItem.cropStages.Length - 1);
+            data.stage = _stage;
             meta = BitConverter.GetBytes(_stage);
 
             DOVirtual.DelayedCall(1f, () => {
