@@ -427,15 +427,15 @@ namespace Wish
 
         /// <summary>
         /// Moves to the next day and starts it at dayStart. The date is kept in February, and
-        /// leaving February moves to Feb 1 of the next year, so DayFromTime counts each year as 28
-        /// days.
+        /// leaving February or reaching Feb 29 moves to Feb 1 of the next year, so DayFromTime
+        /// counts each year as 28 days.
         /// </summary>
         public void UpdateTime()
         {
             Debug.Log("Update Time");
             previousDay = previousDay.AddDays(1);
 
-            if (previousDay.Month != 2)
+            if (previousDay.Month != 2 || previousDay.Day > 28)
             {
                 Time = new DateTime(previousDay.Year + 1, 2, 1, dayStart, 0, 0, DateTimeKind.Utc).ToUniversalTime();
             }
