@@ -221,7 +221,7 @@ namespace Wish {
 				}
 			} else if (npc != null && npc.ShopKeeper) {
 				if (npc.NPCName.Equals("Bernard")) {
-					AddNode("Services", new DialogueNode {
+					tree["Services"] = new DialogueNode {
 						dialogueText = new List<string> { "This is what I got for you." },
 						responses = new Dictionary<int, Response> {
 							{ 0, new Response {
@@ -233,8 +233,8 @@ namespace Wish {
 								action = () => Talk("ConfirmDivorce", true)
 							} }
 						}
-					});
-					AddNode("ConfirmDivorce", new DialogueNode {
+					};
+					tree["ConfirmDivorce"] = new DialogueNode {
 						dialogueText = new List<string> { "Are you sure you want to get a divorce?" },
 						responses = new Dictionary<int, Response> {
 							{ 0, new Response {
@@ -258,7 +258,7 @@ namespace Wish {
 								action = () => { }
 							} }
 						}
-					});
+					};
 					// Key -5 places the shop entry before the script options.
 					mainResponses.Add(-5, new Response {
 						responseText = () => " <sprite=\"gold_icon\" index=0> What services do you provide?",
