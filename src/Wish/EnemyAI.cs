@@ -194,8 +194,8 @@ namespace Wish
                 healTween?.Kill();
                 enemyCanvas.healthSlider.DOValue(Mathf.Clamp(currentHealth / _health, 0, 1), .125f);
             }
-            // Uses enemyCanvas with no null check, unlike the lines above.
-            FloatingTextManager.Instance.SpawnFloatingDamageText((int)damage, enemyCanvas.transform.position + Vector3.up, damageType, crit);
+            // Falls back to the enemy's own position when there is no enemyCanvas.
+            FloatingTextManager.Instance.SpawnFloatingDamageText((int)damage, (enemyCanvas ? enemyCanvas.transform.position : transform.position) + Vector3.up, damageType, crit);
 
             switch (damageType)
             {
@@ -214,7 +214,7 @@ namespace Wish
                         SetAnimationState(3, stun ? 1f : .35f);
                         float statusTimer = stun ? 1f : .35f;
                         _hurtTimer.UpdateValue(statusTimer);
-                        ParticleManager.Instance.InstantiateAnimation(SingletonBehaviour<Prefabs>.Instance.stunParticles, enemyCanvas.healthSlider.transform.position + new Vector3(0, -.25f, .2f), statusTimer);
+                        ParticleManager.Instance.InstantiateAnimation(SingletonBehaviour<Prefabs>.Instance.stunParticles, (enemyCanvas ? enemyCanvas.healthSlider.transform.position : transform.position) + new Vector3(0, -.25f, .2f), statusTimer);
                     }
                     if (_hitAudioClips != null && _hitAudioClips.Count > 0)
                     {
@@ -303,8 +303,8 @@ namespace Wish
                         Vector2 strafe = new(direction.y, -direction.x);
                         // Strafe and forward motion drop to 20% when another collider is within
                         // 1.5 units in that direction.
-                        strafe *= Physics2D.Raycast(transform.position, strafe, 1.5f, LayerMask.NameToLayer("Enemy")) ? .2f : 1;
-                        direction *= Physics2D.Raycast(transform.position, direction, 1.5f, LayerMask.NameToLayer("Enemy")) ? .2f : 1;
+                        strafe *= Physics2D.Raycast(transform.position, strafe, 1.5f, 1 << LayerMask.NameToLayer("Enemy")) ? .2f : 1;
+                        direction *= Physics2D.Raycast(transform.position, direction, 1.5f, 1 << LayerMask.NameToLayer("Enemy")) ? .2f : 1;
                         // The strafe weight falls from 2 at the target to 0 once the distance
                         // reaches 2, since dist squared over 4 is then 1.
                         direction += (strafe * noise) * Mathf.Lerp(2, 0, dist * dist / 4) * strafeRate;
