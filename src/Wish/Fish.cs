@@ -61,9 +61,9 @@ namespace Wish {
         }
 
         public void Flee() {
-            // With no bobber, a running bite routine would dereference a null bobber, so it is
-            // stopped here.
-            if (!_targetBobber && biteRoutine != null) {
+            // The bobber is nulled below, so a running bite routine would dereference a null
+            // bobber; it is stopped here.
+            if (biteRoutine != null) {
                 StopCoroutine(biteRoutine);
                 biteRoutine = null;
             }
