@@ -155,6 +155,7 @@ namespace Wish
                 _bobber.Bobbing(false);
                 _swingAnimation = SwingAnimation.VerticalSlash;
                 _bobber.transform.position = _bobberStart.position;
+                _bobber.transform.SetParent(null, true);
                 float n = GetBobberHeight(player.transform.position, _currentDirection);
                 // Flight time shrinks as the drop to the water gets bigger. For example, bobber
                 // start z 1.5 and water z 0 give 1.25 - 1.5/3 = 0.75 s. When no water is found, n
@@ -364,6 +365,7 @@ namespace Wish
             _frameRate = 8;
             ReadyForFish = false;
             Reeling = false;
+            _startCastingLine = false;
             _swingAnimation = SwingAnimation.VerticalSlash;
             var mousePos = pos;
             _fishing = true;
