@@ -83,8 +83,9 @@ public class Food : UseItem {
 	/// slowed; removing an entry that is not in the list is harmless.
 	/// </summary>
 	protected void OnDisable() {
-		Player.Instance.moveSpeedMultipliers.Remove(moveSpeedFloatRef);
+		if (Player.Instance.moveSpeedMultipliers.Remove(moveSpeedFloatRef)) PlayerInput.AllowChangeActionBarItem = true;
 		Player.Instance.jumpMultipliers.Remove(jumpFloatRef);
+		_eating = false;
 	}
 
 	/// <summary>
