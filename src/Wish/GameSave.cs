@@ -702,7 +702,7 @@ namespace Wish
             foreach (var kvp in TileManager.Instance.farmingData.ToList())
             {
                 KeyTuple<ushort, ushort> key = new KeyTuple<ushort, ushort>((ushort)kvp.Key.x, (ushort)kvp.Key.y);
-                if(CurrentWorld.FarmingInfo[ScenePortalManager.ActiveSceneIndex].ContainsKey(key))
+                if(CurrentWorld.FarmingInfo.ContainsKey(ScenePortalManager.ActiveSceneIndex) && CurrentWorld.FarmingInfo[ScenePortalManager.ActiveSceneIndex].ContainsKey(key))
                 {
                     TileManager.Instance.DestroyFarmingTile(kvp.Key, ScenePortalManager.ActiveSceneIndex);
                 }
