@@ -229,7 +229,8 @@ namespace Wish
                             AddToIcon(Inventory.CurrentItemIcon.amount, Inventory.CurrentItemIcon);
                             return;
                         }
-                        SwapItemIcons(Inventory.CurrentItemIcon, this);
+                        if (!Locked)
+                            SwapItemIcons(Inventory.CurrentItemIcon, this);
                     }
                     // A left-click on the held icon itself does nothing here; dropping it happens
                     // through whatever icon or slot is under the cursor.
