@@ -102,6 +102,11 @@ namespace Wish
             {
                 _image.sprite = null;
                 _image.color = Color.clear;
+                foreach (Transform t in _extra.transform)
+                {
+                    Destroy(t.gameObject);
+                }
+                _amountTMP.text = "";
                 if (enableRarityBackground)
                 {
                     _rarityBackground.sprite = Prefabs.Instance.commonRarityBackground;
@@ -201,7 +206,7 @@ namespace Wish
 
         public void OnPointerExit(PointerEventData eventData)
         {
-            if (_currentHoveredIcon == this && Item != null)
+            if (_currentHoveredIcon == this)
             {
                 _pointerHovering = false;
                 Tooltip.Instance.gameObject.SetActive(false);
