@@ -50,9 +50,9 @@ namespace Wish
 
         protected override IEnumerator SceneRoutine()
         {
-            // Midnight-based local date is converted to UTC so the DayCycle shows 21:00 local time
+            // The date is built at 21:00 with no zone conversion, so the DayCycle shows 21:00
             // regardless of the machine's offset.
-            SingletonBehaviour<DayCycle>.Instance.Time = new System.DateTime(1, 2, 1, 21, 0, 0, System.DateTimeKind.Local).ToUniversalTime();
+            SingletonBehaviour<DayCycle>.Instance.Time = new System.DateTime(1, 2, 1, 21, 0, 0, System.DateTimeKind.Utc);
             // Keeps the clock at that evening hour while dialogue runs; Complete turns it back on.
             SingletonBehaviour<DayCycle>.Instance.IncrementTime = false;
 
