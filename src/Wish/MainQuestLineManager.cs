@@ -19,12 +19,18 @@ namespace Wish {
         private Cutscene creditsCutscene;
 
         private void Awake() {
-            // The anonymous delegate is never unsubscribed, so this handler stays on the static
-            // event for as long as the event lives.
-            CharacterData.onLevelUp += delegate(ProfessionType profession, int level) {
-                CheckToStartPart2(level);
-            };
+            // These handlers stay on the static events until this object is destroyed.
+            CharacterData.onLevelUp += OnLevelUp;
             Player.onCompleteSleep += OnCompleteSleep;
+        }
+
+        private void OnDestroy() {
+            CharacterData.onLevelUp -= OnLevelUp;
+            Player.onCompleteSleep -= OnCompleteSleep;
+        }
+
+        private void OnLevelUp(ProfessionType profession, int level) {
+            CheckToStartPart2(level);
         }
 
         /// <summary>
