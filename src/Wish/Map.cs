@@ -249,6 +249,11 @@ namespace Wish {
                 // Keeps the marker where it is while scenes load.
                 return npcImage.transform.localPosition;
             }
+            if(!Player.Instance)
+            {
+                npcImage.enabled = false;
+                return -Vector2.one * 10000f;
+            }
             return GetPosition(ScenePortalManager.ActiveSceneName, (Vector2)Player.Instance.transform.position, npcImage);
         }
 
