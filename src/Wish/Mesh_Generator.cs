@@ -190,7 +190,7 @@ namespace Wish
             _minYUV = sprite.uv[2].y;
             _maxYUV = sprite.uv[1].y;
             
-            _minXvert = sprite.vertices[0].x;
+            _minXvert = sprite.vertices[0].x * (rotate ? 1.4142135f : 1);
             // With rotate set, the x extent is stretched by the square root of two to match the x
             // stretch of the vertices below, so UV mapping stays aligned.
             _maxXvert = sprite.vertices[1].x * (rotate ? 1.4142135f : 1);
@@ -354,7 +354,7 @@ namespace Wish
                 _maxYUV = sprite.uv[1].y;
 
                 _minXvert = sprite.vertices[0].x;
-                _maxXvert = sprite.vertices[1].x * (rotate ? 1.4142135f : 1);
+                _maxXvert = sprite.vertices[1].x;
                 _minYvert = sprite.vertices[2].y;
                 _maxYvert = sprite.vertices[1].y;
             }
