@@ -60,6 +60,13 @@ namespace Wish
 
         private void Setup()
         {
+            Player.OnPlayerInitializedAsOwner -= Setup;
+
+            if (initialized)
+            {
+                return;
+            }
+
             // Cleared first so a repeated Setup does not keep entries from an earlier spawn.
             _npcs.Clear();
 
@@ -97,6 +104,15 @@ namespace Wish
             // Wait till levels have loaded to finish initializing
             if (SceneManager.sceneCount >= 2 && initialized && !GameManager.ApplicationQuitting)
             {
+                // Temporary copies destroyed elsewhere (e.g. by a scene unload) are dropped first.
+                foreach (string tempKey in _tempnpcs.Keys.ToList())
+                {
+                    if (!_tempnpcs[tempKey])
+                    {
+                        _tempnpcs.Remove(tempKey);
+                    }
+                }
+
                 // Check if NPCs should be enabled or disabled
                 foreach (string npcn in _npcs.Keys)
                 {
