@@ -110,9 +110,11 @@ namespace Wish
                 // Both dictionaries and the count are cleaned when the network object is
                 // destroyed, keeping them in step with live players.
                 obj.onDestroy += (sender) => {
-                    players.Remove(obj.NetworkId);
-                    networkPlayers.Remove(obj.NetworkId);
-                    playerCount--;
+                    MainThreadManager.Run(() => {
+                        players.Remove(obj.NetworkId);
+                        networkPlayers.Remove(obj.NetworkId);
+                        playerCount--;
+                    });
                 };
                 if (NetworkManager.Instance.Networker is IServer)
                 {
