@@ -892,6 +892,8 @@ namespace Wish
         public override void LoadedScene(RpcArgs args)
         {
             Debug.Log("Receive loaded scene");
+            MainThreadManager.Run(() =>
+            {
             if (GameManager.Host)
             {
                 SingletonBehaviour<GameSave>.Instance.SaveGame();
@@ -919,6 +921,7 @@ namespace Wish
                     RpcWorldData,
                     ZeroFormatterSerializer.Serialize(copiedWorldData));
             }
+            }, MainThreadManager.UpdateType.FixedUpdate);
         }
     }
 }
