@@ -35,7 +35,7 @@ namespace Wish
 
             Amount = amount;
 
-            // Resets opacity so a reused notice is fully visible; a running fade tween is not
+            // Resets opacity so a reused notice is fully visible; a running fade tween is
             // stopped here.
             StopFade();
         }
@@ -48,6 +48,7 @@ namespace Wish
         }
 
         public void StopFade() {
+            GetComponent<CanvasGroup>().DOKill();
             GetComponent<CanvasGroup>().alpha = 1;
         }
     }
