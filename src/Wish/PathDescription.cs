@@ -27,6 +27,7 @@ namespace Wish
             var copy = new PathDescription()
             {
                 location = location,
+                teleport = teleport,
                 action = action,
                 sceneToLoadString = sceneToLoadString
             };
