@@ -306,7 +306,7 @@ namespace Wish
                     SetClothingLayer(ClothingLayer.FrontSleeves, null);
                     break;
                 case ArmorType.Pants:
-                    SetClothingLayer(ClothingLayer.Legs, null);
+                    SetClothingLayer(ClothingLayer.Pants, null);
                     break;
                 case ArmorType.Gloves:
                     SetClothingLayer(ClothingLayer.FrontGloves, null);
@@ -314,6 +314,7 @@ namespace Wish
                     break;
                 case ArmorType.Hat:
                     SetClothingLayer(ClothingLayer.Hat, null);
+                    _hatType = HatType.Default;
                     break;
             }
         }
