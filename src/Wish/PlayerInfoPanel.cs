@@ -42,8 +42,11 @@ namespace Wish {
                 _readyButton.colors = readyColors;
             }
             
-            // Applies the local current save's appearance to this panel every frame.
-            CharacterClothingStyles.Instance.SetCharacterStyles(playerAnimations, GameSave.Instance.CurrentSave.characterData);
+            // Applies the local current save's appearance to the owner's panel every frame.
+            if (networkObject.IsOwner)
+            {
+                CharacterClothingStyles.Instance.SetCharacterStyles(playerAnimations, GameSave.Instance.CurrentSave.characterData);
+            }
         }
 
         public override void ChangeAppearance(RpcArgs args)
