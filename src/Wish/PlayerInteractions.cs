@@ -127,7 +127,7 @@ namespace Wish
 
             worldInteraction.gameObject.SetActive(false);
 
-            if (Interactables.Count <= 0 && MouseInteractables.Count <= 0)
+            if (Interactables.Count <= 0)
             {
                 outline.gameObject.SetActive(false);
                 return;
@@ -145,13 +145,12 @@ namespace Wish
             worldInteraction.gameObject.SetActive(true);
             
             interactionIndex = 0;
-            // Always 0 here; with an empty Interactables the clamp yields -1.
+            // Always 0 here.
             interactionIndex = Mathf.Clamp(interactionIndex, 0, Interactables.Count - 1);
 
             worldInteraction.SetInteractionImage(interactionIndex);
 
-            // Only Interactables is indexed, so a frame with mouse interactables but no trigger
-            // ones reaches this with an empty list.
+            // Only Interactables is indexed; the early return above ensures it is not empty.
             currentTarget = Interactables[0];
 
             InteractionInfo info = currentTarget.interactable.InteractionPoint;
