@@ -82,9 +82,11 @@ namespace Wish
                 {
                     location = npc.questLocation;
                 }
-                // Reaching here needs a non-null panel; a null panel with all requirements met
-                // would throw.
-                questPanel.questProgress.text = QuestRequirement.completeColor + " - Turn in to " + questAsset.npcToTurnInTo + " " + location + "</color>\n";
+                // The turn-in line is written only when a panel is given.
+                if (questPanel)
+                {
+                    questPanel.questProgress.text = QuestRequirement.completeColor + " - Turn in to " + questAsset.npcToTurnInTo + " " + location + "</color>\n";
+                }
             }
 
             return complete;
