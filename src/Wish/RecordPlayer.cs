@@ -160,7 +160,19 @@ namespace Wish
             }
             else
             {
-                AudioManager.Instance.StopRecord();
+                // Music is only stopped when no other record player is still on.
+                bool otherOn = false;
+                foreach (KeyValuePair<Vector3Int, Decoration> objectToken in GameManager.Instance.objects)
+                {
+                    if (objectToken.Value is RecordPlayer other && other != this && other.data.on)
+                    {
+                        otherOn = true;
+                    }
+                }
+                if (!otherOn)
+                {
+                    AudioManager.Instance.StopRecord();
+                }
             }
         }
     }
