@@ -138,8 +138,8 @@ namespace Wish{
 
                         // The loop can exit with attempts at 31 holding a duplicate, so this check
                         // stops filling the list; it also drops a fresh item found on exactly the
-                        // 30th try.
-                        if(attempts >= 30)
+                        // 30th try. A table with no viable item stops it too.
+                        if(attempts >= 30 || randomItem == null)
                         {
                             Debug.Log("Couldn't find enough items");
                             break;
@@ -171,6 +171,8 @@ namespace Wish{
                 do
                 {
                     itemsToGive = new ShopLootAmount() {shopLoot = saleTables[saleType].randomShopItems[0].RandomItem(out int amount), amount = amount};
+                    if(itemsToGive.shopLoot == null)
+                        return null;
                     attempts++;
                     Debug.Log("Attempts: " + attempts + " " + itemsToGive.shopLoot.item.id + " " + currentItems.Any(x => x != null && x.shopLoot.item.id == itemsToGive.shopLoot.item.id).ToString());
                 }
@@ -356,6 +358,8 @@ namespace Wish{
 
         public ShopLoot RandomItem()
         {
+            if(viableShopItems.Count == 0)
+                return null;
             totalProbability = 0f;
             
             for(int i = 0; i < viableShopItems.Count; i++)
@@ -374,12 +378,16 @@ namespace Wish{
                 if(randomValue <= currentProbability)
                     return viableShopItems[i];
             }
-            // Reached only through float rounding at the top of the range; throws if no item is
-            // viable.
+            // Reached only through float rounding at the top of the range.
             return viableShopItems[viableShopItems.Count - 1];
         }
         public ShopLoot RandomItem(out int amount)
         {
+            if(viableShopItems.Count == 0)
+            {
+                amount = 0;
+                return null;
+            }
             totalProbability = 0f;
             
             for(int i = 0; i < viableShopItems.Count; i++)
