@@ -114,6 +114,7 @@ namespace Wish {
 			var newNS = (PathDescription)topeePath[1].Clone();
 			newNS.location += new Vector2(0f,-1f);
 			topeePath.Add(newNS);
+			topeePath[4] = (PathDescription)topeePath[4].Clone();
 			topeePath[4].location += new Vector2(1f, 0f);
 			// The first point is dropped only after index 4 has been moved, so the moved point
 			// becomes the fourth point of Topi's route.
