@@ -223,6 +223,7 @@ namespace Wish
                 else
                 {
                     // If no tile is selected
+                    currentCrop = null;
                     _selection.SetActive(false);
                 }
             }
