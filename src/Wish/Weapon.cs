@@ -69,9 +69,10 @@ namespace Wish {
             foreach (var damageSource in _damageSources)
                 damageSource.SetStatUser(Player.Instance);
 
-            // Coroutines stop on disable, so a stale attacking flag could otherwise survive
+            // Coroutines stop on disable, so stale attack flags could otherwise survive
             // re-enabling.
             _attacking = false;
+            _canAttack = true;
         }
 
         protected virtual bool Attack(Vector2 offset, bool ignoreCanAttack = false) {
