@@ -6,6 +6,7 @@ namespace Wish {
     public class WishRenderer1 : MonoBehaviour {
         public bool angled = false;
         private SpriteRenderer spriteRenderer;
+        private static Dictionary<Sprite, Vector2[]> originalVertices = new Dictionary<Sprite, Vector2[]>();
 
         void Start() {
 			// Only angled sprites get their geometry changed.
@@ -23,11 +24,17 @@ namespace Wish {
 			// The fixed 45° factor turns a vertex y of 1 into about 0.707.
 			float angleMul = Mathf.Sqrt(2) / 2;
 
-			for (int i = 0; i < realSprite.vertices.Length; i++) {
-				Vector2 vertice = realSprite.vertices[i];
+			Vector2[] sourceVertices;
+			if (!originalVertices.TryGetValue(realSprite, out sourceVertices)) {
+				sourceVertices = realSprite.vertices;
+				originalVertices[realSprite] = sourceVertices;
+			}
+
+			for (int i = 0; i < sourceVertices.Length; i++) {
+				Vector2 vertice = sourceVertices[i];
 
 				if (angled) {
-					newVertices.Add(new Vector2(vertice.x, vertice.y * angleMul));
+					newVertices.Add(new Vector2(vertice.x * realSprite.pixelsPerUnit + realSprite.pivot.x, vertice.y * angleMul * realSprite.pixelsPerUnit + realSprite.pivot.y));
 				}
 			}
 
