@@ -144,6 +144,7 @@ namespace Wish
             // The charge time shrinks with attack speed; at speed 1.5 it is 0.3 / 1.5 = 0.2 s.
             yield return new WaitForSeconds(0.3f / AttackSpeed());
             _swingAnimation = SwingAnimation.SpellCast;
+            _spriteRenderer.gameObject.SetActive(true);
             DOVirtual.DelayedCall(_timeBetweenFire * (length + 2), () => _spriteRenderer.gameObject.SetActive(false));
             // Cleared per cast, so each cast hits every enemy at most once and links only its own
             // bolt pieces.
@@ -152,6 +153,7 @@ namespace Wish
             transform.rotation = Utilities.RotationFromDirection(direction);
             _spriteRenderer.transform.localScale = Utilities.ScaleFromDirection(direction);
             _casting = true;
+            startPos = pos;
 
             if (fromLocalPlayer)
             {
