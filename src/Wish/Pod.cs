@@ -78,6 +78,7 @@ namespace Wish
             PathDescription copy = (PathDescription)dogPathForTopee[1].Clone();
             copy.location += new Vector2(0, -1);
             dogPathForTopee.Add(copy);
+            dogPathForTopee[4] = (PathDescription)dogPathForTopee[4].Clone();
             dogPathForTopee[4].location += new Vector2(1, 0);
             dogPathForTopee.RemoveAt(0);
             _topee.SetFullPath(dogPathForTopee, () => 
