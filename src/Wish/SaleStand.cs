@@ -35,8 +35,9 @@ namespace Wish
 
         public void Interact (int interactType)
         {
-            // Returns while another dialogue is running, so a purchase prompt never replaces it.
-            if (DialogueController.Instance.DialogueOnGoing)
+            // Returns while another dialogue is running, so a purchase prompt never replaces it, and
+            // at an empty stand.
+            if (shopItem == null || DialogueController.Instance.DialogueOnGoing)
                 return;
 
             // Set before the dialogue opens so EndInteract knows this stall owns it and must
@@ -229,6 +230,12 @@ namespace Wish
         public void Initialize()
         {
             shopItem = SaleManager.Instance.GetShopItem(saleType, saleIndex);
+            // A sale type with no usable table leaves the stand empty.
+            if (shopItem == null)
+            {
+                canvas.SetActive(false);
+                return;
+            }
             price = GetPrice(shopItem.shopLoot);
             SetVisualFromItem(shopItem.shopLoot.item, useIcon, price);
         }
