@@ -289,5 +289,16 @@ namespace Wish.Tests
 			Assert.False(Player.Mounted);
 			NoExceptions();
 		}
+
+		[Fact]
+		public void AnAnimalWithoutDataIsPetted()
+		{
+			Animal chicken = UnityEngine.Object.Instantiate(ChickenSpawner().animalToSpawnAi, new Vector3(2f, 1f, 0f), Quaternion.identity);
+			StandIn.Step();
+			Assert.Equal("Pet Chicken", chicken.InteractionPoint.interactionText[0]);
+			chicken.Interact(0);
+			NoExceptions();
+			Assert.Equal(2, chicken.animation);
+		}
 }
 }

@@ -318,5 +318,30 @@ namespace Wish.Tests
 			Assert.InRange(Time.time - cast, 0.3f + 15 * 0.05f + 2.75f - 0.05f, 0.3f + 15 * 0.05f + 2.75f + 0.05f);
 			NoExceptions();
 		}
+
+		[Fact]
+		public void AnEnemyWithoutAMeshGeneratorDiesWithLoot()
+		{
+			Object.Destroy(SlimeScene(new Vector3(2f, 0f, 0f)).gameObject);
+			var prefab = Holder.Find("Slime").gameObject;
+			Object.DestroyImmediate(prefab.GetComponentInChildren<MeshGenerator>(true));
+			var slime = Object.Instantiate(prefab, new Vector3(2f, 0f, 0f), Quaternion.identity).GetComponent<EnemyAI>();
+			StandIn.Step();
+			slime.ReceiveDamage(new DamageInfo { damage = 200, level = 2, damageType = DamageType.Player, sender = Player.transform });
+			Assert.Equal(1600, Assert.Single(Object.FindObjectsOfType<Pickup>()).Item.ID());
+			Assert.True(StandIn.RunUntil(() => !slime, 1f));
+			NoExceptions();
+		}
+
+		[Fact]
+		public void AnEnemyWithoutAHealthBarStillTakesHitsAndDies()
+		{
+			EnemyAI slime = SlimeScene(new Vector3(2f, 0f, 0f));
+			Set(slime, "enemyCanvas", null);
+			slime.ReceiveDamage(new DamageInfo { damage = 200, level = 2, damageType = DamageType.Player, sender = Player.transform });
+			Assert.Equal(25f, GameSave.CurrentCharacter.Professions[ProfessionType.Combat].experience);
+			Assert.True(StandIn.RunUntil(() => !slime, 1f));
+			NoExceptions();
+		}
 }
 }

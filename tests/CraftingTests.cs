@@ -220,5 +220,26 @@ namespace Wish.Tests
 			NoExceptions();
 			Assert.Equal(4, Inv.GetAmount(Wood));
 		}
+
+		[Fact]
+		public void CraftingAgainWhileCollectingStillHandsOutEveryPlank()
+		{
+			Inv.AddItem(Wood, 8);
+			CraftingTable table = PlaceWorkbench();
+			table.Interact(0);
+			StandIn.Step();
+			Panel.More();
+			Panel.More();
+			Panel.Craft();
+			StandIn.RunFrames(60 * 46);
+			Player.transform.position = new Vector3(40, 40);
+			table.Interact(0);   // collects
+			table.Interact(0);   // opens the UI while collecting
+			StandIn.Step();
+			Panel.Craft();
+			StandIn.RunFrames(120);
+			NoExceptions();
+			Assert.Equal(3, UnityEngine.Object.FindObjectsOfType<Pickup>().Count(p => p.Item.ID() == Plank));
+		}
 	}
 }

@@ -275,6 +275,25 @@ namespace Wish.Tests
 			Assert.Contains(GameSave.CurrentCharacter.Professions[ProfessionType.Exploration].experience, new[] { 10f, 12.5f, 17.5f, 25f });
 			Assert.True(PlayerInput.AllowChangeActionBarItem);
 			AssertNoExceptions();
+
+			// a click while the next fish nibbles calls the cast off, and the fish swims away
+			fish = MakeFish(new Vector3(4f, 0.5f, 0f));
+			StandIn.SetMouseButton(0, true);
+			StandIn.RunFrames(120);
+			StandIn.SetMouseButton(0, false);
+			// the bobber stays on the water while the player steps back
+			var bobber = (Bobber)Field(rod, "_bobber");
+			Assert.True(StandIn.RunUntil(() => rod.ReadyForFish, 5f));
+			Vector2 landed = bobber.transform.position;
+			Player.transform.position += new Vector3(-1f, 0f, 0f);
+			StandIn.Step();
+			Assert.Equal(landed, (Vector2)bobber.transform.position);
+			Assert.True(StandIn.RunUntil(() => Field(fish, "biteRoutine") != null, 15f), "no nibble");
+			StandIn.SetMouseButton(0, true);
+			StandIn.Step();
+			StandIn.SetMouseButton(0, false);
+			StandIn.RunFrames(600);
+			AssertNoExceptions();
 		}
 
 		[Fact]

@@ -131,6 +131,16 @@ namespace Wish.Tests
 			Assert.False(data.inUse);
 			var stored = data.items[0];
 			Assert.Equal((3044, 5), (stored.Item.ID(), stored.Amount));
+
+			// a held stack clicked onto a locked hotbar icon (bag closed) is not swapped in over it
+			Inv.AddItem(3001, 2, 2);
+			chest.Interact(0);
+			StandIn.SetMouseButton(0, true);
+			StandIn.Step();
+			((Inventory)Field(chest, "sellingInventory")).Items[0].slot.GetComponentInChildren<ItemIcon>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+			Inv.Items[2].slot.GetComponentInChildren<ItemIcon>().OnPointerDown(new UnityEngine.EventSystems.PointerEventData());
+			StandIn.SetMouseButton(0, false);
+			Assert.Equal(2, Inv.GetAmount(3001));
 			AssertNoExceptions();
 		}
 	}

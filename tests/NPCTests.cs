@@ -269,7 +269,7 @@ namespace Wish.Tests
 			Save.SetProgressBoolCharacter("Married", true);
 			Save.SetProgressBoolCharacter("MarriedToLynn", true);
 			Save.CurrentSave.characterData.Relationships["Lynn"] = 90f;
-			var bernard = Npc("Bernard", Text("BernardCycle1", "Dialogue::Welcome.\nEnd"));
+			var bernard = Npc("Bernard", Text("BernardCycle1", "Dialogue::Welcome.\nEnd\nDialogue::Welcome back.\nEnd"));
 			Set(bernard, "_shopKeeper", true);
 
 			bernard.Interact(0);

@@ -47,5 +47,28 @@ namespace Wish.Tests
 			Assert.True(System.IO.File.Exists(System.IO.Path.Combine(DataPath, "Saves", "Tester.save")));
 			AssertNoExceptions();
 		}
+
+		[Fact]
+		public void RefusedBedsLeaveALaterChainedDialogueOpen()
+		{
+			MakeDay();
+			var bed = MakeBed(new Vector3(20, 10));
+			bed.hasMarriageRequirement = true;
+			bed.NPC = "Anne";
+			for (int i = 0; i < 2; i++)
+			{
+				bed.FailAttemptToSleep();
+				Assert.True(AnswerFirstUntil(() => !DialogueController.Instance.DialogueOnGoing));
+				StandIn.RunFrames(60);
+			}
+			bool answered = false;
+			var second = new DialogueNode { dialogueText = new System.Collections.Generic.List<string> { "Second" } };
+			DialogueController.Instance.PushDialogue(new DialogueNode { dialogueText = new System.Collections.Generic.List<string> { "First" }, responses = new System.Collections.Generic.Dictionary<int, Response>
+				{ { 1, new Response { responseText = delegate { return "Next"; }, action = delegate { answered = true; DialogueController.Instance.CancelDialogue(true, () => DialogueController.Instance.PushDialogue(second)); } } } } });
+			Assert.True(AnswerFirstUntil(() => answered));
+			StandIn.RunFrames(60);
+			Assert.True(DialogueController.Instance.DialogueOnGoing);
+			AssertNoExceptions();
+		}
 	}
 }

@@ -139,5 +139,19 @@ namespace Wish.Tests
 			Assert.Equal(new[] { "Wheat Seeds" }, Rows(ShopPanel(table)).Select(r => r.itemNameTMP.text));
 			NoExceptions();
 		}
+
+		[Fact]
+		public void AStandWhoseOnlySeedsAreLockedStaysEmptyWithoutErrors()
+		{
+			var locked = Loot(Seeds, 20, 12);
+			var token = ScriptableObject.CreateInstance<Progress>();
+			token.progressID = "SeedsUnlocked";
+			locked.characterProgressIDs.Add(token);
+			Market(locked);
+			var stand = Stand<SaleStand>();
+			stand.Initialize();
+			NoExceptions();
+			Assert.Equal("Buy", stand.InteractionPoint.interactionText[0]);
+		}
 	}
 }

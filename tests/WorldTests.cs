@@ -92,5 +92,19 @@ namespace Wish.Tests
 			Assert.Single(UnityEngine.Object.FindObjectsOfType<Decoration>(), d => d.id == 10510);
 			AssertNoExceptions();
 		}
+
+		[Fact]
+		public void TheNightAfterFebTwentyEighthOfALeapYearStartsTheNextYear()
+		{
+			DayCycle day = MakeDay();
+			day.Time = new DateTime(4, 2, 28, 20, 0, 0, DateTimeKind.Utc);
+			day.Initialize();
+			SleepThroughTheNight();
+			StandIn.RunFrames(120);
+			Assert.Equal(new DateTime(5, 2, 1), day.Time.Date);
+			Assert.Equal("Day 113", Text(day, "_dayTMP"));
+			Assert.False(Player.Sleeping);
+			AssertNoExceptions();
+		}
 	}
 }
