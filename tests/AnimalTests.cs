@@ -148,7 +148,7 @@ namespace Wish.Tests
 			StandIn.RunFrames(1);
 		}
 
-		// G1: farm animals (place, pet, feed, pick up, overnight)
+		// farm animals (place, pet, feed, pick up, overnight)
 		[Fact]
 		public void APlacedAnimalIsFedLosesRelationshipHungryOvernightIsPickedUpAndPetted()
 		{
@@ -202,7 +202,7 @@ namespace Wish.Tests
 			return dog;
 		}
 
-		// G2: pets and mounts (place, leash, pick up)
+		// pets and mounts (place, leash, pick up)
 		[Fact]
 		public void APlacedPetIsLeashedFollowsThePlayerAndIsPickedUpByRightClick()
 		{
@@ -243,7 +243,7 @@ namespace Wish.Tests
 			return speed;
 		}
 
-		// G2: pets and mounts (the pet panel, the whistle and riding)
+		// pets and mounts (the pet panel, the whistle and riding)
 		[Fact]
 		public void ThePetPanelSummonsAnUnlockedPetAndTheWhistleMountsThePlayerFaster()
 		{

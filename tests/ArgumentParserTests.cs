@@ -3,7 +3,7 @@ using Xunit;
 
 namespace Wish.Tests
 {
-	// K4: the command line the game is started with.
+	// the command line the game is started with.
 	public class ArgumentParserTests
 	{
 		[Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Wish.Tests
 {
-	// A1: boot and load the shared data before the menu.
+	// boot and load the shared data before the menu.
 	public class BootTests : GameTest
 	{
 		[Fact]

@@ -41,7 +41,7 @@ namespace Wish.Tests
 			StandIn.RunFrames(10);
 		}
 
-		// E5: place decorations, fences and gates
+		// place decorations, fences and gates
 		[Fact]
 		public void AChairPreviewsWhiteAndPlacesOnClickFencesSixApartConnectAndAGateToggles()
 		{
@@ -133,7 +133,7 @@ namespace Wish.Tests
 			ItemDatabase.GetItemData(id).useItem = upgrade;
 		}
 
-		// E6: the house, its upgrades, wallpaper and repairable buildings
+		// the house, its upgrades, wallpaper and repairable buildings
 		[Fact]
 		public void ATier1HouseRefusesTier3ThenAnUpgradeKitMakesItTier2AndMovesItsFurnitureToTheTier2House()
 		{
@@ -191,7 +191,7 @@ namespace Wish.Tests
 			Assert.Equal(new[] { "Mill" }, building.transform.Cast<Transform>().Where(t => t.gameObject.activeSelf).Select(t => t.name));
 		}
 
-		// E7: small interactables (record player, present, mine lock and gate, fountain, sign, trampoline and jump zones, the wish jar, the stove)
+		// small interactables (record player, present, mine lock and gate, fountain, sign, trampoline and jump zones, the wish jar, the stove)
 		[Fact]
 		public void TheFountainRaisesManaByFiveOnlyOnTheFirstTouch()
 		{

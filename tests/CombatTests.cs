@@ -50,7 +50,7 @@ namespace Wish.Tests
 
 		static string Text(SkillTree tree, string child) => tree.transform.Find(child).GetComponent<TextMeshProUGUI>().text;
 
-		// H4: professions, EXP and the skill tree
+		// professions, EXP and the skill tree
 		[Fact]
 		public void ExpRaisesTheLevelShowsTheBannerAndTheSkillPointsAndTheStats()
 		{
@@ -117,7 +117,7 @@ namespace Wish.Tests
 			return (sword, label);
 		}
 
-		// H1: swing weapons and tools, resolve hits (target dummy)
+		// swing weapons and tools, resolve hits (target dummy)
 		[Fact]
 		public void ASwordSwingTakesTheSwingTimeAndHitsTheDummyForItsDamageRange()
 		{
@@ -185,7 +185,7 @@ namespace Wish.Tests
 			return Object.FindObjectsOfType<EnemyAI>().Single(e => e.gameObject.activeInHierarchy);
 		}
 
-		// H2: enemies (AI, fighting, death and loot, respawning)
+		// enemies (AI, fighting, death and loot, respawning)
 		[Fact]
 		public void AnEnemyChasesThePlayerTakesScaledDamageDiesWithLootAndExpAndRespawns()
 		{
@@ -208,7 +208,7 @@ namespace Wish.Tests
 			NoExceptions();
 		}
 
-		// H2: an enemy's thorns fly at the player
+		// an enemy's thorns fly at the player
 		[Fact]
 		public void AChasingEnemyShootsTwoThornsAtThePlayer()
 		{
@@ -277,7 +277,7 @@ namespace Wish.Tests
 			return dropdown;
 		}
 
-		// H3: choose spells and cast the fire line
+		// choose spells and cast the fire line
 		[Fact]
 		public void TheLearnedSpellIsChosenFromTheDropdownAndCastsALineOfFlamesThatBurnOut()
 		{

@@ -182,7 +182,7 @@ namespace Wish.Tests
 		static CraftingUI Screen => UIHandler.Instance.ExternalUI.GetComponentInChildren<CraftingUI>();
 		static CraftingPanel Panel => Screen.craftingPane.GetComponentInChildren<CraftingPanel>();
 
-		// E4: craft and cook
+		// craft and cook
 		[Fact]
 		public void ThreeBatchesOfPlanksTakeSixWoodAndComeOutAtTheBench()
 		{

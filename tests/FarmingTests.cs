@@ -67,7 +67,7 @@ namespace Wish.Tests
 			Tiles.Hoe(plot, Scene);
 		}
 
-		// C1: till the ground and lay floor tiles
+		// till the ground and lay floor tiles
 		[Fact]
 		public void HoeingInTheRainWatersThePlotAndAFloorTileReplacesTheOldOneForItsItem()
 		{
@@ -102,7 +102,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// C2: plant seeds, fertilise and grow crops
+		// plant seeds, fertilise and grow crops
 		[Fact]
 		public void ASeedOnHoedGroundGrowsAStageOnTheThirdWateredDay()
 		{
@@ -139,7 +139,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// C3: water crops and refill the can
+		// water crops and refill the can
 		[Fact]
 		public void TheCanWatersAPlotForOneUseAndExpAndRefillsAtWater()
 		{
@@ -168,7 +168,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// C4: harvest crops and price the produce
+		// harvest crops and price the produce
 		[Fact]
 		public void ARipeCropCutWithAScytheDropsItsProduceAndFreesThePlot()
 		{

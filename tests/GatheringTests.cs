@@ -31,7 +31,7 @@ namespace Wish.Tests
 			return tree;
 		}
 
-		// D1: chop trees and clear wood
+		// chop trees and clear wood
 		[Fact]
 		public void AFelledTreeDropsLogsAndItsStumpTwoFewer()
 		{
@@ -83,7 +83,7 @@ namespace Wish.Tests
 			return decoration;
 		}
 
-		// D2: forage, fruit trees, treasure chests and dropped items
+		// forage, fruit trees, treasure chests and dropped items
 		[Fact]
 		public void ShakingAFruitTreeDropsEachFruitForFiveEXP()
 		{
@@ -223,7 +223,7 @@ namespace Wish.Tests
 			return fish;
 		}
 
-		// D3: fish
+		// fish
 		[Fact]
 		public void ACastBobberInWaterGetsABiteAndAClickCatchesTheFish()
 		{

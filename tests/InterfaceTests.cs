@@ -10,7 +10,7 @@ namespace Wish.Tests
 {
 	public class InterfaceTests : GameTest
 	{
-		// L1: notifications, hints and floating text
+		// notifications, hints and floating text
 		[Fact]
 		public void RepeatedNotificationAddsAmountsAndIsGoneAfterEightSeconds()
 		{
@@ -40,7 +40,7 @@ namespace Wish.Tests
 	/// <summary>The owner's HUD, prompt and map over the story's world rig.</summary>
 	public class HudTests : StoryTest
 	{
-		// L2: HUD, prompts and the mini-map
+		// HUD, prompts and the mini-map
 		[Fact]
 		public void HudShowsHealthTheTalkPromptAndTheMapMarker()
 		{
@@ -78,7 +78,7 @@ namespace Wish.Tests
 	/// <summary>The main music of the story's world rig, on the world's clock.</summary>
 	public class MusicTests : StoryTest
 	{
-		// L3: music and sound
+		// music and sound
 		[Fact]
 		public void DayTrackAtTwoNightMusicAtEightAndARecordMutesTheMusic()
 		{
@@ -124,7 +124,7 @@ namespace Wish.Tests
 			return go.AddComponent<T>();
 		}
 
-		// L4: camera and ambient visuals
+		// camera and ambient visuals
 		[Fact]
 		public void ZoneZoomsClipPlaysItsLengthAndDecorationFadesWithPlayerBehind()
 		{
@@ -159,7 +159,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// L4: the camera keeps inside the area the player last entered, shakes, and in an area lower than its view keeps to the band below the centre
+		// the camera keeps inside the area the player last entered, shakes, and in an area lower than its view keeps to the band below the centre
 		[Fact]
 		public void CameraKeepsInsideItsBoundsShakesAndMovesWithThePlayerInAShortArea()
 		{
@@ -256,7 +256,7 @@ namespace Wish.Tests
 			return candle;
 		}
 
-		// L5: trailer timelines and the legacy villager
+		// trailer timelines and the legacy villager
 		[Fact]
 		public void KeyKWalksTheVillagerToTheCandleAndLightsTheRoom()
 		{
@@ -284,7 +284,7 @@ namespace Wish.Tests
 			Assert.True(Player.transform.Find("Graphics").gameObject.activeSelf);
 		}
 
-		// L5: the legacy villager takes hits from the player, not from enemies, chases its attacker and dies
+		// the legacy villager takes hits from the player, not from enemies, chases its attacker and dies
 		[Fact]
 		public void VillagerTakesPlayerHitsChasesTheAttackerAndDies()
 		{
@@ -308,7 +308,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// L5: the throne room's comma and period play the king's third and fourth animations
+		// the throne room's comma and period play the king's third and fourth animations
 		[Fact]
 		public void CommaAndPeriodPlayTheKingsAnimations()
 		{

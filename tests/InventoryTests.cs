@@ -6,7 +6,7 @@ namespace Wish.Tests
 {
 	public class InventoryTests : WorldTest
 	{
-		// E1: inventory, hotbar, equipment and the character's look
+		// inventory, hotbar, equipment and the character's look
 		[Fact]
 		public void NumberKeysPickTheHotbarSlotAndAHatInItsSlotShowsAndDefends()
 		{
@@ -38,7 +38,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// E2: eat food and use consumables
+		// eat food and use consumables
 		[Fact]
 		public void EatingFoodRaisesItsStatLessEachMealAndUsesIt()
 		{
@@ -91,7 +91,7 @@ namespace Wish.Tests
 			return chest;
 		}
 
-		// E3: store items in chests
+		// store items in chests
 		[Fact]
 		public void StoneMovedIntoAChestIsSavedInItsMetaAndBroadcast()
 		{

@@ -190,7 +190,7 @@ namespace Wish.Tests
 			return player;
 		}
 
-		// A2: create a character
+		// create a character
 		[Fact]
 		public void NewCharacterIsNamedStyledAndSavedOnConfirm()
 		{
@@ -290,7 +290,7 @@ namespace Wish.Tests
 			return (menu, panel, ann);
 		}
 
-		// A3: choose, load or delete a character and start the game
+		// choose, load or delete a character and start the game
 		[Fact]
 		public void ChosenSaveStartsTheGameInTheTrainWithTheWorldSetUp()
 		{
@@ -355,7 +355,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// A5: quit to the main menu
+		// quit to the main menu
 		[Fact]
 		public void ExitSavesUnloadsTheWorldAndReturnsToTheFirstScene()
 		{
@@ -388,7 +388,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// A4: settings, key binds and the cheat console
+		// settings, key binds and the cheat console
 		[Fact]
 		public void SettingsScreenRebindsAKeyAndUnlocksCheatsWithThePassword()
 		{

@@ -134,7 +134,7 @@ namespace Wish.Tests
 			return save;
 		}
 
-		// K1: host, join and the lobby; hand the world to a joiner
+		// host, join and the lobby; hand the world to a joiner
 		[Fact]
 		public void HostAndJoinerSeeBothPanelsAndReadyUpStartsTheGameOnce()
 		{
@@ -186,7 +186,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 	
-		// K2: keep players and the world in sync; chat; the sleep count
+		// keep players and the world in sync; chat; the sleep count
 		[Fact]
 		public void ClockPositionSleepAndChatReachTheOtherPeer()
 		{
@@ -213,7 +213,7 @@ namespace Wish.Tests
 			StandIn.RunFrames(3);
 			Assert.Equal(2, Log.Count(line => line == "Ann: hi"));
 
-			// Issue 6: a world flag and coins set on the host reach the client. Both peers share this
+			// A world flag and coins set on the host reach the client. Both peers share this
 			// process's one GameSave and its static events, so the shared total also takes the client's
 			// copy of the change and the echo that the client's world sends back (which its own process,
 			// where only its world listens, would not): the client is read on what its world receives.
@@ -248,7 +248,7 @@ namespace Wish.Tests
 			colors[DamageType.Player] = Color.white;
 		}
 
-		// K3: networked enemies, fish and pickups
+		// networked enemies, fish and pickups
 		[Fact]
 		public void SpawnedEnemyExistsOnBothPeersTakesHitsAndPassesOwnershipWhenItsOwnerLeaves()
 		{
@@ -292,7 +292,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// K3: networked enemies, fish and pickups (a dropped pickup goes to the first peer that asks)
+		// networked enemies, fish and pickups (a dropped pickup goes to the first peer that asks)
 		[Fact]
 		public void DroppedPickupGoesToThePeerThatAskedFirst()
 		{

@@ -192,7 +192,7 @@ namespace Wish.Tests
 
 	public class NPCTests : TalkTest
 	{
-		// I1: talk (the dialogue box and NPC dialogue trees)
+		// talk (the dialogue box and NPC dialogue trees)
 		[Fact]
 		public void DialogueShowsNameAndPicksOptionWithArrowAndEnter()
 		{
@@ -211,7 +211,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// I2: the NPC roster, daily routes and visitors at set hours
+		// the NPC roster, daily routes and visitors at set hours
 		[Fact]
 		public void EvenDayPathStartsAtItsHalfHourAndEndsFacingItsWay()
 		{
@@ -260,7 +260,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// I3: relationships (gifts, hearts, dating, marriage, divorce)
+		// relationships (gifts, hearts, dating, marriage, divorce)
 		[Fact]
 		public void DivorceAtBernardsEndsTheMarriageAndSetsSpouseTo40()
 		{
@@ -346,7 +346,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// I6: mail delivered by MailManager and kept in the save
+		// mail delivered by MailManager and kept in the save
 		[Fact]
 		public void FriendshipMailWithItsItemSurvivesSaveAndReload()
 		{
@@ -411,7 +411,7 @@ namespace Wish.Tests
 			hearts.gameObject.SetActive(false);
 		}
 
-		// I3: a gift shows on the hearts, and is offered once a day
+		// a gift shows on the hearts, and is offered once a day
 		[Fact]
 		public void ALovedGiftFillsTheHeartsAndNoSecondGiftIsOfferedThatDay()
 		{
@@ -478,7 +478,7 @@ namespace Wish.Tests
 			return WaitForLine();
 		}
 
-		// I3: an accepted date gift sets dating; an accepted proposal starts the marriage quest
+		// an accepted date gift sets dating; an accepted proposal starts the marriage quest
 		[Fact]
 		public void AnneAt55TakesTheDateGiftAndDatingAt75TheProposal()
 		{

@@ -5,7 +5,7 @@ namespace Wish.Tests
 {
 	public class PlayerTests : WorldTest
 	{
-		// issue 8: the Player class
+		// the Player class
 		[Fact]
 		public void PlayerWalksWithAKeyStopsWhenPausedAndEarnsCoinsAndExp()
 		{
@@ -26,7 +26,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 	
-		// issue 8 / B3: the player sleeps in a bed through the overnight screen into the next morning
+		// the player sleeps in a bed through the overnight screen into the next morning
 		[Fact]
 		public void PlayerSleepsInABedAndWakesOnTheNextDay()
 		{

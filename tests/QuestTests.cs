@@ -76,7 +76,7 @@ namespace Wish.Tests
 
 	public class QuestTests : QuestTest
 	{
-		// I4: quests (accept, track, turn in, rewards)
+		// quests (accept, track, turn in, rewards)
 		[Fact]
 		public void AppleQuestAcceptedFromAnneTracksApplesAndTurnsInForRewardsAndHearts()
 		{
@@ -148,7 +148,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// I5: bulletin boards
+		// bulletin boards
 		[Fact]
 		public void TheHomeTownBoardOffersItsFirstTasksAndAcceptingOneStartsItAndDimsItsNote()
 		{

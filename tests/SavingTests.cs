@@ -37,7 +37,7 @@ namespace Wish.Tests
 
 		static Inventory Contents(Chest chest) => (Inventory)typeof(Chest).GetField("sellingInventory", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(chest);
 
-		// B1: save and load the game file, including decoration meta
+		// save and load the game file, including decoration meta
 		[Fact]
 		public void SavedCharacterLoadsBackEqual()
 		{
@@ -86,7 +86,7 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
-		// B2: progress flags and shared currencies
+		// progress flags and shared currencies
 		[Fact]
 		public void ProgressFlagsAndCoinsFollowTheSaveRules()
 		{

@@ -39,7 +39,7 @@ namespace Wish.Tests
 			return stand;
 		}
 
-		// F1: buy at stands (items, animals, pet unlocks)
+		// buy at stands (items, animals, pet unlocks)
 		[Fact]
 		public void BuyingFiveOfTwelveSeedsAtTwentyEachSpendsTheHundredCoins()
 		{
@@ -98,7 +98,7 @@ namespace Wish.Tests
 
 		static BuyableItem[] Rows(Shop shop) => shop.GetComponentsInChildren<BuyableItem>();
 
-		// F2: shop panels and the daily stock rolls
+		// shop panels and the daily stock rolls
 		[Fact]
 		public void AHoeAt250LeavesFiftyOfThreeHundredCoinsAndIsNotSoldForLess()
 		{

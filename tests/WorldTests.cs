@@ -9,7 +9,7 @@ namespace Wish.Tests
 	{
 		string Text(object owner, string field) => ((TextMeshProUGUI)Field(owner, field)).text;
 
-		// B3: time of day, weather, sleep and the overnight update
+		// time of day, weather, sleep and the overnight update
 		[Fact]
 		public void TheClockReadsSixAmTurnsRedAtTenHoldsAtTenToMidnightAndEachNightAgesTasksUntilOneIsDropped()
 		{
@@ -60,7 +60,7 @@ namespace Wish.Tests
 			return door;
 		}
 
-		// B4: travel between scenes
+		// travel between scenes
 		[Fact]
 		public void WalkingIntoADoorFadesSavesLoadsItsSceneAndPlacesThePlayer()
 		{
