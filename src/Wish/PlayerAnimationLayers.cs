@@ -733,6 +733,8 @@ namespace Wish
                     SetClothingLayer(clothingLayerData);
                     break;
                 case ArmorType.Hat:
+                    // A removed helmet no longer hides the hair; the player's own hat sets it again.
+                    _hatType = HatType.Default;
                     clothingLayerData = CharacterClothingStyles.Instance.GetPlayerStyle(_player.AnimationLayers, ClothingLayer.Hat);
                     if(clothingLayerData == null)
                     {
