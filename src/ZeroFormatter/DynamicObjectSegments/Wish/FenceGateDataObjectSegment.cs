@@ -1,0 +1,92 @@
+#pragma warning disable CS0108
+#pragma warning disable CS1591
+
+namespace ZeroFormatter.DynamicObjectSegments.Wish
+{
+    /// <summary>
+    /// Lazy view over a gate record: variation at index 0 (4 bytes) and open at index 1 (1 byte).
+    /// </summary>
+    public class FenceGateDataObjectSegment<TTypeResolver> : global::Wish.FenceGateData, global::ZeroFormatter.Segments.IZeroFormatterSegment
+        where TTypeResolver : global::ZeroFormatter.Formatters.ITypeResolver, new()
+    {
+        readonly global::System.ArraySegment<byte> __originalBytes;
+        readonly global::ZeroFormatter.DirtyTracker __tracker;
+        readonly int __binaryLastIndex;
+        static readonly int[] __elementSizes = new int[]{4, 1};
+        readonly byte[] __extraFixedBytes;
+
+        public override int variation
+        {
+            get
+            {
+                return global::ZeroFormatter.Segments.ObjectSegmentHelper.GetFixedProperty<TTypeResolver, System.Int32>(__originalBytes, 0, __binaryLastIndex, __extraFixedBytes, __tracker);
+            }
+
+            set
+            {
+                global::ZeroFormatter.Segments.ObjectSegmentHelper.SetFixedProperty<TTypeResolver, System.Int32>(__originalBytes, 0, __binaryLastIndex, __extraFixedBytes, value, __tracker);
+            }
+        }
+
+        public override bool open
+        {
+            get
+            {
+                return global::ZeroFormatter.Segments.ObjectSegmentHelper.GetFixedProperty<TTypeResolver, System.Boolean>(__originalBytes, 1, __binaryLastIndex, __extraFixedBytes, __tracker);
+            }
+
+            set
+            {
+                global::ZeroFormatter.Segments.ObjectSegmentHelper.SetFixedProperty<TTypeResolver, System.Boolean>(__originalBytes, 1, __binaryLastIndex, __extraFixedBytes, value, __tracker);
+            }
+        }
+
+        public FenceGateDataObjectSegment(global::ZeroFormatter.DirtyTracker dirtyTracker, global::System.ArraySegment<byte> originalBytes)
+        {
+            var bytes = originalBytes.Array;
+            __originalBytes = originalBytes;
+            __tracker = dirtyTracker = dirtyTracker.CreateChild();
+            __binaryLastIndex = global::ZeroFormatter.Internal.BinaryUtil.ReadInt32(ref bytes, originalBytes.Offset + 4);
+            // This type's last index is 1. A stored gate record with only index 0 gets fallback
+            // bytes for open.
+            __extraFixedBytes = global::ZeroFormatter.Segments.ObjectSegmentHelper.CreateExtraFixedBytes(__binaryLastIndex, 1, __elementSizes);
+        }
+
+        public bool CanDirectCopy()
+        {
+            return !__tracker.IsDirty;
+        }
+
+        public global::System.ArraySegment<byte> GetBufferReference()
+        {
+            return __originalBytes;
+        }
+
+        public new int Serialize(ref byte[] targetBytes, int offset)
+        {
+            if ((__extraFixedBytes != null) || (__tracker.IsDirty))
+            {
+                var startOffset = offset;
+                // Header is 4 * 4: size, last index and two offset slots.
+                offset += 4 * 4;
+                offset += global::ZeroFormatter.Segments.ObjectSegmentHelper.SerializeFixedLength<TTypeResolver, System.Int32>(ref targetBytes, startOffset, offset, 0, __binaryLastIndex, __originalBytes, __extraFixedBytes, __tracker);
+                // A bool takes one byte here, matching the 1 in the element sizes array.
+                offset += global::ZeroFormatter.Segments.ObjectSegmentHelper.SerializeFixedLength<TTypeResolver, System.Boolean>(ref targetBytes, startOffset, offset, 1, __binaryLastIndex, __originalBytes, __extraFixedBytes, __tracker);
+                // Passing 1 as the last index matches the two offset slots reserved.
+                return global::ZeroFormatter.Segments.ObjectSegmentHelper.WriteSize(ref targetBytes, startOffset, offset, 1);
+            }
+            else
+            {
+                return global::ZeroFormatter.Segments.ObjectSegmentHelper.DirectCopyAll(__originalBytes, ref targetBytes, offset);
+            }
+        }
+    }
+}
+#pragma warning restore 168
+#pragma warning restore 219
+#pragma warning restore 414
+#pragma warning restore 618
+#pragma warning restore 612
+#pragma warning restore 109
+#pragma warning restore CS0108
+#pragma warning restore CS1591
