@@ -326,10 +326,10 @@ namespace Wish
 				return;
 			}
 
-			// Snaps to the pixel grid: 24 steps per unit on x (0.041666668 is 1/24), and on y
+			// Snaps to the pixel grid: 24 steps per unit on x, and on y
 			// 16.970562 steps per unit with its reciprocal as the step.
-			float x = Mathf.RoundToInt(transform.position.x * 24f) * 0.041666668f;
-			float y = Mathf.RoundToInt(transform.position.y * 16.970562f) * 0.058925565f;
+			float x = Mathf.RoundToInt(transform.position.x * 24f) * Constants.ONE_OVER_24;
+			float y = Mathf.RoundToInt(transform.position.y * Constants.SQRT_TWO_DIVIDED_24) * Constants.ONE_OVER_SQRT_TWO_DIVIDED_24;
 
 			graphics.transform.position = new Vector3(x, y, transform.position.z);
 			graphics.transform.localPosition += new Vector3(0f, -_randomID * 0.001f, -_randomID * 0.001f);
@@ -638,13 +638,13 @@ namespace Wish
 				// just beyond the collider hits the npcWander layers.
 				if (horizontal > 0f && (_rigidBody.position.x - _homePosition.x > _wanderBounds ||
 				                         (_avoidCollisionOnWander && Utilities.BoxCast(loc + _collider.offset + new Vector2(_collider.size.x * 0.5f + 0.0625f, 0f),
-					                         new Vector2(0.0833333358f, _collider.size.y), 0f, Vector2.right, 0.16666667f, (int)SingletonBehaviour<Prefabs>.Instance.npcWander)
+					                         new Vector2(Constants.TWO_PIXEL_WIDTH, _collider.size.y), 0f, Vector2.right, 0.16666667f, (int)SingletonBehaviour<Prefabs>.Instance.npcWander)
 				                          )))
 					horizontal = 0;
 
 				if (horizontal < 0f && (_rigidBody.position.x - _homePosition.x < -_wanderBounds
 										|| (_avoidCollisionOnWander && Utilities.BoxCast(loc + _collider.offset - new Vector2(_collider.size.x * 0.5f + 0.0625f, 0f),
-											new Vector2(0.0833333358f, _collider.size.y), 0f, Vector2.left, 0.16666667f, (int)SingletonBehaviour<Prefabs>.Instance.npcWander)))) 
+											new Vector2(Constants.TWO_PIXEL_WIDTH, _collider.size.y), 0f, Vector2.left, 0.16666667f, (int)SingletonBehaviour<Prefabs>.Instance.npcWander)))) 
 					horizontal = 0;
 				
 				float vertical = (Noise.GetNoise(Time.timeSinceLevelLoad / _wanderSmoothness, _randomID, 15.35f) * 2f - 1f);
@@ -656,7 +656,7 @@ namespace Wish
 
 				if (vertical > 0f && ((_rigidBody.position.y - _homePosition.y > _wanderBounds) ||
 						(_avoidCollisionOnWander && Utilities.BoxCast(loc + _collider.offset + new Vector2(0f, _collider.size.y * 0.5f + 0.0625f),
-							new Vector2(_collider.size.x, 0.0833333358f), 0f, Vector2.up, 0.16666667f, (int)SingletonBehaviour<Prefabs>.Instance.npcWander)
+							new Vector2(_collider.size.x, Constants.TWO_PIXEL_WIDTH), 0f, Vector2.up, 0.16666667f, (int)SingletonBehaviour<Prefabs>.Instance.npcWander)
 				)))
 					vertical = 0;
 
@@ -664,7 +664,7 @@ namespace Wish
 				// directions.
 				if (vertical < 0f && ((_rigidBody.position.y - _homePosition.y) < -_wanderBounds ||
 							(_avoidCollisionOnWander && Utilities.BoxCast(loc + _collider.offset - new Vector2(0f, _collider.size.y * 0.5f + 0.0625f),
-								new Vector2(_collider.size.x, 0.0833333358f), 0f, Vector2.down, 1f, (int)SingletonBehaviour<Prefabs>.Instance.npcWander)
+								new Vector2(_collider.size.x, Constants.TWO_PIXEL_WIDTH), 0f, Vector2.down, 1f, (int)SingletonBehaviour<Prefabs>.Instance.npcWander)
 					)))
 					vertical = 0;
 

@@ -246,7 +246,7 @@ namespace Wish
             get
             {
                 // offset pickup animal space
-                InteractionInfo info = new InteractionInfo { transform = transform, interactionPoint = transform.position + new Vector3(width - 0.125f, -0.005f, -0.005f) + new Vector3(0f, 0.70710677f, -0.70710677f), interactionText = canPickup ? new List<string> { AnimalReadyToFeed() ? "Feed " + GetName() : "Pet " + GetName(), "Pickup " + GetName() } : new List<string> { AnimalReadyToFeed() ? "Feed " + GetName() : "Pet " + GetName() } };
+                InteractionInfo info = new InteractionInfo { transform = transform, interactionPoint = transform.position + new Vector3(width - 0.125f, -0.005f, -0.005f) + new Vector3(0f, Constants.ONE_OVER_SQRT_TWO, -Constants.ONE_OVER_SQRT_TWO), interactionText = canPickup ? new List<string> { AnimalReadyToFeed() ? "Feed " + GetName() : "Pet " + GetName(), "Pickup " + GetName() } : new List<string> { AnimalReadyToFeed() ? "Feed " + GetName() : "Pet " + GetName() } };
                 info.canInteract = Active;
                 return info;
             }

@@ -54,7 +54,7 @@ namespace Wish
 
             // World y is scaled by the square root of 2 to offset the tilt of the -45 degree
             // preview.
-            _decorationPreview.transform.position = new Vector3(roundedMousePos.x / 6f, roundedMousePos.y / 6f * 1.4142135f - 6, -6);
+            _decorationPreview.transform.position = new Vector3(roundedMousePos.x / 6f, roundedMousePos.y / 6f * Constants.SQRT_TWO - 6, -6);
             // The placement check uses a position shifted 5 grid units left of the cursor.
             Vector3Int position = new Vector3Int(roundedMousePos.x - 5, roundedMousePos.y, 0);
 
@@ -132,7 +132,7 @@ namespace Wish
         private void CreateNewAnimal(AnimalItem animalItem, bool fromLocal = true)
         {
             // Uses the same grid-to-world conversion as the preview, but without the -6 offset.
-            Vector2 position = new Vector3(roundedMousePos.x / 6f, roundedMousePos.y / 6f * 1.4142135f);
+            Vector2 position = new Vector3(roundedMousePos.x / 6f, roundedMousePos.y / 6f * Constants.SQRT_TWO);
             // An item without stored data is a new pet: it gets a random unique ID, hunger 5 and
             // relationship 4. An item that already has data keeps its ID and stats and is only
             // moved.

@@ -86,8 +86,8 @@ namespace Wish
         {
             transform = transform,
             interactionPoint = transform.position + new Vector3(0.75f, -1.0f, -1.0f) +
-                               new Vector3(0, 0.70710678118654752440084436210485f,
-                                   -0.70710678118654752440084436210485f),
+                               new Vector3(0, Constants.ONE_OVER_SQRT_TWO,
+                                   -Constants.ONE_OVER_SQRT_TWO),
             interactionText = new List<string> { "Elevator" }
         };
 

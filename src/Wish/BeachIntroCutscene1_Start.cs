@@ -86,9 +86,9 @@ public class BeachIntroCutscene1_Start : Cutscene {
 			Continue();
 		}, true, false);
 		yield return WaitForContinue();
-		SingletonBehaviour<HelpNotification>.Instance.SendNotification("Use your fishing rod to catch the fish.", 8);
+		SingletonBehaviour<HelpNotification>.Instance.SendNotification("Use your fishing rod to catch the fish.", HelpNotification.CatchFish);
 		// Complete runs after the hints are sent; the override also hides all UI.
-		SingletonBehaviour<HelpNotification>.Instance.SendNotification("Don't be fooled by small bites, wait until a large bite to real the fish in!", 9);
+		SingletonBehaviour<HelpNotification>.Instance.SendNotification("Don't be fooled by small bites, wait until a large bite to real the fish in!", HelpNotification.CatchFishHelp);
 		Complete();
 	}
 }

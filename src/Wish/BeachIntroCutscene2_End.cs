@@ -50,8 +50,8 @@ namespace Wish {
         }
 
         protected override IEnumerator SceneRoutine() {
-            SingletonBehaviour<HelpNotification>.Instance.DisableNotification(8);
-            SingletonBehaviour<HelpNotification>.Instance.DisableNotification(9);
+            SingletonBehaviour<HelpNotification>.Instance.DisableNotification(HelpNotification.CatchFish);
+            SingletonBehaviour<HelpNotification>.Instance.DisableNotification(HelpNotification.CatchFishHelp);
             
             barrier.SetActive(true);
             

@@ -50,7 +50,7 @@ namespace Wish
         /// </summary>
         public InteractionInfo InteractionPoint => new InteractionInfo()
         {
-            transform = transform, interactionText = new List<string>() { "Open" }, interactionPoint = transform.position + new Vector3(4.6666665f, -0.005f, -0.005f) + new Vector3(0f, 0.70710677f, -0.70710677f)
+            transform = transform, interactionText = new List<string>() { "Open" }, interactionPoint = transform.position + new Vector3(4.6666665f, -0.005f, -0.005f) + new Vector3(0f, Constants.ONE_OVER_SQRT_TWO, -Constants.ONE_OVER_SQRT_TWO)
         };
         protected void OpenUI()
         {
@@ -98,7 +98,7 @@ namespace Wish
             if (GameSave.Instance.GetProgressBoolCharacter("Accepted" + bulletinBoardType + "Task" + 0) &&
                 GameSave.Instance.GetProgressBoolCharacter("Accepted" + bulletinBoardType + "Task" + 1))
             {
-                HelpNotification.Instance.DisableNotification(6);
+                HelpNotification.Instance.DisableNotification(HelpNotification.OpenBulletinBoard);
                 GameSave.Instance.SetProgressBoolCharacter("OpenedBulletinBoard", true);
             }
 

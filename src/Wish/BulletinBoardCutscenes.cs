@@ -46,7 +46,7 @@ namespace Wish
             // Resets the board-opened flag so the next step can tell when the player opens it.
             SingletonBehaviour<GameSave>.Instance.SetProgressBoolCharacter("OpenedBulletinBoard", false);
             // Notification id 6 is the one BulletinBoardCutscene2_End disables.
-            SingletonBehaviour<HelpNotification>.Instance.SendNotification("Open the bulletin board and accept the two tasks.", 6);
+            SingletonBehaviour<HelpNotification>.Instance.SendNotification("Open the bulletin board and accept the two tasks.", HelpNotification.OpenBulletinBoard);
             Complete();
         }
 
@@ -69,7 +69,7 @@ namespace Wish
         protected override IEnumerator SceneRoutine()
         {
             // Removes the hint that the first cutscene left showing.
-            SingletonBehaviour<HelpNotification>.Instance.DisableNotification(6);
+            SingletonBehaviour<HelpNotification>.Instance.DisableNotification(HelpNotification.OpenBulletinBoard);
 
             SingletonBehaviour<ScenePortalManager>.Instance.ScreenFadeInOut(Color.black, 60, Continue);
             barrier.SetActive(true);

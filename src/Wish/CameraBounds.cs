@@ -55,9 +55,9 @@ namespace Wish
             // The vertical limits take in the camera's z and the 1.4142135 vertical scale; the sum
             // orthSize times 1.4142135 is half the visible height in world units.
             var bottomMax = _bounds.bounds.center.y - _bounds.size.y / 2 + cam.transform.position.z +
-                            orthSize * 1.4142135f;
+                            orthSize * Constants.SQRT_TWO;
             var topMax = _bounds.bounds.center.y + _bounds.size.y / 2 + cam.transform.position.z -
-                         orthSize * 1.4142135f + 1.4142135f;
+                         orthSize * Constants.SQRT_TWO + Constants.SQRT_TWO;
             // Too-short areas fall back to a fixed band below the centre.
             if (topMax < bottomMax)
             {

@@ -126,7 +126,7 @@ namespace Wish
 				// The interaction point sits a sixth of the width to the right, then is raised by
 				// 0.70710677 (√2/2) and brought that far toward the camera.
 				Vector3 p = transform.position + new Vector3(size.x/6f,-0.005f,-0.005f);
-				return new InteractionInfo(){transform = this.transform, interactionPoint = p + new Vector3(0,0.70710677f,-0.70710677f), interactionText = new List<string>(){"Open"}}; 
+				return new InteractionInfo(){transform = this.transform, interactionPoint = p + new Vector3(0,Constants.ONE_OVER_SQRT_TWO,-Constants.ONE_OVER_SQRT_TWO), interactionText = new List<string>(){"Open"}}; 
 			} }
 	}
 }

@@ -148,7 +148,7 @@ namespace Wish {
             arrow.transform.GetChild(0).GetChild(0).gameObject.SetActive(false);
             // Stretches the arrow on the axis that runs across its flight. At 0 degrees the scale
             // is (1, √2); at 90 degrees it is (√2, 1). This matches Constants.SCALE.
-            arrow.transform.localScale = new Vector3(Mathf.Lerp(1, 1.4142135f, Mathf.Abs(Mathf.Sin(angle * Mathf.Deg2Rad))), Mathf.Lerp(1, 1.4142135f, Mathf.Abs(Mathf.Cos(angle * Mathf.Deg2Rad))), 1);
+            arrow.transform.localScale = new Vector3(Mathf.Lerp(1, Constants.SQRT_TWO, Mathf.Abs(Mathf.Sin(angle * Mathf.Deg2Rad))), Mathf.Lerp(1, Constants.SQRT_TWO, Mathf.Abs(Mathf.Cos(angle * Mathf.Deg2Rad))), 1);
             
             Vector3 velocity = new Vector2(_arrowSpeed * Mathf.Cos(angle * Mathf.Deg2Rad), _arrowSpeed * Mathf.Sin(angle * Mathf.Deg2Rad));
             // Spawns the arrow half a unit ahead along its direction.
@@ -199,7 +199,7 @@ namespace Wish {
                 var graphics = proj.transform.GetChild(0);
                 graphics.rotation = Quaternion.Euler(0, 0, angle);
                 graphics.gameObject.SetActive(true);
-                graphics.localScale = new Vector3(1f, 0.70710677f, 1f);
+                graphics.localScale = new Vector3(1f, Constants.ONE_OVER_SQRT_TWO, 1f);
                 var portal = graphics.GetChild(0);
                 // The collider stays off while the portal opens. It is re-enabled after 0.25s,
                 // when the arrow starts moving.
@@ -215,7 +215,7 @@ namespace Wish {
                 proj.transform.position += velocity.normalized / 2;
                 proj.GetComponent<Rigidbody2D>().velocity = Vector2.zero;
                 DOVirtual.DelayedCall(0.25f, () => {
-                    graphics.DOScale(new Vector3(1f, 0.70710677f, 1f), 0.15f);
+                    graphics.DOScale(new Vector3(1f, Constants.ONE_OVER_SQRT_TWO, 1f), 0.15f);
                     proj.GetComponentInChildren<Collider2D>().enabled = true;
                     // Ramps speed from 15% to the full 1.33x arrow speed over 0.55s.
                     DOVirtual.Float(0.15f, 1f, 0.55f, value => {

@@ -18,7 +18,7 @@ namespace Wish
 		public override void UseDown1()
 		{
 			// Aims from a point raised by 0.70710677 (√2/2) and adjusted by the graphics depth.
-			Vector2 direction = Utilities.DirectionFromMouse(Input.mousePosition, player.transform.position+new Vector3(0,0.70710677f-player.Graphics.position.z));
+			Vector2 direction = Utilities.DirectionFromMouse(Input.mousePosition, player.transform.position+new Vector3(0,Constants.ONE_OVER_SQRT_TWO-player.Graphics.position.z));
 			// Mana is spent only if Attack succeeds.
 			if (Player.Instance.Mana >= manaCost && Attack(direction)) {
 				StartCoroutine(Cast());
@@ -54,7 +54,7 @@ namespace Wish
 		public IEnumerator SpawnEarthquake(Vector2Int position, bool fromLocalPlayer=true) {
 			// Y is scaled by √2 to fit the stretched vertical world spacing; tile y=2 sits at
 			// 2.83.
-			Vector2 realPosition = new Vector2(position.x, position.y * 1.4142135f);
+			Vector2 realPosition = new Vector2(position.x, position.y * Constants.SQRT_TWO);
 			// Each ring is the square border at Chebyshev distance `ring`, and rings appear 0.1 s
 			// apart. With numRings=4 that covers a 7x7 area; ring 0 is only the centre tile.
 			for (int ring = 0; ring < numRings; ring++) {
@@ -63,13 +63,13 @@ namespace Wish
 						if (x == -ring || x == ring || y == -ring || y == ring) {
 							Vector2Int newPosition = new Vector2Int(position.x + x, position.y + y);
 							if (SingletonBehaviour<TileManager>.Instance.IsHoeable(newPosition) || SingletonBehaviour<TileManager>.Instance.IsFarmable(newPosition)) {
-								Vector2 realsubPosition = new Vector3(position.x + x, (position.y + y) * 1.4142135f);
+								Vector2 realsubPosition = new Vector3(position.x + x, (position.y + y) * Constants.SQRT_TWO);
 								Earthspike earthspike = Instantiate(earthSpike, realsubPosition + new Vector2(0.5f,0), Quaternion.identity);
 								Vector2 difference = realsubPosition - realPosition;
 								Direction direction;
 								// Undoes the √2 scaling before comparing axes, so the spike faces
 								// along the dominant tile offset.
-								if (Mathf.Abs(difference.x) > Mathf.Abs(difference.y/1.4142135f)) {
+								if (Mathf.Abs(difference.x) > Mathf.Abs(difference.y/Constants.SQRT_TWO)) {
 									// For the centre tile the offset is zero, and Mathf.Sign(0)
 									// returns 1, so it picks Up.
 									direction = Mathf.Sign(difference.x) == 1 ? Direction.Right : Direction.Left; 

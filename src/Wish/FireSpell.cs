@@ -82,10 +82,10 @@ namespace Wish
                 case Direction.North:
                     // North and south steps are 1.4142135 times longer than east and west ones.
                     // The start is nudged 5/24 of a step ahead.
-                    pos += Vector3.up * 1.4142135f * 5f / 24f;
+                    pos += Vector3.up * Constants.SQRT_TWO * 5f / 24f;
                     break;
                 case Direction.South:
-                    pos += Vector3.down * 1.4142135f * 5f / 24f;
+                    pos += Vector3.down * Constants.SQRT_TWO * 5f / 24f;
                     break;
                 case Direction.East:
                     pos += Vector3.right * 5f / 24f;
@@ -114,10 +114,10 @@ namespace Wish
                 switch (direction)
                 {
                     case Direction.North:
-                        pos += Vector3.up * 1.4142135f;
+                        pos += Vector3.up * Constants.SQRT_TWO;
                         break;
                     case Direction.South:
-                        pos += Vector3.down * 1.4142135f;
+                        pos += Vector3.down * Constants.SQRT_TWO;
                         break;
                     case Direction.East:
                         pos += Vector3.right;
@@ -175,7 +175,7 @@ namespace Wish
                 // point the particle system accordingly and flatten it according to direction
                 fireParticleTransform.rotation = Utilities.RotationFromDirection(direction);
                 // Stretched on y by the same 1.4142135 factor as the north and south steps.
-                fireParticleTransform.localScale = new Vector3(1, 1.4142135f, 1);
+                fireParticleTransform.localScale = new Vector3(1, Constants.SQRT_TWO, 1);
                 fireEntity.SpriteRenderer.sprite = _headFireSprites[Random.Range(0, _headFireSprites.Length)];
                 Destroy(fireEntity.gameObject, _timeBetweenFire * 55);
                 prevEntity = fireEntity;

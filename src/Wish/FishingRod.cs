@@ -18,12 +18,6 @@ namespace Wish
     /// </summary>
     public class FishingRod : Tool
     {
-        /// <summary>
-        /// Vertical throws are scaled by this factor. CheckForWater divides y by the same factor
-        /// before looking up the water tile, so world y is stretched relative to tile rows.
-        /// </summary>
-        private const float Sqrt2 = 1.4142135f;
-
         [Header("Fishing Settings")]
         public int fishingPower;
 
@@ -167,10 +161,10 @@ namespace Wish
                     case Direction.North:
                         // DOBlendableMoveBy is used so this ground move and the z arc below add
                         // together on one transform instead of overriding each other.
-                        _bobber.transform.DOBlendableMoveBy(new Vector3(0, throwDistance * _power * Sqrt2, 0), t).SetEase(Ease.OutQuad).SetUpdate(UpdateType.Fixed);
+                        _bobber.transform.DOBlendableMoveBy(new Vector3(0, throwDistance * _power * Constants.SQRT_TWO, 0), t).SetEase(Ease.OutQuad).SetUpdate(UpdateType.Fixed);
                         break;
                     case Direction.South:
-                        _bobber.transform.DOBlendableMoveBy(new Vector3(0, -throwDistance * _power * Sqrt2, 0), t).SetEase(Ease.OutQuad).SetUpdate(UpdateType.Fixed);
+                        _bobber.transform.DOBlendableMoveBy(new Vector3(0, -throwDistance * _power * Constants.SQRT_TWO, 0), t).SetEase(Ease.OutQuad).SetUpdate(UpdateType.Fixed);
                         break;
                     case Direction.East:
                         _bobber.transform.DOBlendableMoveBy(new Vector3(throwDistance * _power, 0, 0), t).SetEase(Ease.OutQuad).SetUpdate(UpdateType.Fixed);
@@ -497,10 +491,10 @@ namespace Wish
             switch (direction)
             {
                 case Direction.North:
-                    vector += new Vector2(0, throwDistance * _power * Sqrt2);
+                    vector += new Vector2(0, throwDistance * _power * Constants.SQRT_TWO);
                     break;
                 case Direction.South:
-                    vector += new Vector2(0, -throwDistance * _power * Sqrt2);
+                    vector += new Vector2(0, -throwDistance * _power * Constants.SQRT_TWO);
                     break;
                 case Direction.East:
                     vector += new Vector2(throwDistance * _power, 0);
@@ -531,10 +525,10 @@ namespace Wish
             switch (direction)
             {
                 case Direction.North:
-                    vector += new Vector2(0, throwDistance * power * Sqrt2);
+                    vector += new Vector2(0, throwDistance * power * Constants.SQRT_TWO);
                     break;
                 case Direction.South:
-                    vector += new Vector2(0, -throwDistance * power * Sqrt2);
+                    vector += new Vector2(0, -throwDistance * power * Constants.SQRT_TWO);
                     break;
                 case Direction.East:
                     vector += new Vector2(throwDistance * power, 0);
@@ -544,9 +538,9 @@ namespace Wish
                     break;
             }
 
-            // Truncates to tile coordinates. Vertical offsets are divided back by Sqrt2 to undo
+            // Truncates to tile coordinates. Vertical offsets are divided back by SQRT_TWO to undo
             // the scaling applied above.
-            return GameManager.Instance.HasWater(new Vector2Int((int)vector.x, (int)(vector.y / Sqrt2)));
+            return GameManager.Instance.HasWater(new Vector2Int((int)vector.x, (int)(vector.y / Constants.SQRT_TWO)));
         }
 
         private static float QualityExperienceMultiplier(ItemQuality quality)

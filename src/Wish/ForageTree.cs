@@ -72,7 +72,7 @@ namespace Wish
         public InteractionInfo InteractionPoint => new InteractionInfo
         {
             transform = transform,
-            interactionPoint = transform.position + new Vector3(size.x / 6f, -0.005f, -.005f) + new Vector3(0, 0.70710677f, -0.70710677f),
+            interactionPoint = transform.position + new Vector3(size.x / 6f, -0.005f, -.005f) + new Vector3(0, Constants.ONE_OVER_SQRT_TWO, -Constants.ONE_OVER_SQRT_TWO),
             interactionText = new List<string>() { "Shake" },
             canInteract = fruitActive.Any(x => x)
         };

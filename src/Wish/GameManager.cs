@@ -86,7 +86,7 @@ namespace Wish
 
 		private static Vector3 WorldPosition(Vector3Int position, float depth)
 		{
-			return new Vector3(position.x / 6f, position.y / 6f * 1.4142135f + depth, depth);
+			return new Vector3(position.x / 6f, position.y / 6f * Constants.SQRT_TWO + depth, depth);
 		}
 
 		/// <summary>

@@ -280,7 +280,7 @@ namespace Wish
             // flag, even when the level check above failed.
             if (armorData.id is 6202 or 6200 or 6201 or 6203)
             {
-                SingletonBehaviour<HelpTooltips>.Instance.CompleteNotification(2);
+                SingletonBehaviour<HelpTooltips>.Instance.CompleteNotification(HelpTooltips.EquippedKeepsake);
                 SingletonBehaviour<GameSave>.Instance.SetProgressBoolCharacter("EquippedKeepsake", true);
             }
         }

@@ -96,7 +96,7 @@ namespace Wish
             charon.SetFullPath(charonPath2);
             // Pushes Charon back by sqrt(2) on z, presumably for draw order. It is applied after
             // SetFullPath, so it rests on that call leaving z alone.
-            charon.transform.position = new Vector3(charon.transform.position.x, charon.transform.position.y, charon.transform.position.z - 1.4142135f);
+            charon.transform.position = new Vector3(charon.transform.position.x, charon.transform.position.y, charon.transform.position.z - Constants.SQRT_TWO);
 
             // dialogue
             string text = "I cannot recall the last time my services were needed. What do you hope to accomplish in Withergate, traveler?";

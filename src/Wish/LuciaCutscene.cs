@@ -233,7 +233,7 @@ namespace Wish
             light.GetComponent<LightFlicker>().SetIntensity(0.1f);
             light.GetComponent<LightFlicker>().SetIntensityOverTime(0.9f);
             
-            SingletonBehaviour<HelpNotification>.Instance.SendNotification("Place your house anywhere!", 2);
+            SingletonBehaviour<HelpNotification>.Instance.SendNotification("Place your house anywhere!", HelpNotification.PlaceHouse);
             
             Complete();
         }

@@ -190,10 +190,10 @@ namespace Wish
             _minYUV = sprite.uv[2].y;
             _maxYUV = sprite.uv[1].y;
             
-            _minXvert = sprite.vertices[0].x * (rotate ? 1.4142135f : 1);
+            _minXvert = sprite.vertices[0].x * (rotate ? Constants.SQRT_TWO : 1);
             // With rotate set, the x extent is stretched by the square root of two to match the x
             // stretch of the vertices below, so UV mapping stays aligned.
-            _maxXvert = sprite.vertices[1].x * (rotate ? 1.4142135f : 1);
+            _maxXvert = sprite.vertices[1].x * (rotate ? Constants.SQRT_TWO : 1);
             _minYvert = sprite.vertices[2].y;
             _maxYvert = sprite.vertices[1].y;
             
@@ -205,10 +205,10 @@ namespace Wish
             // example, a corner at (24, 24, 24) unrotated becomes about (1, 0.707, -0.707).
             for(var squareIdx = 0; squareIdx < _squares.Count; squareIdx++)
             {
-                vertices[squareIdx * 4 + 0] = new Vector3(_squares[squareIdx].BotLeft.x / 24 * (rotate ? 1.4142135f : 1), (_squares[squareIdx].BotLeft.y / 24 * (rotate ? 1f : 1.4142135f) - _squares[squareIdx].BotLeft.z / 24 / 1.4142135f), -_squares[squareIdx].BotLeft.z / 24 / 1.4142135f);
-                    vertices[squareIdx * 4 + 1] = new Vector3(_squares[squareIdx].BotRight.x / 24 * (rotate ? 1.4142135f : 1), (_squares[squareIdx].BotRight.y / 24 * (rotate ? 1f : 1.4142135f) - _squares[squareIdx].BotRight.z / 24 / 1.4142135f), -_squares[squareIdx].BotRight.z / 24 / 1.4142135f);
-                    vertices[squareIdx * 4 + 2] = new Vector3(_squares[squareIdx].TopRight.x / 24 * (rotate ? 1.4142135f : 1), (_squares[squareIdx].TopRight.y / 24 * (rotate ? 1f : 1.4142135f) - _squares[squareIdx].TopRight.z / 24 / 1.4142135f), -_squares[squareIdx].TopRight.z / 24 / 1.4142135f);
-                    vertices[squareIdx * 4 + 3] = new Vector3(_squares[squareIdx].TopLeft.x / 24 * (rotate ? 1.4142135f : 1), (_squares[squareIdx].TopLeft.y / 24 * (rotate ? 1f : 1.4142135f) - _squares[squareIdx].TopLeft.z / 24 / 1.4142135f), -_squares[squareIdx].TopLeft.z / 24 / 1.4142135f);
+                vertices[squareIdx * 4 + 0] = new Vector3(_squares[squareIdx].BotLeft.x / 24 * (rotate ? Constants.SQRT_TWO : 1), (_squares[squareIdx].BotLeft.y / 24 * (rotate ? 1f : Constants.SQRT_TWO) - _squares[squareIdx].BotLeft.z / 24 / Constants.SQRT_TWO), -_squares[squareIdx].BotLeft.z / 24 / Constants.SQRT_TWO);
+                    vertices[squareIdx * 4 + 1] = new Vector3(_squares[squareIdx].BotRight.x / 24 * (rotate ? Constants.SQRT_TWO : 1), (_squares[squareIdx].BotRight.y / 24 * (rotate ? 1f : Constants.SQRT_TWO) - _squares[squareIdx].BotRight.z / 24 / Constants.SQRT_TWO), -_squares[squareIdx].BotRight.z / 24 / Constants.SQRT_TWO);
+                    vertices[squareIdx * 4 + 2] = new Vector3(_squares[squareIdx].TopRight.x / 24 * (rotate ? Constants.SQRT_TWO : 1), (_squares[squareIdx].TopRight.y / 24 * (rotate ? 1f : Constants.SQRT_TWO) - _squares[squareIdx].TopRight.z / 24 / Constants.SQRT_TWO), -_squares[squareIdx].TopRight.z / 24 / Constants.SQRT_TWO);
+                    vertices[squareIdx * 4 + 3] = new Vector3(_squares[squareIdx].TopLeft.x / 24 * (rotate ? Constants.SQRT_TWO : 1), (_squares[squareIdx].TopLeft.y / 24 * (rotate ? 1f : Constants.SQRT_TWO) - _squares[squareIdx].TopLeft.z / 24 / Constants.SQRT_TWO), -_squares[squareIdx].TopLeft.z / 24 / Constants.SQRT_TWO);
             }
             
             normals = new Vector3[_squares.Count * 4];
@@ -487,7 +487,7 @@ namespace Wish
         /// </summary>
         private Vector3 VertexFromPoint(Vector3 point)
         {
-            return new Vector3(point.x / 24, point.y / 24 * 1.4142135f - point.z / 24 / 1.4142135f, -point.z / 24 / 1.4142135f);
+            return new Vector3(point.x / 24, point.y / 24 * Constants.SQRT_TWO - point.z / 24 / Constants.SQRT_TWO, -point.z / 24 / Constants.SQRT_TWO);
         }
     }
     

@@ -56,7 +56,7 @@ namespace Wish
             {
                 Vector3 standardOffset    = new Vector3(size.x / 6, -0.005f, -0.005f);
                 // Half the gate's offset, 0.5 · sin 45°, on the same camera-facing axis.
-                Vector3 perspectiveOffset = new Vector3(0, 0.70710677f, -0.70710677f);
+                Vector3 perspectiveOffset = new Vector3(0, Constants.ONE_OVER_SQRT_TWO, -Constants.ONE_OVER_SQRT_TWO);
 
                 return new InteractionInfo
                 {

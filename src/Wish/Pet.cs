@@ -231,13 +231,13 @@ namespace Wish
                             // Rightward movement is cancelled past the home bound, or when a thin
                             // box cast just beyond the collider's right edge hits the npcWander
                             // layers.
-                            if (_rigidBody.position.x - _homePosition.x > _wanderBounds || _avoidCollisionOnWander && Utilities.BoxCast(rigidBodyPos + _collider.offset + new Vector2(_collider.size.x * 0.5f + 0.0625f, 0), new Vector2(0.083333336f, _collider.size.y), 0, new Vector2(1, 0), 0.16666667f, SingletonBehaviour<Prefabs>.Instance.npcWander)) {
+                            if (_rigidBody.position.x - _homePosition.x > _wanderBounds || _avoidCollisionOnWander && Utilities.BoxCast(rigidBodyPos + _collider.offset + new Vector2(_collider.size.x * 0.5f + 0.0625f, 0), new Vector2(Constants.TWO_PIXEL_WIDTH, _collider.size.y), 0, new Vector2(1, 0), 0.16666667f, SingletonBehaviour<Prefabs>.Instance.npcWander)) {
                                 value1 = 0;
                             }
                         }
                         else if (value1 < 0) //LEFT
                         {
-                            if (_rigidBody.position.x - _homePosition.x < -_wanderBounds || _avoidCollisionOnWander && Utilities.BoxCast(rigidBodyPos + _collider.offset - new Vector2(_collider.size.x * 0.5f + 0.0625f, 0), new Vector2(0.083333336f, _collider.size.y), 0, new Vector2(-1, 0), 0.16666667f, SingletonBehaviour<Prefabs>.Instance.npcWander)) {
+                            if (_rigidBody.position.x - _homePosition.x < -_wanderBounds || _avoidCollisionOnWander && Utilities.BoxCast(rigidBodyPos + _collider.offset - new Vector2(_collider.size.x * 0.5f + 0.0625f, 0), new Vector2(Constants.TWO_PIXEL_WIDTH, _collider.size.y), 0, new Vector2(-1, 0), 0.16666667f, SingletonBehaviour<Prefabs>.Instance.npcWander)) {
                                 value1 = 0;
                             }
                         }
@@ -254,13 +254,13 @@ namespace Wish
                         
                         if (value2 > 0) //UP
                         {
-                            if (_rigidBody.position.y - _homePosition.y > _wanderBounds || _avoidCollisionOnWander && Utilities.BoxCast(rigidBodyPos + _collider.offset + new Vector2(0, _collider.size.y * 0.5f + 0.0625f), new Vector2(_collider.size.x, 0.083333336f), 0, new Vector2(0, 1), 0.16666667f, SingletonBehaviour<Prefabs>.Instance.npcWander)) {
+                            if (_rigidBody.position.y - _homePosition.y > _wanderBounds || _avoidCollisionOnWander && Utilities.BoxCast(rigidBodyPos + _collider.offset + new Vector2(0, _collider.size.y * 0.5f + 0.0625f), new Vector2(_collider.size.x, Constants.TWO_PIXEL_WIDTH), 0, new Vector2(0, 1), 0.16666667f, SingletonBehaviour<Prefabs>.Instance.npcWander)) {
                                 value2 = 0;
                             }
                         }
                         else if (value2 < 0) //DOWN
                         {
-                            if (_rigidBody.position.y - _homePosition.y < -_wanderBounds || _avoidCollisionOnWander && Utilities.BoxCast(rigidBodyPos + _collider.offset - new Vector2(0, _collider.size.y * 0.5f + 0.0625f), new Vector2(_collider.size.x, 0.083333336f), 0, new Vector2(0, -1), 1, SingletonBehaviour<Prefabs>.Instance.npcWander)) {
+                            if (_rigidBody.position.y - _homePosition.y < -_wanderBounds || _avoidCollisionOnWander && Utilities.BoxCast(rigidBodyPos + _collider.offset - new Vector2(0, _collider.size.y * 0.5f + 0.0625f), new Vector2(_collider.size.x, Constants.TWO_PIXEL_WIDTH), 0, new Vector2(0, -1), 1, SingletonBehaviour<Prefabs>.Instance.npcWander)) {
                                 value2 = 0;
                             }
                         }
@@ -466,7 +466,7 @@ namespace Wish
         public InteractionInfo InteractionPoint => new InteractionInfo()
         {
             transform = transform,
-            interactionPoint = graphics.position + new Vector3(0.5625f, -0.005f, -0.005f) + new Vector3(0,0.70710677f,-0.70710677f),
+            interactionPoint = graphics.position + new Vector3(0.5625f, -0.005f, -0.005f) + new Vector3(0,Constants.ONE_OVER_SQRT_TWO,-Constants.ONE_OVER_SQRT_TWO),
             interactionText = new List<string>(){PetInteractionText()},
             canInteract = Active && petItem != null && PetInCorrectScene
         };

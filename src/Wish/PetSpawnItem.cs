@@ -49,7 +49,7 @@ namespace Wish
             roundedMousePos = new Vector2Int((int)mousePos.x, (int)mousePos.y);
             // The y is stretched by the square root of two and lowered by 6 to match the -45
             // degree tilt given to the preview in MakeDecorationPreview.
-            _decorationPreview.transform.position = new Vector3(roundedMousePos.x / 6f, roundedMousePos.y / 6f * 1.4142135f - 6f, 24 * -0.25f);
+            _decorationPreview.transform.position = new Vector3(roundedMousePos.x / 6f, roundedMousePos.y / 6f * Constants.SQRT_TWO - 6f, 24 * -0.25f);
             // The x is shifted 5 grid steps left before the placement check, so the tested cell is
             // not the preview cell.
             Vector3Int dmp = new Vector3Int(roundedMousePos.x - 5, roundedMousePos.y, 0);
@@ -137,7 +137,7 @@ SceneSettingsManager.Instance.GetCurrentSceneSettings?.mapType == MapType.House)
         /// </summary>
         public void CreateNewPet(PetItem animalItem, bool fromLocal = true)
         {
-            Vector2 petPosition = new Vector3(roundedMousePos.x / 6f, roundedMousePos.y / 6f * 1.4142135F);
+            Vector2 petPosition = new Vector3(roundedMousePos.x / 6f, roundedMousePos.y / 6f * Constants.SQRT_TWO);
 
             // A pet item that has never been placed gets new position data with a random unique
             // id. Ids are not checked against existing pets, so two pets can share one.

@@ -224,7 +224,7 @@ namespace Wish
             // Offsets are in sprite pixels; 0.0416666675 is 1/24, so 24 pixels make one world
             // unit. The y pixel offset is split equally over world y and -z (each divided by sqrt
             // 2), e.g. offset (0, 24) gives local (0, 0.707, -0.707).
-            renderer.transform.localPosition = new Vector3(offset.x, offset.y / Mathf.Sqrt(2), -offset.y / Mathf.Sqrt(2)) * 0.0416666675f;
+            renderer.transform.localPosition = new Vector3(offset.x, offset.y / Mathf.Sqrt(2), -offset.y / Mathf.Sqrt(2)) * Constants.PIXEL_WIDTH;
             // Sorting order becomes a small shift along the same y/z slant, so layers keep their
             // draw order without visibly moving: order 20 shifts by -0.002 on y and z. Facing
             // direction 0 uses the north order instead.
@@ -239,7 +239,7 @@ namespace Wish
         private void UpdateTransform(Transform trans, Vector2 offset, float sortingOrder, float northSortingOrder)
         {
             trans.gameObject.SetActive(true);
-            trans.localPosition = new Vector3(offset.x, offset.y / Mathf.Sqrt(2), -offset.y / Mathf.Sqrt(2)) * 0.0416666675f;
+            trans.localPosition = new Vector3(offset.x, offset.y / Mathf.Sqrt(2), -offset.y / Mathf.Sqrt(2)) * Constants.PIXEL_WIDTH;
             var sorting = -((int)_player.facingDirection == 0 ? northSortingOrder : sortingOrder) * 0.0001f;
             trans.localPosition += new Vector3(0, sorting, sorting);
         }

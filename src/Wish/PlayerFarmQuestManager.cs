@@ -107,12 +107,12 @@ namespace Wish
 
         private void OnPlant(int seed)
         {
-            HelpNotification.Instance.DisableNotification(14);
+            HelpNotification.Instance.DisableNotification(HelpNotification.PlantSeeds);
             GameSave.Instance.SetProgressBoolCharacter("PlantSeeds", true);
 
             if (!GameSave.Instance.GetProgressBoolCharacter("UsedWateringCan"))
             {
-                HelpNotification.Instance.SendNotification("用浇水壶左击来浇灌耕地！", 12);
+                HelpNotification.Instance.SendNotification("用浇水壶左击来浇灌耕地！", HelpNotification.UsedWateringCan);
             }
         }
 
@@ -141,13 +141,13 @@ namespace Wish
             {
                 // Re-sent every frame while the house is held, and disabled as soon as it leaves
                 // the inventory.
-                HelpNotification.Instance.SendNotification("在任意地点放置房屋！", 2);
+                HelpNotification.Instance.SendNotification("在任意地点放置房屋！", HelpNotification.PlaceHouse);
 
                 if (!GameSave.Instance.GetProgressBoolCharacter("SelectedHouse"))
                 {
                     if (Player.Instance.Item == 10100)
                     {
-                        HelpTooltips.Instance.CompleteNotification(3);
+                        HelpTooltips.Instance.CompleteNotification(HelpTooltips.SelectedHouse);
                         GameSave.Instance.SetProgressBoolCharacter("SelectedHouse", true);
                     }
                     else
@@ -168,21 +168,21 @@ namespace Wish
                         if (transform == null)
                         {
                             // With no icon found, the tooltip is shown with no target.
-                            HelpTooltips.Instance.SendNotification("左键点击选择你的房屋！", null, 3);
+                            HelpTooltips.Instance.SendNotification("左键点击选择你的房屋！", null, HelpTooltips.SelectedHouse);
                         }
                         else
                         {
                             HelpTooltips.Instance.SendNotification("左键点击选择你的房屋！", new List<(Transform, Vector3, Direction)>
                                 {
                                     (transform, new Vector3(0, 75, 0), Direction.South)
-                                }, 3);
+                                }, HelpTooltips.SelectedHouse);
                         }
                     }
                 }
             }
             else
             {
-                HelpNotification.Instance.DisableNotification(2);
+                HelpNotification.Instance.DisableNotification(HelpNotification.PlaceHouse);
             }
 
             // The anne check means she is recreated if she is destroyed while Intro1Quest is still
@@ -215,7 +215,7 @@ namespace Wish
             if (GameSave.Instance.GetProgressBoolCharacter("AnneCutscene1"))
             {
                 if (!GameSave.Instance.GetProgressBoolCharacter("UsedHoe"))
-                    HelpNotification.Instance.SendNotification("按左键使用锄头点击草地进行锄地！", 11);
+                    HelpNotification.Instance.SendNotification("按左键使用锄头点击草地进行锄地！", HelpNotification.UsedHoe);
 
                 // Does not restart Intro1Quest once it is held or done.
                 if (!Player.Instance.QuestList.HasQuestOrCompletedQuest("Intro1Quest"))
@@ -223,37 +223,37 @@ namespace Wish
             }
             else
             {
-                HelpNotification.Instance.DisableNotification(12);
-                HelpNotification.Instance.DisableNotification(11);
+                HelpNotification.Instance.DisableNotification(HelpNotification.UsedWateringCan);
+                HelpNotification.Instance.DisableNotification(HelpNotification.UsedHoe);
             }
         }
 
         void OnHoe()
         {
-            HelpNotification.Instance.DisableNotification(11);
+            HelpNotification.Instance.DisableNotification(HelpNotification.UsedHoe);
             GameSave.Instance.SetProgressBoolCharacter("UsedHoe", true);
 
             // Each hint leads to the next step only until that step has been done once: till, then
             // plant, then water.
             if (!GameSave.Instance.GetProgressBoolCharacter("PlantSeeds"))
             {
-                HelpNotification.Instance.SendNotification("在锄过的地上播种！", 14);
+                HelpNotification.Instance.SendNotification("在锄过的地上播种！", HelpNotification.PlantSeeds);
             }
         }
 
         void OnWater(int cropID)
         {
-            HelpNotification.Instance.DisableNotification(12);
+            HelpNotification.Instance.DisableNotification(HelpNotification.UsedWateringCan);
             GameSave.Instance.SetProgressBoolCharacter("UsedWateringCan", true);
         }
         void OnWateringCanEmpty()
         {
             if (!GameSave.Instance.GetProgressBoolCharacter("FilledUpWateringCan"))
-                HelpNotification.Instance.SendNotification("水壶已经空了！左键点击水源重新填满！", 13);
+                HelpNotification.Instance.SendNotification("水壶已经空了！左键点击水源重新填满！", HelpNotification.FilledWateringCan);
         }
         void OnFillUpWateringCan()
         {
-            HelpNotification.Instance.DisableNotification(13);
+            HelpNotification.Instance.DisableNotification(HelpNotification.FilledWateringCan);
             GameSave.Instance.SetProgressBoolCharacter("FilledUpWateringCan", true);
         }
 

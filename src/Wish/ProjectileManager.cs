@@ -21,14 +21,14 @@ namespace Wish {
             Vector2 location = target.transform.position + new Vector3(0f, -target.Graphics.localPosition.z);
             // Both points divide y by sqrt(2), so the angle is measured in flattened space. The
             // sprite's y scale of sqrt(2) below undoes that stretch visually.
-            location.y /= 1.4142135f;
+            location.y /= Constants.SQRT_TWO;
 
             Vector2 attackerLocation = attacker.transform.position + new Vector3(0f, -attacker.transform.localPosition.z);
-            attackerLocation.y /= 1.4142135f;
+            attackerLocation.y /= Constants.SQRT_TWO;
             float direction = Utilities.DirectionFrom(location, attackerLocation);
 
             Projectile proj = Instantiate(projectile, attacker.transform.position, Quaternion.identity);
-            proj.transform.localScale = new Vector3(1f, 1.4142135f, 1f);
+            proj.transform.localScale = new Vector3(1f, Constants.SQRT_TWO, 1f);
             proj.transform.GetChild(0)
                 .rotation = Quaternion.Euler(0f, 0f, direction + angleOffset);
             Vector3 moveMent = new Vector2(speed * Mathf.Cos(direction * Mathf.Deg2Rad),

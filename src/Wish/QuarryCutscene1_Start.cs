@@ -110,7 +110,7 @@ namespace Wish
                     () => Continue(), true
                 );
             yield return WaitForContinue();
-            SingletonBehaviour<HelpNotification>.Instance.SendNotification("Help Solon break the fallen rocks", 7);
+            SingletonBehaviour<HelpNotification>.Instance.SendNotification("Help Solon break the fallen rocks", HelpNotification.BreakQuarryRocks);
             // The help notice, ID 7, is removed by the end cutscene.
             Complete();
         }

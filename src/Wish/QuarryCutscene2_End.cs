@@ -33,7 +33,7 @@ namespace Wish
         void OnDisable()
         {
             WithinMultipartCutscene = false;
-            SingletonBehaviour<HelpNotification>.Instance.DisableNotification(7);
+            SingletonBehaviour<HelpNotification>.Instance.DisableNotification(HelpNotification.BreakQuarryRocks);
         }
 
         protected override IEnumerator SceneRoutine()
@@ -41,7 +41,7 @@ namespace Wish
             ScenePortalManager.Instance.ScreenFadeInOut(Color.black, 60, Continue);
             // Raised again so the player stays in place during the rewards.
             barrier.SetActive(true);
-            SingletonBehaviour<HelpNotification>.Instance.DisableNotification(7);
+            SingletonBehaviour<HelpNotification>.Instance.DisableNotification(HelpNotification.BreakQuarryRocks);
             yield return WaitForContinue();
             NPCAI solon = NPCManager.Instance.InstantiateTemporaryNPC("Solon", solonLocation.location);
             solon.FacingDirection = Direction.South;

@@ -99,7 +99,7 @@ namespace Wish
                 InteractionInfo info = new InteractionInfo
                 {
                     transform = transform,
-                    interactionPoint = transform.position + new Vector3(1f, -0.005f, -0.005f) + new Vector3(0f, 0.70710677f, -0.70710677f),
+                    interactionPoint = transform.position + new Vector3(1f, -0.005f, -0.005f) + new Vector3(0f, Constants.ONE_OVER_SQRT_TWO, -Constants.ONE_OVER_SQRT_TWO),
                     interactionText = new List<string> { "Place Jun's Flower" },
                     canInteract = !this.interacted && Player.Instance.Inventory.HasEnough(itemToPlace.id)
                 };

@@ -73,7 +73,7 @@ namespace Wish
         public InteractionInfo InteractionPoint => new InteractionInfo
         {
             transform = transform,
-            interactionPoint = transform.position + new Vector3(1f, -0.005f, -0.005f) + new Vector3(0f, 0.70710678118f, -0.70710678118f),
+            interactionPoint = transform.position + new Vector3(1f, -0.005f, -0.005f) + new Vector3(0f, Constants.ONE_OVER_SQRT_TWO, -Constants.ONE_OVER_SQRT_TWO),
             interactionText = new List<string> { "Read" }
         };
 

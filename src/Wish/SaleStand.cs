@@ -171,7 +171,7 @@ namespace Wish
         public InteractionInfo InteractionPoint => new InteractionInfo()
         {
             transform = transform,
-            interactionPoint = this.transform.position + new Vector3(1.25f, -0.005f, -0.005f) + new Vector3(0f, 0.70710677f, -0.70710677f),
+            interactionPoint = this.transform.position + new Vector3(1.25f, -0.005f, -0.005f) + new Vector3(0f, Constants.ONE_OVER_SQRT_TWO, -Constants.ONE_OVER_SQRT_TWO),
             interactionText = new List<string>() { (shopItem != null ? shopItem.shopLoot.item.name : "Buy") }
         };
 

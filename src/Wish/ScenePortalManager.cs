@@ -94,7 +94,7 @@ namespace Wish
         {
             // Tile coordinates are centred with +0.5 and the y axis is scaled by the square root
             // of two, so tile (3, 4) lands at (3.5, 6.36).
-            StartCoroutine(ScreenFadeCoroutine(new Vector2(location.x + 0.5f, (location.y + 0.5f) * 1.41421356f), 18));
+            StartCoroutine(ScreenFadeCoroutine(new Vector2(location.x + 0.5f, (location.y + 0.5f) * Constants.SQRT_TWO), 18));
             portalCooldown.UpdateValue(0.5f, true);
         }
 
@@ -128,7 +128,7 @@ namespace Wish
 
         public void Teleport(Portal portal)
         {
-            StartCoroutine(ScreenFadeCoroutine(new Vector2(portal.location.x + 0.5f, (portal.location.y + 0.5f) * 1.41421356f), 18));
+            StartCoroutine(ScreenFadeCoroutine(new Vector2(portal.location.x + 0.5f, (portal.location.y + 0.5f) * Constants.SQRT_TWO), 18));
             portalCooldown.UpdateValue(0.5f, true);
         }
 

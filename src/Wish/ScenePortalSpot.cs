@@ -287,7 +287,7 @@ namespace Wish
         public InteractionInfo InteractionPoint => new InteractionInfo
         {
             transform = transform,
-            interactionPoint = transform.position + new Vector3(0.5f, -1.0f, -1.0f) + new Vector3(0, 0.70710678118654752440084436210485f, -0.70710678118654752440084436210485f),
+            interactionPoint = transform.position + new Vector3(0.5f, -1.0f, -1.0f) + new Vector3(0, Constants.ONE_OVER_SQRT_TWO, -Constants.ONE_OVER_SQRT_TWO),
             interactionText = new List<string>
             {
                 enterOverrideText.IsNullOrWhitespace() ? "Enter" : enterOverrideText

@@ -11,7 +11,7 @@ public class Selectable<T> : UseItem where T : Decoration {
 		_selection.transform.SetToPlayerScene();
 		// The y scale of 1.4142135 (sqrt 2) matches the y stretch used in the selection placement
 		// below.
-		_selection.transform.localScale = new Vector3(1, 1.4142135f, 1);
+		_selection.transform.localScale = new Vector3(1, Constants.SQRT_TWO, 1);
 		_selection.transform.rotation = Quaternion.identity;
 	}
 
@@ -56,7 +56,7 @@ public class Selectable<T> : UseItem where T : Decoration {
 		_selection.SetActive(true);
 		// Decoration size is in sixth-tile units. A 6x6 decoration is offset by 0.5 tile in x and
 		// 0.5*sqrt2 in y, to its centre.
-		_selection.gameObject.transform.position = new Vector3(decoration.transform.position.x + 0.5f * decoration.size.x / 6f, decoration.transform.position.y + 0.5f * decoration.size.y / 6f * 1.4142135f, decoration.transform.position.z);
+		_selection.gameObject.transform.position = new Vector3(decoration.transform.position.x + 0.5f * decoration.size.x / 6f, decoration.transform.position.y + 0.5f * decoration.size.y / 6f * Constants.SQRT_TWO, decoration.transform.position.z);
 		_selection.gameObject.transform.position += new Vector3(0, -0.25f, -0.25f);
 		// Size 12x6 gives a sprite of 2x1 plus 0.25 padding, so 2.25x1.25.
 		_selection.GetComponent<SpriteRenderer>().size = decoration.size.ToVector2() / 6f + Vector2.one * 1 / 4f;

@@ -84,12 +84,12 @@ namespace Wish
                 // A profession with no count yet is treated as having zero nodes.
                 if (AvailableSkillPoint(profession, numActiveNodes.TryGetValue(profession, out var x) ? x : 0))
                 {
-                    HelpNotification.Instance.SendNotification("You have unspent skill points. Press [K] to open the skill tree!", 10);
+                    HelpNotification.Instance.SendNotification("You have unspent skill points. Press [K] to open the skill tree!", HelpNotification.UnspentSkillpoints);
                     return;
                 }
             }
 
-            HelpNotification.Instance.DisableNotification(10);
+            HelpNotification.Instance.DisableNotification(HelpNotification.UnspentSkillpoints);
         }
 
         private void UpdateProfession(ProfessionType profession, SkillTree panel, Image availableSkillPointImage)

@@ -43,7 +43,7 @@ namespace Wish
         /// </summary>
         void DisableNotification()
         {
-            SingletonBehaviour<HelpTooltips>.Instance.CompleteNotification(1);
+            SingletonBehaviour<HelpTooltips>.Instance.CompleteNotification(HelpTooltips.PutInSpell);
             SingletonBehaviour<GameSave>.Instance.SetProgressBoolCharacter("LearnedSpell", true);
         }
         
@@ -102,7 +102,7 @@ namespace Wish
                             (spellSlot1, new Vector3(0, 75, 0), Direction.South),
                             (spellSlot2, new Vector3(0, 75, 0), Direction.South)
                         }, 
-                    1);
+                    HelpTooltips.PutInSpell);
                 }
             }
         }

@@ -9,7 +9,7 @@ public class Table : Decoration {
 	public virtual float Height(Vector3Int pos) {
 		// The mesh's top corner z is converted from pixels (24 per unit) out of sqrt2 space,
 		// relative to the graphics z.
-		return Renderer.GetComponent<MeshGenerator>().Squares[0].TopRight.z / 24f / 1.4142135f - graphics.position.z;
+		return Renderer.GetComponent<MeshGenerator>().Squares[0].TopRight.z / 24f / Constants.SQRT_TWO - graphics.position.z;
 	}
 
 	public virtual bool CanPlaceDecoration(Vector3Int pos) {

@@ -199,8 +199,8 @@ namespace Wish
             // Depth is sampled at the tile centre, with y scaled by sqrt(2). The offset is split
             // over y and z by 1/sqrt(2) to match the tilted view. Water and hoe both sit at -0.008
             // relative to depth.
-            float depth = GameManager.Instance.Depth(new Vector2(position.x + 0.5f, position.y * 1.4142135f));
-            waterTileMap.SetTransformMatrix(new Vector3Int(position.x, position.y, 0), Matrix4x4.TRS(new Vector3(0, (-0.008f + depth) / 1.4142135f, -0.008f + depth), Quaternion.identity, Vector3.one));
+            float depth = GameManager.Instance.Depth(new Vector2(position.x + 0.5f, position.y * Constants.SQRT_TWO));
+            waterTileMap.SetTransformMatrix(new Vector3Int(position.x, position.y, 0), Matrix4x4.TRS(new Vector3(0, (-0.008f + depth) / Constants.SQRT_TWO, -0.008f + depth), Quaternion.identity, Vector3.one));
             
             // Neighbours are redrawn without recursing further, because only their mask bit toward
             // this tile can have changed.
@@ -276,12 +276,12 @@ namespace Wish
 
             farmingTileMap.SetTileFlags(new Vector3Int(position.x, position.y, 0), TileFlags.None);
 
-            float depth = GameManager.Instance.Depth(new Vector2(position.x + 0.5f, position.y * 1.4142135f));
+            float depth = GameManager.Instance.Depth(new Vector2(position.x + 0.5f, position.y * Constants.SQRT_TWO));
             // Adds a small depth step from (x + 2y) mod 8, times 0.00025, so neighbouring farm
             // tiles never share the same depth. For example, (3,1) gives 5 and an offset of
             // -0.00125. The farm layer sits around -0.007, between the tiles layer (-0.004) and
             // hoe/water (-0.008).
-            farmingTileMap.SetTransformMatrix(new Vector3Int(position.x, position.y, 0), Matrix4x4.TRS(new Vector3(0, (-((position.x + (position.y * 2)) % 8) * 0.00025f + depth - 0.007f) / 1.4142135f, -((position.x + (position.y * 2)) % 8) * 0.00025f + depth - 0.007f), Quaternion.identity, Vector3.one));
+            farmingTileMap.SetTransformMatrix(new Vector3Int(position.x, position.y, 0), Matrix4x4.TRS(new Vector3(0, (-((position.x + (position.y * 2)) % 8) * 0.00025f + depth - 0.007f) / Constants.SQRT_TWO, -((position.x + (position.y * 2)) % 8) * 0.00025f + depth - 0.007f), Quaternion.identity, Vector3.one));
             
             if (updateNeighbors)
             {
@@ -369,9 +369,9 @@ namespace Wish
 
             hoeTileMap.SetTileFlags(new Vector3Int(position.x, position.y, 0), TileFlags.None);
 
-            float depth = GameManager.Instance.Depth(new Vector2(position.x + 0.5f, position.y * 1.4142135f));
+            float depth = GameManager.Instance.Depth(new Vector2(position.x + 0.5f, position.y * Constants.SQRT_TWO));
             
-            hoeTileMap.SetTransformMatrix(new Vector3Int(position.x, position.y, 0), Matrix4x4.TRS(new Vector3(0, (-0.008f + depth) / 1.4142135f, -0.008f + depth), Quaternion.identity, Vector3.one));
+            hoeTileMap.SetTransformMatrix(new Vector3Int(position.x, position.y, 0), Matrix4x4.TRS(new Vector3(0, (-0.008f + depth) / Constants.SQRT_TWO, -0.008f + depth), Quaternion.identity, Vector3.one));
             
             if (updateNeighbors)
             {
@@ -424,9 +424,9 @@ namespace Wish
             
             tilesTileMap.SetTileFlags(new Vector3Int(position.x, position.y, 0), TileFlags.None);
 
-            float depth = GameManager.Instance.Depth(new Vector2(position.x + 0.5f, position.y * 1.4142135f));
+            float depth = GameManager.Instance.Depth(new Vector2(position.x + 0.5f, position.y * Constants.SQRT_TWO));
             
-            tilesTileMap.SetTransformMatrix(new Vector3Int(position.x, position.y, 0), Matrix4x4.TRS(new Vector3(0, (-0.004f + depth) / 1.4142135f, -0.004f + depth), Quaternion.identity, Vector3.one));
+            tilesTileMap.SetTransformMatrix(new Vector3Int(position.x, position.y, 0), Matrix4x4.TRS(new Vector3(0, (-0.004f + depth) / Constants.SQRT_TWO, -0.004f + depth), Quaternion.identity, Vector3.one));
             
             if (updateNeighbors)
             {

@@ -35,7 +35,7 @@ namespace Wish
         {
             _selection.transform.SetParent(null);
             _selection.transform.localScale = new Vector3(1f,
-                1.4142135f, 1f);
+                Constants.SQRT_TWO, 1f);
             _selection.transform.rotation = Quaternion.identity;
             _selection.SetActive(false);
         }
@@ -121,7 +121,7 @@ namespace Wish
                     // Refunds the replaced tile as a pickup whose item id is 17000 plus the tile's
                     // enum value minus one.
                     Pickup.Spawn(pos.x,
-                        pos.y * 1.4142135f, 0,
+                        pos.y * Constants.SQRT_TWO, 0,
                         17000 + ((int)previousTile - 1), 1, false, 0.4f, Pickup.BounceAnimation.Normal, 0.3f,
                         250f);
                 }
@@ -156,7 +156,7 @@ namespace Wish
         {
             _selection.SetActive(true);
             _selection.gameObject.transform.position = new Vector3(position.x + 0.5f,
-                (position.y + 0.5f) * 1.4142135f, 0f);
+                (position.y + 0.5f) * Constants.SQRT_TWO, 0f);
             // Fixed offset that moves the highlight down and toward the camera.
             _selection.gameObject.transform.position += new Vector3(0, -6.25f, -6.25f);
             _selection.GetComponent<SpriteRenderer>().size = Vector2.one * 1.25f;

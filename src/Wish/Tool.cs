@@ -35,7 +35,7 @@ namespace Wish
                 _selection.transform.eulerAngles = new Vector3(0, 0, 0);
                 // Y scale uses sqrt(2) divided by the parent's scale, countering the vertical
                 // squash of the view so the outline looks square.
-                _selection.transform.localScale = new Vector3(1, 1.4142135f / transform.parent.localScale.y, 1);
+                _selection.transform.localScale = new Vector3(1, Constants.SQRT_TWO / transform.parent.localScale.y, 1);
             }
         }
 
@@ -89,11 +89,11 @@ namespace Wish
 
             _selection.SetActive(true);
             _selection.transform.eulerAngles = new Vector3(0, 0, 0);
-            _selection.transform.localScale = new Vector3(1, 1.4142135f / transform.localScale.y, 1);
+            _selection.transform.localScale = new Vector3(1, Constants.SQRT_TWO / transform.localScale.y, 1);
             _selection.gameObject.transform.position =
                 new Vector3(
                     decoration.transform.position.x + 0.5f * decoration.size.x / 6,
-                    decoration.transform.position.y + 0.5f * decoration.size.y / 6 * 1.4142135f,
+                    decoration.transform.position.y + 0.5f * decoration.size.y / 6 * Constants.SQRT_TWO,
                     decoration.transform.position.z);
             // Nudged down and toward the camera so the outline sits under the object's base
             // without z-fighting it.
@@ -106,10 +106,10 @@ namespace Wish
         {
             _selection.SetActive(true);
             _selection.transform.eulerAngles = new Vector3(0, 0, 0);
-            _selection.transform.localScale = new Vector3(1, 1.4142135f / transform.localScale.y, 1);
+            _selection.transform.localScale = new Vector3(1, Constants.SQRT_TWO / transform.localScale.y, 1);
             // Single tiles: centre the tile, stretch y by sqrt(2), then lift by the ground depth
             // at that point so the outline follows terrain height.
-            var pos = new Vector3(position.x + 0.5f, (position.y + 0.5f) * 1.4142135f, 0);
+            var pos = new Vector3(position.x + 0.5f, (position.y + 0.5f) * Constants.SQRT_TWO, 0);
             var depth = GameManager.Instance.Depth(pos);
             pos = new Vector3(pos.x, pos.y + depth, pos.z + depth);
             _selection.gameObject.transform.position = pos;

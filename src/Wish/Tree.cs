@@ -164,9 +164,9 @@ namespace Wish
             AudioManager.Instance.PlayOneShot(_woodHitSounds[Random.Range(0, _woodHitSounds.Length)], transform.position, 0.25f, 0.05f, 0.85f, 1.25f);
             // For remote hits the shown number is capped at the health left after the hit.
             if (!hitFromLocalPlayer)
-                FloatingTextManager.Instance.SpawnFloatingDamageText((int)Mathf.Min(damage, _currentHealth), HitPosition + new Vector3(0, 1.4142135f, -1.4142135f), DamageType.Player, crit);
+                FloatingTextManager.Instance.SpawnFloatingDamageText((int)Mathf.Min(damage, _currentHealth), HitPosition + new Vector3(0, Constants.SQRT_TWO, -Constants.SQRT_TWO), DamageType.Player, crit);
             else 
-                FloatingTextManager.Instance.SpawnFloatingDamageText((int)damage, HitPosition + new Vector3(0, 1.4142135f, -1.4142135f), DamageType.Player, crit);
+                FloatingTextManager.Instance.SpawnFloatingDamageText((int)damage, HitPosition + new Vector3(0, Constants.SQRT_TWO, -Constants.SQRT_TWO), DamageType.Player, crit);
             _healthSlider.gameObject.SetActive(true);
             // The bar is a fraction of the current phase's maximum, since health is reset to
             // stumpHealth when the tree falls.
@@ -228,8 +228,8 @@ namespace Wish
                 // the right.
                 var direction = Mathf.Sign((position - transform.position - new Vector3(0.5f, 0)).x);
                 graphics.DOKill();
-                graphics.transform.localScale = new Vector3(1, 0.70710678118f, 1);
-                graphics.DOScale(new Vector3(1.1f, 0.70710678118f * 0.9f, 1), 0.35f).From().SetEase(Ease.OutBounce);
+                graphics.transform.localScale = new Vector3(1, Constants.ONE_OVER_SQRT_TWO, 1);
+                graphics.DOScale(new Vector3(1.1f, Constants.ONE_OVER_SQRT_TWO * 0.9f, 1), 0.35f).From().SetEase(Ease.OutBounce);
                 // Flattening the top vertices' depth lays the mesh flat for the fallen sprite.
                 foreach (var square in Graphics.GetComponent<MeshGenerator>().Squares)
                 {
@@ -253,9 +253,9 @@ namespace Wish
                     if (data != null)
                     {
                         if (data.mushroom)
-                            Pickup.Spawn(Position.x / 6f, Position.y / 6f * 1.4142135f, transform.position.z, 3001);
+                            Pickup.Spawn(Position.x / 6f, Position.y / 6f * Constants.SQRT_TWO, transform.position.z, 3001);
                         if (data.cobweb)
-                            Pickup.Spawn(Position.x / 6f, Position.y / 6f * 1.4142135f, transform.position.z, 2005);
+                            Pickup.Spawn(Position.x / 6f, Position.y / 6f * Constants.SQRT_TWO, transform.position.z, 2005);
                         data.cobweb = false;
                         data.mushroom = false;
                         SetupForageables();
@@ -351,7 +351,7 @@ namespace Wish
             for (int i = 0; i < dropAmount; i++)
             {
                 var offset = new Vector2(Random.Range(-2f, 2f), Random.Range(-0.3f, 0.3f));
-                Pickup.Spawn(fallPosition.x + offset.x, (fallPosition.y + offset.y) * 1.4142135f,
+                Pickup.Spawn(fallPosition.x + offset.x, (fallPosition.y + offset.y) * Constants.SQRT_TWO,
                     transform.position.z, _itemData.id, 1);
             }
 
@@ -361,14 +361,14 @@ namespace Wish
                 for (int i = 0; i < Random.Range(2, 5); i++)
                 {
                     var offset = new Vector2(Random.Range(-2f, 2f), Random.Range(-0.3f, 0.3f));
-                    Pickup.Spawn(fallPosition.x + offset.x, (fallPosition.y + offset.y) * 1.4142135f,
+                    Pickup.Spawn(fallPosition.x + offset.x, (fallPosition.y + offset.y) * Constants.SQRT_TWO,
                         transform.position.z, 60001, 1);
                 }
             }
             else
             {
                 if (Utilities.Chance(0.3f))
-                    Pickup.Spawn(fallPosition.x, fallPosition.y * 1.4142135f, transform.position.z, 60001, 1);
+                    Pickup.Spawn(fallPosition.x, fallPosition.y * Constants.SQRT_TWO, transform.position.z, 60001, 1);
             }
         }
 
@@ -409,7 +409,7 @@ namespace Wish
             {
                 transform = transform,
                 interactionPoint = transform.position + new Vector3(size.x / 6f, -0.005f, -0.005f) +
-                    new Vector3(0, 0.70710678118f, -0.70710678118f),
+                    new Vector3(0, Constants.ONE_OVER_SQRT_TWO, -Constants.ONE_OVER_SQRT_TWO),
                 interactionText = new List<string> {"Pick"},
                 canInteract = data.mushroom,
             };

@@ -8,8 +8,6 @@ namespace Wish
 {
 	public static class Utilities
 	{
-		private const float Sqrt2 = 1.4142135f;
-
 		// FNV-1a over the UTF-16 code units: the same on every run and machine.
 		public static int GetStableHashCode(this string str)
 		{
@@ -45,7 +43,7 @@ namespace Wish
 		public static Vector2 MousePositionFloat()
 		{
 			Vector2 world = MousePositionExact();
-			return new Vector2(world.x, world.y / Sqrt2);
+			return new Vector2(world.x, world.y / Constants.SQRT_TWO);
 		}
 
 		// World point under the cursor, for an orthographic camera looking along z.
@@ -224,7 +222,7 @@ namespace Wish
 		public static Vector2 DirectionFromMouse(Vector3 mousePosition, Vector3 from)
 		{
 			Vector2 mouse = ScreenToWorld(mousePosition);
-			Vector2 offset = new Vector2(mouse.x - from.x, (mouse.y - from.y) / Sqrt2);
+			Vector2 offset = new Vector2(mouse.x - from.x, (mouse.y - from.y) / Constants.SQRT_TWO);
 			return offset.normalized;
 		}
 	}

@@ -64,13 +64,13 @@ public class Wall : Entity, IInitializeOnSceneLoad, IInteractable {
 	
 	public InteractionInfo InteractionPoint => new InteractionInfo() {
 		transform = transform,
-		interactionPoint = Player.Instance.Graphics.transform.position + new Vector3(1, -0.005f, -0.005f) + new Vector3(0, 1f / 1.4142135f, -1f / 1.4142135f),
+		interactionPoint = Player.Instance.Graphics.transform.position + new Vector3(1, -0.005f, -0.005f) + new Vector3(0, 1f / Constants.SQRT_TWO, -1f / Constants.SQRT_TWO),
 		interactionText = new List<string>() { "Set Wallpaper" },
 		canInteract = CanInteract
 	};
 	
 	public virtual float Height(Vector3Int pos) {
-		return (pos.y / 6f - transform.position.y / 1.4142135f) / 1.4142135f;
+		return (pos.y / 6f - transform.position.y / Constants.SQRT_TWO) / Constants.SQRT_TWO;
 	}
 	
 	public void SetWallPaper(int wallpaperID, bool setProgress) {
