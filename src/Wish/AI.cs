@@ -409,38 +409,38 @@ namespace Wish
 		{
 			// While chasing, the AI faces the target instead of its velocity, so it still faces
 			// the target when stopped.
-			Vector2 vector2 = _aiState == AIState.Chase && _chaseTarget //update facing direction by heading to target if chasing
+			Vector2 heading = _aiState == AIState.Chase && _chaseTarget //update facing direction by heading to target if chasing
 				? new Vector2(_chaseTarget.position.x - transform.position.x, _chaseTarget.position.y - transform.position.y)
 				: targetVelocity;
 
-			if (OverrideFacingDirection || !(vector2.magnitude > 0.01f))
+			if (OverrideFacingDirection || !(heading.magnitude > 0.01f))
 			{
 				return;
 			}
 
 			// The x axis wins unless |y| is more than twice |x|. For example, (1, 1.5) faces East
 			// and (1, 2.5) faces North.
-			if (Mathf.Abs(vector2.x) * 2 > Mathf.Abs(vector2.y))
+			if (Mathf.Abs(heading.x) * 2 > Mathf.Abs(heading.y))
 			{
-				if (vector2.x > 0.01f)
+				if (heading.x > 0.01f)
 				{
 					_facingDirection = Direction.East;
 				}
 
-				if (vector2.x < -0.01f)
+				if (heading.x < -0.01f)
 				{
 					_facingDirection = Direction.West;
 				}
 			}
 			else
 			{
-				if (vector2.y > 0.01f)
+				if (heading.y > 0.01f)
 				{
 					_facingDirection = Direction.North;
 					_northSouthFacingDirection = Direction.North;
 				}
 
-				if (vector2.y < -0.01f)
+				if (heading.y < -0.01f)
 				{
 					_facingDirection = Direction.South;
 					_northSouthFacingDirection = Direction.South;
@@ -545,11 +545,11 @@ namespace Wish
 
 			// Hides every child except the graphics and disables all other behaviours, leaving
 			// only the fading sprite and its animator running.
-			foreach (Transform transform in this.transform)
+			foreach (Transform child in this.transform)
 			{
-				if (transform != graphics)
+				if (child != graphics)
 				{
-					transform.gameObject.SetActive(false);
+					child.gameObject.SetActive(false);
 				}
 			}
 
@@ -677,8 +677,8 @@ namespace Wish
 						targetVelocity.x = 0f;
 						if (Mathf.Abs(vertical) > 1f - _wanderAmount)
 						{
-							float val = Mathf.Sign(vertical);
-							targetVelocity.y = _wanderMovementSpeed * val;
+							float sign = Mathf.Sign(vertical);
+							targetVelocity.y = _wanderMovementSpeed * sign;
 						}
 						else
 						{
@@ -690,8 +690,8 @@ namespace Wish
 						targetVelocity.y = 0f;
 						if (Mathf.Abs(horizontal) > 1f - _wanderAmount)
 						{
-							float val = Mathf.Sign(horizontal);
-							targetVelocity.x = _wanderMovementSpeed * val;
+							float sign = Mathf.Sign(horizontal);
+							targetVelocity.x = _wanderMovementSpeed * sign;
 						}
 						else
 						{
@@ -703,8 +703,8 @@ namespace Wish
 				{
 					if (Mathf.Abs(vertical) > 1f - _wanderAmount)
 					{
-						float val = Mathf.Sign(vertical);
-						targetVelocity.y = _wanderMovementSpeed * val;
+						float sign = Mathf.Sign(vertical);
+						targetVelocity.y = _wanderMovementSpeed * sign;
 					}
 					else
 					{
@@ -713,8 +713,8 @@ namespace Wish
 
 					if (Mathf.Abs(horizontal) > 1f - _wanderAmount)
 					{
-						float val = Mathf.Sign(horizontal);
-						targetVelocity.x = _wanderMovementSpeed * val;
+						float sign = Mathf.Sign(horizontal);
+						targetVelocity.x = _wanderMovementSpeed * sign;
 					}
 					else
 					{
@@ -928,9 +928,9 @@ namespace Wish
 		{
 			if (_followTarget)
 			{
-				Vector2 vector2 = (Vector2)_followTarget.position - (Vector2)transform.position;
+				Vector2 toTarget = (Vector2)_followTarget.position - (Vector2)transform.position;
 				// Followers stay put within 2 units and otherwise move at a fixed speed of 5.
-				targetVelocity = vector2.magnitude < 2f ? Vector2.zero : vector2.normalized * 5f;
+				targetVelocity = toTarget.magnitude < 2f ? Vector2.zero : toTarget.normalized * 5f;
 			}
 			else
 			{

@@ -36,13 +36,13 @@ public class BeachIntroCutscene1_Start : Cutscene {
 
 	protected override IEnumerator SceneRoutine() {
 		// The end cutscene holds the same array, so it can reach every fish that was hidden here.
-		BeachIntroCutscene2_End component = UnityEngine.Object.FindObjectOfType<BeachIntroCutscene2_End>();
-		component.fishSetDeactive = UnityEngine.Object.FindObjectsOfType<Fish>();
-		for (int i = 0; i < component.fishSetDeactive.Length; i++) {
+		BeachIntroCutscene2_End endCutscene = UnityEngine.Object.FindObjectOfType<BeachIntroCutscene2_End>();
+		endCutscene.fishSetDeactive = UnityEngine.Object.FindObjectsOfType<Fish>();
+		for (int i = 0; i < endCutscene.fishSetDeactive.Length; i++) {
 			// All fish except the serialized tutorial fish are deactivated, and spawning is
 			// stopped on the next line, so the catch can only be that one fish.
-			if ((bool)component.fishSetDeactive[i] && component.fishSetDeactive[i] != fish) {
-				component.fishSetDeactive[i].gameObject.SetActive(value: false);
+			if ((bool)endCutscene.fishSetDeactive[i] && endCutscene.fishSetDeactive[i] != fish) {
+				endCutscene.fishSetDeactive[i].gameObject.SetActive(value: false);
 			}
 		}
 		WithinMultipartCutscene = true;

@@ -29,15 +29,15 @@ namespace Wish
         {
             if (!Player.Instance) return;
 
-            // num rises as the player moves above the tree, and Lerp clamps it to 0..1. With the
+            // fade rises as the player moves above the tree, and Lerp clamps it to 0..1. With the
             // defaults, fading starts 9 units above and completes at 12.
-            float num = (Player.Instance.transform.position.y - transform.position.y) / fadeSmoothness - fadeDistance;
-            Color c = Color.Lerp(color, new Color(color.r, color.g, color.b, 0.0101f), num);
+            float fade = (Player.Instance.transform.position.y - transform.position.y) / fadeSmoothness - fadeDistance;
+            Color c = Color.Lerp(color, new Color(color.r, color.g, color.b, 0.0101f), fade);
             Renderer.material.color = c;
             Renderer.material.SetColor("_Color", c);
             if (_light)
             {
-                _light.intensity = Mathf.Lerp(_lightIntensity, 0, num);
+                _light.intensity = Mathf.Lerp(_lightIntensity, 0, fade);
             }
         }
     }

@@ -51,17 +51,17 @@ namespace Wish
             var last = -1;
             for (int i = 0; i < 2; i++)
             {
-                var value = UnityEngine.Random.Range(1, 4);
-                while (value == last)
+                var merchant = UnityEngine.Random.Range(1, 4);
+                while (merchant == last)
                 {
-                    value = UnityEngine.Random.Range(1, 4);
+                    merchant = UnityEngine.Random.Range(1, 4);
                 }
 
                 if (i == 0)
                 {
-                    last = value;
+                    last = merchant;
                 }
-                GameSave.Instance.SetProgressIntWorld("travelingmerchant" + i, value, true);
+                GameSave.Instance.SetProgressIntWorld("travelingmerchant" + i, merchant, true);
             }
         }
 
@@ -112,17 +112,17 @@ namespace Wish
 
             // If no candidate passes, the last one checked is returned anyway, and null is
             // returned only for an empty pool.
-            QuestAsset value = null;
+            QuestAsset candidate = null;
             foreach (var questIndex in shuffledIndices)
             {
-                value = questList[questIndex];
-                if (currentQuests.Contains(value) || Player.Instance.QuestList.HasQuest(value.name))
+                candidate = questList[questIndex];
+                if (currentQuests.Contains(candidate) || Player.Instance.QuestList.HasQuest(candidate.name))
                 {
                     continue;
                 }
 
                 var breakout = false;
-                foreach (var progress in value.characterProgressRequirements)
+                foreach (var progress in candidate.characterProgressRequirements)
                 {
                     if (!GameSave.Instance.GetProgressBoolCharacter(progress.progressID))
                     {
@@ -136,7 +136,7 @@ namespace Wish
                     continue;
                 }
 
-                foreach (var progress in value.worldProgressRequirements)
+                foreach (var progress in candidate.worldProgressRequirements)
                 {
                     if (!GameSave.Instance.GetProgressBoolWorld(progress.progressID))
                     {
@@ -154,7 +154,7 @@ namespace Wish
                 break;
             }
 
-            return value;
+            return candidate;
         }
 
         public void GenerateWeeklyBarracksTasks()

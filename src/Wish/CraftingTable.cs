@@ -615,8 +615,8 @@ namespace Wish
             diff = TimeFromDate(SingletonBehaviour<DayCycle>.Instance.Time) - craftingData.timeStart;
             foreach (ItemCraftInfo item in craftingData.items.ToList<ItemCraftInfo>())
             {
-                Coroutine temp = StartCoroutine(DelayCraft(queueTime - diff, item));
-                craftRoutines.Add(temp);
+                Coroutine routine = StartCoroutine(DelayCraft(queueTime - diff, item));
+                craftRoutines.Add(routine);
 
                 queueTime += item.craftTime;
             }

@@ -33,17 +33,17 @@ namespace Wish
                 var chance = Mathf.Lerp(0, 2f, Player.Instance.FarmingSkill / 40);
                 // The range centres near chance; e.g. chance 1 gives about 0.714..1.286, clamped
                 // to 0.714..1, so Epic or better.
-                float num = Random.Range(0f + chance - 2f / 7f * chance, 0f + chance + 2f / 7f);
-                num = Mathf.Clamp(num, 0f, 1f);
-                if (num >= 0.999f)
+                float qualityRoll = Random.Range(0f + chance - 2f / 7f * chance, 0f + chance + 2f / 7f);
+                qualityRoll = Mathf.Clamp(qualityRoll, 0f, 1f);
+                if (qualityRoll >= 0.999f)
                 {
                     cropItem.Quality = ItemQuality.Legendary;
                 }
-                else if (num >= 0.667f)
+                else if (qualityRoll >= 0.667f)
                 {
                     cropItem.Quality = ItemQuality.Epic;
                 }
-                else if (num >= 0.333f)
+                else if (qualityRoll >= 0.333f)
                 {
                     cropItem.Quality = ItemQuality.Rare;
                 }

@@ -487,26 +487,26 @@ namespace Wish
 
         private float GetBobberHeight(Vector2 currentPosition, Direction direction)
         {
-            Vector2 vector = currentPosition;
+            Vector2 landingPoint = currentPosition;
             switch (direction)
             {
                 case Direction.North:
-                    vector += new Vector2(0, throwDistance * _power * Constants.SQRT_TWO);
+                    landingPoint += new Vector2(0, throwDistance * _power * Constants.SQRT_TWO);
                     break;
                 case Direction.South:
-                    vector += new Vector2(0, -throwDistance * _power * Constants.SQRT_TWO);
+                    landingPoint += new Vector2(0, -throwDistance * _power * Constants.SQRT_TWO);
                     break;
                 case Direction.East:
-                    vector += new Vector2(throwDistance * _power, 0);
+                    landingPoint += new Vector2(throwDistance * _power, 0);
                     break;
                 case Direction.West:
-                    vector += new Vector2(-throwDistance * _power, 0);
+                    landingPoint += new Vector2(-throwDistance * _power, 0);
                     break;
             }
 
             // A radius 0.25 check at the predicted landing point. It returns the water collider's
             // z as the landing height, and 0 if none is found.
-            var raycast = Physics2D.CircleCast(vector, 0.25f, Vector2.zero, 0, 1 << LayerMask.NameToLayer("Water"));
+            var raycast = Physics2D.CircleCast(landingPoint, 0.25f, Vector2.zero, 0, 1 << LayerMask.NameToLayer("Water"));
             if (raycast)
             {
                 Debug.Log("Found Water " + raycast.collider.name);
@@ -518,29 +518,29 @@ namespace Wish
         
         private bool CheckForWater(Vector2 currentPosition, Direction direction)
         {
-            Vector2 vector = currentPosition;
+            Vector2 landingPoint = currentPosition;
             // Water is tested 0.175 power beyond the actual landing spot. With throwDistance 4,
             // that is 0.7 units east or west further out.
             float power = _power + 0.175f;
             switch (direction)
             {
                 case Direction.North:
-                    vector += new Vector2(0, throwDistance * power * Constants.SQRT_TWO);
+                    landingPoint += new Vector2(0, throwDistance * power * Constants.SQRT_TWO);
                     break;
                 case Direction.South:
-                    vector += new Vector2(0, -throwDistance * power * Constants.SQRT_TWO);
+                    landingPoint += new Vector2(0, -throwDistance * power * Constants.SQRT_TWO);
                     break;
                 case Direction.East:
-                    vector += new Vector2(throwDistance * power, 0);
+                    landingPoint += new Vector2(throwDistance * power, 0);
                     break;
                 case Direction.West:
-                    vector += new Vector2(-throwDistance * power, 0);
+                    landingPoint += new Vector2(-throwDistance * power, 0);
                     break;
             }
 
             // Truncates to tile coordinates. Vertical offsets are divided back by SQRT_TWO to undo
             // the scaling applied above.
-            return GameManager.Instance.HasWater(new Vector2Int((int)vector.x, (int)(vector.y / Constants.SQRT_TWO)));
+            return GameManager.Instance.HasWater(new Vector2Int((int)landingPoint.x, (int)(landingPoint.y / Constants.SQRT_TWO)));
         }
 
         private static float QualityExperienceMultiplier(ItemQuality quality)

@@ -206,30 +206,30 @@ namespace Wish
         /// A null source gives an empty dictionary, so the written save never holds a null for
         /// these fields.
         /// </summary>
-        private Dictionary<T1, T2> CopyDictionary<T1, T2>(IDictionary<T1, T2> dictionary2)
+        private Dictionary<T1, T2> CopyDictionary<T1, T2>(IDictionary<T1, T2> source)
         {
-            var dictionary = new Dictionary<T1, T2>();
-            if (dictionary2 != null)
+            var copy = new Dictionary<T1, T2>();
+            if (source != null)
             {
-                foreach (var kvp in dictionary2)
+                foreach (var kvp in source)
                 {
-                    dictionary[kvp.Key] = kvp.Value;
+                    copy[kvp.Key] = kvp.Value;
                 }
             }
-            return dictionary;
+            return copy;
         }
 
-        private List<T> CopyList<T>(IList<T> list2)
+        private List<T> CopyList<T>(IList<T> source)
         {
-            var list = new List<T>();
-            if (list2 != null)
+            var copy = new List<T>();
+            if (source != null)
             {
-                foreach (var value in list2)
+                foreach (var entry in source)
                 {
-                    list.Add(value);
+                    copy.Add(entry);
                 }
             }
-            return list;
+            return copy;
         }
 
         public void LoadCharacter(int characterNumber)
@@ -482,26 +482,26 @@ namespace Wish
 
             foreach (var kvp in GameManager.Instance.objects)
             {
-                var obj = kvp.Value;
+                var decoration = kvp.Value;
                 // Objects with an id of -1 are never saved.
-                if(obj.id != -1)
+                if(decoration.id != -1)
                 {
-                    if (!multiChunkDecorations.Contains(obj))
+                    if (!multiChunkDecorations.Contains(decoration))
                     {
-                        obj.SaveMeta();
-                        multiChunkDecorations.Add(obj);
+                        decoration.SaveMeta();
+                        multiChunkDecorations.Add(decoration);
                     }
                     // The entry is keyed by the object's own Position, so the extra keys of a
                     // multi-tile decoration rewrite the same entry. The casts wrap negative x or
                     // y.
                     var data = new DecorationPositionData()
                     {
-                        x = (ushort)obj.Position.x,
-                        y = (ushort)obj.Position.y,
-                        z = (sbyte)obj.Position.z,
-                        id = obj.id,
-                        sceneID = (short)obj.sceneID,
-                        meta = obj.meta,
+                        x = (ushort)decoration.Position.x,
+                        y = (ushort)decoration.Position.y,
+                        z = (sbyte)decoration.Position.z,
+                        id = decoration.id,
+                        sceneID = (short)decoration.sceneID,
+                        meta = decoration.meta,
                     };
                     SaveDecoration(data);
                 }

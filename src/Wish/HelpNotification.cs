@@ -43,10 +43,10 @@ namespace Wish
             if (callers.TryGetValue(notificationID, out HelpObjective objective)) {
                 objective.notificationTMP.text = text;
             } else {
-                HelpObjective obj = Instantiate(helpObjectivePrefab, notificationsParent);
-                obj.notificationTMP.text = text;
-                obj.GetComponent<TextSizer>().CheckToUpdateTextSize();
-                callers[notificationID] = obj;
+                HelpObjective newObjective = Instantiate(helpObjectivePrefab, notificationsParent);
+                newObjective.notificationTMP.text = text;
+                newObjective.GetComponent<TextSizer>().CheckToUpdateTextSize();
+                callers[notificationID] = newObjective;
             }
         }
 

@@ -73,7 +73,7 @@ namespace Wish
 			Dictionary<string, float> relationships = GameSave.CurrentCharacter.Relationships;
 			foreach ((string npc, float relationship, string mailID) in RelationshipMail)
 			{
-				if (relationships.TryGetValue(npc, out float value) && value >= relationship)
+				if (relationships.TryGetValue(npc, out float level) && level >= relationship)
 				{
 					SendMail(mailID);
 				}

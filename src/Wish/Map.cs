@@ -202,22 +202,22 @@ namespace Wish {
             }
             Vector2 roundedPosition = new Vector2((int)position.x, (int)position.y);
 
-            Vector3 position3 = position;
-            if(currentLocationCounts.TryGetValue(roundedPosition, out int value))
+            Vector3 markerPosition = position;
+            if(currentLocationCounts.TryGetValue(roundedPosition, out int earlierMarkers))
             {
                 // Each earlier marker at the same spot pushes this one up 8 units; the third
                 // marker rises by 16.
-                position3 = position + new Vector2(0, 8 * value);
+                markerPosition = position + new Vector2(0, 8 * earlierMarkers);
             }
 
             // Large jumps, such as a scene change, snap into place; small moves ease in.
-            if (immediate || (image.transform.localPosition - position3).magnitude > 30)
+            if (immediate || (image.transform.localPosition - markerPosition).magnitude > 30)
             {
-                image.transform.localPosition = position3;
+                image.transform.localPosition = markerPosition;
             }
             else
             {
-                image.transform.localPosition = Vector3.Lerp(image.transform.localPosition, position3, Time.deltaTime * 5);
+                image.transform.localPosition = Vector3.Lerp(image.transform.localPosition, markerPosition, Time.deltaTime * 5);
             }
 
             if(currentLocationCounts.ContainsKey(roundedPosition))

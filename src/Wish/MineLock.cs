@@ -59,7 +59,7 @@ public class MineLock : Entity, IInteractable, IInitializeOnSceneLoad {
 				dialogueText = new List<string> { "It looks like this lock already has a key in it." }
 			});
 		} else {
-			Dictionary<int, Response> dictionary = new Dictionary<int, Response>();
+			Dictionary<int, Response> options = new Dictionary<int, Response>();
 			if (Player.Instance.Inventory.HasEnough(requiredKey.id, 1)) {
 				// A permanent unlock needs tier 1 or a permanent unlock on the tier below;
 				// otherwise the option is shown but disabled.
@@ -69,7 +69,7 @@ public class MineLock : Entity, IInteractable, IInitializeOnSceneLoad {
 					response += " (requires previous mines to be unlocked)";
 				}
 
-				dictionary.Add(1, new Response
+				options.Add(1, new Response
 				{
 					responseText = () => response,
 					action = UnlockWithActualKey,
@@ -79,21 +79,21 @@ public class MineLock : Entity, IInteractable, IInitializeOnSceneLoad {
 
 			string rustyKeyName = ItemDatabase.GetItemData(1250).FormattedName;
 			if (Player.Instance.Inventory.HasEnough(1250, 1)) {
-				dictionary.Add(2, new Response
+				options.Add(2, new Response
 				{
 					responseText = () => "Use " + rustyKeyName + ".",
 					action = UnlockWithRustyKey
 				});
 			}
 
-			dictionary.Add(3, new Response
+			options.Add(3, new Response
 			{
 				responseText = () => "Close"
 			});
 			DialogueController.Instance.PushDialogue(new DialogueNode
 			{
 				dialogueText = new List<string> { "Insert a " + rustyKeyName + " to unlock for this day only. Insert a " + requiredKey.FormattedName + " to unlock permanently." },
-				responses = ((dictionary.Count > 0) ? dictionary : null)
+				responses = ((options.Count > 0) ? options : null)
 			});
 		}
 	}

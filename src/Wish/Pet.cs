@@ -215,7 +215,7 @@ namespace Wish
                         
                         // Scaled by 2 and shifted by 1 so a 0..1 sample becomes -1..1. _randomID
                         // gives each pet its own noise track.
-                        float value1 = Noise.GetNoise(Time.timeSinceLevelLoad / _wanderSmoothness, _randomID, 0) * 2 - 1;
+                        float wanderX = Noise.GetNoise(Time.timeSinceLevelLoad / _wanderSmoothness, _randomID, 0) * 2 - 1;
                         
                         if (Player.Instance.IsFishing)
                         {
@@ -223,45 +223,45 @@ namespace Wish
                             float xOffset = (Player.Instance.transform.position - transform.position).x;
                             // Pulls the pet toward the fishing player. A player 5 units to the
                             // right adds +1.
-                            value1 += xOffset / 5f;
+                            wanderX += xOffset / 5f;
                         }
                         
-                        if (value1 > 0) //RIGHT
+                        if (wanderX > 0) //RIGHT
                         {
                             // Rightward movement is cancelled past the home bound, or when a thin
                             // box cast just beyond the collider's right edge hits the npcWander
                             // layers.
                             if (_rigidBody.position.x - _homePosition.x > _wanderBounds || _avoidCollisionOnWander && Utilities.BoxCast(rigidBodyPos + _collider.offset + new Vector2(_collider.size.x * 0.5f + 0.0625f, 0), new Vector2(Constants.TWO_PIXEL_WIDTH, _collider.size.y), 0, new Vector2(1, 0), 0.16666667f, SingletonBehaviour<Prefabs>.Instance.npcWander)) {
-                                value1 = 0;
+                                wanderX = 0;
                             }
                         }
-                        else if (value1 < 0) //LEFT
+                        else if (wanderX < 0) //LEFT
                         {
                             if (_rigidBody.position.x - _homePosition.x < -_wanderBounds || _avoidCollisionOnWander && Utilities.BoxCast(rigidBodyPos + _collider.offset - new Vector2(_collider.size.x * 0.5f + 0.0625f, 0), new Vector2(Constants.TWO_PIXEL_WIDTH, _collider.size.y), 0, new Vector2(-1, 0), 0.16666667f, SingletonBehaviour<Prefabs>.Instance.npcWander)) {
-                                value1 = 0;
+                                wanderX = 0;
                             }
                         }
 
                         // Sampled at a different z so vertical drift is independent of horizontal.
-                        float value2 = Noise.GetNoise(Time.timeSinceLevelLoad / _wanderSmoothness, _randomID, 15.35f) * 2 - 1;
+                        float wanderY = Noise.GetNoise(Time.timeSinceLevelLoad / _wanderSmoothness, _randomID, 15.35f) * 2 - 1;
                         
                         if (Player.Instance.IsFishing)
                         {
                             //Stand near player
                             float yOffset = (Player.Instance.transform.position - transform.position).y;
-                            value2 += yOffset / 5f;
+                            wanderY += yOffset / 5f;
                         }
                         
-                        if (value2 > 0) //UP
+                        if (wanderY > 0) //UP
                         {
                             if (_rigidBody.position.y - _homePosition.y > _wanderBounds || _avoidCollisionOnWander && Utilities.BoxCast(rigidBodyPos + _collider.offset + new Vector2(0, _collider.size.y * 0.5f + 0.0625f), new Vector2(_collider.size.x, Constants.TWO_PIXEL_WIDTH), 0, new Vector2(0, 1), 0.16666667f, SingletonBehaviour<Prefabs>.Instance.npcWander)) {
-                                value2 = 0;
+                                wanderY = 0;
                             }
                         }
-                        else if (value2 < 0) //DOWN
+                        else if (wanderY < 0) //DOWN
                         {
                             if (_rigidBody.position.y - _homePosition.y < -_wanderBounds || _avoidCollisionOnWander && Utilities.BoxCast(rigidBodyPos + _collider.offset - new Vector2(0, _collider.size.y * 0.5f + 0.0625f), new Vector2(_collider.size.x, Constants.TWO_PIXEL_WIDTH), 0, new Vector2(0, -1), 1, SingletonBehaviour<Prefabs>.Instance.npcWander)) {
-                                value2 = 0;
+                                wanderY = 0;
                             }
                         }
 
@@ -270,12 +270,12 @@ namespace Wish
                         // 0.3 needs more than 0.7.
                         if (!diagonal)
                         {
-                            if (Mathf.Abs(value2) > Mathf.Abs(value1))
+                            if (Mathf.Abs(wanderY) > Mathf.Abs(wanderX))
                             {
                                 targetVelocity.x = 0;
-                                if (Mathf.Abs(value2) > 1 - _wanderAmount)
+                                if (Mathf.Abs(wanderY) > 1 - _wanderAmount)
                                 {
-                                    float sign = Mathf.Sign(value2);
+                                    float sign = Mathf.Sign(wanderY);
                                     targetVelocity.y = _wanderMovementSpeed * sign;
                                 }
                                 else
@@ -286,9 +286,9 @@ namespace Wish
                             else
                             {
                                 targetVelocity.y = 0;
-                                if (Mathf.Abs(value1) > 1 - _wanderAmount)
+                                if (Mathf.Abs(wanderX) > 1 - _wanderAmount)
                                 {
-                                    float sign = Mathf.Sign(value1);
+                                    float sign = Mathf.Sign(wanderX);
                                     targetVelocity.x = _wanderMovementSpeed * sign;
                                 }
                                 else
@@ -299,9 +299,9 @@ namespace Wish
                         }
                         else
                         {
-                            if (Mathf.Abs(value2) > 1 - _wanderAmount)
+                            if (Mathf.Abs(wanderY) > 1 - _wanderAmount)
                             {
-                                float sign = Mathf.Sign(value2);
+                                float sign = Mathf.Sign(wanderY);
                                 targetVelocity.y = _wanderMovementSpeed * sign;
                             }
                             else
@@ -309,9 +309,9 @@ namespace Wish
                                 targetVelocity.y = 0;
                             }
 
-                            if (Mathf.Abs(value1) > 1 - _wanderAmount)
+                            if (Mathf.Abs(wanderX) > 1 - _wanderAmount)
                             {
-                                float sign = Mathf.Sign(value1);
+                                float sign = Mathf.Sign(wanderX);
                                 targetVelocity.x = _wanderMovementSpeed * sign;
                             }
                             else

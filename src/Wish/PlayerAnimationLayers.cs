@@ -611,9 +611,9 @@ namespace Wish
         {
             // Destroy is deferred to the end of the frame, so the old children are still present
             // while the new extra is created.
-            foreach (Transform list in layer.transform)
+            foreach (Transform child in layer.transform)
             {
-                Destroy(list.gameObject);
+                Destroy(child.gameObject);
             }
 
             if (extra != null)

@@ -155,17 +155,17 @@ namespace Wish
                         // Finds the house's inventory slot so the tooltip can point at it, 75
                         // units above the icon.
                         var icons = Player.Instance.Inventory.GetComponentsInChildren<ItemIcon>();
-                        Transform transform = null;
+                        Transform houseIcon = null;
                         foreach (var icon in icons)
                         {
                             if (icon.item.ID() == 10100)
                             {
-                                transform = icon.transform;
+                                houseIcon = icon.transform;
                                 break;
                             }
                         }
 
-                        if (transform == null)
+                        if (houseIcon == null)
                         {
                             // With no icon found, the tooltip is shown with no target.
                             HelpTooltips.Instance.SendNotification("左键点击选择你的房屋！", null, HelpTooltips.SelectedHouse);
@@ -174,7 +174,7 @@ namespace Wish
                         {
                             HelpTooltips.Instance.SendNotification("左键点击选择你的房屋！", new List<(Transform, Vector3, Direction)>
                                 {
-                                    (transform, new Vector3(0, 75, 0), Direction.South)
+                                    (houseIcon, new Vector3(0, 75, 0), Direction.South)
                                 }, HelpTooltips.SelectedHouse);
                         }
                     }

@@ -96,9 +96,9 @@ public class PlayerSettings : MonoBehaviour {
 			return;
 		}
 
-		foreach (KeyCode value in Enum.GetValues(typeof(KeyCode))) {
-			if (Input.GetKey(value)) {
-				reboundKeybind = value;
+		foreach (KeyCode keyCode in Enum.GetValues(typeof(KeyCode))) {
+			if (Input.GetKey(keyCode)) {
+				reboundKeybind = keyCode;
 				ConfirmSetKeybind();
 				break;
 			}
@@ -191,20 +191,20 @@ public class PlayerSettings : MonoBehaviour {
 		Screen.SetResolution(Settings.Resolution.x, Settings.Resolution.y, (FullScreenMode)Settings.Resolution.z, Settings.Resolution.w);
 		resolutions = Screen.resolutions;
 		_resolutionDropdown.ClearOptions();
-		List<string> list = new List<string>();
-		int value = 0;
+		List<string> resolutionOptions = new List<string>();
+		int currentIndex = 0;
 		for (int i = 0; i < resolutions.Length; i++) {
-			string item = resolutions[i].width + " x " + resolutions[i].height + " (" + resolutions[i].refreshRate + ")";
-			list.Add(item);
+			string label = resolutions[i].width + " x " + resolutions[i].height + " (" + resolutions[i].refreshRate + ")";
+			resolutionOptions.Add(label);
 			// If no listed mode matches the current size, the dropdown falls back to index 0.
 			if (resolutions[i].width == Screen.width && resolutions[i].height == Screen.height) {
-				value = i;
+				currentIndex = i;
 			}
 		}
 
-		_resolutionDropdown.AddOptions(list);
+		_resolutionDropdown.AddOptions(resolutionOptions);
 		_resolutionDropdown.RefreshShownValue();
-		_resolutionDropdown.value = value;
+		_resolutionDropdown.value = currentIndex;
 		SetupKeybindButtons();
 		CloseKeyBindsPanel();
 		CloseConfirmCheatMenu();

@@ -56,7 +56,7 @@ namespace Wish
             foreach (var trigger in _progressCompleteTriggers)
             {
                 // A progress that was never stored counts as not complete.
-                if (!GameSave.Instance.TryGetProgressBoolCharacter(trigger.progressID, out var val) || !val)
+                if (!GameSave.Instance.TryGetProgressBoolCharacter(trigger.progressID, out var complete) || !complete)
                 {
                     return false;
                 }
@@ -66,20 +66,20 @@ namespace Wish
             {
                 // A progress that was never stored counts as still incomplete, so it does not
                 // block the trigger.
-                if (GameSave.Instance.TryGetProgressBoolCharacter(trigger.progressID, out var val) && val)
+                if (GameSave.Instance.TryGetProgressBoolCharacter(trigger.progressID, out var complete) && complete)
                 {
                     return false;
                 }
             }
 
-            if (progress && GameSave.Instance.TryGetProgressBoolCharacter(progress.progressID, out var val1) && val1)
+            if (progress && GameSave.Instance.TryGetProgressBoolCharacter(progress.progressID, out var progressComplete) && progressComplete)
             {
                 return false;
             }
 
             // Skips the trigger if the cutscene's own progress is already set, even when this
             // trigger's progress is not.
-            if (GameSave.Instance.TryGetProgressBoolCharacter(cutscene.Progress.progressID, out var val2) && val2)
+            if (GameSave.Instance.TryGetProgressBoolCharacter(cutscene.Progress.progressID, out var cutsceneComplete) && cutsceneComplete)
             {
                 return false;
             }

@@ -72,16 +72,16 @@ namespace Wish
 
         private void CheckQuestsForComplete(bool updateNPCQuestIcons = true)
         {
-            var list = questLog.Values.ToList();
+            var entries = questLog.Values.ToList();
             // Quest type weighs 1000 per step, so it always outranks importance as long as
             // importance stays below 1000; e.g. type 1 importance 5 gives 1005, above type 0
             // importance 900.
-            list = list.OrderByDescending(x => (int)x.quest.questAsset.questType * 1000f + x.quest.questAsset.importance).ToList();
-            for (int i = 0; i < list.Count; ++i)
+            entries = entries.OrderByDescending(x => (int)x.quest.questAsset.questType * 1000f + x.quest.questAsset.importance).ToList();
+            for (int i = 0; i < entries.Count; ++i)
             {
-                list[i].questPanel.transform.SetSiblingIndex(i);
+                entries[i].questPanel.transform.SetSiblingIndex(i);
                 // Offset by one so the first child of the tracking panel keeps index 0.
-                list[i].questTrackingDescription.transform.SetSiblingIndex(i + 1);
+                entries[i].questTrackingDescription.transform.SetSiblingIndex(i + 1);
             }
 
             foreach (var bundle in questLog.Values)
@@ -277,10 +277,10 @@ namespace Wish
             }
             if (quest == "TheMysteryOfNelvari4Quest" || quest == "ConfrontingDynus4Quest")
             {
-                var text = Player.Instance.GetComponentInChildren<EndOfGameText>(true);
-                if (text)
+                var endOfGameText = Player.Instance.GetComponentInChildren<EndOfGameText>(true);
+                if (endOfGameText)
                 {
-                    text.gameObject.SetActive(true);
+                    endOfGameText.gameObject.SetActive(true);
                 }
             }
             // Save cleanup and UI teardown run only once the reward popup is accepted; until then

@@ -66,35 +66,35 @@ namespace Wish
             // There is a fixed number of slots. Any quest rewards beyond the slot count are never
             // shown.
             for (int i = 0; i < choiceRewards.Count; i++) {
-                ItemImage obj = choiceRewards[i];
+                ItemImage slot = choiceRewards[i];
                 if (questChoiceRewards != null && questChoiceRewards.Count > i) {
                     ItemInfo info = questChoiceRewards[i];
-                    obj.Initialize(info.item.GetItem());
+                    slot.Initialize(info.item.GetItem());
                     // The count label appears only for amounts above 1. A single item shows no
                     // number.
-                    obj.SetAmount(info.amount > 1 ? info.amount.ToString() : "", info.amount);
+                    slot.SetAmount(info.amount > 1 ? info.amount.ToString() : "", info.amount);
 
-                    // obj is declared inside the loop, so each handler selects its own slot.
-                    obj.onPointerDown = () => {
-                        SetSelectedItem(obj);
+                    // slot is declared inside the loop, so each handler selects its own slot.
+                    slot.onPointerDown = () => {
+                        SetSelectedItem(slot);
                     };
                 } else {
                     // Unused slots are blanked so that rewards from a previous quest do not
                     // linger.
-                    obj.Initialize(null);
-                    obj.SetAmount("", 0);
+                    slot.Initialize(null);
+                    slot.SetAmount("", 0);
                 }
             }
 
             for (int i = 0; i < guaranteedRewards.Count; i++) {
-                ItemImage obj = guaranteedRewards[i];
+                ItemImage slot = guaranteedRewards[i];
                 if (questGuaranteedRewards != null && questGuaranteedRewards.Count > i) {
                     ItemInfo info = questGuaranteedRewards[i];
-                    obj.Initialize(info.item.GetItem());
-                    obj.SetAmount(info.amount > 1 ? info.amount.ToString() : "", info.amount);
+                    slot.Initialize(info.item.GetItem());
+                    slot.SetAmount(info.amount > 1 ? info.amount.ToString() : "", info.amount);
                 } else {
-                    obj.Initialize(null);
-                    obj.SetAmount("", 0);
+                    slot.Initialize(null);
+                    slot.SetAmount("", 0);
                 }
             }
         }

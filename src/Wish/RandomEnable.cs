@@ -7,10 +7,10 @@ namespace Wish {
 
 		private void Awake() {
 			// One roll covers all children, so they appear or vanish together.
-			bool value = Utilities.Chance(chance);
+			bool show = Utilities.Chance(chance);
 
 			foreach (Transform child in transform) {
-				child.gameObject.SetActive(value);
+				child.gameObject.SetActive(show);
 			}
 		}
     }

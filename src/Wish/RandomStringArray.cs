@@ -32,11 +32,11 @@ public class RandomStringArray {
 
 		// Weighted pick: for chances 1, 3 the roll is 0..4, and anything up to 1 gives the first
 		// item, above 1 the second.
-		float num = UnityEngine.Random.Range(0f, totalProbability);
-		float num2 = 0f;
+		float roll = UnityEngine.Random.Range(0f, totalProbability);
+		float runningTotal = 0f;
 		for (int j = 0; j < drops.Length; j++) {
-			num2 += drops[j].dropChance;
-			if (num <= num2) {
+			runningTotal += drops[j].dropChance;
+			if (roll <= runningTotal) {
 				return drops[j].drop;
 			}
 		}

@@ -123,7 +123,7 @@ namespace Wish{
                 {
                     // Flags are rechecked here so stock reflects the player's current progress.
                     randomShopTable.GenerateShopItemList();
-                    List<ShopLoot> list = new List<ShopLoot>();
+                    List<ShopLoot> tableStock = new List<ShopLoot>();
                     for(int i = 0; i < randomShopTable.randomShopItemAmount; i++)
                     {
                         int attempts = 0;
@@ -134,7 +134,7 @@ namespace Wish{
                             randomItem = randomShopTable.RandomItem();
                             attempts ++;
                         }
-                        while(list.Contains(randomItem) && attempts <= 30); 
+                        while(tableStock.Contains(randomItem) && attempts <= 30); 
 
                         // The loop can exit with attempts at 31 holding a duplicate, so this check
                         // stops filling the list; it also drops a fresh item found on exactly the
@@ -146,10 +146,10 @@ namespace Wish{
                         }
                         else
                         {
-                            list.Add(randomItem);
+                            tableStock.Add(randomItem);
                         }                  
                     }
-                    merchantItems[merchantTable].Add(list);
+                    merchantItems[merchantTable].Add(tableStock);
                 }
             }
         }

@@ -194,11 +194,11 @@ namespace Wish
         {
             foreach (Progress progress in _progessChecks)
             {
-                if (SingletonBehaviour<GameSave>.Instance.TryGetProgressBoolCharacter(progress.progressID, out bool val) && val)
+                if (SingletonBehaviour<GameSave>.Instance.TryGetProgressBoolCharacter(progress.progressID, out bool characterSet) && characterSet)
                 {
                     // Pass
                 }
-                else if (SingletonBehaviour<GameSave>.Instance.TryGetProgressBoolWorld(progress.progressID, out bool val2) && val2)
+                else if (SingletonBehaviour<GameSave>.Instance.TryGetProgressBoolWorld(progress.progressID, out bool worldSet) && worldSet)
                 {
                 }
                 else

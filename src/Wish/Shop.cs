@@ -121,12 +121,12 @@ namespace Wish
         public void GenerateRandomItems()
         {
             // Throws if SaleManager has no entry for this table.
-            foreach (var list in SaleManager.Instance.merchantItems[merchantTable])
+            foreach (var lootGroup in SaleManager.Instance.merchantItems[merchantTable])
             {
-                if (list == null || list.Count <= 0)
+                if (lootGroup == null || lootGroup.Count <= 0)
                     continue;
 
-                foreach (ShopLoot startingItem in list)
+                foreach (ShopLoot startingItem in lootGroup)
                 {
                     BuyableItem buyableItem = Instantiate(_buyableItemPrefab, _shopPanel);
                     buyableItem.itemImage.Initialize(startingItem.item.GetItem());

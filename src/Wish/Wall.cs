@@ -30,8 +30,8 @@ public class Wall : Entity, IInitializeOnSceneLoad, IInteractable {
 	public void Initialize() {
 		if (!setToPlayerWallpaper) return;
 
-		if (GameSave.Instance.TryGetProgressIntWorld($"WallPaper{ScenePortalManager.ActiveSceneIndex}{wallIndex}", out int value))
-			SetWallPaper(value, false);
+		if (GameSave.Instance.TryGetProgressIntWorld($"WallPaper{ScenePortalManager.ActiveSceneIndex}{wallIndex}", out int savedWallpaper))
+			SetWallPaper(savedWallpaper, false);
 		else
 			SetWallPaper(defaultWallpaper ? defaultWallpaper.id : 9600, false);
 	}
@@ -47,10 +47,10 @@ public class Wall : Entity, IInitializeOnSceneLoad, IInteractable {
 	void SwapWallpapers() {
 		int playerItemID = Player.Instance.Item;
 		
-		int value;
+		int savedWallpaper;
 		// Resolves the current wallpaper the same way Initialize does, so the comparison matches
 		// what is shown.
-		int wallID = GameSave.Instance.TryGetProgressIntWorld($"WallPaper{ScenePortalManager.ActiveSceneIndex}{wallIndex}", out value) ? value : defaultWallpaper ? defaultWallpaper.id : 9600;
+		int wallID = GameSave.Instance.TryGetProgressIntWorld($"WallPaper{ScenePortalManager.ActiveSceneIndex}{wallIndex}", out savedWallpaper) ? savedWallpaper : defaultWallpaper ? defaultWallpaper.id : 9600;
 		
 		// Reapplying the wallpaper already on the wall is skipped, so nothing is saved.
 		if (playerItemID == wallID) return;
