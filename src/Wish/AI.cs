@@ -895,7 +895,7 @@ namespace Wish
 
 		public virtual void Pathing()
 		{
-			Vector2 direction = (Vector2)_pathingLocation - new Vector2(transform.position.x, transform.position.y);
+			Vector2 direction = _pathingLocation - new Vector2(transform.position.x, transform.position.y);
 			targetVelocity = direction.normalized * _interpolatedPathSpeed;
 			// The 0.1 unit radius (0.01 squared) counts as arrival; inside it the AI snaps exactly
 			// onto the target.
@@ -957,7 +957,7 @@ namespace Wish
 			}
 
 			_pathingLocation = targetLocation;
-			Vector2 direction = (Vector2)_pathingLocation - new Vector2(transform.position.x, transform.position.y);
+			Vector2 direction = _pathingLocation - new Vector2(transform.position.x, transform.position.y);
 			if (direction.sqrMagnitude > 0.01f)
 			{
 				targetVelocity = direction.normalized * _interpolatedPathSpeed;

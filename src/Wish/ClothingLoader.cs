@@ -53,7 +53,7 @@ namespace Wish
                 sprites.Add(Sprite.Create(texture, new Rect(i * pixelSize, 0f, pixelSize, texture.height), new Vector2(0.5f, 0f), 24));
             }
 
-            Player.Instance.AnimationLayers.SetClothingLayer(layer, sprites.ToArray(), (Material)null, (GameObject)null);
+            Player.Instance.AnimationLayers.SetClothingLayer(layer, sprites.ToArray(), null, null);
         }
 
         public void LoadClothingLayer(ClothingLayer layer)

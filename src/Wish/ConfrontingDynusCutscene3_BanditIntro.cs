@@ -90,10 +90,10 @@ namespace Wish
 
             yield return new WaitForSeconds(0.2f);
 
-            Player.Instance.SetFullPath(this._playerPath, 5f, (UnityAction)(() =>
+            Player.Instance.SetFullPath(this._playerPath, 5f, () =>
             {
                 Player.Instance.facingDirection = Direction.North;
-            }));
+            });
 
             // The player keeps walking during this wait; the dialogue doesn't wait for the path to
             // finish.

@@ -67,10 +67,10 @@ namespace Wish
             this.xyla = SingletonBehaviour<NPCManager>.Instance.InstantiateTemporaryNPC("Xyla", new Vector3(-100, 0, 0), "", true);
             this.darius = SingletonBehaviour<NPCManager>.Instance.InstantiateTemporaryNPC("Darius", new Vector3(-100, 0, 0), "", true);
 
-            Player.Instance.SetFullPath(this._playerPath, 4f, (UnityAction)(() =>
+            Player.Instance.SetFullPath(this._playerPath, 4f, () =>
             {
                 Player.Instance.facingDirection = Direction.North;
-            }));
+            });
 
             
             // Matching every camera spot to the player's current zoom means the cinematic pans
@@ -102,10 +102,10 @@ namespace Wish
 
             // Complete waits for the fade callback, so the quest change happens while the screen
             // is black.
-            SingletonBehaviour<ScenePortalManager>.Instance.ScreenFadeInOut(Color.black, 60f, (UnityAction)(() =>
+            SingletonBehaviour<ScenePortalManager>.Instance.ScreenFadeInOut(Color.black, 60f, () =>
             {
                 Continue();
-            }), null);
+            }, null);
 
             yield return WaitForContinue();
 

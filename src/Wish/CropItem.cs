@@ -100,7 +100,7 @@ namespace Wish {
 
         public override bool Equals(object obj) {
             CropItem item = obj as CropItem;
-            return (item != null && ((CropItem)item).ID() == ID() && ((CropItem)item).Quality == Quality);
+            return (item != null && item.ID() == ID() && item.Quality == Quality);
         }
 	}
 }

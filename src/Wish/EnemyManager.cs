@@ -79,7 +79,7 @@ namespace Wish {
         public EnemyAI SpawnEnemyOnServer(string fishName, Vector3 position, ushort spawnerID) {
             if (!PlaySettingsManager.PlaySettings.spawnEnemies) return null;
             if (enemiesDictionary.TryGetValue(fishName, out EnemyAI foundEnemy)) {
-                EnemyBehavior monster = (EnemyBehavior) NetworkManager.Instance.InstantiateEnemy(
+                EnemyBehavior monster = NetworkManager.Instance.InstantiateEnemy(
                     enemies.IndexOf(foundEnemy), position);
                 EnemyAI newEnemy = monster.GetComponent<EnemyAI>();
                 ParticleManager.Instance.InstantiateParticle(Prefabs.Instance.monsterSpawnParticles,

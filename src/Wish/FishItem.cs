@@ -85,7 +85,7 @@ namespace Wish {
 			FishItem item = obj as FishItem;
             // Length is left out of equality, so fish of the same id and quality compare equal
             // whatever their length.
-            return (item != null && ((FishItem)item).ID() == ID() && ((FishItem)item).Quality == Quality);
+            return (item != null && item.ID() == ID() && item.Quality == Quality);
         }
     }
 }

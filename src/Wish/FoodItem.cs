@@ -136,7 +136,7 @@ namespace Wish {
             FoodItem item = obj as FoodItem;
             // Leftovers is part of equality, so leftover and fresh food of the same id and quality
             // count as different items.
-            return (item != null && ((FoodItem)item).ID() == ID() && ((FoodItem)item).Quality == Quality && ((FoodItem)item).Leftovers == Leftovers);
+            return (item != null && item.ID() == ID() && item.Quality == Quality && item.Leftovers == Leftovers);
         }
     }
 

@@ -58,12 +58,12 @@ namespace Wish
 
         protected override IEnumerator SceneRoutine()
         { 
-            Player.Instance.SetFullPath(this.playerPath, 4f, (UnityAction)(() =>
+            Player.Instance.SetFullPath(this.playerPath, 4f, () =>
             {
                 Player.Instance.facingDirection = Direction.North;
                 // The dialogue waits for the player to reach the end of the path.
                 this.Continue();
-            }));
+            });
 
             yield return WaitForContinue();
 
@@ -78,13 +78,13 @@ namespace Wish
 
             List<ValueTuple<string, UnityAction>> responses = new List<ValueTuple<string, UnityAction>>()
                     {
-                        { ("I'm ready.", (UnityAction)(() =>
+                        { ("I'm ready.", () =>
                         {
                             this.complete= true;
                             // Continue is what releases WaitForContinue after DialogueSingle;
                             // without a response the coroutine stays waiting.
                             this.Continue();
-                        })) }
+                        }) }
                     };
             yield return DialogueSingle(text, responses);
             yield return WaitForContinue();

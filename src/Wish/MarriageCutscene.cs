@@ -342,8 +342,8 @@ namespace Wish
                 $"And do you, XX, take {npcName} to be your wedded partner?",
                 new System.Collections.Generic.List<(string, UnityAction)>
                 {
-                    ("I do.", (UnityAction) (() => { acceptedMarriage = true; })),
-                    ("I do not.", (UnityAction) (() => { acceptedMarriage = false; }))
+                    ("I do.", () => { acceptedMarriage = true; }),
+                    ("I do not.", () => { acceptedMarriage = false; })
                 });
 
             if (acceptedMarriage)

@@ -72,7 +72,7 @@ namespace Wish
 			// Argument order must match the RpcArgs sent by Spawn: item bytes, amount, duration,
 			// force, animation, scene, homeIn. The pickup time is not sent, so remote copies
 			// always use 0.3.
-			Initialize((Item)ZeroFormatterSerializer.Deserialize<Item>(args.GetNext<byte[]>()), args.GetNext<ushort>(), args.GetNext<float>(), args.GetNext<Vector2>(), (BounceAnimation)args.GetNext<byte>(), 0.3f, args.GetNext<byte>(), args.GetNext<bool>());
+			Initialize(ZeroFormatterSerializer.Deserialize<Item>(args.GetNext<byte[]>()), args.GetNext<ushort>(), args.GetNext<float>(), args.GetNext<Vector2>(), (BounceAnimation)args.GetNext<byte>(), 0.3f, args.GetNext<byte>(), args.GetNext<bool>());
 		}
 
 		public override void GoToPlayer(RpcArgs args)

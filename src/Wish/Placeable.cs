@@ -68,8 +68,8 @@ namespace Wish
             {
                 // Adding 3 before the integer division rounds x to the nearest multiple of 6,
                 // while y is floored. For example, x 10 becomes 13/6=2, which gives 12.
-                roundedMousePos.x = ((int)(roundedMousePos.x + 3) / 6) * 6;
-                roundedMousePos.y = ((int)(roundedMousePos.y) / 6) * 6;
+                roundedMousePos.x = ((roundedMousePos.x + 3) / 6) * 6;
+                roundedMousePos.y = (roundedMousePos.y / 6) * 6;
             }
             
 

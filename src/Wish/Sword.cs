@@ -25,7 +25,7 @@ namespace Wish {
             var offset = GetOffset();
             if (Attack(offset)) {
                 // A sword swing has no extra data, so the meta is null.
-                Player.useEvent?.Invoke(offset, (byte[]) null);                
+                Player.useEvent?.Invoke(offset, null);                
             }
         }
     }
