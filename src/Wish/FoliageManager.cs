@@ -89,7 +89,7 @@ public class FoliageManager : SingletonBehaviour<FoliageManager> {
 		}
 	}
 	
-	void InitalizeDataTile(Vector2Int position, SerializedDataTile dataTile, int scene, float seed, SceneSettings sceneSettings) {
+	void InitializeDataTile(Vector2Int position, SerializedDataTile dataTile, int scene, float seed, SceneSettings sceneSettings) {
 	}
 	
 	void UpdateDataTileOvernight(Vector2Int position, SerializedDataTile dataTile, int scene, float seed, SceneSettings sceneSettings) {
@@ -117,7 +117,7 @@ public class FoliageManager : SingletonBehaviour<FoliageManager> {
 
 			float seed = Random.Range(-1000f, 1000f);
 			foreach (KeyValuePair<Vector2Int, SerializedDataTile> tile in setting.Value.dataTileMap) {
-				InitalizeDataTile(tile.Key, tile.Value, setting.Key, seed, setting.Value);
+				InitializeDataTile(tile.Key, tile.Value, setting.Key, seed, setting.Value);
 			}
 		}
 	}

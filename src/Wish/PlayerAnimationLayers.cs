@@ -289,7 +289,7 @@ namespace Wish
             // 9, where other species draw it at 10 above the legs.
             if (race == (byte)PlayerSpecies.Naga)
             {
-                HandleNageAnimations();
+                HandleNagaAnimations();
                 UpdateBodyPart(_chest, _chestSprites, chestIndex, chestOffset, 8, 8);
                 UpdateBodyPart(_leg, _legSprites, legIndex, legOffset, 9, 9);
             }
@@ -790,7 +790,7 @@ namespace Wish
         /// The Naga lower body is two 60-wide quads: an upright one from height 2 to 48, and a flat
         /// one reaching 18 pixels forward along y at constant depth.
         /// </summary>
-        private void HandleNageAnimations()
+        private void HandleNagaAnimations()
         {
             // Override leg generation
             _leg.Squares = new List<Square>

@@ -87,7 +87,7 @@ namespace Wish
             {
                 // Progress is checked before hours; a closed shop with no custom text shows a
                 // default message.
-                if (!HasProgess())
+                if (!HasProgress())
                 {
                     AudioManager.Instance.PlayAudio(SingletonBehaviour<Prefabs>.Instance.errorSound);
                     SingletonBehaviour<NotificationStack>.Instance.SendNotification(_cantEnterNotificiation);
@@ -190,7 +190,7 @@ namespace Wish
         /// Each progress id must be true in either the character or the world save; an empty list
         /// passes.
         /// </summary>
-        bool HasProgess()
+        bool HasProgress()
         {
             foreach (Progress progress in _progessChecks)
             {
@@ -254,7 +254,7 @@ namespace Wish
                 return;
             }
 
-            if (!HasProgess())
+            if (!HasProgress())
             {
                 AudioManager.Instance.PlayAudio(SingletonBehaviour<Prefabs>.Instance.errorSound);
                 Player.Instance.PausePlayerWithDialogue("portal", _cantEnterNotificiation);
