@@ -62,11 +62,6 @@ namespace Wish
         {
             Player.OnPlayerInitializedAsOwner -= Setup;
 
-            if (initialized)
-            {
-                return;
-            }
-
             // Cleared first so a repeated Setup does not keep entries from an earlier spawn.
             _npcs.Clear();
 
