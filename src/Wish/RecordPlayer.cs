@@ -141,9 +141,9 @@ namespace Wish
             animator.SetInteger("Animation", on ? 1 : 0);
 
             data.on       = on;
-            // Starting playback turns off every other record player first. PlayRecord comes after
-            // that loop, so their StopRecord calls cannot cut off the new music. Those calls pass
-            // off, so they do not loop further.
+            // Starting playback turns off every other record player first. This one is already on
+            // by then, so they leave the music playing; PlayRecord then starts the new record. Those
+            // calls pass off, so they do not loop further.
             if (on && music)
             {
                 foreach (KeyValuePair<Vector3Int, Decoration> objectToken in GameManager.Instance.objects)
