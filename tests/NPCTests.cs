@@ -328,6 +328,38 @@ namespace Wish.Tests
 		}
 
 		[Fact]
+		public void ADialogueForcedInMidLineReplacesTheLineAndItsOptions()
+		{
+			Dialogue.PushDialogue(Node("A long first line that is still scrolling when the next one is forced in.", "A"));
+			StandIn.RunFrames(25);
+			Dialogue.PushDialogue(Node("Second", "B"), null, true, true);
+			StandIn.RunFrames(200);
+			Assert.StartsWith("Second", DialogueText.text);
+			Press(KeyCode.Return);
+			Assert.Equal(new[] { "B" }, Chosen);
+			AssertNoExceptions();
+		}
+
+		[Fact]
+		public void GoingBackMidLineLeavesNoScrollSoundBehind()
+		{
+			int sounds = Object.FindObjectsOfType<AudioSource>().Length;
+			Dialogue.PushDialogue(new DialogueNode { dialogueText = new List<string> { "First.", "A second line still scrolling when the player goes back." } });
+			StandIn.RunFrames(90);
+			Press(KeyCode.Return, 5);
+			StandIn.SetKey(KeyCode.Backspace, true);
+			Press(KeyCode.Return);
+			StandIn.SetKey(KeyCode.Backspace, false);
+			Assert.StartsWith("First.", DialogueText.text);
+			Press(KeyCode.Return);
+			StandIn.RunUntil(() => !Dialogue.Scrolling, 5f);
+			Press(KeyCode.Return);
+			Assert.False(Dialogue.DialogueOnGoing);
+			Assert.Equal(sounds, Object.FindObjectsOfType<AudioSource>().Length);
+			AssertNoExceptions();
+		}
+
+		[Fact]
 		public void NpcTreeOpensAtChunkZeroAndOptionLeadsToItsResponse()
 		{
 			var npc = Npc("Anne");

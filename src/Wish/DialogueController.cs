@@ -280,6 +280,11 @@ namespace Wish
                 StopCoroutine(_dialogueRoutine);
             }
 
+            if (_textScrollRoutine != null)
+            {
+                StopCoroutine(_textScrollRoutine);
+            }
+
             _dialogueRoutine = StartCoroutine(ScrollRoutine(dialogue, onComplete, animateOnComplete));
         }
 
@@ -367,6 +372,7 @@ namespace Wish
                 _optionIndex = 0;
             }
 
+            StopScrollAudio();
             scrollAudio = AudioManager.Instance.PlayAudioDontDestroy(textScrollSound, 0.8f);
 
             _options.Clear();
