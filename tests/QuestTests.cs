@@ -148,6 +148,32 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
+		[Fact]
+		public void AnAnsweredOverrideStaysAnsweredWhenAnotherQuestIsAccepted()
+		{
+			var anne = QuestNpc("Anne", Text("AnneCycle1", "Dialogue::Hello there.\nEnd"));
+			var go = new GameObject("ApplesTalk");
+			go.SetActive(false);
+			var talk = go.AddComponent<QuestDialogueOverride>();
+			Set(talk, "quest", QuestManager.Instance.GetQuest("PracticeApplesQuest"));
+			Set(talk, "progressTrigger", "AskedAboutApples");
+			Set(talk, "npc", anne);
+			Set(talk, "overrideText", "Found any apples yet?");
+			go.SetActive(true);
+			QuestManager.Instance.Initialize();
+			Quests.StartQuest("PracticeApplesQuest");
+			anne.Interact(0);
+			StandIn.RunFrames(90);
+			Assert.StartsWith("Found any apples yet?", DialogueText.text);
+			Press(KeyCode.Return); // Thanks.
+
+			Quests.StartQuest("FireCrystalDeliveryQuest");
+			anne.Interact(0);
+			StandIn.RunFrames(90);
+			Assert.StartsWith("Hello there.", DialogueText.text);
+			AssertNoExceptions();
+		}
+
 		// bulletin boards
 		[Fact]
 		public void TheHomeTownBoardOffersItsFirstTasksAndAcceptingOneStartsItAndDimsItsNote()

@@ -32,9 +32,9 @@ namespace Wish
 
         public void LoadQuest(Quest questToLoad)
         {
-            // An empty trigger or a step already at progress 1 leaves the NPC's normal dialogue in
-            // place.
-            if (progressTrigger.IsNullOrWhitespace())
+            // Another quest, an empty trigger or a step already at progress 1 leaves the NPC's
+            // normal dialogue in place.
+            if (questToLoad.name != quest.name || progressTrigger.IsNullOrWhitespace())
                 return;
             if (questToLoad.GetProgress(progressTrigger) >= 1f)
                 return;
