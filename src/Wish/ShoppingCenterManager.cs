@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Sirenix.OdinInspector;
 using DG.Tweening;
@@ -39,11 +40,13 @@ namespace Wish
             }
         }
 
+        // Keyed by the walkers themselves, so a walker hidden by the last replay, which
+        // GameObject.Find no longer sees, is still found here.
         Dictionary<AI, Vector3> npcPosition = new Dictionary<AI, Vector3>();
         public void SetNPCAnimations()
         {
             // Woman1 is hidden for one second, reappears, and starts walking 0.75 s later.
-            AI woman1 = GameObject.Find("Woman1").GetComponent<AI>();
+            AI woman1 = npcPosition.Keys.FirstOrDefault(npc => npc.name == "Woman1") ?? GameObject.Find("Woman1").GetComponent<AI>();
             npcPosition.TryAdd(woman1, woman1.transform.position);
             woman1.transform.position = npcPosition[woman1];
 
@@ -59,7 +62,7 @@ namespace Wish
                 });
             });
 
-            AI woman2 = GameObject.Find("Woman2").GetComponent<AI>(); 
+            AI woman2 = npcPosition.Keys.FirstOrDefault(npc => npc.name == "Woman2") ?? GameObject.Find("Woman2").GetComponent<AI>(); 
             npcPosition.TryAdd(woman2, woman2.transform.position);
             woman2.transform.position = npcPosition[woman2];
             woman2.gameObject.SetActive(true);
