@@ -115,18 +115,25 @@ namespace Wish.Tests
 			AssertNoExceptions();
 		}
 
+		/// <summary>A scene object that overrides the NPC's dialogue for one step of the quest.</summary>
+		static GameObject Override(string quest, string progressTrigger, NPCAI npc, string overrideText)
+		{
+			var go = new GameObject(quest + "Talk");
+			go.SetActive(false);
+			var talk = go.AddComponent<QuestDialogueOverride>();
+			Set(talk, "quest", QuestManager.Instance.GetQuest(quest));
+			Set(talk, "progressTrigger", progressTrigger);
+			Set(talk, "npc", npc);
+			Set(talk, "overrideText", overrideText);
+			go.SetActive(true);
+			return go;
+		}
+
 		[Fact]
 		public void QuestObjectCompletesTheDeliveryAndAChoiceRewardNeedsAPickBeforeAccept()
 		{
 			var anne = QuestNpc("Anne", Text("AnneCycle1", "Dialogue::Hello there.\nEnd"));
-			var go = new GameObject("CrystalTalk");
-			go.SetActive(false);
-			var talk = go.AddComponent<QuestDialogueOverride>();
-			Set(talk, "quest", QuestManager.Instance.GetQuest("FireCrystalDeliveryQuest"));
-			Set(talk, "progressTrigger", "Delivered");
-			Set(talk, "npc", anne);
-			Set(talk, "overrideText", "Is that my crystal?");
-			go.SetActive(true);
+			var go = Override("FireCrystalDeliveryQuest", "Delivered", anne, "Is that my crystal?");
 			QuestManager.Instance.Initialize();
 			Assert.False(go.activeSelf); // hidden until the quest is held
 			Quests.StartQuest("FireCrystalDeliveryQuest");
@@ -152,14 +159,7 @@ namespace Wish.Tests
 		public void AnAnsweredOverrideStaysAnsweredWhenAnotherQuestIsAccepted()
 		{
 			var anne = QuestNpc("Anne", Text("AnneCycle1", "Dialogue::Hello there.\nEnd"));
-			var go = new GameObject("ApplesTalk");
-			go.SetActive(false);
-			var talk = go.AddComponent<QuestDialogueOverride>();
-			Set(talk, "quest", QuestManager.Instance.GetQuest("PracticeApplesQuest"));
-			Set(talk, "progressTrigger", "AskedAboutApples");
-			Set(talk, "npc", anne);
-			Set(talk, "overrideText", "Found any apples yet?");
-			go.SetActive(true);
+			Override("PracticeApplesQuest", "AskedAboutApples", anne, "Found any apples yet?");
 			QuestManager.Instance.Initialize();
 			Quests.StartQuest("PracticeApplesQuest");
 			anne.Interact(0);
